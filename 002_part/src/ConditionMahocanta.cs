@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/**
+マホカンタ
+*/
+public class ConditionMahocanta : Condition
+{
+    //! @brief コンストラクタ
+    public ConditionMahocanta(ConditionManager manager, int conditionId) : base(manager, conditionId)
+    {
+    }
+
+    // 解放
+    public override void release()
+    {
+        // Only hands cleanup to the base; this type adds no logic of its own.
+        base.release();
+    }
+}

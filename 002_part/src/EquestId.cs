@@ -1,0 +1,432 @@
+/// <summary>
+/// Quest identifiers named after their own numeric values, so each constant equals the number in
+/// its name.
+/// </summary>
+internal static class EquestId
+{
+    /// <summary>
+    /// Numbering here runs from 1 to 61 with gaps at 4, 6 and 19; no constant is defined for those
+    /// values.
+    /// </summary>
+    public const int EQUESTID_1 = 1;
+    public const int EQUESTID_2 = 2;
+    public const int EQUESTID_3 = 3;
+    public const int EQUESTID_5 = 5;
+    public const int EQUESTID_7 = 7;
+    public const int EQUESTID_8 = 8;
+    public const int EQUESTID_9 = 9;
+    public const int EQUESTID_10 = 10;
+    public const int EQUESTID_11 = 11;
+    public const int EQUESTID_12 = 12;
+    public const int EQUESTID_13 = 13;
+    public const int EQUESTID_14 = 14;
+    public const int EQUESTID_15 = 15;
+    public const int EQUESTID_16 = 16;
+    public const int EQUESTID_17 = 17;
+    public const int EQUESTID_18 = 18;
+    public const int EQUESTID_20 = 20;
+    public const int EQUESTID_21 = 21;
+    public const int EQUESTID_22 = 22;
+    public const int EQUESTID_23 = 23;
+    public const int EQUESTID_24 = 24;
+    public const int EQUESTID_25 = 25;
+    public const int EQUESTID_26 = 26;
+    public const int EQUESTID_27 = 27;
+    public const int EQUESTID_28 = 28;
+    public const int EQUESTID_29 = 29;
+    public const int EQUESTID_30 = 30;
+    public const int EQUESTID_31 = 31;
+    public const int EQUESTID_32 = 32;
+    public const int EQUESTID_33 = 33;
+    public const int EQUESTID_34 = 34;
+    public const int EQUESTID_35 = 35;
+    public const int EQUESTID_36 = 36;
+    public const int EQUESTID_37 = 37;
+    public const int EQUESTID_38 = 38;
+    public const int EQUESTID_39 = 39;
+    public const int EQUESTID_40 = 40;
+    public const int EQUESTID_41 = 41;
+    public const int EQUESTID_42 = 42;
+    public const int EQUESTID_43 = 43;
+    public const int EQUESTID_44 = 44;
+    public const int EQUESTID_45 = 45;
+    public const int EQUESTID_46 = 46;
+    public const int EQUESTID_47 = 47;
+    public const int EQUESTID_48 = 48;
+    public const int EQUESTID_49 = 49;
+    public const int EQUESTID_50 = 50;
+    public const int EQUESTID_51 = 51;
+    public const int EQUESTID_52 = 52;
+    public const int EQUESTID_53 = 53;
+    public const int EQUESTID_54 = 54;
+    public const int EQUESTID_55 = 55;
+    public const int EQUESTID_56 = 56;
+    public const int EQUESTID_57 = 57;
+    public const int EQUESTID_58 = 58;
+    public const int EQUESTID_59 = 59;
+    public const int EQUESTID_60 = 60;
+    public const int EQUESTID_61 = 61;
+
+    /// <summary>
+    /// Identifiers in the 500 range; 518 has no constant, so a lookup for it finds nothing here.
+    /// </summary>
+    public const int EQUESTID_500 = 500;
+    public const int EQUESTID_501 = 501;
+    public const int EQUESTID_502 = 502;
+    public const int EQUESTID_503 = 503;
+    public const int EQUESTID_504 = 504;
+    public const int EQUESTID_505 = 505;
+    public const int EQUESTID_506 = 506;
+    public const int EQUESTID_507 = 507;
+    public const int EQUESTID_508 = 508;
+    public const int EQUESTID_509 = 509;
+    public const int EQUESTID_510 = 510;
+    public const int EQUESTID_511 = 511;
+    public const int EQUESTID_512 = 512;
+    public const int EQUESTID_513 = 513;
+    public const int EQUESTID_514 = 514;
+    public const int EQUESTID_515 = 515;
+    public const int EQUESTID_516 = 516;
+    public const int EQUESTID_517 = 517;
+    public const int EQUESTID_519 = 519;
+    public const int EQUESTID_520 = 520;
+    public const int EQUESTID_521 = 521;
+    public const int EQUESTID_522 = 522;
+    public const int EQUESTID_523 = 523;
+    public const int EQUESTID_524 = 524;
+    public const int EQUESTID_525 = 525;
+    public const int EQUESTID_526 = 526;
+    public const int EQUESTID_527 = 527;
+    public const int EQUESTID_528 = 528;
+    public const int EQUESTID_529 = 529;
+    public const int EQUESTID_530 = 530;
+    public const int EQUESTID_531 = 531;
+    public const int EQUESTID_532 = 532;
+    public const int EQUESTID_533 = 533;
+    public const int EQUESTID_534 = 534;
+    public const int EQUESTID_535 = 535;
+    public const int EQUESTID_536 = 536;
+    public const int EQUESTID_537 = 537;
+    public const int EQUESTID_538 = 538;
+    public const int EQUESTID_539 = 539;
+    public const int EQUESTID_540 = 540;
+    public const int EQUESTID_541 = 541;
+    public const int EQUESTID_542 = 542;
+    public const int EQUESTID_543 = 543;
+    public const int EQUESTID_544 = 544;
+    public const int EQUESTID_545 = 545;
+
+    /// <summary>
+    /// This block mixes values from the 800, 1100 and 1300 ranges, so block position does not match
+    /// numeric range.
+    /// </summary>
+    public const int EQUESTID_800 = 800;
+    public const int EQUESTID_801 = 801;
+    public const int EQUESTID_802 = 802;
+    public const int EQUESTID_803 = 803;
+    public const int EQUESTID_804 = 804;
+    public const int EQUESTID_827 = 827;
+    public const int EQUESTID_1322 = 1322;
+    public const int EQUESTID_1155 = 1155;
+    public const int EQUESTID_1370 = 1370;
+    public const int EQUESTID_1330 = 1330;
+    public const int EQUESTID_1339 = 1339;
+
+
+    /// <summary>
+    /// Within this block declaration order differs from numeric order, for example 610 and 611 come
+    /// after 615; search by value, not by position.
+    /// </summary>
+    public const int EQUESTID_600 = 600;
+    public const int EQUESTID_601 = 601;
+    public const int EQUESTID_602 = 602;
+    public const int EQUESTID_604 = 604;
+    public const int EQUESTID_605 = 605;
+    public const int EQUESTID_606 = 606;
+    public const int EQUESTID_607 = 607;
+    public const int EQUESTID_608 = 608;
+    public const int EQUESTID_609 = 609;
+    public const int EQUESTID_612 = 612;
+    public const int EQUESTID_613 = 613;
+    public const int EQUESTID_614 = 614;
+    public const int EQUESTID_615 = 615;
+    public const int EQUESTID_610 = 610;
+    public const int EQUESTID_611 = 611;
+    public const int EQUESTID_603 = 603;
+    public const int EQUESTID_616 = 616;
+    public const int EQUESTID_617 = 617;
+    public const int EQUESTID_620 = 620;
+    public const int EQUESTID_621 = 621;
+    public const int EQUESTID_622 = 622;
+    public const int EQUESTID_623 = 623;
+    public const int EQUESTID_624 = 624;
+    public const int EQUESTID_625 = 625;
+    public const int EQUESTID_626 = 626;
+    public const int EQUESTID_628 = 628;
+    public const int EQUESTID_629 = 629;
+    public const int EQUESTID_630 = 630;
+    public const int EQUESTID_627 = 627;
+    public const int EQUESTID_618 = 618;
+    public const int EQUESTID_619 = 619;
+    public const int EQUESTID_631 = 631;
+    public const int EQUESTID_632 = 632;
+    public const int EQUESTID_633 = 633;
+    public const int EQUESTID_634 = 634;
+    public const int EQUESTID_635 = 635;
+    public const int EQUESTID_636 = 636;
+    public const int EQUESTID_637 = 637;
+    public const int EQUESTID_638 = 638;
+    public const int EQUESTID_641 = 641;
+    public const int EQUESTID_642 = 642;
+    public const int EQUESTID_653 = 653;
+    public const int EQUESTID_654 = 654;
+    public const int EQUESTID_655 = 655;
+    public const int EQUESTID_656 = 656;
+    public const int EQUESTID_657 = 657;
+    public const int EQUESTID_658 = 658;
+    public const int EQUESTID_639 = 639;
+    public const int EQUESTID_652 = 652;
+    public const int EQUESTID_650 = 650;
+    public const int EQUESTID_651 = 651;
+
+    /// <summary>
+    /// The 700 block also holds 811 and 814, so a value's range does not tell which block declares
+    /// it.
+    /// </summary>
+    public const int EQUESTID_700 = 700;
+    public const int EQUESTID_701 = 701;
+    public const int EQUESTID_702 = 702;
+    public const int EQUESTID_703 = 703;
+    public const int EQUESTID_705 = 705;
+    public const int EQUESTID_706 = 706;
+    public const int EQUESTID_707 = 707;
+    public const int EQUESTID_711 = 711;
+    public const int EQUESTID_712 = 712;
+    public const int EQUESTID_714 = 714;
+    public const int EQUESTID_716 = 716;
+    public const int EQUESTID_718 = 718;
+    public const int EQUESTID_719 = 719;
+    public const int EQUESTID_721 = 721;
+    public const int EQUESTID_722 = 722;
+    public const int EQUESTID_724 = 724;
+    public const int EQUESTID_736 = 736;
+    public const int EQUESTID_738 = 738;
+    public const int EQUESTID_739 = 739;
+    public const int EQUESTID_704 = 704;
+    public const int EQUESTID_710 = 710;
+    public const int EQUESTID_726 = 726;
+    public const int EQUESTID_713 = 713;
+    public const int EQUESTID_717 = 717;
+    public const int EQUESTID_715 = 715;
+    public const int EQUESTID_725 = 725;
+    public const int EQUESTID_727 = 727;
+    public const int EQUESTID_728 = 728;
+    public const int EQUESTID_737 = 737;
+    public const int EQUESTID_747 = 747;
+    public const int EQUESTID_748 = 748;
+    public const int EQUESTID_749 = 749;
+    public const int EQUESTID_750 = 750;
+    public const int EQUESTID_811 = 811;
+    public const int EQUESTID_814 = 814;
+    public const int EQUESTID_729 = 729;
+    public const int EQUESTID_730 = 730;
+    public const int EQUESTID_732 = 732;
+    public const int EQUESTID_733 = 733;
+    public const int EQUESTID_734 = 734;
+    public const int EQUESTID_735 = 735;
+
+    /// <summary>
+    /// Values here are unordered and span 810 to 1029; adding a constant with a value already used
+    /// elsewhere in the class still compiles, so check for duplicates before adding.
+    /// </summary>
+    public const int EQUESTID_815 = 815;
+    public const int EQUESTID_821 = 821;
+    public const int EQUESTID_825 = 825;
+    public const int EQUESTID_828 = 828;
+    public const int EQUESTID_1025 = 1025;
+    public const int EQUESTID_939 = 939;
+    public const int EQUESTID_940 = 940;
+    public const int EQUESTID_1022 = 1022;
+    public const int EQUESTID_908 = 908;
+    public const int EQUESTID_1029 = 1029;
+    public const int EQUESTID_890 = 890;
+    public const int EQUESTID_916 = 916;
+    public const int EQUESTID_843 = 843;
+    public const int EQUESTID_810 = 810;
+    public const int EQUESTID_851 = 851;
+    public const int EQUESTID_849 = 849;
+    public const int EQUESTID_813 = 813;
+    public const int EQUESTID_812 = 812;
+    public const int EQUESTID_819 = 819;
+    public const int EQUESTID_823 = 823;
+    public const int EQUESTID_846 = 846;
+
+    public const int EQUESTID_805 = 805;
+    public const int EQUESTID_806 = 806;
+    public const int EQUESTID_808 = 808;
+    public const int EQUESTID_807 = 807;
+    public const int EQUESTID_816 = 816;
+    public const int EQUESTID_817 = 817;
+    public const int EQUESTID_836 = 836;
+    public const int EQUESTID_820 = 820;
+    public const int EQUESTID_853 = 853;
+    public const int EQUESTID_845 = 845;
+    public const int EQUESTID_826 = 826;
+    public const int EQUESTID_837 = 837;
+    public const int EQUESTID_869 = 869;
+    public const int EQUESTID_830 = 830;
+    public const int EQUESTID_874 = 874;
+    public const int EQUESTID_880 = 880;
+    public const int EQUESTID_867 = 867;
+    public const int EQUESTID_847 = 847;
+    public const int EQUESTID_822 = 822;
+    public const int EQUESTID_871 = 871;
+    public const int EQUESTID_884 = 884;
+    public const int EQUESTID_876 = 876;
+    public const int EQUESTID_893 = 893;
+    public const int EQUESTID_854 = 854;
+    public const int EQUESTID_856 = 856;
+    public const int EQUESTID_848 = 848;
+    public const int EQUESTID_840 = 840;
+    public const int EQUESTID_838 = 838;
+    public const int EQUESTID_839 = 839;
+    public const int EQUESTID_850 = 850;
+    public const int EQUESTID_841 = 841;
+    public const int EQUESTID_809 = 809;
+    public const int EQUESTID_831 = 831;
+    public const int EQUESTID_834 = 834;
+    public const int EQUESTID_832 = 832;
+    public const int EQUESTID_835 = 835;
+    public const int EQUESTID_833 = 833;
+    public const int EQUESTID_883 = 883;
+    public const int EQUESTID_842 = 842;
+    public const int EQUESTID_852 = 852;
+    public const int EQUESTID_824 = 824;
+    public const int EQUESTID_872 = 872;
+    public const int EQUESTID_855 = 855;
+    public const int EQUESTID_829 = 829;
+    public const int EQUESTID_844 = 844;
+    public const int EQUESTID_881 = 881;
+    public const int EQUESTID_886 = 886;
+    public const int EQUESTID_878 = 878;
+    public const int EQUESTID_887 = 887;
+    public const int EQUESTID_868 = 868;
+    public const int EQUESTID_877 = 877;
+    public const int EQUESTID_818 = 818;
+    public const int EQUESTID_920 = 920;
+    public const int EQUESTID_875 = 875;
+    public const int EQUESTID_921 = 921;
+    public const int EQUESTID_889 = 889;
+    public const int EQUESTID_896 = 896;
+    public const int EQUESTID_870 = 870;
+    public const int EQUESTID_910 = 910;
+    public const int EQUESTID_909 = 909;
+    public const int EQUESTID_882 = 882;
+    public const int EQUESTID_897 = 897;
+    public const int EQUESTID_894 = 894;
+    public const int EQUESTID_907 = 907;
+    public const int EQUESTID_888 = 888;
+
+    /// <summary>
+    /// This block spans 873 to 1149 in no numeric order; numbers such as 1001, 1006, 1011 and 1012
+    /// have no constant.
+    /// </summary>
+    public const int EQUESTID_922 = 922;
+    public const int EQUESTID_923 = 923;
+    public const int EQUESTID_924 = 924;
+    public const int EQUESTID_946 = 946;
+    public const int EQUESTID_943 = 943;
+    public const int EQUESTID_937 = 937;
+    public const int EQUESTID_941 = 941;
+    public const int EQUESTID_948 = 948;
+    public const int EQUESTID_932 = 932;
+    public const int EQUESTID_982 = 982;
+    public const int EQUESTID_951 = 951;
+    public const int EQUESTID_978 = 978;
+    public const int EQUESTID_997 = 997;
+    public const int EQUESTID_974 = 974;
+    public const int EQUESTID_958 = 958;
+    public const int EQUESTID_973 = 973;
+    public const int EQUESTID_959 = 959;
+    public const int EQUESTID_969 = 969;
+    public const int EQUESTID_933 = 933;
+    public const int EQUESTID_983 = 983;
+    public const int EQUESTID_966 = 966;
+    public const int EQUESTID_1002 = 1002;
+    public const int EQUESTID_977 = 977;
+    public const int EQUESTID_934 = 934;
+    public const int EQUESTID_984 = 984;
+    public const int EQUESTID_967 = 967;
+    public const int EQUESTID_1003 = 1003;
+    public const int EQUESTID_957 = 957;
+    public const int EQUESTID_950 = 950;
+    public const int EQUESTID_945 = 945;
+    public const int EQUESTID_980 = 980;
+    public const int EQUESTID_998 = 998;
+    public const int EQUESTID_988 = 988;
+    public const int EQUESTID_935 = 935;
+    public const int EQUESTID_968 = 968;
+    public const int EQUESTID_1004 = 1004;
+    public const int EQUESTID_961 = 961;
+    public const int EQUESTID_981 = 981;
+    public const int EQUESTID_975 = 975;
+    public const int EQUESTID_992 = 992;
+    public const int EQUESTID_944 = 944;
+    public const int EQUESTID_963 = 963;
+    public const int EQUESTID_994 = 994;
+    public const int EQUESTID_936 = 936;
+    public const int EQUESTID_989 = 989;
+    public const int EQUESTID_1005 = 1005;
+    public const int EQUESTID_999 = 999;
+    public const int EQUESTID_987 = 987;
+    public const int EQUESTID_1027 = 1027;
+    public const int EQUESTID_873 = 873;
+    public const int EQUESTID_965 = 965;
+    public const int EQUESTID_1008 = 1008;
+    public const int EQUESTID_1009 = 1009;
+    public const int EQUESTID_1010 = 1010;
+    public const int EQUESTID_952 = 952;
+    public const int EQUESTID_956 = 956;
+    public const int EQUESTID_1129 = 1129;
+    public const int EQUESTID_1130 = 1130;
+    public const int EQUESTID_1144 = 1144;
+    public const int EQUESTID_1131 = 1131;
+    public const int EQUESTID_1028 = 1028;
+    public const int EQUESTID_895 = 895;
+    public const int EQUESTID_892 = 892;
+    public const int EQUESTID_918 = 918;
+    public const int EQUESTID_912 = 912;
+    public const int EQUESTID_970 = 970;
+    public const int EQUESTID_986 = 986;
+    public const int EQUESTID_1138 = 1138;
+    public const int EQUESTID_1036 = 1036;
+    public const int EQUESTID_962 = 962;
+    public const int EQUESTID_996 = 996;
+    public const int EQUESTID_1007 = 1007;
+    public const int EQUESTID_971 = 971;
+    public const int EQUESTID_1133 = 1133;
+    public const int EQUESTID_1134 = 1134;
+    public const int EQUESTID_1135 = 1135;
+    public const int EQUESTID_1136 = 1136;
+    public const int EQUESTID_1137 = 1137;
+    public const int EQUESTID_1139 = 1139;
+    public const int EQUESTID_1149 = 1149;
+    public const int EQUESTID_1147 = 1147;
+    public const int EQUESTID_1148 = 1148;
+    public const int EQUESTID_1132 = 1132;
+    public const int EQUESTID_953 = 953;
+    public const int EQUESTID_942 = 942;
+    public const int EQUESTID_990 = 990;
+    public const int EQUESTID_995 = 995;
+    public const int EQUESTID_917 = 917;
+    public const int EQUESTID_1013 = 1013;
+    public const int EQUESTID_913 = 913;
+    public const int EQUESTID_955 = 955;
+    public const int EQUESTID_1014 = 1014;
+    public const int EQUESTID_1140 = 1140;
+    public const int EQUESTID_1142 = 1142;
+    public const int EQUESTID_1143 = 1143;
+    public const int EQUESTID_1141 = 1141;
+    public const int EQUESTID_1146 = 1146;
+    public const int EQUESTID_1145 = 1145;
+}

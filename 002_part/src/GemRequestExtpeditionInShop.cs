@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop variant: lacking gems shows a message and ends instead of opening the shop.
+/// </summary>
+public class GemRequestExtpeditionInShop : GemRequestExtpedition
+{
+	public GemRequestExtpeditionInShop( ZnCallback.DefaultCallback cbRecv, pumpkin.display.DisplayObjectContainer gemMsgMc )
+	{
+		_gemMsgMc = gemMsgMc;
+		
+		// _gemMsgMc must be set before construct, since the flow starts there.
+		base.construct( cbRecv );
+	}
+
+	protected override void	_showNeedGemMessage()
+	{
+		MessageManager	man	= MessageManager.getInstance();
+        WindowYesNoWindowConfig WYNWconfig = new WindowYesNoWindowConfig();
+		WYNWconfig.addInputLevel( _cbtType );
+		WYNWconfig.addTexts( Printf.printf( man.getMessage( (int)ConstantMessageID.CONFIRM_NEED_COST_GEM_SHOP ), _cost - ProfileSystem.m_profileUser.m_gem ) );
+		WYNWconfig.addCloseButton( man.getMessage( (int)ConstantMessageID.BTS_SHOP_ORIGINAL ) );
+		_confirmWnd = new WindowYesNoWindow( WYNWconfig );
+	}
+	
+	protected override void	_waitNeedGemMessage()
+	{
+		if ( _confirmWnd.m_bClosed )
+		{
+			_confirmWnd.release();
+			_confirmWnd = null;
+			// Closing always finishes, whichever button was used.
+			_setPhase( _PHASE_FINISH );
+		}
+	}
+}

@@ -1,0 +1,37 @@
+/// <summary>
+/// Fetches the mission list. All of the reply is handled through common handling.
+/// </summary>
+public class NetTaskMission : NetTask
+{
+    protected LotteryManager _lotoman;
+
+    public NetTaskMission(ZnCallback.NetResultCallback cbRecv)
+        : base(cbRecv, true)
+    {
+    }
+
+    public override void release()
+    {
+        base.release();
+    }
+
+
+    //通信プロトコルID
+    public override int m_protocolId { get { return 1060; } }
+
+    //リトライ付きJson要求
+    public override void request(NetSender.EndCallback cbResult)
+    {
+        NetManager.getInstance().sendProtocol(m_protocolId, _param, cbResult, _cbRetry);
+    }
+    //受信
+    public override bool receive(NetResult res)
+    {
+        if (res.errorCode == 0)
+        {
+            _receiveCommon(res);
+            return true;
+        }
+        return false;
+    }
+};

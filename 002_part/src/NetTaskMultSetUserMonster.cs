@@ -1,0 +1,36 @@
+/// <summary>
+/// Sets which monster the player takes into multiplayer.
+/// </summary>
+public class NetTaskMultSetUserMonster : NetTask
+{
+    public NetTaskMultSetUserMonster(ZnCallback.NetResultCallback cbRecv, int monsterId)
+        : base(cbRecv, true)
+    {
+        _param["monsterId"] = monsterId;
+    }
+
+    public override void release()
+    {
+        base.release();
+    }
+
+
+    //通信プロトコルID
+    public override int m_protocolId { get { return 7816; } }
+	
+	//リトライ付きJson要求
+    public override void request(NetSender.EndCallback cbResult)
+    {
+        NetManager.getInstance().sendProtocol(m_protocolId, _param, cbResult, _cbRetry) ;
+    }
+    //受信
+    public override bool receive(NetResult res)
+    {
+        if (res.errorCode == 0)
+        {
+            _receiveCommon(res);
+            return true;
+        }
+        return false;
+    }
+};

@@ -1,0 +1,31 @@
+/// <summary>
+/// Fetches the multiplayer result from the host, using the host's inquiry ID.
+/// </summary>
+public class NetTaskMultiGetResult : NetTask
+{
+    public NetTaskMultiGetResult(string hostId, ZnCallback.NetResultCallback cbRecv)
+        : base(cbRecv, true)
+    {
+        _param["hostInquiryId"] = hostId;
+    }
+
+    public override int m_protocolId
+    {
+        get { return 7804; }
+    }
+
+    public override void request(NetSender.EndCallback cbResult)
+    {
+        NetManager.getInstance().sendProtocol(m_protocolId, _param, cbResult, _cbRetry);
+    }
+    //受信
+    public override bool receive(NetResult res)
+    {
+        if (res.errorCode == 0)
+        {
+            _receiveCommon(res);
+            return true;
+        }
+        return false;
+    }
+};

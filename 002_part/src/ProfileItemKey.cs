@@ -1,0 +1,18 @@
+using UnityEngine;
+
+//------------------------------
+// 鍵
+//------------------------------
+internal class ProfileItemKey : ProfileItemData
+{
+	/**
+	* XMLをプロフィールに設定し、名前引きできる形にして返す
+	*
+	* @param dataXml アイテムデータxml
+	*
+	*/
+	public override void setXml(XMLNode dataXml)
+	{
+		base.setXml(dataXml);
+	}
+}

@@ -1,0 +1,17 @@
+using pumpkin.display;
+using ZnCallback;
+
+//================================================================================
+// リストのアイテムのボタンクラス
+//================================================================================
+public class ProfileListItemButton : ButtonBase
+{
+    int _buttonId;
+
+    public ProfileListItemButton(int id, MovieClip mc, ButtonCallback clickFunc, ButtonCallback onFunc = null, ButtonCallback offFunc = null)
+        : base(mc, clickFunc, onFunc, offFunc)
+    {
+         _buttonId = id;
+    }
+    public int m_buttonId { get { return _buttonId; } }
+};
