@@ -5,7 +5,6 @@ using System.Collections.Generic;
 public partial class AreaMap : ProcessBase
 {
 	// フェーズ
-	private const int PHASE_GOTO_CAMP				= 76;
 
 	private	void _stepLoading()
 	{

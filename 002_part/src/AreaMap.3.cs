@@ -8,7 +8,6 @@ using pumpkin.text;
 using pumpkin.ui.interfaces;
 
 public partial class AreaMap : ProcessBase {
-	ArrayList _aMonsterIcon;
 
 	void _controlInitScript() {
 		// Start-up scripts are checked in a fixed priority: area-wide trigger 201 first, then camp
