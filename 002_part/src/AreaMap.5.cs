@@ -95,10 +95,10 @@ public partial class AreaMap : ProcessBase
 
 	// エリア変更
    protected override EventScriptReturnObject _cbChangeArea(ArrayList aParam){
-   		 // A second parameter that is present and false makes the area open in STEP_OOCHO mode.
+   		 // A second parameter that is present and false makes the area open with a fade only.
    		 // With one parameter the current mapInMode is kept.
    		 if (aParam.Count > 1 && !AScomp.toBoolean(aParam[1])) {
-			mapInMode = (int)EShMapInMode.STEP_OOCHO;
+			mapInMode = IN_FADEONLY;
         } 
  		_step(53, true);
         // _prevPhase is set to 10 so that, once the script ends, the SCE_TO_AREA end call resumes
@@ -560,7 +560,7 @@ public partial class AreaMap : ProcessBase
 				clipId,
 				AScomp.toInt(pos.x), AScomp.toInt(pos.y),
 				0,
-				 EventScriptClipManager.eBindBasePos.BOTTOM_LEFT
+				 EventClipManager.eBindBasePos.BOTTOM_LEFT
 			);
 		}
 	}

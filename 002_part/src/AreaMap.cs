@@ -7,7 +7,6 @@ using pumpkin.display;
 using pumpkin.text;
 using pumpkin.net;
 
-using gs;
 
 public partial class AreaMap :ProcessBase {
     //state
@@ -112,6 +111,10 @@ public partial class AreaMap :ProcessBase {
     
     /* GFポップアップ処理 */
     private const int PHASE_CAMPAIGN_INFORMATION	= 110;
+
+    // 次に移るクエストの処理
+    private const int QUEST_MODE_ID_JOURNEY = ProcessMake.PROCESS_ID_BATTLE_JOURNEY;
+    private const int QUEST_MODE_ID_BOSS_BATTLE = ProcessDefineList.BOSSBATTLE;
 
     // button priority
     public const int BUTTON_PRIO_ICON = -5;                     //!<アイコン用ボタンプライオリティ

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Ionic.Zip;
 using pumpkin.display;
 using pumpkin.media;
 /// <summary>
@@ -159,9 +158,9 @@ public partial class AreaMap : ProcessBase
 		default:
 			_step( start );
 			break;
-		// The camera first moves to the first camp that has new road ids; PHASE_NEW_ROAD follows
+		// The camera first moves to the first camp that has new road ids; PHASE_NEWROAD follows
 		// once that move ends. The search stops at the first such camp.
-		case PHASE_NEW_ROAD:
+		case PHASE_NEWROAD:
 			AreaCampProfile profile;
 			for( int i=0; i<_areaProfile.m_aCamp.Count; i++ ) {
 				profile = _areaProfile.m_aCamp[i];
@@ -182,7 +181,7 @@ public partial class AreaMap : ProcessBase
 			return;
 		}
 
-		if( _scriptEndCall == PHASE_NULL ) 
+		if( _scriptEndCall == PHASE_NONE ) 
 		{
 			// This re-runs the whole start sequence after a script ends. Each check that can start
 			// a script must therefore stop matching once it has fired, or the same script would
@@ -227,7 +226,7 @@ public partial class AreaMap : ProcessBase
 				AreaCampProfile campProfile = _getCampProfile( ProfileSystem.m_profileUser.m_baseId );
 				if( campProfile.m_bCamp == true )
 				{
-					return PHASE_CITY_ARRIVAL;
+					return PHASE_ARRIVAL_MESSAGE;
 				}
 			}
 		}
@@ -251,7 +250,7 @@ public partial class AreaMap : ProcessBase
 		for( int i=0; i<_areaProfile.m_aCamp.Count; i++ ) {
 			profile = _areaProfile.m_aCamp[i];
 			if( ( profile.m_condition & 4 ) != 0 ) {
-				return PHASE_NEW_ROAD;
+				return PHASE_NEWROAD;
 			}
 		}
 
@@ -384,7 +383,7 @@ public partial class AreaMap : ProcessBase
 	{
 		bool status = Convert.ToBoolean( res.data[ "status" ] );
 		if( status ) {
-			_step( PHASE_FORCUS_MOVE_POINT_NEXT );
+			_step( PHASE_FOCUS_MOVE_NEXT );
 		} else {
 
 			//	ルートデータ更新
@@ -419,7 +418,7 @@ public partial class AreaMap : ProcessBase
 			// This is reset to 0 so a later _moveCource uses journey timing rather than the boss
 			// wait set by _moveField.
 			_moveFieldStatus = 0;
-			_step( PHASE_BOSS_BATTLE_ERROR_MESSAGE );
+			_step( PHASE_BOSS_ERROR_MESSAGE );
 		}
 	}
 
@@ -447,7 +446,7 @@ public partial class AreaMap : ProcessBase
 			// leaves the move.
 			if( _charWnd.getSelectId() == 0 ) {
 				_playSeId = 84;
-				_step( PHASE_FORCUS_MOVE_POINT_NEXT );
+				_step( PHASE_FOCUS_MOVE_NEXT );
 			} else {
 				_createBoss();				//	ワープ座標にボスを登録
 				_updateCampArrowButton();	//	ボタン情報再登録
@@ -691,7 +690,7 @@ public partial class AreaMap : ProcessBase
 				AreaMapRecoveryInfo areaMapRecoveryInfo = _dungeonRecoveryMenu2.m_result;
 				// A place id of -1 restarts the map without moving.
 				if( areaMapRecoveryInfo.m_placeId == -1 ) {
-					_step( PHASE_RESTART );
+					_step( PHASE_START );
 				} else {
 					// 探索画面へ戻ってくるときの移動データを擬似的に作成
 					PlaceSpec spec = PlaceSpec.getSpecFromId( areaMapRecoveryInfo.m_placeId );
@@ -745,7 +744,7 @@ public partial class AreaMap : ProcessBase
 		{
 			_charWnd.enableSe( true );
 			_areaProfile.m_movePrev = ProfileSystem.m_profileUser.m_baseId;	//	到着済みに変更
-			_step( PHASE_RESTART );
+			_step( PHASE_START );
 		}
 	}
 
@@ -796,7 +795,7 @@ public partial class AreaMap : ProcessBase
 		else
 		{
 			_exitEventScript();
-			if( _scriptEndCall == PHASE_NULL )
+			if( _scriptEndCall == PHASE_NONE )
 			{
 				return true;
 			}
@@ -984,7 +983,7 @@ public partial class AreaMap : ProcessBase
 			AreaCamp camp = _getAreaIconAsIdType( ProfileSystem.m_profileUser.m_baseId, AreaBaseProfile.ICON_TYPE_CAMP ) as AreaCamp;
 			_field.startMoveToIcon( camp , null );
 			
-			int next = PHASE_FORCUS_MOVE_POINT_NEXT;
+			int next = PHASE_FOCUS_MOVE_NEXT;
 			if( boss == true )
 			{
 				next = PHASE_BOSS_CHECK;
@@ -1191,7 +1190,7 @@ public partial class AreaMap : ProcessBase
 			}
 			else
 			{
-				_step( PHASE_RESTART );
+				_step( PHASE_START );
 			}
 		}
 	}
@@ -1203,7 +1202,7 @@ public partial class AreaMap : ProcessBase
 		// The current phase is saved so _controlNewRoad can return to it when a sleeping script is
 		// woken.
 		_eventRetPhase = _phase;
-		_step( PHASE_NEW_ROAD, false );
+		_step( PHASE_NEWROAD, false );
 	}
 
 	//-----------------------------------------------------------

@@ -325,7 +325,7 @@ public class EffectSkillHit : EffectFbg
         _hitPosOfs = bRandom ? mons.calcRandomDamageGlobalPos() : hitPosOfs;
         _bWrap = false;
 
-        _effectType = (int)EffectType.SETTING;
+        _effectType = EffectFbg.EFFECT_TYPE.SETTING;
 
         MCMonster mcMons = _mons.m_mcMons;
         pumpkin.display.DisplayObjectContainer sprGround = _mons.m_bTacticalSky ? mcMons.m_sprGroundNorm : _mons.m_manager.m_battleParam.m_sprGround;

@@ -1,7 +1,6 @@
 using pumpkin.geom;
 using pumpkin.display;
 using pumpkin.swf;
-using ZestGlobal;
 using System.Collections;
 using UnityEngine;
 using Sprite = pumpkin.display.Sprite;
@@ -31,6 +30,15 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 	public const int AI_ACCEPT_NOW = 0;
 	public const int AI_ACCEPT_POSSIBLE = 1;
 	public const int AI_ACCEPT_IMPOSSIBLE = 2;
+
+	/// <summary>
+	/// Alert level (AIBase2.getAIAlert) of a rival that attacked this creature or has it in
+	/// reach: the AI answers it at once.
+	/// </summary>
+	public const int AI_ALERT_MIN = 1;
+
+	// 怯え(混乱)状態：狙われた相手を優先して狙う
+	public const int CONDITION_RUN_AWAY = ConditionId.CONFUSION;
 
 	/// <summary>
 	/// Global position used to park a hidden creature off the top of the screen.
@@ -4071,7 +4079,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 	// モンスターがほめられを受け付けるようになる
 	public virtual void startAcceptEvaluate(int effectDelay) {
 		if( m_bDivPlayer && m_bAlive && !isCondition((int)ConstParameter.CONDITION_ID.PARALYSIS) && _manager.m_bHometeEnable) {
-			dispatchEvent(new BattleEvent(BattleEvent.BATEVENT_HOMETE, null, null));
+			dispatchEvent(new BattleEvent(BattleEvent.BATEVENT_MONSTER_HOMETE, null, null));
 			
 			// The display delay is set only at the start of a window. Repeated triggers extend the
 			// window without restarting the delay.

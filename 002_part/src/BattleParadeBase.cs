@@ -256,7 +256,7 @@ public class BattleParadeBase : BattleBase
         //中断復帰
         if (ProfileSystem.getInstance().m_battleResumData.isExistResumeData())
         {
-            ArrayList aMonster = _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER);
+            ArrayList aMonster = _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER);
             int encountAreaIdx = ProfileSystem.getInstance().m_battleResumData.resumeData(_battleParam, aMonster, _itemManager);
             // The field continues from the saved encounter area.
             _fieldManager.setStartIdx(encountAreaIdx);
@@ -268,7 +268,7 @@ public class BattleParadeBase : BattleBase
             // The carriage is appended after resume so it is included when scroll objects are
             // realigned to the resumed position.
             _battleParam.m_bgManager.m_bgInfo.adjustScrollObject(aMonster, true);
-            _bResumeFailedBattle = _creatureManager.isDeadMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER);
+            _bResumeFailedBattle = _creatureManager.isDeadMonsters((int)ConstParameter.DIVISION.PLAYER);
         }
 
         if(_checkStartEventScriptJourneyIn())
@@ -386,7 +386,7 @@ public class BattleParadeBase : BattleBase
             {
                 carriage.changeMotion(CreatureCarriage.MOTION_PARADE);
             }
-            _creatureManager.setMotion((int)BattleCreatureManager.TEAM_ID.PLAYER, "stay");
+            _creatureManager.setMotion((int)ConstParameter.DIVISION.PLAYER, "stay");
         }
         _captionWait = 5;
     }
@@ -516,7 +516,7 @@ public class BattleParadeBase : BattleBase
 
     protected override bool _checkPauseGameEnable()
     {
-        return !_creatureManager.isDeadMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER);
+        return !_creatureManager.isDeadMonsters((int)ConstParameter.DIVISION.PLAYER);
     }
 
     protected override void _checkGameEnd()
@@ -554,7 +554,7 @@ public class BattleParadeBase : BattleBase
     {
         // Success needs every enemy retired and at least one ally alive, and the last encounter
         // must be done. Overscrolling the field also counts as success.
-        if (_creatureManager.isRetireMonsters((int)BattleCreatureManager.TEAM_ID.ENEMY) && !_creatureManager.isDeadMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER))
+        if (_creatureManager.isRetireMonsters((int)ConstParameter.DIVISION.ENEMY) && !_creatureManager.isDeadMonsters((int)ConstParameter.DIVISION.PLAYER))
         {
             // Despite its name, isPlayMe is true when no ME is playing. A cleared route is only
             // reported as success after the victory jingle has finished.
@@ -568,7 +568,7 @@ public class BattleParadeBase : BattleBase
 
         // && binds tighter than ||, so a resumed battle that was already lost fails regardless of
         // the revival check.
-        if(!_battleParam.m_bRevivalCheck && _creatureManager.isRetireMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER) || _bResumeFailedBattle)
+        if(!_battleParam.m_bRevivalCheck && _creatureManager.isRetireMonsters((int)ConstParameter.DIVISION.PLAYER) || _bResumeFailedBattle)
         {
             _failedStatus = BattleFailedCaption.FAIL_STATE.ANNIHILATION;
             return 1;
@@ -613,7 +613,7 @@ public class BattleParadeBase : BattleBase
         // Game end stops scale changes so the result view keeps the current framing.
         _bBgChangeScale = false;
 
-        foreach(BattleMonster m in _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER))
+        foreach(BattleMonster m in _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER))
         {
             m.clearSkillStatusOffset();
         }
@@ -765,7 +765,7 @@ public class BattleParadeBase : BattleBase
     {
         ArrayList aMonsBattleResult = new ArrayList();
 
-        ArrayList aPlayerMonster = _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER);
+        ArrayList aPlayerMonster = _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER);
         foreach (BattleMonster monster in aPlayerMonster)
         {
             // Friend (guest) monsters are left out of the result sent to the server.
@@ -842,7 +842,7 @@ public class BattleParadeBase : BattleBase
                 {
                     carriage.changeMotion(CreatureCarriage.MOTION_PARADE);
                 }
-                _creatureManager.setMotion((int)BattleCreatureManager.TEAM_ID.PLAYER, "stay");
+                _creatureManager.setMotion((int)ConstParameter.DIVISION.PLAYER, "stay");
             }
         }
 
@@ -996,7 +996,7 @@ public class BattleParadeBase : BattleBase
 
     protected virtual void _createResult()
     {
-        _result = new BattleResult(_battleParam, _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER), _createCaptureResult());
+        _result = new BattleResult(_battleParam, _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER), _createCaptureResult());
     }
 
     protected void _resultDirect()
@@ -1061,7 +1061,7 @@ public class BattleParadeBase : BattleBase
         {
             if (profMonster.m_bCarriageParty)
             {
-                _creatureManager.createMonster(profMonster, (int)BattleCreatureManager.TEAM_ID.PLAYER, false);
+                _creatureManager.createMonster(profMonster, (int)ConstParameter.DIVISION.PLAYER, false);
             }
         }
 
@@ -1790,7 +1790,7 @@ public class BattleParadeBase : BattleBase
         float bgMaxX = 0;
         // The rightmost living enemy sets the fixed background offset, so the battle view keeps it
         // on screen.
-        ArrayList aList = _creatureManager.getAliveMonsters((int)BattleCreatureManager.TEAM_ID.ENEMY);
+        ArrayList aList = _creatureManager.getAliveMonsters((int)ConstParameter.DIVISION.ENEMY);
         int monsNum = aList.Count;
         for (int i = 0; i < monsNum; ++i)
         {
@@ -1825,7 +1825,7 @@ public class BattleParadeBase : BattleBase
 
         switch (status)
         {
-            case (int)BattleCalculator.BATTLE_STATUS_WIN:
+            case CreatureManager.DESTRUCTION_ENEMY:
                 ArrayList aMonsKillInfo = _battleParam.m_aNowEncountMonsKillInfo;
                 ArrayList aEncountMonsProfile = _monsKillInfoEncod(aMonsKillInfo);
                 string encountName = _decideEncountName(aEncountMonsProfile);
@@ -1834,8 +1834,8 @@ public class BattleParadeBase : BattleBase
                 // _checkGameEnd.
                 _setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_WIN_JINGLE);
                 break;
-            case (int)BattleCalculator.BATTLE_STATUS_LOSE:
-            case (int)BattleCalculator.BATTLE_STATUS_STRUGGLE_MESSAGE:
+            case CreatureManager.DESTRUCTION_PLAYER:
+            case CreatureManager.DESTRUCTION_CARRIAGE:
                 break;
             default:
                 break;
@@ -1846,7 +1846,7 @@ public class BattleParadeBase : BattleBase
         if (!_bNetResultFinished)
         {
             // 現在のバトル情報の保存
-            ProfileSystem.getInstance().m_battleResumData.save(_fieldManager.m_encountAreaIdx, _battleParam, _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER), _itemManager);
+            ProfileSystem.getInstance().m_battleResumData.save(_fieldManager.m_encountAreaIdx, _battleParam, _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER), _itemManager);
         }
     }
 
@@ -1916,7 +1916,7 @@ public class BattleParadeBase : BattleBase
         _battleParam.winOneEncount();
         _destroyEnemyDate = DateTime.Now;
 
-        foreach(BattleMonster mons in _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER))
+        foreach(BattleMonster mons in _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER))
         {
             // Allies hold still until the sequence ends.
             mons.m_bMarchStopStay = true;
@@ -1973,7 +1973,7 @@ public class BattleParadeBase : BattleBase
     protected virtual void _controlDestroyEnemyLevelupJingle()
     {
         bool bPlayEffect = false;
-        foreach (BattleMonster m in _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER)) {
+        foreach (BattleMonster m in _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER)) {
             // The sequence waits until no ally still shows a level-up effect.
             bPlayEffect |= m.hasEffect(typeof(EffectLevelup));
         }
@@ -2002,7 +2002,7 @@ public class BattleParadeBase : BattleBase
             AsSoundManager.getInstance().resumeBgm(_battleParam.m_fieldInfo.m_bgmMain, Config.PROCESS_ID_INVALID, false);
         }
 
-        foreach (BattleMonster mons in _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER)) {
+        foreach (BattleMonster mons in _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER)) {
             mons.m_bMarchStopStay = false;
         }
         _battleParam.m_bEnableTakeBox = true;
@@ -2013,7 +2013,7 @@ public class BattleParadeBase : BattleBase
 
         // A destroy event delays scrolling; _cbEndEventScriptDestroy resumes it when the event
         // ends.
-        if (!_creatureManager.isDeadMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER) &&
+        if (!_creatureManager.isDeadMonsters((int)ConstParameter.DIVISION.PLAYER) &&
             _checkEventBattleJourneyDestroy(_encountAreaIdx))
         {
             return;
@@ -2251,7 +2251,7 @@ public class BattleParadeBase : BattleBase
         }
 
         if(EventScriptManager.getInstance().checkStart(_cbEndEventScriptCommon, 106, delegate(uint eventId, ArrayList aParam) {
-			ArrayList aMonster = _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.ENEMY);
+			ArrayList aMonster = _creatureManager.getCreatures((int)ConstParameter.DIVISION.ENEMY);
 			foreach (BattleMonster monster in aMonster)
 			{
 				// Fires when any enemy in the encounter is a sky enemy.
@@ -2326,7 +2326,7 @@ public class BattleParadeBase : BattleBase
         }
 
         bool bExistHometeEffect = false;
-        ArrayList allyList = _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER);
+        ArrayList allyList = _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER);
         foreach (BattleMonster mons in allyList)
         {
             if (mons.isExistHometeEffect())
@@ -2532,7 +2532,7 @@ public class BattleParadeBase : BattleBase
         int offsetY  = AScomp.toInt(aArg[2]);
 
         AsPoint pos = null;
-        ArrayList aMonsList = _creatureManager.getCreatures( (int)BattleCreatureManager.TEAM_ID.PLAYER ) as ArrayList;
+        ArrayList aMonsList = _creatureManager.getCreatures( (int)ConstParameter.DIVISION.PLAYER ) as ArrayList;
         foreach( BattleMonster m in aMonsList)
         {
             if(m.isExistHappyEffect())
@@ -2553,7 +2553,7 @@ public class BattleParadeBase : BattleBase
         int offsetY  = AScomp.toInt(aArg[2]);
 
         AsPoint pos = null;
-        ArrayList aMonsList = _creatureManager.getCreatures( (int)BattleCreatureManager.TEAM_ID.PLAYER ) as ArrayList;
+        ArrayList aMonsList = _creatureManager.getCreatures( (int)ConstParameter.DIVISION.PLAYER ) as ArrayList;
         foreach( BattleMonster m in aMonsList)
         {
             if(m.isExistHometeEffect())
@@ -2577,7 +2577,7 @@ public class BattleParadeBase : BattleBase
         AsPoint pos = null;
         BattleMonster lowMonster = null;
         int hpc = 0;
-        ArrayList aMonsList = _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.PLAYER);
+        ArrayList aMonsList = _creatureManager.getCreatures((int)ConstParameter.DIVISION.PLAYER);
         foreach (BattleMonster monster in aMonsList)
         {
             if (monster.m_bAlive)
@@ -2610,7 +2610,7 @@ public class BattleParadeBase : BattleBase
         int offsetY  = AScomp.toInt(aArg[2]);
 
         AsPoint pos = null;
-        ArrayList aEnemyList = _creatureManager.getCreatures((int)BattleCreatureManager.TEAM_ID.ENEMY);
+        ArrayList aEnemyList = _creatureManager.getCreatures((int)ConstParameter.DIVISION.ENEMY);
         foreach (BattleMonster enemy in aEnemyList)
         {
             if (enemy.m_bTacticalSky)
@@ -2724,7 +2724,7 @@ public class BattleParadeBase : BattleBase
                 MonsterCommon.getMonsterSwfPathBySpeciesId(profile.m_uniqId),
                 delegate(ResourceManager.IResourceLoader swf) {
                     CreatureCarriage carriage = _creatureManager.getCarriage();
-                    BattleMonster newMons = _creatureManager.createMonster(profile, (int)BattleCreatureManager.TEAM_ID.PLAYER, false);
+                    BattleMonster newMons = _creatureManager.createMonster(profile, (int)ConstParameter.DIVISION.PLAYER, false);
                     newMons.m_posX  = AScomp.toFloat(aArg[1]) + carriage.m_posX;
                     newMons.m_posY = AScomp.toFloat(aArg[2]) + carriage.m_posY;
                     EventScriptManager.getInstance().wakeup();
@@ -2755,7 +2755,7 @@ public class BattleParadeBase : BattleBase
         if (AScomp.toInt(aArg[0]) == -1)
         {
             //全味方
-            foreach (BattleMonster monster in _creatureManager.getAliveMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER))
+            foreach (BattleMonster monster in _creatureManager.getAliveMonsters((int)ConstParameter.DIVISION.PLAYER))
             {
                 monster.addCondition(AScomp.toInt(aArg[1]));
             }
@@ -2774,7 +2774,7 @@ public class BattleParadeBase : BattleBase
         if (AScomp.toInt(aArg[0]) == -1)
         {
             //全味方
-            foreach (BattleMonster monster in _creatureManager.getAliveMonsters((int)BattleCreatureManager.TEAM_ID.PLAYER))
+            foreach (BattleMonster monster in _creatureManager.getAliveMonsters((int)ConstParameter.DIVISION.PLAYER))
             {
                 monster.removeCondition(AScomp.toInt(aArg[1]));
             }

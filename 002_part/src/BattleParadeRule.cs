@@ -386,3 +386,60 @@ public interface ITeamWindowComponent
 	void enable( bool bEnable );
 }
 #endregion
+
+#region BattleParadeRule
+/// <summary>
+/// The panel of the quest's parade rule (the restriction the battle runs under): its title, text
+/// and icon, shown in the pause-menu layer. It slides in when the battle starts, folds down when
+/// the fight begins, and hides while the UI is hidden.
+/// </summary>
+public class BattleParadeRule : IBattleParadeRule
+{
+	public const string SWF_PATH = "UserInterface/UI_ParadeRule.swf";
+
+	protected pumpkin.display.MovieClip _mc;
+	protected IParadeRule _rule;
+	protected bool _bEnable = true;
+	protected bool _bEventMode;
+	protected bool _bDown;
+
+	public BattleParadeRule(pumpkin.display.DisplayObjectContainer parent, BattleParam battleParam, IParadeRule rule)
+	{
+		_rule = rule;
+		_mc = ResourceManager.getInstance().createResource("ParadeRuleMc", SWF_PATH);
+		parent.addChild(_mc);
+		pumpkin.display.DisplayObject titleMc = _mc.getChildByNameNullable("titleMc");
+		if (titleMc != null && rule != null) TextControl.setText(titleMc, rule.m_dispTitle);
+		pumpkin.display.DisplayObject textMc = _mc.getChildByNameNullable("textMc");
+		if (textMc != null && rule != null) TextControl.setText(textMc, rule.m_dispText);
+		_mc.visible = rule != null && rule.m_bDispEffect;
+	}
+
+	public bool m_bDown { get { return _bDown; } }
+
+	public void release()
+	{
+		if (_mc != null && _mc.parent != null) _mc.parent.removeChild(_mc);
+		_mc = null;
+		_rule = null;
+	}
+
+	public void startIn() { if (_mc != null) ZnUtils.playLabel(_mc, "in"); _bDown = false; }
+	public void startOut() { if (_mc != null) ZnUtils.playLabel(_mc, "out"); }
+
+	// 戦闘開始で畳む
+	public void down()
+	{
+		_bDown = true;
+		if (_mc != null) ZnUtils.playLabel(_mc, "down");
+	}
+
+	public void show(bool bShow)
+	{
+		if (_mc != null) _mc.visible = bShow && _rule != null && _rule.m_bDispEffect;
+	}
+
+	public void setEnable(bool bEnable) { _bEnable = bEnable; }
+	public void setEventMode(bool bEventEnable) { _bEventMode = bEventEnable; }
+}
+#endregion

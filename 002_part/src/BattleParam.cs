@@ -45,6 +45,13 @@ public class BattleParam
 		set{ _bUpdateLimit = value; }
 	}
 	
+	// _resultFlag の値(サーバへ送る questResult)
+	public enum RESULT_FLAG : int {
+		WIN = 0,
+		LOSE = 1,
+		RETIRE = 2,
+	}
+
 	protected int				_resultFlag;
 	public int m_resultFlag{
 		get { return _resultFlag; }

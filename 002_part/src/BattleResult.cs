@@ -3,8 +3,6 @@ using UnityEngine;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
-using dragonFlightTest2;
-using tutorialNS;
 
 // 通常バトルのリザルト
 public class BattleResult : BattleResultBase{

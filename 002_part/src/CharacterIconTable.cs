@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 public class CharacterIconTable
 {
+    //! アイコンが無いときのID (TeamBasicInfo が未読込のアイコンに使う -1).
+    public const int NO_CHARACTER_ICON_ID = -1;
+
     /// <summary>
     /// Shared by every instance; stays null until the XML callback runs, so the lookup methods
     /// throw if called before loading ends.

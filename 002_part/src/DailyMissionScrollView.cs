@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic.MonoExt;
-using System.Collections.MonoExt;
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;

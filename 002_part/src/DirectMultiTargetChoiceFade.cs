@@ -16,7 +16,7 @@ public class DirectMultiTargetChoiceFade : DirectBaseFadeQue
 
 	public override void start() {
 		// 終了していたらセットしない
-		if ( _bEnd || _phase != (int)PHASE.NONE ) { return; }
+		if ( _bEnd || _phase != _PHASE_NONE ) { return; }
 		base.start();
 		// Chosen targets are excluded from the dimming fade.
 		_aChoiceMons.ForEach(mons => _aIgnoreId.Add(mons.m_uniqId));

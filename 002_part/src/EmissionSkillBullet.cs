@@ -198,18 +198,18 @@ public class EmissionSkillBullet : EmissionSkill {
 			// ends the skill here with no bullet drawn.
 			var hitResult = _checkHit( mons, false, false );
 			// 反射時は中で _endReflect呼び出し
-			if( hitResult.m_hitCheckResult == HitCheckLogic.HIT_CHECK_REFLECT ) {
+			if( hitResult.m_hitCheckResult == HitInfoHelper.CHECK_REFLECT ) {
 				mons.reflectEffect( _mons, HitInfoHelper.getInstance().checkReflectEffect( hitResult ) );
 				_mons.setReflectMessage( _mons, _targetNick, null );
 				_endReflect();
 				return;
 			}
-			else if( hitResult.m_hitCheckResult == HitCheckLogic.HIT_CHECK_ATTACK_CANCEL ) {
+			else if( hitResult.m_hitCheckResult == HitInfoHelper.CHECK_SKIP ) {
 				mons.attackedMiss( _mons, false, _skill.m_skillParam.m_hierarchy, true );
 				_endReflect();
 				return;
 			}
-			else if( hitResult.m_hitCheckResult == HitCheckLogic.HIT_CHECK_NOT_HIT ) {
+			else if( hitResult.m_hitCheckResult == HitInfoHelper.CHECK_FAIL ) {
 				mons.attackedMiss( _mons, false, _skill.m_skillParam.m_hierarchy, false );
 				_endReflect();
 				return;

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using light.network;
-using light.json;
-using M2d;
 using pumpkin.display;
 using pumpkin.swf;
-using Monster;
 using pumpkin.events;
 using pumpkin.animation;
 

@@ -1,10 +1,5 @@
 using pumpkin.display;
 using pumpkin.swf;
-using M2d;
-using Monster;
-using monster;
-using light.network;
-using light.json;
 using pumpkin.events;
 using pumpkin.animation;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
-using IsoTools;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;

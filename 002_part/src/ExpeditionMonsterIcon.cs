@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SmartLocalization;
-using IsoTools;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;

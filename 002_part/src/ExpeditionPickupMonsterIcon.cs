@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
-using SmartLocalization;
-using IsoTools;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;

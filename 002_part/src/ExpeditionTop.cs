@@ -68,9 +68,9 @@ public class ExpeditionTop
 		MovieClip? pageAButtonRGetMc = this._mc.getChildByTree("windowAnimMc.nextbutton_r") as MovieClip;
 		this._sideScrollController = new(
 			setting: sideScrollSetting,
-			aItem: aSideItem,
-			transitionMenu: new SideScrollPageTransitionMenu(pageAGetMc, pageAButtonLGetMc, pageAButtonRGetMc, aSideItem),
-			pageTransitionMenuPageButtonCreatedFunc: this._pageTransitionMenuPageButtonCreated
+			aSideScrollItem: aSideItem,
+			pageView: new SideScrollPageTransitionMenu(pageAGetMc, pageAButtonLGetMc, pageAButtonRGetMc, aSideItem),
+			cbButtonCreted: this._pageTransitionMenuPageButtonCreated
 		);
 		this._sideScrollController.m_itemFocused += this._onItemFocused;
 		this._sideScrollController.m_itemButtonNewed += this._pageTransitionMenuPageButtonNewed;

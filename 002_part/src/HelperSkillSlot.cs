@@ -297,7 +297,7 @@ public static partial class HelperSkillSlot
         var visibleSlot = new HashSet<int>();
 
         // 引き渡されたスキルコンテナに情報挿入処理
-        foreach (var data in aDisplaySkill.Select((p, i) => new ii<ProfileMonsterSkill, int>(p, i + 1)))
+        foreach (var data in aDisplaySkill.Select((p, i) => new { skill = p, slot = i + 1 }))
         {
             var mc = container.ContainsKey(data.slot) ? container[data.slot] : null;
             if(mc == null){ continue;}
@@ -361,7 +361,7 @@ public static partial class HelperSkillSlot
 
         var vanishSlot = new HashSet<int>();
 
-        foreach (var data in aSkill.Select((p, i) => new ii<ProfileMonsterSkill, int>(p, i + 1)))
+        foreach (var data in aSkill.Select((p, i) => new { skill = p, slot = i + 1 }))
         {
             var mc = new SkillSlotContainer(rootObjContainer, data.slot);
             
@@ -432,7 +432,7 @@ public static partial class HelperSkillSlot
 
         // Unlike the overloads above, this one never hides the remaining slots, and the set it
         // fills is not read afterwards.
-        foreach (var data in aSkill.Select((p, i) => new ii<ProfileMonsterSkill, int>(p, i + 1)))
+        foreach (var data in aSkill.Select((p, i) => new { skill = p, slot = i + 1 }))
         {
             var mc = container.ContainsKey(data.slot) ? container[data.slot] : null;
 
@@ -477,7 +477,7 @@ public static partial class HelperSkillSlot
 
         // Unlike setupSkill, this method never hides seats; slots above the monster's slot count
         // only have their text cleared.
-        foreach (var data in aSkill.Select((p, i) => new ii<ProfileMonsterSkill, int>(p, i + 1)))
+        foreach (var data in aSkill.Select((p, i) => new { skill = p, slot = i + 1 }))
         {
             var mc = new SkillSlotContainer(rootObjContainer, data.slot);
             
@@ -572,5 +572,28 @@ public static partial class HelperSkillSlot
     {
         IList<ISkillSlotContainer> aContainer = SkillSlotContainer.createContainers(rootObjContainer);
         changeTextColorOnlyNothingSkill(aContainer, monster, aDisplaySkill);
+    }
+
+    /// <summary>
+    /// 空きスキル枠の「なし」だけを灰色にする
+    /// </summary>
+    public static void changeTextColorOnlyNothingSkill(IList<ISkillSlotContainer> aSkillSlotContainer, ProfileMonster monster, List<ProfileMonsterSkill> aDisplaySkill = null)
+    {
+        var aSkill =
+            aDisplaySkill != null
+            ? aDisplaySkill.OrderBy(p => p.m_slot).ToList()
+            : monster.getAllSkillOrderbySlot(false);
+
+        Dictionary<int, ISkillSlotContainer> container = aSkillSlotContainer.ToDictionary(p => p.m_slot);
+
+        foreach (var data in aSkill.Select((p, i) => new { skill = p, slot = i + 1 }))
+        {
+            var mc = container.ContainsKey(data.slot) ? container[data.slot] : null;
+            if (mc == null || !data.skill.m_bNothingSkill) { continue; }
+
+            TextControl.setText(
+                mc.m_noSkillTextDt ?? mc.m_skillTextDt,
+                _DISABLE_TAG + MessageManager.getInstance().getMessage(64 /* なし */));
+        }
     }
 }

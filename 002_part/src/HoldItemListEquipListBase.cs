@@ -22,7 +22,7 @@ public class HoldItemListEquipScroll : ScrollViewBase
 	private ButtonBase _btnAccessory = null;
 	private ButtonBase _btnMaterial = null;
 	
-	public HoldItemListEquipScroll(MovieClip mc, List<ProfileEquip> aItemData, HoldItemListMain.CallBackClickDetail callbackEquipDetail) : base(mc)
+	public HoldItemListEquipScroll(MovieClip mc, List<ProfileEquip> aItemData, HoldItemListMain.CallBackClickDetail callbackEquipDetail) : base(mc, null, null, null)
 	{
 		_callbackEquipDetail = callbackEquipDetail;
 		// A template clip is created only to read the row height, so each placeholder row matches

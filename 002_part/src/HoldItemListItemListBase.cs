@@ -91,7 +91,7 @@ public class HoldItemListItemScroll : ScrollViewBase
 	/// </summary>
 	public HoldItemListItemScroll(MovieClip mc, List<ProfileItemData> aItemData, HoldItemListMain.CallBackClickItemDetail cbItemClick)
 	{
-		base.construct(mc, _cbTouchScroll);
+		base.construct(mc, _cbTouchScroll, null, null);
 		_cbItemClick = cbItemClick;
 		_setScrollItem(aItemData);
 	}

@@ -3,7 +3,6 @@ using pumpkin.events;
 using pumpkin.geom;
 using System.Collections.Generic;
 using UnityEngine;
-using ValrinorGames;
 /// <summary>
 /// Item list screen with four tabs (items, equipment, key items, rank-up materials), driven by a
 /// phase value that control() advances each frame.
@@ -124,7 +123,7 @@ public class HoldItemListMain
 		this._aItemRankupData = new List<ProfileItemData>();
 		// Lists are filled once here, so items gained or sold while the screen is open are not
 		// reflected until a new instance is built.
-		List<ProfileItemInventory> itemAllAry = ProfileSystem.m_profileUser.getItemAllAry();
+		List<ProfileItemInventory> itemAllAry = new List<ProfileItemInventory>(System.Linq.Enumerable.Cast<ProfileItemInventory>(ProfileSystem.m_profileUser.getItemAllAry()));
 		using (List<ProfileItemInventory>.Enumerator enumerator = itemAllAry.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -350,10 +349,10 @@ public class HoldItemListMain
 		this._tabEquip = new ButtonBase(this._mc.getChildByTree("tabBaseMc.tab2Btn"), new ZnCallback.ButtonCallback(this._cbTabEquip), null, null, null);
 		this._tabImportant = new ButtonBase(this._mc.getChildByTree("tabBaseMc.tab3Btn"), new ZnCallback.ButtonCallback(this._cbTabImportant), null, null, null);
 		this._tabRankup = new ButtonBase(this._mc.getChildByTree("tabBaseMc.tab4Btn"), new ZnCallback.ButtonCallback(this._cbTabRankup), null, null, null);
-		ButtonManager.getInstance().addButton(this._tabItem, ButtonManager.ButtonEffectType.NONEWITHSND_DECIDE, false);
-		ButtonManager.getInstance().addButton(this._tabEquip, ButtonManager.ButtonEffectType.NONEWITHSND_DECIDE, false);
-		ButtonManager.getInstance().addButton(this._tabImportant, ButtonManager.ButtonEffectType.NONEWITHSND_DECIDE, false);
-		ButtonManager.getInstance().addButton(this._tabRankup, ButtonManager.ButtonEffectType.NONEWITHSND_DECIDE, false);
+		ButtonManager.getInstance().addButton(this._tabItem);
+		ButtonManager.getInstance().addButton(this._tabEquip);
+		ButtonManager.getInstance().addButton(this._tabImportant);
+		ButtonManager.getInstance().addButton(this._tabRankup);
 		this._closeBtn = ButtonManager.getInstance().createButton(this._mc.getChildByTree("titleBarMc.backBtn") as MovieClip, new ZnCallback.ButtonCallback(this._cbCloseButton), null, null);
 		TextControl.setIdText(this._mc.getChildByTree("titleBarMc.backBtn.textMc.textDt"), 3, false, true);
 		TextControl.setIdText(this._mc.getChildByTree("titleBarMc.titleMc.textDt"), 1828, false, true);

@@ -170,7 +170,7 @@ public class HomeMenuProcess : ProcessBase
 			};
 			// The monster swf files of the current party are appended to the fixed preload list.
 			List<string> list = new List<string>(array);
-			string[] monsterSwfPathAry = MonsterCommon.getMonsterSwfPathAry(ProfileSystem.m_profileUser.m_aPartyMonster, true);
+			string[] monsterSwfPathAry = (string[])MonsterCommon.getMonsterSwfPathAry(ProfileSystem.m_profileUser.m_aPartyMonster, true).ToArray(typeof(string));
 			string[] array2 = monsterSwfPathAry;
 			for (int i = 0; i < array2.Length; i++)
 			{
@@ -696,7 +696,7 @@ public class HomeMenuProcess : ProcessBase
 		AsSoundManager.getInstance().loadBgmResource(3);
 		AsSoundManager.getInstance().loadSeResource(34, false);
 		AsSoundManager.getInstance().loadSeResource(35, false);
-		int[] soundResourceList = ParadeBriefing.getSoundResourceList();
+		int[] soundResourceList = ParadeBriefing.getSoundResourceList().ToArray();
 		int[] array = soundResourceList;
 		for (int i = 0; i < array.Length; i++)
 		{

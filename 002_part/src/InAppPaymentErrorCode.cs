@@ -35,6 +35,16 @@ public static class InAppPaymentErrorCode {
 	//! アイテムのストアでの消化失敗.
 	public const int ERROR_CODE_CONSUME_STORE_ERROR				= 501;
 	
+	//! 画面側の呼び名.
+	public const int Success			= SUCCEEDED;
+	public const int Cancel				= ERROR_CODE_PURCHASE_USER_CANCEL;
+	public const int StoreCancel		= ERROR_CODE_PURCHASE_STORE_ERROR;
+	public const int OverLimit			= ERROR_CODE_PURCHASE_LIMIT_OVER;			// 限度額を超えている
+	public const int Unspurchase		= ERROR_CODE_PURCHASE_TRANSACTION_DEFFERED;	// 未購入
+	public const int AlreadyBought		= ERROR_CODE_PURCHASE_ALREADY_PURCHASING;	// 処理中の決済
+	public const int NoLimit			= ERROR_CODE_PURCHASE_AGE_OVER;				// この端末では決済不可
+	public const int PurchaseError		= ERROR_CODE_GET_ITEM_INFOS_ERROR;			// 購入不能(初期化からやり直す)
+	
 	//! 通信エラーと被ることはないのでオフセット.
 	public const int ERROR_CODE_INFLATE							= 1000000;
 	

@@ -585,7 +585,7 @@ public class ItemMenuFittingEquip
             if (_selectIdx == i) { continue; }
             //押されたクリップがどれか判別
             MovieClip mons = _aMonsterMc[i] as MovieClip;
-            AsPoint p = Mouse.stagePos();
+            AsPoint p = InputManager.getInstance().getPoint();
             if (AScomp.hitTestPoint(mons, p.x, p.y) == true)
             {
                 AsSoundManager.getInstance().playSe(17);

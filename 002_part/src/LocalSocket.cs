@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using SocketIO;
-using JalnetroLibrary;
 
 /// <summary>
 /// Offline socket: SendParam encodes a message and passes it straight to the handler registered for

@@ -2,7 +2,6 @@ using pumpkin.events;
 using pumpkin.display;
 using System.Collections;
 using System;
-using Jewel;
 using pumpkin.geom;
 
 /// <summary>

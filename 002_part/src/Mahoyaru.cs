@@ -129,7 +129,7 @@ public class SkillMahoyaru : global::SkillBase {
 	{
 		// Rounds half of the caster's current MP up, e.g. 7 MP gives 4 and 1 MP gives 1; only 0 MP
 		// gives 0.
-		return Bridge.Utils.AScomp.toInt(Mathf.Ceil(_mons.m_status.m_mp / 2.0f)); // 消費量が合う方向で
+		return AScomp.toInt(Mathf.Ceil(_mons.m_status.m_mp / 2.0f)); // 消費量が合う方向で
 	}
 }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using pumpkin.display;
 using pumpkin.events;
-using zutil.wwwloader.text;
 using UnityEngine;
 using System.Collections.Generic;
 

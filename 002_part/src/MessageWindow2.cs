@@ -1,7 +1,6 @@
 using pumpkin.display;
 using System;
 using System.Collections;
-using Jewel;
 using pumpkin.text;
 using pumpkin.events;
 using pumpkin.geom;

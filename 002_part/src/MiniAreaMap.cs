@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Generic.MonoExt;
-using System.Collections.MonoExt;
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;

@@ -1,5 +1,3 @@
-using System.Collections.Generic.MonoExt;
-using System.Collections.MonoExt;
 using UnityEngine;
 using pumpkin.display;
 

@@ -14,6 +14,8 @@ public class MonsterCommon {
 	public const int DIVISION_ENEMY = 1;
 	public const int DIVISION_CARRIAGE = 2;
 	public const int DIVISION_MAX = 3;
+	//! 対戦の相手側 (敵と同じ側)
+	public const int DIVISION_PLAYER2 = DIVISION_ENEMY;
 	
 	public const string LABEL_STOP = "stop";
 	public const string LABEL_STAY = "stay";
@@ -105,6 +107,26 @@ public class MonsterCommon {
 	/// </summary>
 	public readonly static ArrayList A_NUM_TRAIT_SLOT = new ArrayList(new int[]{1, 1, 2, 2, 3, 3, 4, 4, 4});  // SKILL_TYPE_TOKUSEI
 	
+	// 系統 (ConstDefine.MONS_TRIBE_* の番号)
+	public enum Tribe {
+		AMORPHA	= ConstDefine.MONS_TRIBE_SLIME,
+		DRAGON	= ConstDefine.MONS_TRIBE_DRAGON,
+		NATURE	= ConstDefine.MONS_TRIBE_NATURE,
+		BEAST	= ConstDefine.MONS_TRIBE_BEAST,
+		SPIRIT	= ConstDefine.MONS_TRIBE_MATERIAL,
+		DEMON	= ConstDefine.MONS_TRIBE_DEMON,
+		UNDEAD	= ConstDefine.MONS_TRIBE_ZOMBIE,
+		BIRD	= ConstDefine.MONS_TRIBE_OTHER,
+	}
+
+	// 体型 (A_TACTICAL_FORM_MSG_ID の順)
+	public enum TACTICAL_FORM {
+		GROUND	= 0,	// 地上
+		SKY		= 1,	// 空中
+		REMOTE	= 2,	// 遠隔
+		HUGE	= 3,	// 大型
+	}
+
 	// 体型別の名前
 	public readonly static int[] A_TACTICAL_FORM_MSG_ID = new int[]{72, 73,
 	                                                                74, 75};

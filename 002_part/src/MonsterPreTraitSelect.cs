@@ -98,7 +98,7 @@ public class MonsterPreTraitSelect : MonsterSelectBase
             if (!this._aFixTrait.Contains((object)current.m_id) || current.m_type == 1)
                 aMaleTrait.Add((object)current);
         }
-        InputManager.getInstance().addMouseCallback((DisplayObject)this, 1, (string)null, (string)null, new InputManager.InputCallbackFunc(this._cbMouseUp), new InputManager.InputCallbackFunc(this._cbMouseDown), 0);
+        InputManager.getInstance().addMouseCallback((DisplayObject)this, 1, null, null, new InputManager.InputCallbackFunc(this._cbMouseUp), new InputManager.InputCallbackFunc(this._cbMouseDown), 0);
         MovieClip mc = ResourceManager.getInstance().createResource("skillSelectMc", AScomp.toString(MonsterCoupleProcess.getRegistFileNameArray()[0]));
         this.construct(parent, mc, aFemaleTrait, aMaleTrait, num1, cbWarning);
     }

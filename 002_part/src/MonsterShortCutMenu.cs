@@ -217,6 +217,17 @@ public class MonsterShortCutMenu
 	/// <param name="cbResult">Cb result.</param>
 	/// <param name="bEnableSe">If set to <c>true</c> b enable se.</param>
 	/// <param name="inputLevel">Input level.</param>
+	//! 長押しで開くもの (結果の SELECT_*)
+	public enum OpenKind
+	{
+		STATUS = SELECT_MONSTER,
+	}
+
+	public void	open(DisplayObjectContainer parent,ZnCallback.IntCallback cbResult,bool bEnableSe,OpenKind kind)
+	{
+		open(parent, cbResult, bEnableSe);
+	}
+
 	public void	open(DisplayObjectContainer parent,ZnCallback.IntCallback cbResult,bool bEnableSe=true,int inputLevel=1)
 	{
 		if (!_bEnable)return;

@@ -2618,8 +2618,8 @@ public class MonsterStatusWindow : WindowInStayOut
 
         MovieClip mc = _wndMc.getChildByTree("baseMc.rankUpMc") as MovieClip;
         MonsterStatusWindowTabRankup.MODE mode = _bRankupable
-                ?    MonsterStatusWindowTabRankup.MODE.ENABLE
-                :    MonsterStatusWindowTabRankup.MODE.DISABLE;
+                ?    MonsterStatusWindowTabRankup.MODE.RANKUPABLE
+                :    MonsterStatusWindowTabRankup.MODE.VIEW;
                 
         this._tabRankup 
             = new MonsterStatusWindowTabRankup(

@@ -259,7 +259,7 @@ public class MonsterStatusWindowTabRankup
 	
 		// Each message fills the status slot with the same index, so there must be no more
 		// messages than slots. There are at most three here.
-		foreach(var p in aMsg.Select((v, i) => new kp<string, int>(v, i)))
+		foreach(var p in aMsg.Select((v, i) => new { msg = v, index = i }))
 		{
 			MovieClip mc = _aStatusUpInfoMc[p.index];
 			TextControl.setText(mc.getChildByName("textDt"), p.msg, false, true);

@@ -44,7 +44,7 @@ public class MonsterStatusWindowTabRankupItemSet
 			
 			int ownedNum = (ownedItem == null) ? 0 : ownedItem.m_num;
 			// Slot names start at 1, so the item at index 0 goes in rankUpItem1.
-			return new kq<RankupItemInfo, int, int>(needItem, ownedNum, i + 1);
+			return new { needItemInfo = needItem, ownedNum = ownedNum, index = i + 1 };
 		})
 		.ToList()
 		.ForEach(p => {

@@ -6,7 +6,7 @@ using pumpkin.geom;
 /// <summary>
 /// 利用停止ユーザーへの通知
 /// </summary>
-public class NetErrorBannedUserDialog : WindowInterface
+public class NetErrorBannedUserDialog : WindowInStayOut
 {
     private Sprite _dispLayer;
     private CharaWnd _charWnd;

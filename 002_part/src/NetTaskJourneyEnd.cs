@@ -1,6 +1,5 @@
 using System.Collections;
 using ServerProtocol;
-using RuntimeCrypt;
 
 
 /// <summary>

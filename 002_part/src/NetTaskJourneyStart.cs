@@ -1,5 +1,4 @@
 using ServerProtocol;
-using RuntimeCrypt;
 
 
 /// <summary>

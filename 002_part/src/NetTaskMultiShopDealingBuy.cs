@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the id and count of the selected multi-shop entry and applies the returned item count and

@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the selected item's category, item category, id and count as a sale and applies the

@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends no parameters; on success only the shared reply handling runs.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 using System.Text.RegularExpressions;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using ZnCallback;
+using static ZnCallback;
 
 public class NetTaskNativeSessionUpdate : NetTask
 {

@@ -1,5 +1,5 @@
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends an event hash and value, then reconciles the monster list, quests, passengers and items

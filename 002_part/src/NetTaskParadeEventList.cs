@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Fetches the event list; the current and upcoming lists are handed to the banner info before the

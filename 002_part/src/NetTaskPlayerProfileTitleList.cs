@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// The userId argument is neither stored nor sent; the request has no parameters.

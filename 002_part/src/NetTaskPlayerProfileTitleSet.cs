@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// The title id is sent and also kept so it can be put back into the reply.

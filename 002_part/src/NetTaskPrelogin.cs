@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// First login step: stores system status, waiting time, session id, native token and first

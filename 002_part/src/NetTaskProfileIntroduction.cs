@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the introduction text; the reply only goes through the shared handling.

@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the store receipt, signature, sync flag and bridge transaction id to finish a gem

@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Announces a gem purchase with item, currency and amounts; developerPayload defaults to null and

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the monster's unique id and the items used, each as a category, id and count table.

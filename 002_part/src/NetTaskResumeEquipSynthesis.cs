@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Resumes an interrupted equipment synthesis; the request carries no parameters.

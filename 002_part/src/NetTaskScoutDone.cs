@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the scout id and the items used, each as a category, id and count table.

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Fetches the scout list with no parameters.

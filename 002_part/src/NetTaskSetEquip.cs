@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Equip change is applied locally only after the server confirms, using the ids kept from the

@@ -1,5 +1,5 @@
 using System;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Renames a monster; the local nickname changes only when the server's result flag is false.

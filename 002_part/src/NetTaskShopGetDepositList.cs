@@ -1,4 +1,4 @@
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Requests the deposit list with no parameters, and release is not overridden here.

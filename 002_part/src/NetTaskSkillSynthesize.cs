@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Linq;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sends the base, instructor and supporter ids with the client-side success chance and buff

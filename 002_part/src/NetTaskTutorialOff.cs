@@ -1,4 +1,3 @@
-using Network;
 
 // チュートリアル終了
 public class NetTaskTutorialOff : NetTask

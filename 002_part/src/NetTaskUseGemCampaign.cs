@@ -1,5 +1,3 @@
-using Network;
-using ZnNET.Adventure;
 
 // ジェム消費キャンペーン情報要求
 public class NetTaskUseGemCampaign : NetTask

@@ -1,5 +1,3 @@
-using Network;
-using ZnNET.Adventure;
 
 // ジェム消費キャンペーン報酬受け取り
 public class NetTaskUseGemCampaignReceive : NetTask

@@ -1,5 +1,4 @@
 using System.Collections;
-using Network;
 
 // もぐもぐ栽培
 public class NetTaskUseSeed : NetTask

@@ -1,4 +1,3 @@
-using Network;
 
 /// <summary>
 /// ネット：VIP特典品購入

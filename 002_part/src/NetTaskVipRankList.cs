@@ -1,4 +1,3 @@
-using Network;
 
 /// <summary>
 /// ネット: VIP設定一覧要求

@@ -1,4 +1,3 @@
-using Network;
 
 /// <summary>
 /// ネット: VIP称号報酬受け取り

@@ -1,5 +1,4 @@
 using System.Collections;
-using Network;
 
 /// <summary>
 /// ネットタスク：翼移動

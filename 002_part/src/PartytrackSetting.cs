@@ -1,5 +1,4 @@
 using UnityEngine;
-using partytrack;
 
 /// <summary>
 /// partytrackの挙動設定

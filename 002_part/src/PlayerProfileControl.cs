@@ -499,7 +499,7 @@ public class PlayerProfileControl : Sprite
 	}
 	
 	private string m_characterIconFilePath
-	{ get { return CharacterIconTable.get_m_characterBigIconPath(); } }
+	{ get { return CharacterIconTable.m_characterBigIconPath; } }
 
 	/// <summary>
 	/// Called whenever a sub-screen returns: it resets the main buttons so the last pressed id does

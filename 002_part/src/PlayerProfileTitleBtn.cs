@@ -1,6 +1,6 @@
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 //==============================================================
 /* 選択用のボタンクラス */

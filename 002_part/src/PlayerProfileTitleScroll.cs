@@ -30,7 +30,7 @@ public class PlayerProfileTitleScroll : ScrollViewBase
         _selectTitle = selectTitle;
         _oldSelectTitle = null;
 
-        construct(_mc.getChildByTree("playerTitleSelectMc.listMc") as MovieClip, cbItemTouch);
+        construct(_mc.getChildByTree("playerTitleSelectMc.listMc") as MovieClip, cbItemTouch, null, null);
     }
 
     //解放

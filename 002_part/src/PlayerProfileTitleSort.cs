@@ -2,7 +2,7 @@ using pumpkin.display;
 using System.Collections;
 using System.Collections.Generic;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Small window to pick the sort order. m_selectId stays -1 if nothing is chosen.

@@ -9,6 +9,17 @@ using Sp = pumpkin.display.Sprite;
 
 public class ProcessMain : EventDispatcherSpr
 {
+	//! 戦闘の処理IDと、戦闘のあとのスカウトの処理ID
+	public const int PROCESS_ID_BATTLE = ProcessDefineList.BATTLE;
+	public const int PROCESS_ID_SCOUT = ProcessDefineList.SCOUTRESUME;
+	//! エリアマップへ移るときの処理ID
+	public const int MENU_MODE_ID_AREA_MAP = ProcessDefineList.AREA_SELECT;
+	//! 描画レイヤーの番号 (getPriority に渡す)
+	public enum PR_KIND
+	{
+		SELECT_USE_ITEM1 = 3,
+	}
+
 	//! ルートのムービークリップ
 	private MovieClip _rootMc;
 	//! 優先度コントローラ(処理の優先度付け、スタック的な動作)
@@ -849,11 +860,11 @@ public class ProcessMain : EventDispatcherSpr
 	//! バトルオプション画面関連
 	protected void _onStartOpenBattleOptionWnd(AppEvent cevent)
 	{
-		this.dispatchEvent( new AppEvent(AppEvent.APPEVENT_BATTLE_OPTION_WND_START_OPEN) );
+		this.dispatchEvent( new AppEvent(AppEvent.BATTLE_OPTION_WND_START_OPEN) );
 	}
 	protected void _onEndCloseBattleOptionWnd(AppEvent cevent)
 	{
-		this.dispatchEvent( new AppEvent(AppEvent.APPEVENT_BATTLE_OPTION_WND_END_CLOSE) );
+		this.dispatchEvent( new AppEvent(AppEvent.BATTLE_OPTION_WND_END_CLOSE) );
 	}
 
 	/// <summary>

@@ -6,6 +6,22 @@ using System.Collections.Generic;
 /// </summary>
 public class ProfileItem
 {
+	// カテゴリ(ConstDefine.ITEM_CATEGORY_* と同じ値)
+	public const int CATEGORY_CONSUMED		= ConstDefine.ITEM_CATEGORY_CONSUME;
+	public const int CATEGORY_CART			= ConstDefine.ITEM_CATEGORY_CARRIAGE;
+	public const int CATEGORY_SEED			= ConstDefine.ITEM_CATEGORY_SEED;
+	public const int CATEGORY_MEAT			= ConstDefine.ITEM_CATEGORY_MEAT;
+	public const int CATEGORY_VITURL_SYNTHE	= ConstDefine.ITEM_CATEGORY_VIRTUAL;
+	public const int CATEGORY_IMPORTANT		= ConstDefine.ITEM_CATEGORY_IMPORTANT;
+	public const int CATEGORY_EQUIP			= ConstDefine.ITEM_CATEGORY_EQUIP;
+	public const int CATEGORY_RANKUP		= ConstDefine.ITEM_CATEGORY_RANKUP;
+	public const int CATEGORY_KEY			= ConstDefine.ITEM_CATEGORY_KEY;
+	public const int CATEGORY_TICKET		= ConstDefine.ITEM_CATEGORY_TICKET;
+	public enum Category
+	{
+		Treasure = ConstDefine.ITEM_CATEGORY_VIRTUAL,	// すてきなおもちゃ(宝箱は仮想アイテム)
+	}
+
 	/// <summary>
 	/// Indexed by category, covering only categories 0 to 4.
 	/// </summary>

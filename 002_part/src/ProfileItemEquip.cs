@@ -58,7 +58,7 @@ public class ProfileItemEquip : ProfileItemData
 	public bool m_bEquipRuleSexIsMale
 	{
 		// True whenever male is in the list, even if other sexes are listed too.
-		get{ return _aEquipRuleSex.Contains(ProfileMonsterSpeciesData.SEX_MALE); }
+		get{ return _aEquipRuleSex.Contains(ConstDefine.SEX_MALE); }
 	}
 
 

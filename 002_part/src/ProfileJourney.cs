@@ -7,6 +7,27 @@ using UnityEngine;
 */
 public class ProfileJourney
 {
+	// エンカウント時の陣形(ProfileJourneyGroup.m_encountFormation の値)
+	public static class encount_formation_type
+	{
+		public const int RANDOM					= 0;
+		public const int HORIZONTAL				= 1;
+		public const int VERTICAL				= 2;
+		public const int TILT_STRAIGHT			= 3;
+		public const int TILT					= 4;
+		public const int BOX					= 5;
+		public const int SLIME					= 6;
+		public const int CIRCLE					= 7;
+		public const int CROSS					= 8;
+		public const int ARROW					= 9;
+		public const int DIAMOND				= 10;
+		public const int HEART					= 11;
+		public const int SQUARE					= 12;
+		public const int VORTEX					= 13;
+		public const int WAVE					= 14;
+		public const int JOURNEY_GRID_FORMATION	= 15;
+	}
+
 	protected ArrayList _aArea;					// 1ダンジョン = N個のエリア
 	protected ProfileTreasureBox _treasureBox;	// 宝箱イベントを内包
 	

@@ -1,5 +1,5 @@
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 
 //================================================================================
 // リストのアイテムのボタンクラス

@@ -7,6 +7,12 @@ using pumpkin.geom;
 
 public class ProfileMonster : ProfileBase
 {
+	// memoryCheck の結果(NONE: 改ざんなし)
+	public enum memory_type
+	{
+		NONE = 0,
+	}
+
 	// ## 更新フラグ用 ##.
 	protected int _equipUniqueIdOrg = 0;
 	/// <summary>

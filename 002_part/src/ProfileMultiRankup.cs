@@ -1,4 +1,3 @@
-using AssemblyCSharp;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;

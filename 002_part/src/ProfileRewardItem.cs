@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using AssemblyCSharp;
 
 public class ProfileRewardItem
 {

@@ -1555,7 +1555,7 @@ public class ProfileUser : ProfileBase{
 		foreach( ProfileItemInventory inv in aItemAry )
 		{
 			var item = ProfileSystem.m_pItemDataManager.getItemObjectFromSpec( inv.m_spec ) as ProfileItemConsume;
-			if(item != null && item.m_consumeCategory == (int)eConsumeItemType.REBIRTH )
+			if(item != null && item.m_consumeCategory == ConstDefine.ITEM_CONSUME_CATEGORY_REVIVAL )
 				return true;
 		}
 

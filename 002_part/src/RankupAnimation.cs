@@ -25,7 +25,7 @@ public class RankupAnimation {
 	};
 
 	private const string _SYMBOL_NAME = "rankUpMovieMc";
-	private static readonly AsPoint _MESSAGE_WINDOW_POSITION = new AsPoint(CharaWnd.LARGE_R_CENTER_W.toFloat(), 568f);
+	private static readonly AsPoint _MESSAGE_WINDOW_POSITION = new AsPoint(CharaWnd.LARGE_R_CENTER_W, 568f);
 	private const string _LABEL_RANKUP_CAPTION = "rankUpCaption";
 
 	/// <summary>se定義。</summary>

@@ -469,6 +469,11 @@ public class ReviseHelperConditionRehoimi : ReviseHelperBase {
 /// </summary>
 public class CalcDamageSkill : CalcDamageBase {
 	/// <summary>
+	/// 反射の種類(SkillBase.reflectCheck)：全部を跳ね返すか、追加効果だけか
+	/// </summary>
+	public const int REF_TYPE_REFLECT = ConstDefine.SKILL_REFLECT_TYPE_ALL;
+	public const int REF_TYPE_EFFECT = ConstDefine.SKILL_REFLECT_TYPE_ADDITIONAL;
+	/// <summary>
 	/// 使用特技
 	/// </summary>
 	protected	SkillBase	_skill;

@@ -1,13 +1,11 @@
 using System;
 using System.Text.RegularExpressions;
-using Lunaria.Utils;
 
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
 using pumpkin.text;
 
-using ZnSetup;
 
 using CallbackFunc = ScrollViewBase.CallbackFunc;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using Lunaria.Utils;
 
 using pumpkin.display;
 using pumpkin.events;

@@ -1,4 +1,3 @@
-using Lunaria.Utils;
 
 using pumpkin.display;
 using pumpkin.events;

@@ -74,8 +74,8 @@ public class SkillAddCondition : SkillBase {
 		}
 		switch(_id) {
 		case 76:
-			if(targetMons.m_aiProf.m_aiCommand == (int)E_AI_COMMAND.SKILL_STRONG
-			   || targetMons.m_aiProf.m_aiCommand == (int)E_AI_COMMAND.FINAL_STRONG)
+			if(targetMons.m_aiProf.m_aiCommand == (int)AIConst.ECommand.SKILL_STRONG
+			   || targetMons.m_aiProf.m_aiCommand == (int)AIConst.ECommand.FINAL_STRONG)
 				ret.conditionValue = 0;
 			break;
 		case 17:

@@ -39,7 +39,7 @@ public class SkillMinagorosi : SkillDamageHp {
 		// A player-side caster aiming at a player-side monster may start only while some player
 		// monster is alive.
 		if (mons.m_bDivPlayer && target.m_bDivPlayer) {
-			ArrayList targetList = mons.m_manager.getAliveMonsters((int)BattleInfo.MONS_DIV.PLAYER);
+			ArrayList targetList = mons.m_manager.getAliveMonsters((int)ConstParameter.DIVISION.PLAYER);
 			if (targetList.Count == 0) {
 				return false;
 			}

@@ -6,7 +6,6 @@ using UnityEngine;
 
 using pumpkin.display;
 
-using Melrinor;
 
 /// <summary>
 /// Shows one icon and bonus text for each monster in m_dispMonsIdPerDic.

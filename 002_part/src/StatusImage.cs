@@ -164,7 +164,7 @@ public class StatusImage
 			if (_img != null) { _img.release(); }
 			_img		= null;
 			
-			_img		= new PngImageLoader(CharacterIconTable.get_m_characterBigIconPath() + charaIcon.m_fileName);
+			_img		= new PngImageLoader(CharacterIconTable.m_characterBigIconPath + charaIcon.m_fileName);
 			var dispObjContainer = _mc.getChildByName("iconNull") as DisplayObjectContainer;
 			dispObjContainer.addChild(_img);
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 internal class TaskDispatchEvent : AnimetionTask
 {

@@ -5,6 +5,13 @@ using System.Collections;
 /// </summary>
 public class TeamBoardMessage
 {
+	// systemType: the kinds TeamMemberBoardScrollList sizes as player rows (0, 2, 3) and as a
+	// system notice (1).
+	public const int SERV_TYPE_NO_MESSAGE = 0;
+	public const int SERV_TYPE_SYSTEM_INFORMATION = 1;
+	public const int SERV_TYPE_PLAYER_MAX2 = 2;
+	public const int SERV_TYPE_PLAYER_RECRUIT = 3;
+
 	/// <summary>
 	/// Gets or sets the index.
 	/// </summary>

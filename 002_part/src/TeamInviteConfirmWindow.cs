@@ -491,12 +491,12 @@ public class TeamInviteConfirmWindow : WindowInStayOut, ITeamWindowComponent
 		var okMc = _wndMc.getChildByTree( "baseMc.decideBtn" );
 		TextControl.setIdText( okMc.getChildByTree( "textMc.textDt" ), 2211, false, true );
 		_inviteBtn = new ButtonBase( okMc, _cbClickInviteBtn );
-		ButtonManager.getInstance().addButton( _inviteBtn, bAutoInput:false );
+		ButtonManager.getInstance().addButton( _inviteBtn, 0, false );
 
 		var backMc = _wndMc.getChildByTree( "baseMc.cancelBtn" );
 		TextControl.setIdText( backMc.getChildByTree( "textMc.textDt" ), 10, false, true );
 		_backBtn = new ButtonBase( backMc, _cbClickBackBtn );
-		ButtonManager.getInstance().addButton( _backBtn, bAutoInput:false );
+		ButtonManager.getInstance().addButton( _backBtn, 0, false );
 
 		// 端末の戻るキーへの対応
 		_backkey = new AndroidBackKey( this, 0 );

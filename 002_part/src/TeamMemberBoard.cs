@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using xl;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.swf;

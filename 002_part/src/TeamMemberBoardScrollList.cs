@@ -54,7 +54,7 @@ public class TeamMemberBoardScrollList : ScrollViewBase
 	/// <param name="baseMc">The base mc.</param>
 	/// <param name="inputLevel">入力レベル</param>
 	public TeamMemberBoardScrollList(DisplayObjectContainer baseMc, int inputLevel)
-		: base(baseMc, inputLevel: inputLevel)
+		: base(baseMc, null, null, null, inputLevel)
 	{
 		MovieClip maskMc = _baseMc.getChildByName("maskMc") as MovieClip;
 		maskMc.setMaskTextureFilterMode(UnityEngine.FilterMode.Bilinear);

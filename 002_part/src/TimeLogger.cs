@@ -3,6 +3,7 @@ using System.Text;
 using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Process-wide collector of timing logs, written out together with output().

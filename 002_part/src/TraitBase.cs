@@ -26,6 +26,9 @@ public class TraitBase : AbilityBase
 	/** ネガエリ */
 	public const int TRAIT_TYPE_NEGAERI = 6;
 
+	/** メタルボディのクラス(findTraitByClass 用) */
+	public const int CLASS_METAL_BODY = TRAIT_TYPE_METALBODY;
+
 	/** 行動完了で特性削除される */
 	protected const int _EXECUTE_TYPE_ALIVE = 0;
 

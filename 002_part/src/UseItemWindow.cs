@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
 using pumpkin.geom;
-using Melrinor;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.text;
-using Melrinor.Window;
 
 /// <summary>
 /// Window for choosing how many of one consumable item to use; the count always stays between 1 and

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Mix;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;

@@ -1,7 +1,6 @@
 using System;
 using pumpkin.display;
 using pumpkin.events;
-using Mix;
 
 /// <summary>
 /// VIP screen that pages through rank info, one page per rank, with pages numbered 1 to

@@ -1,0 +1,7 @@
+/// <summary>
+/// マウスカーソルの形。
+/// </summary>
+public enum AsMouseCursor
+{
+	ARROW = 0,
+}

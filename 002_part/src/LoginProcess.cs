@@ -1,0 +1,31 @@
+/// <summary>
+/// ログインプロセス
+/// Written from ProcessMain (LOGIN), NetTaskLogin and the title's account login: logs in with
+/// the session's token (and the mail address and password typed at the title, if any), then
+/// goes to the name input for a new game, else to the home screen.
+/// </summary>
+public class LoginProcess : ProcessBase {
+	private bool _bEnd;
+	private int _nextProcessId = ProcessDefineList.HOME_MENU;
+
+	public override int m_processId { get { return ProcessDefineList.LOGIN; } }
+	public override int m_nextProcessId { get { return _nextProcessId; } }
+
+	public LoginProcess() {
+		ProcessMain main = ProcessMain.getInstance();
+		NetMediator.getInstance().request(new NetTaskLogin(_cbRecieveLogin, NetManager.getInstance().m_nativeToken, main.m_inputMailAddress, main.m_inputPassword));
+	}
+
+	public override bool control() {
+		if (_bEnd) return false;
+		return base.control();
+	}
+
+	private void _cbRecieveLogin(NetResult res) {
+		// 入力されたアカウント情報は一度きり
+		ProcessMain.getInstance().m_inputMailAddress = null;
+		ProcessMain.getInstance().m_inputPassword = null;
+		_nextProcessId = ProfileSystem.m_profileUser.m_bNewGame ? ProcessDefineList.NAME_INPUT : ProcessDefineList.HOME_MENU;
+		_bEnd = true;
+	}
+}

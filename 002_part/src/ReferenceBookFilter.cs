@@ -1,0 +1,30 @@
+using System.Collections;
+using System.Collections.Generic;
+using pumpkin.display;
+
+/// <summary>
+/// 図鑑の絞り込み
+/// Written from its caller (the reference book's list, ListView2) and the sort window beside it
+/// (ReferenceBookSort): a single-choice window of the monster tribes (MonsterCommon's tribe
+/// names); the chosen tribe is the filter id, and getFilterTextId gives its name's message id. The window's title is not in the files.
+/// </summary>
+public class ReferenceBookFilter : WindowSelectSingleWindowBase {
+	private int _selectId;
+
+	public int m_selectId { get { return _selectId; } }
+
+	public ReferenceBookFilter(DisplayObjectContainer parent) {
+		_selectId = -1;
+		List<WindowSelectButtonBase> buttonList = new List<WindowSelectButtonBase>();
+		for (int tribe = 0; tribe < MonsterCommon.A_TRIBE_MSG_ID.Count; ++tribe) {
+			buttonList.Add(new WindowSelectButtonSelect(MonsterCommon.getTribeName(tribe), _cbSelect, tribe));
+		}
+		construct(parent, string.Empty, new ArrayList(), buttonList);
+	}
+
+	public static int getFilterTextId(int filterId) {
+		return (int)MonsterCommon.A_TRIBE_MSG_ID[filterId];
+	}
+
+	private void _cbSelect(int filterId) { _selectId = filterId; }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the display library "pumpkin" (pumpkin.display.MovieClip): a clip. One made from a
+// symbol (the art of which is not here) is a blank placeholder: asked for a child it does not have,
+// it adds a blank child of that name and keeps it (a TextField when the name is one the art gives
+// its text fields: ending in "Dt", or one of TEXT_NAMES; else a blank clip of its own), so lookups
+// by name or path go on.
+using pumpkin.swf;
+using pumpkin.text;
+
+namespace pumpkin.display
+{
+	public class MovieClip : MovieClipPlayer
+	{
+		public readonly string symbolName;
+
+		// "Dt" で終わらないテキストフィールドの名前 (呼び出し側がテキストとして扱うもの)
+		private static readonly string[] TEXT_NAMES = { "TextMc", "colon", "TextInput", "textInput" };
+
+		public MovieClip() {}
+
+		public MovieClip( string symbolName )
+		{
+			this.symbolName = symbolName;
+		}
+
+		public MovieClip( int totalFrames, FrameLabel[] labels ) : base( totalFrames, labels ) {}
+
+		// 描画の設定 (ここでは持つだけ)
+		public bool halfTexelShift;
+
+		public void setHalfTexelShift( bool value )
+		{
+			halfTexelShift = value;
+		}
+
+		public bool isPlaceholder
+		{
+			get { return symbolName != null; }
+		}
+
+		public MovieClip newInstance()
+		{
+			return ( symbolName != null ) ? new MovieClip( symbolName ) : new MovieClip( totalFrames, currentLabels );
+		}
+
+		public override DisplayObjectContainer getChildByName( string name )
+		{
+			DisplayObjectContainer child = _findChild( name );
+			if( child == null && isPlaceholder ) {
+				bool bText = name.EndsWith( "Dt" ) || System.Array.IndexOf( TEXT_NAMES, name ) >= 0;
+				child = bText ? (DisplayObjectContainer)new TextField() : new MovieClip( symbolName + "." + name );
+				child.name = name;
+				addChild( child );
+			}
+			return child;
+		}
+	}
+}
