@@ -163,7 +163,7 @@ public class AIBase2 : AIBase
 
 	protected bool doAttackCarriage()
 	{
-		_request.m_action = AIRequestData.REQUEST_ATTACK_CARRIAGE;
+		_request.setActionAttackCarriage();
 		return true;
 	}
 
@@ -320,7 +320,7 @@ public class AIBase2 : AIBase
 	}
 
 	// スキルが狙える相手
-	public ArrayList makeExternalDecisionSkillTarget(SkillBase skill)
+	public virtual ArrayList makeExternalDecisionSkillTarget(SkillBase skill)
 	{
 		return skill.searchBoundMonsterDivision();
 	}
@@ -329,7 +329,7 @@ public class AIBase2 : AIBase
 	/// Simulates the skill on each target and keeps the best result; a result that hits, kills,
 	/// heals or revives nobody is not worth the MP. On success the request holds the skill.
 	/// </summary>
-	public bool getExternalDecisionSkill(SkillBase skill, ArrayList targets)
+	public virtual bool getExternalDecisionSkill(SkillBase skill, ArrayList targets)
 	{
 		if (!_isUsableSkill(skill) || targets == null) return false;
 		SkillSimulationInfo best = null;
@@ -344,7 +344,7 @@ public class AIBase2 : AIBase
 		return true;
 	}
 
-	public bool getExternalDecisionSkillMulti(ArrayList skills, int category)
+	public virtual bool getExternalDecisionSkillMulti(ArrayList skills, int category)
 	{
 		SkillSimulationInfo best = null;
 		foreach (SkillBase skill in skills) {
@@ -369,9 +369,7 @@ public class AIBase2 : AIBase
 
 	protected void _setSkillRequest(SkillBase skill, int targetId)
 	{
-		_request.m_action = AIRequestData.REQUEST_SKILL;
-		_request.m_skill = skill;
-		_request.m_targetId = skill.m_bNeedSingleTarget ? targetId : -1;
+		_request.setActionSkill(skill.m_bNeedSingleTarget ? targetId : -1, skill);
 	}
 
 	// 単体スキルの対象を選び直す(見つからなければ -1)
@@ -383,7 +381,7 @@ public class AIBase2 : AIBase
 	}
 
 	// 通常攻撃の相手(外部判断用)
-	public BattleMonster getExternalDecisionAttack()
+	public virtual BattleMonster getExternalDecisionAttack()
 	{
 		ArrayList targets = _owner.m_manager.getAliveMonsters(_owner.m_rivalDivision);
 		BattleMonster target = selectAimedTargets(targets);

@@ -4,6 +4,11 @@ using UnityEngine;
 // 拠点プロフィール
 public class AreaCampProfile : ProfileBase
 {
+	// 出現条件 (下位2ビットの状態と、新しく見つかった印 4)
+	public const int CAMP_SHOW = 1;													// 見えている
+	public const int CAMP_OPENED = 2;												// 開いている
+	public const int CAMP_HISTORY = 4;												// 新しく見つかった
+
 	private int _id;														// 拠点Id
 	private string _name;													// 拠点名
 	private int _condition;													// 出現条件

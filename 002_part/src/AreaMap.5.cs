@@ -101,11 +101,11 @@ public partial class AreaMap : ProcessBase
 			mapInMode = IN_FADEONLY;
         } 
  		_step(53, true);
-        // _prevPhase is set to 10 so that, once the script ends, the SCE_TO_AREA end call resumes
+        // _prevPhase is set to 10 so that, once the script ends, the process-change end call resumes
         // from phase 10.
         _prevPhase = 10;
         _phase = PHASE_EVENT_SCRIPT;		// イベントスクリプト
-        _scriptEndCall = AreaProfile.SCE_TO_AREA;
+        _scriptEndCall = SCRIPTEND_CALL_PROCESS_CHANGE;
         return null;
    }
 
@@ -114,7 +114,7 @@ public partial class AreaMap : ProcessBase
 		// -1 means the boss has no given camp. The direct variant below sets that camp from the
 		// script instead.
 		_bossMoveCampId = -1;
-		_scriptEndCall = AreaProfile.SCE_TO_BOSS;
+		_scriptEndCall = SCRIPTEND_CALL_BOSS_BATTLE;
 		ProfileSystem.m_profileBattle.m_bNextParadeAccelerateForceOff = true;		// 次の行軍加速を強制オフ
 	    return null;
     }
@@ -122,7 +122,7 @@ public partial class AreaMap : ProcessBase
 	// ボス戦開始 クエストから直接
 	protected EventScriptReturnObject _cbAreaBossBattleDirect(ArrayList aParam){		// bossMoveCampId:boss出現場所指定
 		_bossMoveCampId = AScomp.toInt(aParam[0]);
-		_scriptEndCall = AreaProfile.SCE_TO_BOSS;
+		_scriptEndCall = SCRIPTEND_CALL_BOSS_BATTLE;
 		ProfileSystem.m_profileBattle.m_bNextParadeAccelerateForceOff = true;
 	    return null;
 	}
@@ -324,7 +324,7 @@ public partial class AreaMap : ProcessBase
 
 		_nextProcess = ProcessMake.PROCESS_ID_BATTLE_JOURNEY;
 
-		_scriptEndCall = AreaProfile.SCE_TO_AREA;
+		_scriptEndCall = SCRIPTEND_CALL_PROCESS_CHANGE;
 
 		ProfileSystem.m_profileBattle.m_bNextParadeAccelerateForceOff = true;		// 次の行軍加速を強制オフ
 	    return null;
@@ -543,7 +543,7 @@ public partial class AreaMap : ProcessBase
 
     private EventScriptReturnObject _cbAreaMapStartPhase(ArrayList aParam)
     {
-		_scriptEndCall = AreaProfile.SCE_END;
+		_scriptEndCall = SCRIPTEND_CALL_STARTPHASE;
 		return null;
     }
 
@@ -636,7 +636,7 @@ public partial class AreaMap : ProcessBase
  	// モンスター合成画面へ移動する 戻り先：町モード
     private EventScriptReturnObject _cbAreaMapChangeMonsterSynth(ArrayList aParam)
     {
-		_scriptEndCall = AreaProfile.SCE_TO_AREA;
+		_scriptEndCall = SCRIPTEND_CALL_PROCESS_CHANGE;
         _nextProcess = ProcessMake.PROCESS_ID_SYNTH_MAIN;
 	    return null;
     }
@@ -652,7 +652,7 @@ public partial class AreaMap : ProcessBase
 	// 街にはいる
     private EventScriptReturnObject _cbAreaMapTownIn(ArrayList aParam)
     {
-		_scriptEndCall = AreaProfile.SCE_TO_CTOWN;
+		_scriptEndCall = SCRIPTEND_CALL_TOWN_IN;
 		_bArribalMessage = false;
 		return null;
     }
@@ -678,9 +678,9 @@ public partial class AreaMap : ProcessBase
     private EventScriptReturnObject _cbAreaMapWingMove(ArrayList aParam)
     {
 		_scriptWingMove = AScomp.toInt(aParam[0]);
-		_scriptEndCall = AreaProfile.SCE_TO_MOVE;
+		_scriptEndCall = SCRIPTEND_CALL_WING_MOVE;
 		
-		_scriptWingMoveEffect = AreaProfile.WARP_INIT_WING;
+		_scriptWingMoveEffect = SCRIPT_WINGMOVE_EFFECT_NORMAL;
 		return null;
     }
 
@@ -688,9 +688,9 @@ public partial class AreaMap : ProcessBase
     private EventScriptReturnObject _cbAreaMapPortalMove(ArrayList aParam)
     {
 		_scriptWingMove = AScomp.toInt(aParam[0]);
-		_scriptEndCall = AreaProfile.SCE_TO_MOVE;
+		_scriptEndCall = SCRIPTEND_CALL_WING_MOVE;
 
-		_scriptWingMoveEffect = AreaProfile.WARP_INIT_MOUNTAIN;
+		_scriptWingMoveEffect = SCRIPT_WINGMOVE_EFFECT_GOTO;
 		return null;
     }
 
@@ -698,13 +698,13 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbAreaMapChangeCamp(ArrayList aParam)
 	{
 		_scriptWingMove = AScomp.toInt(aParam[0]);
-		_scriptEndCall = AreaProfile.SCE_TO_MOVE;
+		_scriptEndCall = SCRIPTEND_CALL_WING_MOVE;
 		// 1 makes the move a walk. Any other value skips the effect and places the map at the
 		// target camp at once.
 		if (AScomp.toInt(aParam[1]) == 1) {
-			_scriptWingMoveEffect = AreaProfile.WARP_INIT_WALK;
+			_scriptWingMoveEffect = SCRIPT_WINGMOVE_EFFECT_MOVE;
 		} else {
-			_scriptWingMoveEffect = AreaProfile.WARP_INIT_NONE;
+			_scriptWingMoveEffect = SCRIPT_WINGMOVE_EFFECT_NONE;
 			
 			PlaceSpec spec = PlaceSpec.getSpecFromId(_scriptWingMove);
 			AreaCamp camp = _getAreaIconAsIdType((int)spec.baseId, AreaIcon.ID_CAMP) as AreaCamp;
@@ -866,7 +866,7 @@ public partial class AreaMap : ProcessBase
 	// 道場へ行かないで帰る
     private EventScriptReturnObject _cbAreaMapDojoCancel(ArrayList aParam)
     {
-		_scriptEndCall = AreaProfile.SCE_END;
+		_scriptEndCall = SCRIPTEND_CALL_STARTPHASE;
 		return null;
     }
 

@@ -163,7 +163,7 @@ public partial class AreaMap : ProcessBase
 		case PHASE_NEWROAD:
 			AreaCampProfile profile;
 			for( int i=0; i<_areaProfile.m_aCamp.Count; i++ ) {
-				profile = _areaProfile.m_aCamp[i];
+				profile = _areaProfile.m_aCamp[i] as AreaCampProfile;
 				if( _field.getNewRoadIds( profile.m_id ).Count > 0 ) {
 					_forcusMoveIconNext( _getAreaIconAsIdType( profile.m_id , AreaBaseProfile.ICON_TYPE_CAMP ), start );
 					break;	// 高速化のためbreakするようにしておく
@@ -248,7 +248,7 @@ public partial class AreaMap : ProcessBase
 
 		AreaCampProfile profile;
 		for( int i=0; i<_areaProfile.m_aCamp.Count; i++ ) {
-			profile = _areaProfile.m_aCamp[i];
+			profile = _areaProfile.m_aCamp[i] as AreaCampProfile;
 			if( ( profile.m_condition & 4 ) != 0 ) {
 				return PHASE_NEWROAD;
 			}

@@ -2235,8 +2235,8 @@ public class BattleBase : ProcessBase
         // is returned.
         if (profMons == null)
         {
-            string log = Printf.printf(MessageManager.getInstance().getMessage(448));
-            _cbMessage(new AppEvent("APPEVENT_MESSAGE", log));
+            string noCallLog = Printf.printf(MessageManager.getInstance().getMessage(448));
+            _cbMessage(new AppEvent("APPEVENT_MESSAGE", noCallLog));
             return null;
         }
 

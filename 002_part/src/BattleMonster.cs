@@ -1446,7 +1446,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 	/// tutorial clamp, then trait hits, then zero-miss, then HP/MP changes, conditions, knockback,
 	/// the damage motion and finally the death check.
 	/// </summary>
-	public virtual bool addDamage(BattleMonster fromMons, DamageInfo dmg, int tension, bool bFlash, bool bKnockback, int hierarchy, int numCombo = 1, bool bMessage = true, bool bNormal = false, bool bZeroMiss = false, bool bDisableHomete = false) {
+	public virtual bool addDamage(BattleMonster fromMons, DamageInfo dmg, int tension, bool bFlash = false, bool bKnockback = false, int hierarchy = -1, int numCombo = 1, bool bMessage = true, bool bNormal = false, bool bZeroMiss = false, bool bDisableHomete = false) {
 		if ( !_addDamageCheck(dmg) ) {
 			return false;
 		}

@@ -11,6 +11,7 @@ public class BattleParadeBase : BattleBase
     protected const int ID_CAPTION_QUEST_RUNAWAY = 1;
     protected const int ID_CAPTION_WAVE_MESSAGE = 2;
     protected const int ID_BATTLE_FORMATION = 3;
+    protected const int BTN_OUT_ANIM = 0;       // 次へボタン(リザルトへ)
 
     protected const int _START_PHASE_NONE = 0;
     protected const int _START_PHASE_PRE_STAGE_IN = 2;
@@ -155,7 +156,7 @@ public class BattleParadeBase : BattleBase
 
     protected virtual void _cbNetworkReceive(NetResult res)
     {
-        _setStep(_STEP_READY);
+        _setStep(STEP_LOADING);
     }
 
     protected override void _load()
@@ -452,7 +453,7 @@ public class BattleParadeBase : BattleBase
         if (!EventScriptManager.getInstance().isExecute())
         {
             _setStartPhase(_START_PHASE_NONE);
-            _setStep(_STEP_EXEC);
+            _setStep(STEP_EXEC);
         }
     }
 
@@ -466,7 +467,7 @@ public class BattleParadeBase : BattleBase
         if (!EventScriptManager.getInstance().isExecute())
         {
             _setStartPhase(_START_PHASE_NONE);
-            _setStep(_STEP_EXEC);
+            _setStep(STEP_EXEC);
         }
     }
     
@@ -529,7 +530,7 @@ public class BattleParadeBase : BattleBase
             if (result != -1)
             {
                 _battleParam.m_resultFlag = result;
-                _setStep(_STEP_GAME_END);
+                _setStep(STEP_GAME_END);
             }
         }
     }
@@ -599,11 +600,11 @@ public class BattleParadeBase : BattleBase
 
     private void _cbRetire()
     {
-        if (_phase == _STEP_EXEC)
+        if (_phase == STEP_EXEC)
         {
             // 2 is the retire flag. Retiring is only accepted while the stage is executing.
             _battleParam.m_resultFlag = 2;
-            _setStep(_STEP_GAME_END);
+            _setStep(STEP_GAME_END);
         }
     }
     
@@ -962,7 +963,7 @@ public class BattleParadeBase : BattleBase
 
     protected virtual void _setGameEndStep()
     {
-        _setStep(_STEP_RESULT);
+        _setStep(STEP_RESULT);
     }
     
     protected override void _stepResumeEnd()
@@ -975,7 +976,7 @@ public class BattleParadeBase : BattleBase
         if (_bNetResultFinished)
         {
             ProcessMain.getInstance().wipeIn(Config.DEFAULT_WIPE_FRAME);
-            _setStep(_STEP_RESULT);
+            _setStep(STEP_RESULT);
         }
     }
 
@@ -1049,7 +1050,7 @@ public class BattleParadeBase : BattleBase
 
         if (!_result.Control())
         {
-            _setStep(_STEP_CLOSE);
+            _setStep(STEP_CLOSE);
         }
     }
 
@@ -1099,7 +1100,7 @@ public class BattleParadeBase : BattleBase
     {
         if(!EventScriptManager.getInstance().isExecute())
         {
-            _setStep(_STEP_DONE);
+            _setStep(STEP_DONE);
         }
     }
 

@@ -104,17 +104,7 @@ public interface IMonsterSynthesizeAutoSelectExtractor
 	IEnumerable<ProfileMonster> extractor( IEnumerable<ProfileMonster> enumerable );
 }
 
-/// <summary>
-/// Resume data round trip; convert reads back a Hashtable produced by convertToResumeData.
-/// </summary>
-public interface IMultiBattleResumeData
-{
-	MultiBattleResumeDataKey m_resumeDatakey { get; }
 
-	Hashtable convertToResumeData();
-
-	void convert( Hashtable data );
-}
 
 #region IMultiLobbyRoomMonsterDetailView
 public interface IMultiLobbyRoomMonsterDetailView
@@ -148,20 +138,7 @@ public interface IMultiShopObservable<T>
 }
 #endregion
 
-public interface IMultiUI
-{
-	void release();
 
-	void control();
-
-	bool onEvent( MultiUIEvent.IMultiUIEvent e );
-
-	void fireEvent( MultiUIEvent.IMultiUIEvent e );
-
-	bool m_bInitialized { get; }
-
-	bool m_bEnabled { get; set; }
-}
 
 #region INewsWindow
 public interface INewsWindow

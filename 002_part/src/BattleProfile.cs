@@ -114,6 +114,11 @@ public class BattleSpeedParam
 /// </summary>
 public class ProfileBattle
 {
+	// ProfileSystem.m_resumeType：中断からの再開の種類(0 は再開なし)
+	public static class RESUME_TYPE {
+		public const int NONE = 0;
+	}
+
 	protected bool _bPvp;						// 広域戦闘かどうか
 	protected int _speed;						// 戦闘アニメーションの早さ設定
     protected BattleSpeedParam _speedParam;		// 戦闘速度パラメータ

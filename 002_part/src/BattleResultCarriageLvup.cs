@@ -187,7 +187,7 @@ public class BattleResultCarriageLvup : MovieClip
 	
 	//----------------------------------------------
 	public void release(){
-		((_lvupMc.getChildByName("exp_pos") as DisplayObjectContainer).removeChild(_addExpMc));
+		(_lvupMc.getChildByName("exp_pos") as DisplayObjectContainer).removeChild(_addExpMc);
 		if(_numExp != null){ _numExp.ResetAnimation(); }
 		if(_numLevel != null){ _numLevel.ResetAnimation(); }
 		if(_directEventTicket != null){ _directEventTicket.release(); }

@@ -15,8 +15,6 @@ public class BattleRingStrategy
 	protected const float _SELECT_RADIUS = 24f;		// これより中心に近いと選ばない
 
 	protected MovieClip _ringMc;
-	protected DisplayObjectContainer _sprMenu;
-	protected DisplayObjectContainer _sprField;
 	protected ZnCallback.BoolCallback _cbPause;
 	protected bool _bEnabled = true;
 	protected bool _bPaused;
@@ -26,8 +24,6 @@ public class BattleRingStrategy
 	public BattleRingStrategy(MovieClip baseMc, DisplayObjectContainer sprMenu, DisplayObjectContainer sprBack, DisplayObjectContainer sprField, ZnCallback.BoolCallback cbPause)
 	{
 		_ringMc = baseMc;
-		_sprMenu = sprMenu;
-		_sprField = sprField;
 		_cbPause = cbPause;
 	}
 

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Bullet that flies in a straight line. The flight takes the distance times frameCf frames (at
-/// least frameMin), divided by speedMul; the end point is followed as it moves.
+/// Bullet that flies in a straight line at frameCf pixels a frame, times speedMul: the flight
+/// takes the distance divided by that speed in frames, at least frameMin. The end point is
+/// followed as it moves.
 /// </summary>
 public class BulletAlgoStraight : BulletAlgo
 {
@@ -14,7 +15,8 @@ public class BulletAlgoStraight : BulletAlgo
 	{
 		_frame = 0;
 		float dist = targetPos.subtract(shootPos).length;
-		float frames = dist * frameCf / (speedMul > 0 ? speedMul : 1f);
+		float speed = frameCf * (speedMul > 0 ? speedMul : 1f);
+		float frames = speed > 0 ? dist / speed : 0;
 		_totalFrame = Mathf.Max(frameMin, Mathf.CeilToInt(frames));
 	}
 

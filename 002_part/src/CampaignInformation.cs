@@ -194,8 +194,8 @@ public class CampaignInformation : WindowInStayOut {
 		WindowYesNoWindowConfig param = new WindowYesNoWindowConfig();
 
 		string errorMes = MessageManager.getInstance().getMessage(2764);
-		param.addTexts(errorMes);
-		param.addCloseButton();
+		param.addTexts(new string[] { errorMes });
+		param.addCloseButton(ButtonBase.ButtonLabel.BUTTON_YES);
 
 		_fixedSSNotHeldWindow = new WindowYesNoWindow(param);
 	}

@@ -1,6 +1,11 @@
 using UnityEngine;
 
 public class ConditionData {
+	// スキルが付ける状態の ID
+	public enum ConditionType : int {
+		eStopChant = ConditionId.KUROIKIRI,	// 黒い霧：詠唱を止める
+	}
+
 	public int m_numSynthe { get { return _numSynthe; } }
 	public int m_maxLevel { get { return _maxLevel; } }
 	public int m_id	{get{return _id;}}

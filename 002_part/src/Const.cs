@@ -28,7 +28,7 @@ public static class Const
 		HEAL_HP			= DamageInfo.TYPE_HP_HEAL,
 		MP				= DamageInfo.TYPE_MP_DAMAGE,
 		HEAL_MP			= DamageInfo.TYPE_MP_HEAL,
-		ABSORB			= DamageInfo.TYPE_MP_ABSORB,
+		ABSORB			= DamageInfo.TYPE_RESIST_ABSORB,
 	}
 
 	// DamageInfo の root（要素）

@@ -12,6 +12,7 @@ public class CreatureCarriage : CreatureBase
 	public const int MOTION_STOP = 0;
 	public const int MOTION_WALK = 1;
 	public const int MOTION_DAMAGE = 2;
+	public const int MOTION_PARADE = 3;		// 止まってパレードの構え
 
 	// ダメージキャプション
 	public const int DAMAGE_CAPTION_X = 32;
@@ -267,6 +268,9 @@ public class CreatureCarriage : CreatureBase
 				break;
 			case MOTION_WALK:
 				label = "walk";
+				break;
+			case MOTION_PARADE:
+				label = "parade";
 				break;
 			case MOTION_DAMAGE:
 				label = "damage";

@@ -2291,7 +2291,7 @@ public class CreatureManager : EventDispatcherMc
     /// <summary>モンスターを検索する</summary>
     /// <param name="pos">マウス座標（グローバル）</param>
     /// <returns>ピックアップ対象</returns>
-    public BattleMonster searchMouseOnMonster(AsPoint pos, BattleMonster casheMons, bool bMustDraggable, bool bIgnoreCollision, bool bEnemy, bool bHavePriorityHomete)
+    public BattleMonster searchMouseOnMonster(AsPoint pos, BattleMonster casheMons, bool bMustDraggable, bool bIgnoreCollision = false, bool bEnemy = false, bool bHavePriorityHomete = false)
     {
         BattleMonster hitMonster = null;
         ArrayList aMons = new ArrayList();

@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections;
+using pumpkin.display;
+using Sprite = pumpkin.display.Sprite;
 
 /// <summary>
 /// Plays the boss caption first, then slides the other monsters in from the right one after

@@ -36,7 +36,7 @@ public class EffectSkillBound : EffectOneMc
 	/// Hides the base construct with a different signature; this one adds the clip first and then
 	/// stores the battle data.
 	/// </summary>
-	public void construct(BattleMonster mons, MovieClip mc, DisplayObjectContainer parent, SkillParam skillParam, int targetId)
+	public void construct(BattleMonster mons, MovieClip mc, DisplayObjectContainer parent, SkillParam skillParam, int targetId = -1)
 	{
 		base.construct(mc, parent);
 		_mons = mons;

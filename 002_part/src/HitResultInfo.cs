@@ -10,6 +10,14 @@ public class HitResultInfo
 	public List<int>				m_aFromCondition;
 	public List<int>				m_aTargetCondition;
     public AbilityResistParam		m_resistInfo;
+
+	/** 判定結果(HitInfoHelper.CHECK_* と同じ値) */
+	public enum HIT_RESULT : int {
+		eHit		= HitInfoHelper.CHECK_SUCCESS,	// 命中
+		eMiss		= HitInfoHelper.CHECK_FAIL,		// ミス
+		eReflect	= HitInfoHelper.CHECK_REFLECT,	// 反射
+		eShift		= HitInfoHelper.CHECK_SKIP,		// 無効(判定なし)
+	}
 	
 	/** コンストラクタ */
 	public HitResultInfo( int fromId, int targetId )

@@ -6,8 +6,9 @@ using pumpkin.geom;
 /// <summary>
 /// Stands in for the missing home main view (HomeMenuProcess, HomeMonsterIcon): the home movie with
 /// its information, mail and event buttons and the mission banner, and the party monsters that walk
-/// in the home field. A touch on a monster picks it up and drags it; a long press (the long-tap
-/// meter) asks for its status window. A button sets m_mode, which HomeMenuProcess reads.
+/// in the home field, pushing apart where they overlap. A touch on a monster picks it up and drags
+/// it; a long press (the long-tap meter) asks for its status window. A button sets m_mode, which
+/// HomeMenuProcess reads.
 /// </summary>
 public class HomeMenuMain
 {
@@ -21,6 +22,8 @@ public class HomeMenuMain
 	private static readonly Rectangle _MOVE_RANGE = new Rectangle(102.4f, 230.0f, 819.2f, 220.0f);
 	//! 近くのモンスターとみなす距離.
 	private const float _NEAR_LENGTH = 80.0f;
+	//! 重なったモンスターを押し離す最大の量 (1フレーム).
+	private const float _REBOUND_POWER = 2.0f;
 
 	private MovieClip _mc;
 	private List<HomeMonsterIcon> _aMonster = new List<HomeMonsterIcon>();
@@ -125,6 +128,7 @@ public class HomeMenuMain
 
 	public void control()
 	{
+		_updateRebound();
 		foreach (HomeMonsterIcon icon in _aMonster)
 		{
 			icon.control();
@@ -136,6 +140,37 @@ public class HomeMenuMain
 		if (_shortCutMenu != null)
 		{
 			_shortCutMenu.control();
+		}
+	}
+
+	/// <summary>
+	/// Monsters that overlap push each other apart, the more the closer they are; a held monster
+	/// and one walking back into the field are not pushed.
+	/// </summary>
+	private void _updateRebound()
+	{
+		foreach (HomeMonsterIcon mons in _aMonster)
+		{
+			if (mons.m_bDrag || mons.isModPos())
+			{
+				continue;
+			}
+			AsPoint accel = new AsPoint();
+			foreach (HomeMonsterIcon other in _aMonster)
+			{
+				if (other == mons)
+				{
+					continue;
+				}
+				AsPoint dist = mons.m_pos.subtract(other.m_pos);
+				float length = dist.length;
+				if (length > 0.0f && length < _NEAR_LENGTH)
+				{
+					dist.normalize(_REBOUND_POWER * (1.0f - length / _NEAR_LENGTH));
+					accel = accel.add(dist);
+				}
+			}
+			mons.m_reboundAccel = accel;
 		}
 	}
 

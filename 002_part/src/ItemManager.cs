@@ -13,6 +13,8 @@ public class ItemManager : EventDispatcherEx
 	protected ArrayList _aItem = new ArrayList();		// ItemBase
 	protected int _pauseCount;
 	protected int _numGetItem;							// この戦闘で拾った数(ログ用)
+
+	public int m_numGetItem { get { return _numGetItem; } }
 	protected ProfileTreasureBox _treasure;				// 宝箱イベント
 
 	public ItemManager(BattleParam battleParam)

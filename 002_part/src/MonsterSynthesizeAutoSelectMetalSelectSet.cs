@@ -62,7 +62,7 @@ public void release()
 
 public void setup( pumpkin.display.MovieClip rootMc )
 {
-    TextControl.setIdText(rootMc.getChildByTree("SelectTitleMc.textDt"), 2455, isSystem: false, isReplaceDefaultTag: true);
+    TextControl.setIdText(rootMc.getChildByTree("SelectTitleMc.textDt"), 2455, false, true);
 
     // ボタンをまとめて登録
     var dispObjMap = new Dictionary< int , pumpkin.display.MovieClip >();
@@ -104,7 +104,7 @@ public void setup( pumpkin.display.MovieClip rootMc )
     _buttonMap.Values.Select( p => new { textDt = p.movie.getChildByTree( "textMc.textDt" ) , msgId = MonsterSynthesizeAutoSelectMetalSelectHelper.getMessageId( MonsterSynthesizeAutoSelectMetalSelectHelper.convertFromSavedId( p.m_id ))})
                     .ToList().ForEach( p => 
                     {
-                        TextControl.setIdText( p.textDt , p.msgId , isSystem: false , isReplaceDefaultTag: true );
+                        TextControl.setIdText( p.textDt , p.msgId , false, true );
                     });
 }
 

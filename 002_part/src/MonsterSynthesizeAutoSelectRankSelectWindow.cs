@@ -271,11 +271,11 @@ public class MonsterSynthesizeAutoSelectRankSelectWindow : WindowInStayOut
 
         // 戻るボタン作成
         _backButton = ButtonManager.getInstance().createButton( _wndMc.getChildByTree( "rankSelectMc.backBtn" ) , _backButtonClicked , null , null );
-        TextControl.setIdText( _backButton.movie.getChildByTree( "textMc.textDt" ) , 3 , isSystem:false , isReplaceDefaultTag:true );  
+        TextControl.setIdText( _backButton.movie.getChildByTree( "textMc.textDt" ) , 3 , false, true );  
 
          // 決定ボタン作成
         _decideButton = ButtonManager.getInstance().createButton( _wndMc.getChildByTree( "rankSelectMc.decideBtn" ) , _decideButtonClicked , null , null );
-        TextControl.setIdText( _decideButton.movie.getChildByTree( "textMc.textDt" ) , 9 , isSystem:false , isReplaceDefaultTag:true );  
+        TextControl.setIdText( _decideButton.movie.getChildByTree( "textMc.textDt" ) , 9 , false, true );  
 
         // Android戻る処理登録
         _backkey = new AndroidBackKey( this , AndroidBackKey.KEYUP.IMMEDIATE ) ;

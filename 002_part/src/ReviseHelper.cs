@@ -957,7 +957,7 @@ public class CalcDamageTrait : CalcDamageBase {
 	/// <param name="resistId"></param>
 	/// <param name="tension"></param>
 	/// <returns></returns>
-	virtual public void		setParamTrait(BattleMonster fromMons, BattleMonster targetMons, TraitBase trait, int resistType, int resistId, int tension) {
+	virtual public void		setParamTrait(BattleMonster fromMons, BattleMonster targetMons, TraitBase trait, int resistType, int resistId, int tension = 0) {
 		// Traits never carry a critical type or a reflect id, and they have no hit info.
 		_setParamBase(fromMons, targetMons, tension, 0, -1, null);
 		m_trait = trait;
@@ -1029,7 +1029,7 @@ public class CalcDamageTraitMahotora : CalcDamageTrait {
 	/// <param name="resistId"></param>
 	/// <param name="tension"></param>
 	/// <returns></returns>
-	override public void		setParamTrait(BattleMonster fromMons, BattleMonster targetMons, TraitBase trait, int resistType, int resistId, int tension) {
+	override public void		setParamTrait(BattleMonster fromMons, BattleMonster targetMons, TraitBase trait, int resistType, int resistId, int tension = 0) {
 		// 継承元
 		base.setParamTrait(fromMons, targetMons, trait, resistType, resistId, tension);
 		// Must follow the base call, which fills the trait and monster fields first.

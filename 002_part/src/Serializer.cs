@@ -350,7 +350,7 @@ public class Serializer
 		uint codeSize = 0u;
 		for (uint bytes = 0u; bytes < size; bytes += codeSize)
 		{
-			codeSize = Serializer._codeUtf8Size(AScomp.charCodeAt(data, AScomp.toInt(position)));
+			codeSize = Serializer._codeUtf8Size((uint)AScomp.charCodeAt(data, AScomp.toInt(position)));
 			position += 1u;
 			length += 1u;
 		}
@@ -362,7 +362,7 @@ public class Serializer
 		uint size = 0u;
 		for (uint i = 0u; i < (uint)str.Length; i += 1u)
 		{
-			uint codeSize = Serializer._codeUtf8Size(AScomp.charCodeAt(str, AScomp.toInt(i)));
+			uint codeSize = Serializer._codeUtf8Size((uint)AScomp.charCodeAt(str, AScomp.toInt(i)));
 			size += codeSize;
 		}
 		return size;

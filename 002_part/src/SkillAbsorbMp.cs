@@ -31,7 +31,7 @@ public class SkillAbsorbMp : SkillBase {
 		}
 
 		// ダメ情報取得
-		DamageInfo addDamage = new DamageInfo(targetMons.m_uniqId, _mons.m_uniqId, DamageInfo.DAMAGE_TYPE.MP_HEAL, dmg.m_value, 1);
+		DamageInfo addDamage = new DamageInfo(targetMons.m_uniqId, _mons.m_uniqId, DamageInfo.TYPE_MP_HEAL, dmg.m_value, 1);
 		addDamage.m_useSkillId = _id;
 		if (addDamage.m_value > (_mons.m_status.m_mpmax - _mons.m_status.m_mp)) {															// 最大mpが現在mpを超えて回復する場合
 			addDamage.m_value = (_mons.m_status.m_mpmax - _mons.m_status.m_mp);  																// 残り回復できる値をセットする
@@ -44,7 +44,7 @@ public class SkillAbsorbMp : SkillBase {
 	override protected DamageInfo _calcDamage(BattleMonster mons, BattleMonster targetMons, int tension, int reflectId, bool bSimulation) {
 		DamageInfo dmg = base._calcDamage(mons, targetMons, tension, reflectId, bSimulation);
 		// MP固定ダメージにする
-		dmg.m_type = DamageInfo.DAMAGE_TYPE.MP;
+		dmg.m_type = DamageInfo.TYPE_MP_DAMAGE;
 		// The drain never exceeds the target's current MP. With 12 MP left and 30 computed, only
 		// 12 is drained.
 		if (dmg.m_value > targetMons.m_status.m_mp) {

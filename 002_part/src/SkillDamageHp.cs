@@ -103,7 +103,7 @@ public class SkillDamageHp : SkillBase
 		// The preview multiplies by hit count, e.g. 30 damage with combo 3 shows 90.
 		dmg.m_value *= combo;
 
-		if (dmg.m_type == DamageInfo.TYPE.HEAL)
+		if (dmg.m_type == DamageInfo.TYPE_HP_HEAL)
 		{
 			// Healing is capped at missing HP: hp 80 of 100 with heal 50 shows 20.
 			ret.healHp = Mathf.Min(dmg.m_value, targetMons.m_hpMax - targetMons.m_hp);

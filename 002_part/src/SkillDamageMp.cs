@@ -59,7 +59,7 @@ public class SkillDamageMp : SkillBase
 	{
 		DamageInfo ret = base._calcDamage(mons, targetMons, tension, reflectId, bSimulation);
 		//MPダメージ固定
-		ret.m_type = DamageInfo.TYPE.NORMAL_MP;
+		ret.m_type = DamageInfo.TYPE_MP_DAMAGE;
 
 		//対象mpを超えてる場合は、対象MPに収める
 		if (ret.m_value > targetMons.m_status.m_mp)

@@ -43,7 +43,7 @@ public class SkillHealHp : SkillBase
 	protected override DamageInfo _calcDamage(BattleMonster mons, BattleMonster targetMons, int tension, int reflectId, bool bSimulation)
 	{
 		DamageInfo ret = base._calcDamage(mons, targetMons, tension, reflectId, bSimulation);
-		ret.m_type = (int)DamageInfo.DamageType.eHealDamage;   // 「回復」
+		ret.m_type = DamageInfo.TYPE_HP_HEAL;   // 「回復」
 		return ret;
 	}
 

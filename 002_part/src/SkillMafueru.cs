@@ -43,7 +43,7 @@ public class SkillMafueru : SkillBase
 	{
 		DamageInfo ret = base._calcDamage(mons, targetMons, tension, reflectId, bSimulation);
 		
-		ret.m_type = (int)DamageInfo.DamageType.eHealMp;   // 「MP回復」
+		ret.m_type = DamageInfo.TYPE_MP_HEAL;   // 「MP回復」
 		return ret;
 	}
 	

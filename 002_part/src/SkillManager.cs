@@ -72,7 +72,7 @@ public class SkillManager
 	/// Sum of the status-up traits of the list for one status: an "add" trait adds its coefficient,
 	/// a "mul" trait adds that percentage of the base value.
 	/// </summary>
-	private int _calcTraitBonus(int baseValue, ArrayList aTraitId, int addType, int mulType)
+	private float _calcTraitBonus(float baseValue, ArrayList aTraitId, int addType, int mulType)
 	{
 		float bonus = 0;
 		if (aTraitId == null) return 0;
@@ -85,15 +85,15 @@ public class SkillManager
 				bonus += baseValue * prm.m_coefficient / 100f;
 			}
 		}
-		return AScomp.toInt(bonus);
+		return bonus;
 	}
 
-	public int calcTraitBonusHp(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_HP_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_HP_MUL); }
-	public int calcTraitBonusMp(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_MP_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_MP_MUL); }
-	public int calcTraitBonusAtk(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_ATK_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_ATK_MUL); }
-	public int calcTraitBonusDef(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_DEF_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_DEF_MUL); }
-	public int calcTraitBonusAgl(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_AGL_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_AGL_MUL); }
-	public int calcTraitBonusInt(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_INT_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_INT_MUL); }
-	public int calcTraitBonusCri(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_CRI_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_CRI_MUL); }
-	public int calcTraitBonusDdg(int v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_DDG_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_DDG_MUL); }
+	public int calcTraitBonusHp(int v, ArrayList a) { return (int)_calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_HP_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_HP_MUL); }
+	public int calcTraitBonusMp(int v, ArrayList a) { return (int)_calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_MP_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_MP_MUL); }
+	public int calcTraitBonusAtk(int v, ArrayList a) { return (int)_calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_ATK_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_ATK_MUL); }
+	public int calcTraitBonusDef(int v, ArrayList a) { return (int)_calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_DEF_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_DEF_MUL); }
+	public int calcTraitBonusAgl(int v, ArrayList a) { return (int)_calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_AGL_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_AGL_MUL); }
+	public int calcTraitBonusInt(int v, ArrayList a) { return (int)_calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_INT_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_INT_MUL); }
+	public float calcTraitBonusCri(float v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_CRI_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_CRI_MUL); }
+	public float calcTraitBonusDdg(float v, ArrayList a) { return _calcTraitBonus(v, a, ConstDefine.TRAIT_TYPE_STATUS_UP_DDG_ADD, ConstDefine.TRAIT_TYPE_STATUS_UP_DDG_MUL); }
 }

@@ -58,7 +58,7 @@ public class SkillMegante : SkillBase
 		DamageInfo dmg = _calcDamage(_mons, targetMons, tension, refMonsId, true);
 		//copmboに応じて与えるダメージを上げるために今回だけダメージを掛ける
 		dmg.m_value = (dmg.m_value * combo);
-		if (dmg.m_type == (int)DamageInfo.DamageType.eAbsorb) {
+		if (dmg.m_type == DamageInfo.TYPE_RESIST_ABSORB) {
 			// ＨＰをドレイン
 			ret.healHp = Mathf.Min(dmg.m_value, targetMons.m_hpMax-targetMons.m_hp);
 			ret.bAbsorb = true;

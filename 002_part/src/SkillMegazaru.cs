@@ -46,7 +46,7 @@ public class SkillMegazaru : SkillBase
 		// Only living targets get the heal type. Revived targets keep the type from
 		// base._calcDamage.
 		if(targetMons.m_bAlive){
-			ret.m_type = (int)DamageInfo.DamageType.eHealDamage;   // 「回復」
+			ret.m_type = DamageInfo.TYPE_HP_HEAL;   // 「回復」
 		}
 		return ret;
 	}

@@ -224,13 +224,13 @@ public class ProfileEventList : ProfileBase {
     }
     public string getTitle() {
         // When no grade info is present, m_enemyLevel is -1 and the plain event name is used.
-        // Otherwise the level text is appended, for example the name followed by the "info2449"
+        // Otherwise the level text is appended, for example the name followed by the 2449
         // text formatted with 35.
         if (m_enemyLevel == -1) {
             return m_name;
         }
         string[] vars = {
-            MessageManager.getInstance().getMessage("info2449"),
+            MessageManager.getInstance().getMessage(2449),
             m_enemyLevel.ToString(),
         };
         return m_name + Printf.printf(vars);
@@ -288,7 +288,7 @@ public class SelectUseItem {
         _staminaUpItemList = new List<ProfileItemConsume>();
         _createItemList();
 
-        TextControl.setIdText(_movieClip.getChildByTree("selectItemListMc.selectItemListTitle.textDt"), "info2726", false, true);
+        TextControl.setIdText(_movieClip.getChildByTree("selectItemListMc.selectItemListTitle.textDt"), 2726, false, true);
 
         // 閉じるボタン
         _closeBtn = new ButtonBase(
@@ -299,7 +299,7 @@ public class SelectUseItem {
             null
         );
         ButtonManager.getInstance().addButton(_closeBtn, 0);
-        TextControl.setIdText(_closeBtn.movie.getChildByTree("textMc.textDt"), "info0012", false, true);
+        TextControl.setIdText(_closeBtn.movie.getChildByTree("textMc.textDt"), 12, false, true);
 
         // アイテムリスト
         _selectItemScroll = new SelectUseItemScroll(_movieClip, _staminaUpItemList, _cbScrollItemBtn);
@@ -443,8 +443,8 @@ public class SelectUseItem {
             _staminaLimitWarningWindow = new WindowYesNoWindow(
                 new WindowYesNoWindowConfig()
                 .addInputLevel(8)
-                .addTexts("info1986")
-                .addCloseButton(MessageManager.getInstance().getMessage("info0010"))
+                .addTexts(new int[]{1986})
+                .addCloseButton(MessageManager.getInstance().getMessage(10))
                 .addClosedCallback(
                     (WindowYesNoWindow window) => {
                         _setPhase(_PHASE.END);
@@ -460,8 +460,8 @@ public class SelectUseItem {
         // 体力回復アイテム未所持
         _emptyItemWindow = new WindowYesNoWindow(
             new WindowYesNoWindowConfig()
-            .addTexts("info2725")
-            .addCloseButton(MessageManager.getInstance().getMessage("info0010"))
+            .addTexts(new int[]{2725})
+            .addCloseButton(MessageManager.getInstance().getMessage(10))
             .addClosedCallback(
                 (WindowYesNoWindow window) => {
                     _emptyItemWindow.release();
@@ -548,7 +548,7 @@ public class SelectUseItem {
     /// <summary>
     /// The server's values replace local state instead of being applied as changes: itemNum is the
     /// remaining count and move is the new stamina. recoverVal is only shown to the player, for
-    /// example fed into the "info1977" text, then turned full-width.
+    /// example fed into the 1977 text, then turned full-width.
     /// </summary>
     private void _cbStaminaRecoverSuccess(NetResult resultData) {
         int itemNum = AScomp.toInt(resultData.data["itemNum"]);	// 使用後の使用アイテムの個数
@@ -563,11 +563,11 @@ public class SelectUseItem {
             .addTexts(
                 ZnUtils.str2zenkaku(
                     Printf.printf(
-                        new object[]{MessageManager.getInstance().getMessage("info1977"), recoverVal}
+                        new object[]{MessageManager.getInstance().getMessage(1977), recoverVal}
                     )
                 )
             )
-            .addCloseButton(MessageManager.getInstance().getMessage("info0010"))
+            .addCloseButton(MessageManager.getInstance().getMessage(10))
             .addClosedCallback(
                 (WindowYesNoWindow window) => {
                     _setPhase(_PHASE.END);
@@ -646,9 +646,9 @@ public class SelectUseItem {
     ) {
         return new WindowYesNoWindow(
             new WindowYesNoWindowConfig()
-            .addTitle("info1882")
-            .addTexts("info1883")
-            .add3ChoiceButton(MessageManager.getInstance().getMessage("info2724"), MessageManager.getInstance().getMessage("info1887"), MessageManager.getInstance().getMessage("info1888"))
+            .addTitle(1882)
+            .addTexts(new int[]{1883})
+            .add3ChoiceButton(MessageManager.getInstance().getMessage(2724), MessageManager.getInstance().getMessage(1887), MessageManager.getInstance().getMessage(1888))
             .addClosedCallback(callbackCloseWindow)
         );
     }
@@ -702,7 +702,7 @@ public class SelectUseItemScrollContent : ScrollViewItemBase {
         _itemIcon = new ItemIcon(_itemData.m_spec, 0);
         DisplayObjectContainer itemIconPosition = _mc.getChildByName("iconPosition") as DisplayObjectContainer;
         itemIconPosition.addChild(_itemIcon);
-        TextControl.setText(_mc.getChildByTree("itemListNumMc.textDt"), Printf.printf(new object[]{MessageManager.getInstance().getMessage("info2099"), listCount}), false, true);
+        TextControl.setText(_mc.getChildByTree("itemListNumMc.textDt"), Printf.printf(new object[]{MessageManager.getInstance().getMessage(2099), listCount}), false, true);
     }
 }
 
@@ -715,7 +715,7 @@ public class SelectUseItemScroll : ScrollViewBase {
         _movieClip = baseMc;
         _onItemTouch = onItemTouch;
 
-        construct(_movieClip.getChildByTree("selectItemListMc.listMc") as MovieClip, _cbItemTouch);
+        construct(_movieClip.getChildByTree("selectItemListMc.listMc") as MovieClip, _cbItemTouch, null, null);
         setItemList(itemList);
     }
 

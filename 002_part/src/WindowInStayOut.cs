@@ -4,7 +4,8 @@ using pumpkin.events;
 /// <summary>
 /// in / stay / out のラベルで開閉するウィンドウの基底
 /// Written from its subclasses: _setWndMc gives the clip, _openCore plays "in" and ends in
-/// _procEndOpen, close plays "out" and ends in _procEndClose, after which m_bClosed is true.
+/// _procEndOpen, close plays "out" and ends in _procEndClose. m_bClosed is true until the
+/// window opens and again once it has closed.
 /// </summary>
 public class WindowInStayOut : EventDispatcher {
 	protected MovieClip _wndMc;
@@ -12,7 +13,7 @@ public class WindowInStayOut : EventDispatcher {
 	protected int _inputLevel;
 	protected int _openSe = -1;
 	protected int _closeSe = -1;
-	protected bool _bClosed;
+	protected bool _bClosed = true;	// 開くまでは閉じている
 	protected bool _bOpened;
 
 	public WindowInStayOut(int inputLevel = 0) {
@@ -51,6 +52,7 @@ public class WindowInStayOut : EventDispatcher {
 	}
 
 	protected virtual void _startOpenAnim() {
+		_bClosed = false;
 		if (_openSe != -1) AsSoundManager.getInstance().playSe(_openSe, 1.0f, 2, 0);
 		_procStartOpen();
 		_wndIsoc.startIn(_cbEndOpenAnim, false);

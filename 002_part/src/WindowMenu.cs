@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using pumpkin.display;
+using UnityEngine;
 
 /// <summary>
 /// 項目を縦に並べるメニューウィンドウ
@@ -86,8 +87,8 @@ public class WindowMenu : Sprite {
 			if (item is WindowOuterButton) continue;
 			item.x = _style.m_leftMargin;
 			item.y = y;
-			y += item.height + _style.m_itemSpace;
-			if (item.width > w) w = item.width;
+			y += _itemHeight(item) + _style.m_itemSpace;
+			if (_itemWidth(item) > w) w = _itemWidth(item);
 		}
 		_width = w + _style.m_leftMargin + _style.m_rightMargin;
 		_height = y + _style.m_bottomMargin;
@@ -97,17 +98,21 @@ public class WindowMenu : Sprite {
 		}
 		foreach (WindowItem item in _aItem) {
 			WindowText text = item as WindowText;
-			if (text != null && text.m_adjust == 0) text.x = (_width - text.width) * 0.5f;
+			if (text != null && text.m_adjust == 0) text.x = (_width - _itemWidth(text)) * 0.5f;
 		}
 		// 外側のボタンはウィンドウの下に中央揃え
 		float outerY = _height;
 		foreach (WindowItem item in _aItem) {
 			if (!(item is WindowOuterButton)) continue;
-			item.x = (_width - item.width) * 0.5f;
+			item.x = (_width - _itemWidth(item)) * 0.5f;
 			item.y = outerY;
-			outerY += item.height + _style.m_itemSpace;
+			outerY += _itemHeight(item) + _style.m_itemSpace;
 		}
 	}
+
+	// 項目の大きさ (絵の大きさか、項目が自分で決めた大きさの大きい方)
+	private static float _itemWidth(WindowItem item) { return Mathf.Max(item.width, item.m_size.x); }
+	private static float _itemHeight(WindowItem item) { return Mathf.Max(item.height, item.m_size.y); }
 
 	//--------------------------------------------------
 	// 開閉

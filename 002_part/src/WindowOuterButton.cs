@@ -26,6 +26,7 @@ public class WindowOuterButton : WindowItem {
 		tf.text = text;
 		_buttonMc.addChild(tf);
 		addChild(_buttonMc);
+		_size = new AsPoint(_WIDTH, _HEIGHT);
 	}
 
 	/// <summary>WindowMenu が開く度に作るボタン</summary>

@@ -32,6 +32,10 @@ public class WindowSelectDisplay {
 			_aButton.Add(ButtonManager.getInstance().createButton(btnMc, (b, p) => cbSelect(entry)));
 		}
 		_closeBtn = ButtonManager.getInstance().createButton(_mc.getChildByTree("WindowMc.closeBtn"), (b, p) => cbClose(this));
+	}
+
+	public void show() {
+		_mc.visible = true;
 		ZnUtils.playLabel(_mc, "in");
 	}
 

@@ -5,7 +5,7 @@ using pumpkin.display;
 /// <summary>
 /// 1 枚の選択ウィンドウの基底
 /// Written from its subclasses (the sort, strategy and title windows) and their owners:
-/// construct builds it, open shows it; choosing an entry runs its callback and closes the window
+/// construct builds it (hidden), open shows it; choosing an entry runs its callback and closes the window
 /// with m_bSelected, the close button closes it without. The owner polls m_bClose and then
 /// releases it. _changeSymbolName, set before construct, picks another window symbol.
 /// </summary>
@@ -16,9 +16,6 @@ public class WindowSelectSingleWindowBase {
 	protected bool _bClose;
 	protected bool _bSelected;
 
-	private string _title;
-	private ArrayList _aText;
-	private List<WindowSelectButtonBase> _aEntry;
 	protected List<WindowSelectDisplay> _aDisplay = new List<WindowSelectDisplay>();
 
 	public bool m_bClose { get { return _bClose; } }
@@ -26,14 +23,12 @@ public class WindowSelectSingleWindowBase {
 
 	public void construct(DisplayObjectContainer parent, string title, ArrayList aText, List<WindowSelectButtonBase> aEntry) {
 		_parent = parent;
-		_title = title;
-		_aText = aText;
-		_aEntry = aEntry;
+		_mc = _openDisplay(title, aText, aEntry).m_mc;
+		_mc.visible = false;
 	}
 
 	public void open() {
-		_openDisplay(_title, _aText, _aEntry);
-		_mc = _aDisplay[0].m_mc;
+		_aDisplay[0].show();
 	}
 
 	public virtual void release() {
@@ -43,16 +38,18 @@ public class WindowSelectSingleWindowBase {
 		_parent = null;
 	}
 
-	protected void _openDisplay(string title, ArrayList aText, List<WindowSelectButtonBase> aEntry) {
+	protected WindowSelectDisplay _openDisplay(string title, ArrayList aText, List<WindowSelectButtonBase> aEntry) {
 		string symbolName = _changeSymbolName != null ? _changeSymbolName : "SelectWinMc";
-		_aDisplay.Add(new WindowSelectDisplay(_parent, symbolName, title, aText, aEntry, _cbSelectEntry, _cbClose));
+		WindowSelectDisplay wnd = new WindowSelectDisplay(_parent, symbolName, title, aText, aEntry, _cbSelectEntry, _cbClose);
+		_aDisplay.Add(wnd);
+		return wnd;
 	}
 
 	protected virtual void _cbSelectEntry(WindowSelectButtonBase entry) {
 		if (_bClose) return;
 		WindowSelectChildWindow child = entry.select();
 		if (child != null) {
-			_openDisplay(entry.m_label, new ArrayList(), child.m_aButton);
+			_openDisplay(entry.m_label, new ArrayList(), child.m_aButton).show();
 		} else {
 			_bSelected = true;
 			_bClose = true;

@@ -9,7 +9,6 @@ using pumpkin.text;
 /// </summary>
 public class WindowText : WindowItem {
 	protected TextField _textField;
-	protected bool _bEnable = true;
 	protected string _text;
 	public int m_adjust = -1;
 
@@ -25,6 +24,7 @@ public class WindowText : WindowItem {
 		_textField.height = lines.Length * size * 1.25f;
 		_textField.text = _text;
 		addChild(_textField);
+		_size = new AsPoint(_textField.width, _textField.height);
 	}
 
 	public string m_text { get { return _text; } }

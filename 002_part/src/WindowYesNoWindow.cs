@@ -10,6 +10,13 @@ using pumpkin.text;
 /// </summary>
 public class WindowYesNoWindow : WindowInStayOut
 {	
+	//! はい・いいえの文言 (メッセージID)
+	public static class YESNO_TYPE
+	{
+		public const int YES = 1;
+		public const int NO = 2;
+	}
+
 	//-----------------------------------------------------
 	private WindowYesNoWindowConfig m_config {get;set;}
 	private DisplayObjectContainer m_parent {get{return m_config.m_parent;}}
@@ -467,6 +474,22 @@ public class WindowYesNoWindow : WindowInStayOut
 
 public class WindowYesNoWindowConfig
 {
+	//! 各ボタンに出す文言 (メッセージID)
+	public static class CLOSE_BUTTON_REF
+	{
+		public const int CLOSE = 10;
+	}
+	public static class YES_BUTTON_REF
+	{
+		public const int YES = 1;
+		public const int NO = 2;
+	}
+	public static class NO_BUTTON_REF
+	{
+		public const int YES = 1;
+		public const int NO = 2;
+	}
+
 	public string m_closeTitle{get;private set;}
 	public string m_yesTitle{get;private set;}
 	public string m_noTitle{get;private set;}
@@ -610,6 +633,18 @@ public class WindowYesNoWindowConfig
 		return this;
 	}
 	
+	//--------------------------------------------------
+	public WindowYesNoWindowConfig addTexts(string text)
+	{
+		return addTexts(new string[] { text });
+	}
+
+	//--------------------------------------------------
+	public WindowYesNoWindowConfig addTexts(int textId)
+	{
+		return addTexts(new int[] { textId });
+	}
+
 	//--------------------------------------------------
 	public WindowYesNoWindowConfig addTexts(int[] texts)
 	{

@@ -31,6 +31,9 @@ namespace GameServerStandIn
 			public JsonArray Items = new JsonArray();
 		}
 
+		// The multiplayer server's address handed out by protocol 7800 (empty: no multiplayer).
+		public string MultiPlayUrl = "";
+
 		private readonly object _lock = new object();
 		private readonly Dictionary<string, User> _users = new Dictionary<string, User>();
 		private readonly Dictionary<string, string> _sessions = new Dictionary<string, string>();
@@ -186,6 +189,13 @@ namespace GameServerStandIn
 					data["informationUnreadCount"] = 0;
 					data["bPlantCompletion"] = false;
 					data["bMailRegist"] = user.MailAddress.Length > 0;
+					break;
+				case 7800:	// multiplayer prelogin: the multiplayer server's address and a connection token
+					data["result"] = MultiPlayUrl.Length > 0 ? 0 : 1;
+					data["url"] = MultiPlayUrl;
+					data["token"] = Guid.NewGuid().ToString( "N" );
+					data["cryptKey"] = (uint)Guid.NewGuid().GetHashCode();
+					data["monsId"] = 0;
 					break;
 				case 5901:	// monster couple in
 					data["totalMonster"] = user.Monsters.Count;

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not the real server): starts GameServer on 127.0.0.1.
-// Usage: dotnet run --project stubs/GameServer -- [port(0 = free port)] [aesKey] [aesIv]
+// Usage: dotnet run --project stubs/GameServer -- [port(0 = free port)] [aesKey] [aesIv] [multiPlayUrl]
 using System;
 using System.Threading;
 
@@ -19,6 +19,7 @@ namespace GameServerStandIn
 			}
 			using( GameServer server = new GameServer( port, key, iv ) )
 			{
+				server.Protocol.MultiPlayUrl = args.Length > 3 ? args[3] : ( Environment.GetEnvironmentVariable( "GAME_MULTI_URL" ) ?? "" );
 				// The start reads this line to learn the address.
 				Console.WriteLine( "guideurl=" + server.GuideUrl );
 				Console.Out.Flush();

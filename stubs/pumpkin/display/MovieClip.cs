@@ -25,11 +25,11 @@ namespace pumpkin.display
 		public MovieClip( int totalFrames, FrameLabel[] labels ) : base( totalFrames, labels ) {}
 
 		// 描画の設定 (ここでは持つだけ)
-		public bool halfTexelShift;
+		private bool m_halfTexelShift;
 
 		public void setHalfTexelShift( bool value )
 		{
-			halfTexelShift = value;
+			m_halfTexelShift = value;
 		}
 
 		public bool isPlaceholder

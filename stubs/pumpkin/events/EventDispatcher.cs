@@ -47,11 +47,6 @@ namespace pumpkin.events
 			}
 		}
 
-		public bool hasEventListener( string type )
-		{
-			return m_listeners != null && m_listeners.ContainsKey( type );
-		}
-
 		// 自分のリスナーを呼び、bubbles なら表示リストの親へ順に送る
 		public virtual bool dispatchEvent( CEvent e )
 		{

@@ -11,14 +11,12 @@ namespace pumpkin.swf
 		public class MaterialReference
 		{
 			public Material material;
-			public object owner;
 		}
 
 		public MaterialReference createDynamicMaterialReference( Shader shader, object owner )
 		{
 			MaterialReference r = new MaterialReference();
 			r.material = new Material( shader );
-			r.owner = owner;
 			return r;
 		}
 
