@@ -123,6 +123,12 @@ public static class AScomp
 		return s.Substring(start, end - start);
 	}
 
+	public static int indexOf(string s, string sub, int start = 0)
+	{
+		if (s == null || start > s.Length) return -1;
+		return s.IndexOf(sub, Math.Max(0, start), StringComparison.Ordinal);
+	}
+
 	public static ArrayList split(string s, string delimiter)
 	{
 		ArrayList ret = new ArrayList();

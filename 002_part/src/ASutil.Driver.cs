@@ -16,19 +16,4 @@ public static partial class ASutil
 	{
 		return MainDriver.instance.GetMainBehaviour();
 	}
-
-	//! 今のフレームで進むフレーム数 (早送り中は倍率ぶん)
-	public static int GetProgressFrame()
-	{
-		InteractiveMovieClipBehaviour behaviour = (MainDriver.instance != null) ? MainDriver.instance.GetMainBehaviour() : null;
-		return (behaviour != null) ? Math.Max(1, (int)behaviour.accelerateFrame) : 1;
-	}
-
-	//! 外でガベージを集める
-	public static void ReleaseMemory()
-	{
-		Resources.UnloadUnusedAssets();
-		GC.Collect();
-	}
-
 }

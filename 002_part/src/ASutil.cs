@@ -15,6 +15,15 @@ public static partial class ASutil
 	//! 動作フレームレート
 	public const int FRAME_RATE = 30;
 
+	//! メインのビヘイビアー (AsMain が設定する)
+	public static InteractiveMovieClipBehaviour m_mainBehaviour;
+
+	//! 今のフレームで進むフレーム数 (早送り中は倍率ぶん)
+	public static int GetProgressFrame()
+	{
+		return (m_mainBehaviour != null) ? Math.Max(1, (int)m_mainBehaviour.accelerateFrame) : 1;
+	}
+
 	//! 15fps で作られたフレーム数を今のフレームレートに
 	public static int Calc15FrameRateTo(int frame)
 	{
@@ -30,6 +39,13 @@ public static partial class ASutil
 	public static int CalcSecondToFrame(float sec)
 	{
 		return (int)Math.Round(sec * FRAME_RATE);
+	}
+
+	//! 外でガベージを集める
+	public static void ReleaseMemory()
+	{
+		Resources.UnloadUnusedAssets();
+		GC.Collect();
 	}
 
 	//! 範囲外は null

@@ -570,8 +570,8 @@ public partial class AreaMap : ProcessBase
 	{
 		if (bTutorial)
 		{
-			_jumpBtn.enable(enable: false);
-			_eventBtn.enable(enable: false);
+			_jumpBtn.enable(false);
+			_eventBtn.enable(false);
 		}
 		else
 		{
@@ -590,8 +590,8 @@ public partial class AreaMap : ProcessBase
 		switchJumpButtonAndEventButton(_bSystemMenuEnable, flag2);
 		if (flag2)
 		{
-			_jumpBtn.visible(visible: false);
-			_eventBtn.visible(visible: false);
+			_jumpBtn.visible(false);
+			_eventBtn.visible(false);
 		}
 		// Status bar buttons are enabled only when not in tutorial.
 		ProcessMain.getInstance().enableStatusBarProfile(bEnable && !flag2);

@@ -31,6 +31,7 @@ public class AsMain : MovieClip
 		m_initialLoadingParent = new Sprite();
 		addChild(m_initialLoadingParent);
 
+		ASutil.m_mainBehaviour = MainDriver.instance.GetMainBehaviour();
 		MainDriver.instance.SetMainFunc(_onEnterFrame);
 	}
 

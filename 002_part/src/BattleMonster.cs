@@ -81,6 +81,61 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 	/// per-frame control.
 	/// </summary>
 	protected const int _MODE_DB_CHANT = 90;
+
+	// マルチバトル(MultiBattleMonster)から見たモード名：_setMode に渡す値
+	public static class Mode {
+		public const int MARCH					= _MODE_MARCH;
+		public const int ESCAPE					= _MODE_ESCAPE;
+		public const int DEAD					= _MODE_DEAD;
+		public const int CLOSE_READY			= _MODE_ACCEPT_NOW;	// 行動を閉じて受け入れ待ちへ
+		public const int CLOSE_CANCEL_AND_READY	= _MODE_ACCEPT_NOW;	// 詠唱を取り消して受け入れ待ちへ(_setModeAcceptNow で判定)
+		public const int STAY_NO_ACT			= _MODE_FIGHT;		// 戦闘中の待機
+		// 死亡モードから抜ける先：蘇生、自動蘇生、棺、退場
+		public const int APPEAR					= _MODE_REVIVED;
+		public const int READY_CONFUSION		= _MODE_AUTO_REVIVED;
+		public const int CLOSE					= _MODE_COFFIN;
+		public const int ESCAPED_BATTLE			= _MODE_HIDE;
+		public const int DEAD_WAIT				= 33;				// ホストからの死亡命令待ち(処理なし)
+	}
+
+	// マルチの AI スクリプト行動中(思考する)と、その終了後(思考しない)の受け入れ状態
+	public const int AI_ACCEPT_NO_ACT = AI_ACCEPT_POSSIBLE;
+	public const int AI_ACCEPT_NONE = -1;
+
+	public enum CONDITION : int {
+		sleep		= ConditionId.SLEEP,
+		flinch		= ConditionId.PARALYZE,
+		panic		= ConditionId.CONFUSION,
+		bomie		= ConditionId.BOMIE,
+		pi_ori_mi	= ConditionId.PIORIMU,
+	}
+
+	public enum TRAIT : int {
+		saigonoagaki	= ConstParameter.TRAIT.SAIGONOAGAKI,
+	}
+
+	public enum TRAIT_CLASS : int {
+		RETRY	= TraitBase.TRAIT_TYPE_DOUBLE,
+	}
+
+	public enum TacticalForm : int {
+		BACK	= TACTICAL_FORM.REMOTE,		// 後衛
+	}
+
+	public enum AUTO_REVIVE_TYPE : int {
+		NONE	= _REVIVE_TYPE_NONE,
+	}
+
+	public enum DIV : int {
+		PLAYER	= BattleConfig.DIVISION_PLAYER,
+		ENEMY	= BattleConfig.DIVISION_ENEMY,
+	}
+
+	// 描画レイヤー：EOT は ProcessMain(処理の画面 1 の上)、EMT_TM は戦闘のターゲットマーカー
+	public static class PRI {
+		public const int EOT	= 2;
+		public const int EMT_TM	= 11;
+	}
 	
 	// ドラッグ用
 	protected const float _DRAG_UP_START_SPEED = 6;		// ドラッグ時の初速度

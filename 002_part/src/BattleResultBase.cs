@@ -62,6 +62,7 @@ public class BattleResultBase : Sprite
 
 	public void Start()
 	{
+		_playResultBgm();
 		_initKillMc();
 		_step(STEP_CARRIAGE);
 	}
@@ -121,6 +122,8 @@ public class BattleResultBase : Sprite
 		}
 	}
 
+	// 結果画面の曲 (サブクラスが差し替える)
+	protected virtual void _playResultBgm() { }
 	protected virtual void _stepAdd(int phase) { }
 	protected virtual void _controlAdd(int phase) { }
 

@@ -10,6 +10,8 @@ using pumpkin.geom;
 /// </summary>
 public class BlackListCheck : IBlackList
 {
+    // 確認の文のメッセージID (選ぶ窓は 2540、送った結果は 2542)
+    private enum TEXT { BLACKLIST_CONFIRMATION = 2541 }
     /// <summary>
     /// 送信ボタン押下時に発生
     /// </summary>

@@ -19,6 +19,11 @@ public class BossBattleEffect
 	protected const int _PHASE_ESCAPE_START		= 12;
 	protected const int _PHASE_STAGE_OUT		= 20;
 	protected const int _PHASE_END				= 21;
+	// 派生クラス(MultiBossBattleEffect)から見たphase名：エンカウント終了、ステージアウト終了
+	protected static class _PHASE {
+		public const int END		= _PHASE_ENCOUNT_END;
+		public const int CLOSE	= _PHASE_END;
+	}
 
 	protected const int _MODE_PARTY				= 0;
 	protected const int _MODE_ENEMY				= 1;

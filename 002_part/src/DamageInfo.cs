@@ -6,6 +6,14 @@ using UnityEngine;
 /// </summary>
 public class DamageInfo
 {
+	// クリティカルの種類 (スキルが決める). The values of MonsterCommon.CRITICAL_TYPE_SUCCESS and
+	// CRITICAL_TYPE_FAILED, as the damage calculation reads them.
+	public enum AttackType
+	{
+		CRITICAL = 1,
+		NOT_CRITICAL = 2,
+	}
+
 	// ////////////////////////////////
 	// 定数
 	// ////////////////////////////////

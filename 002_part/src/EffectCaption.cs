@@ -11,7 +11,7 @@ public class EffectCaption : EffectOneMc
 	protected int _stayFrame;
 	protected bool _bLoop;
 
-	public EffectCaption(MovieClip mc, DisplayObjectContainer parent, AsPoint pos, int loopCount)
+	public EffectCaption(MovieClip mc, DisplayObjectContainer parent, AsPoint pos, int loopCount = -1)
 	{
 		construct(mc, parent, pos, false);
 		_loopCount = loopCount;

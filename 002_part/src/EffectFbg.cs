@@ -55,8 +55,8 @@ public class EffectFbg : EffectBase
 	protected void _createFbgClip(string swfPath, string baseName, DisplayObjectContainer parentF, DisplayObjectContainer parentB, DisplayObjectContainer parentG)
 	{
 		DisplayObjectContainer[] aParent = new DisplayObjectContainer[] { parentF, parentB, parentG };
-		McManager.NoErrorCheck();
 		for (int i = 0; i < FGB.NUM; i++) {
+			McManager.NoErrorCheck();
 			MovieClip mc = ResourceManager.getInstance().createResource(baseName + _A_SYMBOL_SUFFIX[i], swfPath);
 			if (mc == null || aParent[i] == null) {
 				continue;

@@ -72,7 +72,7 @@ public class EventScriptByteCode
 		return (_pc < _data.Length) ? _data[_pc] : -1;
 	}
 
-	public int readBYTE()
+	private int _readBYTE()
 	{
 		int value = peekBYTE();
 		_pc++;
@@ -121,7 +121,7 @@ public class EventScriptByteCode
 		if (_data == null || _pc >= _data.Length) {
 			return null;
 		}
-		int code = readBYTE();
+		int code = _readBYTE();
 		switch (code) {
 		case EventScriptOperator.C_INT:
 			return EventScriptObject.CreateIntegerLiteral(readDWORD(), 0, vm);
@@ -136,7 +136,7 @@ public class EventScriptByteCode
 		}
 		case EventScriptOperator.C_OBJ:
 		{
-			bool bString = (readBYTE() == 1);
+			bool bString = (_readBYTE() == 1);
 			return EventScriptObject.CreateRegister(bString, readWORD(), vm);
 		}
 		default:

@@ -18,17 +18,6 @@ public class FestivalButton : ButtonBase
 		return mc;
 	}
 
-	//! AreaMap は名前付きの引数で呼ぶ
-	public new void enable(bool enable)
-	{
-		base.enable(enable);
-	}
-
-	public new void visible(bool visible)
-	{
-		base.visible(visible);
-	}
-
 	//! 開いている祭りがあれば印を出す
 	public void control()
 	{

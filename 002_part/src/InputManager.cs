@@ -59,6 +59,7 @@ public class InputManager
 	private List<Handler> _handlers = new List<Handler>();
 	private List<BackKey> _backKeys = new List<BackKey>();
 	private List<int> _typeLevels = new List<int>();
+	private HashSet<int> _disableLevels = new HashSet<int>();
 	private int _order;
 	private bool _bEnable = true;
 	private AsPoint _pos = new AsPoint();
@@ -194,6 +195,13 @@ public class InputManager
 		_bEnable = bEnable;
 	}
 
+	//! そのレベルの受け手だけを止める・戻す
+	public void inputEnable(bool bEnable, int typeLevel)
+	{
+		if (bEnable) _disableLevels.Remove(typeLevel);
+		else _disableLevels.Add(typeLevel);
+	}
+
 	public bool isEnable()
 	{
 		return _bEnable;
@@ -202,7 +210,7 @@ public class InputManager
 	//! そのレベルの受け手が今受け取れるか
 	public bool isEnable(int typeLevel)
 	{
-		return _bEnable && typeLevel >= m_typeLevel;
+		return _bEnable && typeLevel >= m_typeLevel && !_disableLevels.Contains(typeLevel);
 	}
 
 	//! 押している状態を捨てる。持ち主の一覧を渡すと、それ以外の受け手と入力レベルも捨てる
@@ -215,6 +223,7 @@ public class InputManager
 			_handlers.RemoveAll((h) => !aKeepOwner.Contains(h.owner));
 			_backKeys.Clear();
 			_typeLevels.Clear();
+			_disableLevels.Clear();
 			_bEnable = true;
 		}
 	}
@@ -295,7 +304,7 @@ public class InputManager
 			return;
 		}
 		int level = m_typeLevel;
-		List<Handler> list = _handlers.FindAll((h) => h.bEnable && h.typeLevel >= level && select(h) != null
+		List<Handler> list = _handlers.FindAll((h) => h.bEnable && h.typeLevel >= level && !_disableLevels.Contains(h.typeLevel) && select(h) != null
 													  && (m_onlyUseMode == null || h.owner == m_onlyUseMode));
 		// 優先度の高いもの、同じなら後から登録したものから
 		list.Sort((a, b) => a.priority != b.priority ? b.priority - a.priority : b.order - a.order);

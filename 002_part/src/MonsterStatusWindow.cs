@@ -316,7 +316,7 @@ public class MonsterStatusWindow : WindowInStayOut
         bool           bEnableGrandMenu,
         bool           bEnablePartyIcon,
         bool           bEnableStrategyButton,
-        bool           bEnableSeedButton,
+        bool           bEnableSeedButton = false,
         List<ProfileMonster> aProfMons = null,   // 最初に開く位置のモンスターが選択されているように
         bool           bChangeName = false,
         bool           bEquipChange = false,

@@ -6,6 +6,12 @@ public class MonsterSynthesizeAutoSelectExtractorBuilder
     private MonsterSynthesizeAutoSelectParameter _parameter;
 	private ProfileMetalBonus _metalBonus;
 
+    // スキル合成から: メタルボーナスは無いのでメタルの絞り込みは加えない
+    public MonsterSynthesizeAutoSelectExtractorBuilder(MonsterSynthesizeAutoSelectParameter parameter)
+        : this(parameter, null)
+    {
+    }
+
     public MonsterSynthesizeAutoSelectExtractorBuilder(
         MonsterSynthesizeAutoSelectParameter parameter, ProfileMetalBonus metalBonus)
     {

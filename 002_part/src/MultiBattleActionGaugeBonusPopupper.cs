@@ -28,7 +28,7 @@ public class MultiBattleActionGaugeBonusPopupper
 
 		// Only enemies get a balloon. ToDictionary throws if two enemies share a unique id.
 		_monsAndBonuses = anMons
-			.Where(mons => mons.m_division == MultiBattleMonster.Division.ENEMY)
+			.Where(mons => mons.m_division == BattleConfig.DIVISION_ENEMY)
 			.Select(mons => new MonsterAndGaugeBonus()
 			{
 				m_monster = mons, 

@@ -201,7 +201,7 @@ public class MultiBattleHostFunction
         bool bRemote = false;
         // AUTO attacks go remote for tactical-remote monsters, or for close-remote ones facing a
         // sky target.
-        if (input.m_attackType == MultiMonsterInputAttack.ATTACK_TYPE.AUTO)
+        if (input.m_attackType == MultiMonsterInputAttack.ATTACK_TYPE.UNSPECIFIED)
         {
             if (multiBattleMonster.m_bTacticalRemote)
             {

@@ -555,7 +555,7 @@ public class MultiBattleMonster : BattleMonster
 		return base.startDrag();
 	}
 
-	public override void endDrag(LandingCallback cbEnd)
+	public override void endDrag(LandingCallback cbEnd = null)
 	{
 		_orderPickup.update(MultiConst.PICKUP_ACTION.RELEASE);
 		base.endDrag(cbEnd);

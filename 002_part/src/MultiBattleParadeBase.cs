@@ -9,6 +9,15 @@ using Sprite = pumpkin.display.Sprite;
 
 public class MultiBattleParadeBase : BattleParadeBase
 {
+	// 技を選んでいない
+	protected const int INVALID_SKILL_ID = -1;
+	// 味方と敵の陣営 (CreatureManager.getCreatures の division)
+	protected static class DIVISION
+	{
+		public const int FRIEND = BattleConfig.DIVISION_PLAYER;
+		public const int RIVAL = BattleConfig.DIVISION_ENEMY;
+	}
+
 	protected class TargetingParam
 	{
 		public TargetingParam()
@@ -1094,7 +1103,7 @@ public class MultiBattleParadeBase : BattleParadeBase
 	{
 		base._load();
 		ArrayList loadFileArray = new ArrayList();
-		loadFileArray.Add(TutorialPopup.HOWTO_ARROW_FILE_NAME);
+		loadFileArray.Add(MultiMonsterArrow.RESOURCE_PATH);
 		loadFileArray.Add("Caption/CaptionMultiTargetIcon.swf");
 		loadFileArray.Add(MultiConst.UI_MULTI_PARADE_FILE_NAME);
 		loadFileArray.Add(MultiConst.UI_MULTI_PARADE_FILE_NAME);

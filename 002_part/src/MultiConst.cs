@@ -24,4 +24,10 @@ public class MultiConst
 
 	public const float		DELAY_SPEED_MIN			= 10.0f;
 	public const float		DELAY_SPEED_MAX			= 20.0f;
+
+	// 協力対戦の画面と見出しの swf、スタンプ画像の置き場 (ボタン用と吹き出し用)
+	public const string		UI_MULTI_PARADE_FILE_NAME			= "MultiBattle/UI_MultiParade.swf";
+	public const string		UI_MULTI_PARADE_CAPTION_FILE_NAME	= "Caption/CaptionMultiParade.swf";
+	public const string		EMOTE_BTN_DIR						= "stamp/btn/";
+	public const string		EMOTE_BALLOON_DIR					= "stamp/balloon/";
 }

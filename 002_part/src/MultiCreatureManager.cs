@@ -552,7 +552,7 @@ public class MultiCreatureManager : CreatureManager
     //----------------------------------------------------------------
 	private void _notifyDoubleAction(MultiBattleMonster mons)
 	{
-		TraitDouble trait = mons.findTraitByClass(TraitBase.TRAIT_CLASS.DOUBLE) as TraitDouble;
+		TraitDouble trait = mons.findTraitByClass(TraitBase.TRAIT_TYPE_DOUBLE) as TraitDouble;
 		if (trait != null)
 		{
 			trait.notifyStartTiming(null, false);
@@ -1449,7 +1449,7 @@ public class MultiCreatureManager : CreatureManager
     //! @param id 対象ã®ãƒ¢ãƒ³ã‚¹ã‚¿ãƒ¼ID
     //! @param bOn ON(true)ã‹OFF(false)ã‹
     //----------------------------------------------------------------
-    public override void setTarget(int id, bool bOn)
+    public override void setTarget(int id, bool bOn = true)
     {
 		// _myMons must already have been set by _createMonster before this is called.
 		_myMons.m_attackTargetUniqId = id;
@@ -1482,7 +1482,7 @@ public class MultiCreatureManager : CreatureManager
     protected override bool _touchSleep(bool bSuccessPickup)
     {
         // つã‹ã‚“ã ãƒ¢ãƒ³ã‚¹ã‚¿ãƒ¼ãŒçœ ã£ã¦ã„ãŸ
-        if (_pickupTargetCache.isCondition(ConditionBase.CONDITION_ID.SLEEP))
+        if (_pickupTargetCache.isCondition(ConditionId.SLEEP))
         {
 			if (isMyMonster(_pickupTargetCache.m_uniqId))
 			{

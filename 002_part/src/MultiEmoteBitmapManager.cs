@@ -59,7 +59,7 @@ public class	MultiEmoteBitmapManager {
 	}
 
 	/** ロード＆描画準備 */
-	public			void			loadBitmap( string filePath , CallBackLoadBmp cbLoad ) {
+	public			void			loadBitmap( string filePath , CallBackLoadBmp cbLoad = null ) {
 		BitmapArk ark			= createLoadedBitmap( filePath );
 		if ( ark != null ) {
 			if ( cbLoad != null ) {

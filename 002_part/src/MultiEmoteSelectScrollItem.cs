@@ -41,7 +41,7 @@ public class MultiEmoteSelectScrollItem : ScrollViewItemBase
 	{
 		_aPngList.ForEach(png => png.release());
 		_aPngList.Clear();
-		foreach (var button in _aButton)
+		foreach (ButtonBase button in _aButton)
 		{
 			button.release();
 		}

@@ -541,7 +541,7 @@ public class MultiLobbyProcessMain : ProcessBase
 		// Stops at the first monster flagged for update; a single request sends them all.
 		for (int index = 0; index <  ProfileSystem.m_profileUser.m_aMonsterList.Count; index++)
 		{
-			ProfileMonster part = ProfileSystem.m_profileUser.m_aMonsterList[index];
+			ProfileMonster part = (ProfileMonster)ProfileSystem.m_profileUser.m_aMonsterList[index];
 			if (part.m_bUpdateStatus)
 			{
 				flagUpdateStatus = true;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using jp.co.miladex.zn;
 using System.Linq;
 using UnityEngine;
 using pumpkin.swf;
@@ -635,7 +634,7 @@ public class MultiLobbyQuestDetail : EventDispatcherEx
             if (AScomp.hitTestPoint(itemMc, me.stageX, me.stageY) || AScomp.hitTestPoint(detailMc, me.stageX, me.stageY)) {
                 // Monster rewards move to the STATUS phase, which removes the buttons through
                 // _exitSelect; other rewards only show a popup and keep the phase.
-                if (item.m_type == ProfileReward.Type.MONSTER) {
+                if (item.m_type == QuestBonus.TYPE_MONSTER) {
                     _selectProfile = item.m_monster;
                     _setPhase(_PHASE.STATUS);
                 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SiegeG.Command.Battle;
 
 /// <summary>
 /// Tracks a battle monster's action delay, which counts down from 100 to 0 before it may act, plus

@@ -326,7 +326,7 @@ public class MultiUIPlayerInfo : MultiUIContainer
 		if (bMyMonster)
 		{
 			List<SkillBase> list = new List<SkillBase>();
-			SkillBase[] availableSkillAry = bm.getAvailableSkillAry();
+			var availableSkillAry = bm.getAvailableSkillAry();
 			foreach (SkillBase item in availableSkillAry)
 			{
 				list.Add(item);

@@ -76,11 +76,11 @@ public class ScrollViewBase : EventDispatcherEx
 	protected int _touchItemIdx;
 
 	public ScrollViewBase() {}
-	public ScrollViewBase(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch, CallbackFunc cbTouchDown, int cbtType = 0)
+	public ScrollViewBase(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch = null, CallbackFunc cbTouchDown = null, int cbtType = 0)
 	{
 		construct(baseMc, cbTouch, cbLongTouch, cbTouchDown, cbtType);
 	}
-	public virtual void construct(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch, CallbackFunc cbTouchDown, int cbtType = 0)
+	public virtual void construct(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch = null, CallbackFunc cbTouchDown = null, int cbtType = 0)
 	{
 		// A base that is not a MovieClip leaves _baseMc null, and the next call on it throws.
 		_baseMc = baseMc as MovieClip;

@@ -888,6 +888,8 @@ public class SkillBasirura : SkillBase {
 	// 除外時間の最大時間
 	public static int m_maxExcludeFrame = 0;
 	
+	public const int ID = (int)EFFECT_SKILL.CONFUSION_METAL;	// AbilityFactory が SkillBasirura を作るスキルID
+	
 	// パラメータ
 	public const string PARAM_TARGET		= "target";			// 対象
 	public const string PARAM_START			= "bStart";			// 除外ステータス

@@ -8,6 +8,7 @@ using System.Collections;
 /// </summary>
 public class SkillMosyasu : SkillBase
 {
+	public const int ID = (int)EFFECT_SKILL.STRENGTHEN_ABSORB_MP;	// AbilityFactory が SkillMosyasu を作るスキルID
 	public static string PARAM_TARGET_ID = "targetId";
 
 	public SkillMosyasu(int skillId, BattleMonster mons) : base(skillId, mons)

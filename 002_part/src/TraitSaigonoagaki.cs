@@ -75,6 +75,12 @@ public class TraitSaigonoagaki : TraitBase
 		}
 	}
 
+	// 発動した(倒された時に抽選に当たった)
+	public bool isStart()
+	{
+		return _frame >= 0;
+	}
+
 	// 発動中(まだダメージを与えていない)
 	public bool isExecute()
 	{

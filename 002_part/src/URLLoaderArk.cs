@@ -33,25 +33,26 @@ public class URLLoaderArk
 		m_status = 0;
 		m_error = null;
 		_cancel = new CancellationTokenSource( timeOutMiliSec > 0 ? timeOutMiliSec : Timeout.Infinite );
-		HttpRequestMessage req = new HttpRequestMessage( postData == null ? HttpMethod.Get : HttpMethod.Post, url );
-		if( postData != null )
-		{
-			req.Content = new ByteArrayContent( postData );
-		}
-		if( headers != null )
-		{
-			foreach( KeyValuePair<string, string> kv in headers )
-			{
-				req.Headers.TryAddWithoutValidation( kv.Key, kv.Value );
-			}
-		}
-		_task = _run( req, _cancel.Token );
+		_task = _run( url, postData, headers, _cancel.Token );
 	}
 
-	private async Task _run( HttpRequestMessage req, CancellationToken token )
+	private async Task _run( string url, byte[] postData, Dictionary<string, string> headers, CancellationToken token )
 	{
 		try
 		{
+			// 不正なURLも通信エラーとして扱う
+			HttpRequestMessage req = new HttpRequestMessage( postData == null ? HttpMethod.Get : HttpMethod.Post, url );
+			if( postData != null )
+			{
+				req.Content = new ByteArrayContent( postData );
+			}
+			if( headers != null )
+			{
+				foreach( KeyValuePair<string, string> kv in headers )
+				{
+					req.Headers.TryAddWithoutValidation( kv.Key, kv.Value );
+				}
+			}
 			using( HttpResponseMessage res = await _client.SendAsync( req, token ).ConfigureAwait( false ) )
 			{
 				m_status = (int)res.StatusCode;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Network;
 using pumpkin.display;
 using pumpkin.geom;
 
