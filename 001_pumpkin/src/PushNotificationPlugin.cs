@@ -11,6 +11,11 @@ public class PushNotificationPlugin : MonoBehaviour
 	// コールバック
 	public delegate void VoidCallback();
 
+	// ローカル通知の種類 (登録 ID)
+	public enum ELocalPushMsgType { BOOST_SP_REPLAY = 1 }
+	// 指定 ID: スタミナ回復の通知は BOOST_SP_REPLAY と同じもの
+	public enum ENUM_DESIGNATED_ID { STAMINA = ELocalPushMsgType.BOOST_SP_REPLAY }
+
 	// UTC
 	private static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc); 
 	

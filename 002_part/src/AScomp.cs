@@ -212,6 +212,8 @@ public static class AScomp
 	/// <summary>
 	/// 比較関数が true を返すと a を b の後ろに置く (安定ソート)。
 	/// </summary>
+	public static void sort(IList list, Func<object, object, bool> cb) { sort(list, (Delegate)cb); }
+
 	public static void sort(IList list, Delegate cb)
 	{
 		Func<object, object, bool> cbAfter = cb as Func<object, object, bool>;
@@ -239,8 +241,15 @@ public static class AScomp
 	//==============================================================================
 	// 表示物
 	//------------------------------------------------------------------------------
-	public static string currentFrameLabel(MovieClip mc)
+	//! Date.getTime と同じく 1970年1月1日 (UTC) からのミリ秒
+	public static long getTime(this DateTime d)
 	{
+		return (long)(d.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+	}
+
+	public static string currentFrameLabel(DisplayObject obj)
+	{
+		MovieClip mc = obj as MovieClip;
 		return mc == null ? null : mc.currentLabel;
 	}
 

@@ -25,6 +25,8 @@ public sealed class MessageManager
 	}
 	
 	/* public パブリック */
+	//! 種の効果のメッセージID (本当の番号はここに無いので、ほかと重ならない番号をふる)
+	public const int MGID_SEED_0 = 3900, MGID_SEED_1 = 3901, MGID_SEED_2 = 3902, MGID_SEED_3 = 3903, MGID_SEED_4 = 3904, MGID_SEED_5 = 3905;
 	public UnityEngine.Font m_font;
 	
 	private MessageTable _messageTable;
@@ -51,6 +53,11 @@ public sealed class MessageManager
 	* メッセージ取得
 	*/
 	public string getMessage(int id){
+		return _messageTable.select(id);
+	}
+
+	//! 名前 (数でない id) で引くメッセージ
+	public string getMessage(string id){
 		return _messageTable.select(id);
 	}
 	
@@ -260,6 +267,7 @@ public sealed class MessageManager
 	private class MessageTable
 	{
 		private Dictionary<int,string> _messageDic = new Dictionary<int,string>();
+		private Dictionary<string,string> _namedMessageDic = new Dictionary<string,string>();
 		private string _filePath;
 		private bool _bLoaded;
 		
@@ -339,15 +347,25 @@ public sealed class MessageManager
 			}
 		}
 		
+		public string select(string name){
+			string text;
+			return _namedMessageDic.TryGetValue(name, out text) ? text : null;
+		}
+
 		private void _update(){
 			XMLNode xml = ResourceManager.getInstance().createXml(_filePath);
 			
 			XMLNodeList messageNodes = xml.elements("message");
 			for (int i = 0, max = messageNodes.length(); i < max; i++) {
-				int		messageId   = int.Parse((messageNodes[i] as XMLNode).attribute("id"));
+				string	idText      = (messageNodes[i] as XMLNode).attribute("id");
+				int		messageId;
 				// "/n/" becomes a newline, and square brackets become angle brackets so the text
 				// can hold markup tags.
 				string	messageText = (messageNodes[i] as XMLNode).attribute("text").Replace("/n/", "\n").Replace("[", "<").Replace("]", ">");
+				if (!int.TryParse(idText, out messageId)) {
+					_namedMessageDic[idText] = messageText;
+					continue;
+				}
 				// When an id repeats, the later entry wins, both within the file and across
 				// reloads.
 				if (_messageDic.ContainsKey(messageId)) {

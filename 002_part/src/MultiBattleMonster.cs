@@ -268,7 +268,7 @@ public class MultiBattleMonster : BattleMonster
 		ZnRandom r = (m_manager.m_battleParam as MultiBattleParam).m_rand;
 		//生成直後はReleaseで初期化
 		_orderPickup = new PickupData(MultiConst.PICKUP_ACTION.RELEASE, new AsPoint());
-		if (division == (int)BattleCreature.DIV.ENEMY)
+		if (division == (int)DIV.ENEMY)
 		{
 			// Enemy drift comes from the shared battle random source, so every peer reading it in
 			// the same order gets the same phase, speed and frequency factors.
@@ -723,7 +723,7 @@ public class MultiBattleMonster : BattleMonster
 		else
 		{
 			//戦闘中なら状態に応じたモードに
-			if (m_manager.m_mode == BattleManager.Mode.FIGHT)
+			if (m_manager.m_mode == CreatureManager.MODE_BATTLE)
 			{
 				int mode = _decideModeCondition();
 				if (mode == -1) _setMode(Mode.STAY_NO_ACT);
@@ -746,7 +746,7 @@ public class MultiBattleMonster : BattleMonster
 	protected override void _setModeDead()
 	{
 		//撤退数を記録する
-		if (m_division == (int)BattleCreature.DIV.PLAYER)
+		if (m_division == (int)DIV.PLAYER)
 		{
 			(m_manager.m_battleParam as MultiBattleParam).m_regulation.m_deadCount++;
 		}
@@ -1081,7 +1081,7 @@ public class MultiBattleMonster : BattleMonster
 		// A second order is ignored so the stats are not raised again.
 		if (_bAngerTurn) return;//2度目の命令を無視
 		_bAngerTurn = true;
-		if (m_division == (int)BattleCreature.DIV.ENEMY)
+		if (m_division == (int)DIV.ENEMY)
 		{
 			float bonus = _SPEED_UP2;
 			// Each enemy stat is multiplied by 1.5 and rounded up, e.g. atk 7 becomes 11.
@@ -1188,7 +1188,7 @@ public class MultiBattleMonster : BattleMonster
 	{
 		base._endExclude();
 		//行進中の座標もずらす行進中は_marchPosによって位置が更新されます。 そのためbaseでは座標を調整できない
-		if (m_division == (int)BattleCreature.DIV.PLAYER)
+		if (m_division == (int)DIV.PLAYER)
 		{
 			// Marching positions come from _marchPos, so the base position shift cannot move it
 			// and it is offset here by the collision size.
@@ -1202,7 +1202,7 @@ public class MultiBattleMonster : BattleMonster
 
 	protected override void _endExcludePos()
 	{
-		if (m_division == (int)BattleCreature.DIV.PLAYER)
+		if (m_division == (int)DIV.PLAYER)
 		{
 			m_posX = getBattleFieldLimitLeft() - m_collisionSize;
 		}

@@ -17,6 +17,17 @@ public class MultiBattleParadeBase : BattleParadeBase
 		public const int FRIEND = BattleConfig.DIVISION_PLAYER;
 		public const int RIVAL = BattleConfig.DIVISION_ENEMY;
 	}
+	// マルチの進行状態 (BattleBase の STEP_*): パレードデータ受信後は読み込みへ、リタイアは BattleParadeBase と同じく戦闘終了へ、
+	// 開始拒否・エラー・リザルト後はフェードアウトして終える
+	protected static class Step
+	{
+		public const int NONE = STEP_NONE;
+		public const int INIT_WAIT = STEP_LOADING;
+		public const int END = STEP_GAME_END;
+		public const int RETIRE = STEP_GAME_END;
+		public const int INV = STEP_FADE_OUT;
+		public const int EXIT = STEP_FADE_OUT;
+	}
 
 	protected class TargetingParam
 	{
@@ -1896,7 +1907,7 @@ public class MultiBattleParadeBase : BattleParadeBase
 					hash[SkillNakamawoyobu.PARAM_CALL_IDX] = idx;
 					hash[SkillNakamawoyobu.PARAM_CALL_POS_X] = profMons.m_formationPos.x - _bgManager.m_bgInfo.m_scrollPos;
 					hash[SkillNakamawoyobu.PARAM_CALL_POS_Y] = profMons.m_formationPos.y;
-					MultiNetworkManager.getInstance().sendCommand(new MultiComRequestSkillDecide(monster.m_uniqId, SKILL_ID.CALL, hash));
+					MultiNetworkManager.getInstance().sendCommand(new MultiComRequestSkillDecide(monster.m_uniqId, (int)EFFECT_SKILL.COVER, hash));
 				}
 			}
 		}

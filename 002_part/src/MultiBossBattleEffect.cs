@@ -62,7 +62,7 @@ public class MultiBossBattleEffect : BossBattleEffect
     protected override void _createFormation()
     {
         //モンスターリスト取得
-        ArrayList mons = _manager.getCreatures((int)CreatureData.SIDE.LEFT);
+        ArrayList mons = _manager.getCreatures(BattleConfig.DIVISION_PLAYER);
 
         //座標平均化係数
         float scaleOffset = 1.0f / _manager.m_battleParam.m_bgManager.m_scale;
@@ -116,7 +116,7 @@ public class MultiBossBattleEffect : BossBattleEffect
             _bossId,
             aEnemy,
             _manager.m_effectManager,
-            _manager.m_battleParam.getPrioritySpr(BattlePriorityDefine.PRIORITY_OBJ.MONS_MAIN),
+            _manager.m_battleParam.getPrioritySpr(PRIORITY.MONSTER),
             m_directScale,
             _cbDispMission);
     }

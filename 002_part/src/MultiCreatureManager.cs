@@ -1117,7 +1117,7 @@ public class MultiCreatureManager : CreatureManager
         List<MultiBattleMonster> nonSwoonList = aiActionMonsList.Where(a =>
         {
             // æ¬¡è¡Œå‹•æ±ºå®šæ™‚é–“(眠りå«ã)。
-            if (!a.isCondition(ConditionBase.CONDITION_ID.SWOON))
+            if (!a.m_conditionManager.m_bSwoon)
             {
                 return false;
             }
@@ -1287,7 +1287,7 @@ public class MultiCreatureManager : CreatureManager
     protected override BattleMonster _createMonster(ProfileMonster profileMonster, int division)
     {
         MultiBattleMonster mons = new MultiBattleMonster(this, division, profileMonster as MultiProfileMonster);
-        mons.m_aiProf.setAIType(AIModeProfile.AI_TYPE.MULTI);
+        mons.m_aiProf.setAIType(AIProfile.AI_TYPE_SCRIPT);
 
 		// 自分ã®ãƒ¢ãƒ³ã‚¹ã‚¿ãƒ¼ã¯ä¿å˜ã™ã‚‹
 		if (division == 0

@@ -1821,7 +1821,7 @@ public class MultiLobbyRoom : EventDispatcherEx
     if (this._profile.m_requireItem != null)
     {
         //مÃﬂ∞◊é^óp
-        int nRequireItemIndex = _profile.m_requireItem.m_itemData;
+        ProfileItemData nRequireItemIndex = _profile.m_requireItem.m_itemData;
 
         var url = ProfileSystem.m_pItemDataManager.getFileNameFromItemBase(
                             nRequireItemIndex, 0, true);

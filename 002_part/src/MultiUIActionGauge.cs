@@ -62,10 +62,10 @@ public class MultiUIActionGauge : MultiUIContainer
 				// Reset to normal first, then apply conditions. If both are present, NARCOSIS wins
 				// because it is applied last.
 				ZnUtils.StopLabel(mc, "normal");
-				if(p.m_conditionInfoList.FirstOrDefault(a => a.m_id == (int)CONDITION.WEAK) != null){
+				if(p.m_conditionInfoList.FirstOrDefault(a => a.m_id == ConditionId.PIORIMU) != null){
 					ZnUtils.StopLabel(mc, "piorimu");
 				}
-				if(p.m_conditionInfoList.FirstOrDefault(a => a.m_id == (int)CONDITION.NARCOSIS) != null){
+				if(p.m_conditionInfoList.FirstOrDefault(a => a.m_id == ConditionId.BOMIE) != null){
 					ZnUtils.StopLabel(mc, "bomie");
 				}
 			}

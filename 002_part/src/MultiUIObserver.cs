@@ -89,7 +89,7 @@ public class MultiUIObserver{
                 }
                 
                 // スキルコマンド開く
-                bool bConfusion = _monster.m_conditionManager.isCondition( CONDITION_TYPE.CONFUSION );
+                bool bConfusion = _monster.m_conditionManager.isCondition( ConditionId.CONFUSION );
                 // Any change in action permission, stock, confusion or move delay clears the
                 // chosen target and reopens the skill menu. The menu is usable only with at least
                 // one stock, permission to act and no confusion.
@@ -110,10 +110,10 @@ public class MultiUIObserver{
                                 && _monster.m_bAlive
                                 && !_monster.isExclude()
                                 && _monster.m_bDraggable
-                                && !_monster.isCondition( CONDITION_TYPE.SLEEP )
-                                && !_monster.isCondition( CONDITION_TYPE.DEAD )
+                                && !_monster.isCondition( ConditionId.SLEEP )
+                                && !_monster.isCondition( ConditionId.PARALYZE )
                                 && !_monster.m_conditionManager.isMind()
-                                && !_monster.isCondition( CONDITION_TYPE.CONFUSION )
+                                && !_monster.isCondition( ConditionId.CONFUSION )
                                 && !_monster.isAction()
                                 && ( pMons.m_stockCommand >= 1 )
                                 && ( _monster.m_bEnableInput == true );
@@ -178,8 +178,8 @@ public class MultiUIObserver{
                 List<int> decideSkillId = new List<int>();
                 // The friend list returned is extended with enemies via AddRange, so it must be a
                 // fresh list for each call.
-                ArrayList aCreatureTeam = _monster.m_manager.getCreatures( CREATURE_TEAM.FRIEND );
-                aCreatureTeam.AddRange( _monster.m_manager.getCreatures( CREATURE_TEAM.ENEMY ) );
+                ArrayList aCreatureTeam = _monster.m_manager.getCreatures( BattleConfig.DIVISION_PLAYER );
+                aCreatureTeam.AddRange( _monster.m_manager.getCreatures( BattleConfig.DIVISION_ENEMY ) );
                 foreach( SkillBase sb in aSkill ){
                     // Skills that need no target are always marked as decided. Targeted skills are
                     // decided only if some creature on either team is a valid target.

@@ -19,6 +19,11 @@ public class ProcessMain : EventDispatcherSpr
 	{
 		SELECT_USE_ITEM1 = 3,
 	}
+	//! 描画レイヤーの番号: ウィンドウはホーム画面のウィンドウと同じ層
+	public static class Priority
+	{
+		public const int WINDOW = 3;
+	}
 
 	//! ルートのムービークリップ
 	private MovieClip _rootMc;
@@ -198,7 +203,7 @@ public class ProcessMain : EventDispatcherSpr
 		_fade.FadeInitialize(0);
 	}
 
-	public void fadeIn(int frame)
+	public void fadeIn(int frame = Config.DEFAULT_FADE_FRAME)
 	{
 		LoadingDisp.getInstance().hide();
 		if (_wipe.IsWipeShow())
@@ -223,7 +228,7 @@ public class ProcessMain : EventDispatcherSpr
 		return _fade.IsStop();
 	}
 
-	public void wipeIn(int frame)
+	public void wipeIn(int frame = Config.DEFAULT_WIPE_FRAME)
 	{
 		LoadingDisp.getInstance().hide();
 		if (_fade.IsFadeShow())

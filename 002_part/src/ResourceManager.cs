@@ -5,6 +5,7 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 using pumpkin.display;
+using pumpkin.swf;
 
 /// <summary>
 /// リソース (swf、xml、画像) の読み込みと生成。読み込みは control() のフレームで終わり、
@@ -217,11 +218,34 @@ public class ResourceManager
 	//==============================================================================
 	// 生成
 	//------------------------------------------------------------------------------
-	//! swf のシンボルからクリップを作る (絵が無いので名前だけの空のクリップ)
+	//! 絵の代わりのラベル表の置き場所 (swf のパスから .swf を除いたフォルダにシンボル名.labels)
+	public static string m_clipLabelRoot = Path.Combine(AppContext.BaseDirectory, "resources");
+
+	//! swf のシンボルからクリップを作る (絵が無いので名前だけの空のクリップ)。
+	//! ラベル表があれば、そのラベルを 1 コマに 1 つずつ順に持つクリップにする
 	public MovieClip createResource(string symbol, string swfPath)
 	{
-		MovieClip mc = new MovieClip(symbol);
+		string file = Path.Combine(m_clipLabelRoot, Path.ChangeExtension(swfPath ?? string.Empty, null), symbol + ".labels");
+		MovieClip mc;
+		if (File.Exists(file)) {
+			string[] names = File.ReadAllLines(file);
+			FrameLabel[] labels = new FrameLabel[names.Length];
+			for (int i = 0; i < names.Length; i++) {
+				labels[i] = new FrameLabel(names[i].Trim(), i + 1);
+			}
+			mc = new MovieClip(labels.Length, labels);
+		} else {
+			mc = new MovieClip(symbol);
+		}
 		mc.name = symbol;
+		return mc;
+	}
+
+	public MovieClip createResource(string symbol, string swfPath, object x, object y)
+	{
+		MovieClip mc = createResource(symbol, swfPath);
+		if (x != null) mc.x = AScomp.toFloat(x);
+		if (y != null) mc.y = AScomp.toFloat(y);
 		return mc;
 	}
 

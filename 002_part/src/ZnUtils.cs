@@ -155,14 +155,17 @@ public static class ZnUtils
 	//==============================================================================
 	// 表示物
 	//------------------------------------------------------------------------------
-	public static void playLabel(DisplayObject mc, string label)
+	//! ラベル (文字列) かフレーム番号 (数) から再生する
+	public static void playLabel(DisplayObject mc, object label)
 	{
 		MovieClip m = mc as MovieClip;
-		if (m != null) m.gotoAndPlay(label);
+		if (m == null) return;
+		if (label is string) m.gotoAndPlay((string)label);
+		else m.gotoAndPlay(AScomp.toInt(label));
 	}
 
 	//! ラベル (文字列) かフレーム番号 (数) で止める。ラベルが無ければ今のフレームで止める
-	public static void StopLabel(DisplayObject mc, object label = null)
+	public static void StopLabel(DisplayObject mc, object label = null, object unused = null)
 	{
 		MovieClip m = mc as MovieClip;
 		if (m == null) return;

@@ -7,6 +7,13 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 
+		// エンジンと同じく、部品の名前はその GameObject の名前
+		public new string name
+		{
+			get { return gameObject != null ? gameObject.name : base.name; }
+			set { if( gameObject != null ) gameObject.name = value; else base.name = value; }
+		}
+
 		public Transform transform
 		{
 			get { return gameObject != null ? gameObject.transform : null; }
