@@ -1,10 +1,12 @@
 /// <summary>
 /// ログインプロセス
-/// Written from ProcessMain (LOGIN), NetTaskLogin and the title's account login: logs in with
-/// the session's token (and the mail address and password typed at the title, if any), then
+/// Written from ProcessMain (LOGIN), NetTaskLogin and the title's account login: reads the master
+/// data that the login's answer is looked up in (items, species, rank-ups, player titles), then logs
+/// in with the session's token (and the mail address and password typed at the title, if any), then
 /// goes to the name input for a new game, else to the home screen.
 /// </summary>
 public class LoginProcess : ProcessBase {
+	private bool _bRequest;
 	private bool _bEnd;
 	private int _nextProcessId = ProcessDefineList.HOME_MENU;
 
@@ -12,12 +14,20 @@ public class LoginProcess : ProcessBase {
 	public override int m_nextProcessId { get { return _nextProcessId; } }
 
 	public LoginProcess() {
-		ProcessMain main = ProcessMain.getInstance();
-		NetMediator.getInstance().request(new NetTaskLogin(_cbRecieveLogin, NetManager.getInstance().m_nativeToken, main.m_inputMailAddress, main.m_inputPassword));
+		ProfileSystem.m_pItemDataManager.loadData();
+		ProfileMonsterSpeciesManager.getInstance().loadData();
+		RankupManager.getInstance().loadData();
+		PlayerProfileManager.getInstance().loadData();
 	}
 
 	public override bool control() {
 		if (_bEnd) return false;
+		if (!_bRequest && ProfileSystem.m_pItemDataManager.m_bEndLoad && ProfileMonsterSpeciesManager.getInstance().m_bEndLoad
+			&& RankupManager.getInstance().m_bEndLoad && PlayerProfileManager.getInstance().m_bEndLoad) {
+			_bRequest = true;
+			ProcessMain main = ProcessMain.getInstance();
+			NetMediator.getInstance().request(new NetTaskLogin(_cbRecieveLogin, NetManager.getInstance().m_nativeToken, main.m_inputMailAddress, main.m_inputPassword));
+		}
 		return base.control();
 	}
 

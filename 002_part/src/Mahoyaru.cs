@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class SkillHitResult
 {
+	public const int					HIT_NORMAL			= 0;	// 普通に当たった (褒め言葉なし)
 	public int							m_praise			= -1;
 	public bool							m_bReflectAdd		= false;
 	public	SkillHitResult(int praise = -1, bool bReflectAdd = false)

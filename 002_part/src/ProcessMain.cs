@@ -300,7 +300,7 @@ public class ProcessMain : EventDispatcherSpr
 			EquestManager.getInstance().initialize();
 			NewsManager.getInstance().release();	// ニュースマネージャの情報をクリアする
 
-			AreaMap.mapInMode = AreaMap.MAP_IN_MODE_NONE;
+			AreaMap.mapInMode = AreaMap.IN_NORMAL;
 
 			// ゲーム開始直前からの InputManager ButtonManager
 			InputManager.getInstance().reset(new ArrayList(){ButtonManager.getInstance(),TargetCursor.getInstance()});
@@ -680,7 +680,7 @@ public class ProcessMain : EventDispatcherSpr
 
 			_getStatusBar().close();
 			visibleDeviceStatus(false);
-            AreaMap.mapInMode = AreaMap.MAP_IN_MODE_NONE;
+            AreaMap.mapInMode = AreaMap.IN_NORMAL;
 
 			AsSoundManager.getInstance().releaseResource(true);
 		}

@@ -10,14 +10,14 @@ using pumpkin.events;
 public class WindowInStayOut : EventDispatcher {
 	protected MovieClip _wndMc;
 	protected InStayOutClip _wndIsoc;
-	protected int _inputLevel;
+	protected int _inputType;
 	protected int _openSe = -1;
 	protected int _closeSe = -1;
 	protected bool _bClosed = true;	// 開くまでは閉じている
 	protected bool _bOpened;
 
 	public WindowInStayOut(int inputLevel = 0) {
-		_inputLevel = inputLevel;
+		_inputType = inputLevel;
 	}
 
 	public virtual void release() {
