@@ -22,7 +22,7 @@ public class AsDate
 	private DateTime _local { get { return _EPOCH.AddMilliseconds(_time).ToLocalTime(); } }
 
 	public double time { get { return _time; } set { _time = value; } }
-	public double getTime() { return _time; }
+	public long getTime() { return (long)_time; }
 	public void setTime(double time) { _time = time; }
 
 	public int fullYear { get { return _local.Year; } }

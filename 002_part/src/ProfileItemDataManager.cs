@@ -307,7 +307,7 @@ public class ProfileItemDataManager
 	*
 	* @return アイコンのファイル名
 	*/
-	public string getFileNameFromId(int category, int id, int size, bool bPath = true)
+	public string getFileNameFromId(int category, int id, int size = 0, bool bPath = true)
 	{
 		return _getFileName(this.getItemObjectFromId(category, id), size, bPath);
 	}

@@ -6,6 +6,14 @@ using System.Collections;
 /// </summary>
 public class ProfileMultiQuestRewardItem : ProfileRewardItem
 {
+	// 報酬の種類 (m_kind): 結果画面の 3 つの報酬欄
+	public static class KIND
+	{
+		public const int NORMAL		= 0;
+		public const int SPEED		= 1;
+		public const int NODEATH	= 2;
+	}
+
 	private int _kind;
 	private int _hitMonsId;
 	private bool _bRare;

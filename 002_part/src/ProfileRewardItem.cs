@@ -111,7 +111,7 @@ public class ProfileRewardItem
 		return pngImage;
 	}
 	
-	public string getName(bool bNumDisp)
+	public string getName(bool bNumDisp = true)
 	{
 		if( !string.IsNullOrEmpty( _dispName ) )
 		{

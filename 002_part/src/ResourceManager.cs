@@ -255,9 +255,9 @@ public class ResourceManager
 		return _loaders.TryGetValue(swfPath, out loader) && loader.IsEnd;
 	}
 
-	public Bitmap createBitmap(string path)
+	public BitmapArk createBitmap(string path)
 	{
-		return new Bitmap();
+		return new BitmapArk();
 	}
 
 	//! 読んだ xml。読んでいない・空のときは子の無い要素

@@ -5,7 +5,6 @@ using pumpkin;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.swf;
-using ModelNS;
 
 
 internal class SkillSynthesizeDirectAttack : ISkillSynthesizeDirect

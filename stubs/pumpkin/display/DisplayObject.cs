@@ -80,6 +80,13 @@ namespace pumpkin.display
 			if( mc != null ) { mc.gotoAndStop( label ); }
 		}
 
+		// フレーム番号で止める
+		public void StopLabel( int frame )
+		{
+			MovieClipPlayer mc = this as MovieClipPlayer;
+			if( mc != null ) { mc.gotoAndStop( frame ); }
+		}
+
 		public void playLabel( string label )
 		{
 			MovieClipPlayer mc = this as MovieClipPlayer;
@@ -98,6 +105,13 @@ namespace pumpkin.display
 		public DisplayObject setMask( DisplayObject mask )
 		{
 			return ArkDrawMask.SetMask( this, mask );
+		}
+
+		// マスクのテクスチャの補間も決めてかける
+		public DisplayObject setMask( DisplayObject mask, FilterMode mode )
+		{
+			setMaskTextureFilterMode( mode );
+			return setMask( mask );
 		}
 
 		public void setMaskTextureFilterMode( FilterMode mode )
