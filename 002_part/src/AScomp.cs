@@ -189,13 +189,13 @@ public static class AScomp
 
 	/// <summary>
 	/// AS3 の Array.splice。deleteCount が負なら start 以降をすべて消す。
-	/// items に null 一つを渡す呼び出し (splice(a, i, 1, null)) は null 一つを差し込む。
+	/// items に null を渡す呼び出し (splice(a, i, 1, null)) は何も差し込まない (AS3 の省略と同じ)。
 	/// </summary>
 	public static ArrayList splice(IList list, int start, int deleteCount, params object[] items)
 	{
 		ArrayList removed = new ArrayList();
 		if (list == null) return removed;
-		if (items == null) items = new object[] { null };
+		if (items == null) items = new object[0];
 		if (start < 0) start = Math.Max(0, list.Count + start);
 		start = Math.Min(start, list.Count);
 		if (deleteCount < 0 || start + deleteCount > list.Count) deleteCount = list.Count - start;

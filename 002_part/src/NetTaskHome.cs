@@ -54,7 +54,7 @@ public class NetTaskHome : NetTask
 			ProfileSystem.getInstance().setSystemProfile( res.data );
 			
 			// Example: with an epoch now of 1000, the reload time becomes 1300.
-			ProfileSystem.m_profileUser.m_homeReloadTime = AScomp.toUint(ProfileSystem.getInstance().getNowEpochTime() + _RELOAD_WAIT_TIEM);
+			ProfileSystem.m_profileUser.m_homeReloadTime = AScomp.toUint(ProfileSystem.getInstance().getNowEpochTime() + (int)_RELOAD_WAIT_TIEM);
 			// Unread mail and read but unclaimed mail are summed into one badge count.
 			ProfileSystem.m_profileUser.m_mailBoxUnreadCount = AScomp.toInt( res.data[ "mailBoxUnreadCount" ] )
 															 + AScomp.toInt( res.data[ "mailBoxReadUnreceiveCount" ] );

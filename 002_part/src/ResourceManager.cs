@@ -233,7 +233,7 @@ public class ResourceManager
 			for (int i = 0; i < names.Length; i++) {
 				labels[i] = new FrameLabel(names[i].Trim(), i + 1);
 			}
-			mc = new MovieClip(labels.Length, labels);
+			mc = new MovieClip(symbol, labels.Length, labels);
 		} else {
 			mc = new MovieClip(symbol);
 		}

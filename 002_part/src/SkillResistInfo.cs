@@ -21,7 +21,7 @@ public class SkillResistInfo
 	public const int LIGHT_PROB		= 15;	// 光属性耐性
 	public const int DARK_PROB		= 16;	// 闇属性耐性
 	public const int BURNING2_PROB	= 17;	// バーニング耐性
-	public const int RESIST_NUM		= 18;
+	public const int RESIST_NUM		= 28;	// 耐性の数 (MonsterCommon.A_RESIST_ID の並びと同じ)
 
 	public enum TYPE
 	{

@@ -25,9 +25,9 @@ public class FrameworkRuleTests
 	{
 		ArrayList a = new ArrayList() { 1, 2, 3, 4 };
 		Assert.Equal(new ArrayList() { 2 }, AScomp.splice(a, 1, 1, null));
-		Assert.Equal(new ArrayList() { 1, null, 3, 4 }, a);
-		AScomp.splice(a, 2, -1);
-		Assert.Equal(new ArrayList() { 1, null }, a);
+		Assert.Equal(new ArrayList() { 1, 3, 4 }, a);
+		AScomp.splice(a, 1, -1);
+		Assert.Equal(new ArrayList() { 1 }, a);
 
 		ArrayList b = new ArrayList() { "b2", "a1", "b1", "a2" };
 		// 頭の文字だけで比べる: 同じものは元の順を保つ

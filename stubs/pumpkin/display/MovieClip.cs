@@ -24,6 +24,11 @@ namespace pumpkin.display
 
 		public MovieClip( int totalFrames, FrameLabel[] labels ) : base( totalFrames, labels ) {}
 
+		public MovieClip( string symbolName, int totalFrames, FrameLabel[] labels ) : base( totalFrames, labels )
+		{
+			this.symbolName = symbolName;
+		}
+
 		// 描画の設定 (ここでは持つだけ)
 		private bool m_halfTexelShift;
 
@@ -39,7 +44,7 @@ namespace pumpkin.display
 
 		public MovieClip newInstance()
 		{
-			return ( symbolName != null ) ? new MovieClip( symbolName ) : new MovieClip( totalFrames, currentLabels );
+			return new MovieClip( symbolName, totalFrames, currentLabels );
 		}
 
 		public override DisplayObjectContainer getChildByName( string name )

@@ -1,0 +1,67 @@
+using System.Collections;
+using pumpkin.display;
+using Xunit;
+
+// The jobs of the framework, through the program's own joins: the start up to the title screen and
+// on, a change of screen through ProcessMain, the error dialogs it shows, saved settings kept.
+[Collection("engine")]
+public class CoreJobTests
+{
+	private readonly CoreGameFixture _game;
+
+	public CoreJobTests(CoreGameFixture game)
+	{
+		_game = game;
+		Assert.True(_game.runUntil(() => _game.m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", _game.m_aProcess));
+	}
+
+	[Fact]
+	public void start_goes_from_initial_loading_to_the_title_screen()
+	{
+		Assert.Equal(new[] { "InitialLoadingProcess", "LoginWaitingProcess" }, _game.m_aProcess.GetRange(0, 2));
+		Assert.True(AsMain.m_bEndInitialLoading);
+		Assert.False(AsMain.m_initialLoadingParent.visible);
+	}
+
+	[Fact]
+	public void gotoTitle_fades_out_releases_the_old_screen_and_creates_a_new_one()
+	{
+		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
+		ProcessMain.getInstance().gotoTitle();
+		Assert.False(ProcessMain.getInstance().isFadeShow());
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess != old, 10));
+		Assert.Null(old.parent);
+		ProcessBase now = ProcessMain.getInstance().m_currentProcess;
+		Assert.Equal(ProcessDefineList.TITLE_SELECT, now.m_processId);
+		Assert.Same(ProcessMain.getInstance().getPriority(1), now.parent);
+	}
+
+	[Fact]
+	public void net_error_shows_one_dialog_until_the_title_is_reached_again()
+	{
+		Sprite layer = ProcessMain.getInstance().getPriority(16);
+		int before = layer.numChildren;
+		ProcessMain.getInstance().dispNetErrorDialog(10, 500);
+		Assert.True(ProcessMain.getInstance().m_bDispError);
+		Assert.Equal(before + 1, layer.numChildren);
+		// 2つ目のエラー (利用停止も) は出さない
+		ProcessMain.getInstance().dispNetErrorDialog(11, 8007);
+		ProcessMain.getInstance().dispLoadErrorDialog("load");
+		Assert.Equal(before + 1, layer.numChildren);
+		ProcessMain.getInstance().gotoTitle();
+		Assert.False(ProcessMain.getInstance().m_bDispError);
+	}
+
+	[Fact]
+	public void saved_setting_is_read_back_after_a_restart()
+	{
+		SavedSetting.getInstance().setSort(3, 5);
+		SavedSetting.getInstance().m_monsterSynthesizeAutoSelect = "1,0,1";
+		SavedSetting.getInstance().setSort(3, 6);
+		// 起動し直したときと同じくファイルから読み直す
+		SavedSetting.getInstance().initialize();
+		Assert.Equal(6, SavedSetting.getInstance().getSort(3));
+		Assert.Equal("1,0,1", SavedSetting.getInstance().m_monsterSynthesizeAutoSelect);
+		Assert.Equal(0, SavedSetting.getInstance().getSort(4));
+	}
+}
