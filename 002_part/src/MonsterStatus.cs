@@ -42,8 +42,8 @@ public class MonsterStatus {
 		_mons = null;
 	}
 
-	public int m_hp { get { return _hp; } set { _hp = _clamp(value, m_hpmax); } }
-	public int m_mp { get { return _mp; } set { _mp = _clamp(value, m_mpmax); } }
+	public int m_hp { get { return _hp; } set { _hp = _clamp(value, m_hpmax); _mons.m_profMons.setNowHp(_hp); } }
+	public int m_mp { get { return _mp; } set { _mp = _clamp(value, m_mpmax); _mons.m_profMons.setNowMp(_mp); } }
 	public int m_level { get { return _mons.m_profMons.m_level; } }
 
 	/// <summary>プロフィールの値に戻す</summary>
