@@ -1094,7 +1094,7 @@ public sealed class Grandmenu
 	/// <summary>
 	/// 切り替えメニューのタイプ
 	/// </summary>
-	DispMode _menuMode = DispMode.Home;
+	DispMode _menuMode = DispMode.Blank;
 
 	/// <summary>
 	/// 現在のメニュー情報

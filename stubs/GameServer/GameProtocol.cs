@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
 {
-	public sealed class GameProtocol
+	public sealed partial class GameProtocol
 	{
 		// Error codes of this stand-in.
 		public const int ERROR_SESSION = 8001;		// unknown native session
@@ -16,7 +16,7 @@ namespace GameServerStandIn
 		// Purchase end result (in the reply's data): the receipt can't be validated here.
 		public const int RESULT_RECEIPT_VALIDATION_ERROR = 6;
 
-		public sealed class User
+		public sealed partial class User
 		{
 			public uint InquiryId;
 			public string Uuid;
@@ -203,6 +203,11 @@ namespace GameServerStandIn
 				case 2700:	// wing move
 					data["miniMap"] = new JsonObject { ["aRoad"] = new JsonArray() };
 					data["itemNum"] = 0;
+					break;
+				default:	// each part's protocols (GameProtocol.<Part>.cs): null when not theirs
+					int? part = DispatchBattle( pid, param, user, data ) ?? DispatchMap( pid, param, user, data ) ?? DispatchMonsters( pid, param, user, data )
+						?? DispatchMenus( pid, param, user, data ) ?? DispatchMulti( pid, param, user, data );
+					if( part > 0 ) return part.Value;
 					break;
 			}
 			// What every reply of this stand-in holds.

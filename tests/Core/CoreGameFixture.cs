@@ -79,6 +79,77 @@ public class CoreGameFixture : IDisposable
 		return cond();
 	}
 
+	//! ホーム画面まで進める (タイトルからゲームスタートを押し、初めてなら名前を入れる)
+	public void home()
+	{
+		Assert.True(runUntil(() => m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", m_aProcess));
+		if (ProcessMain.getInstance().m_currentProcess is HomeMenuProcess) return;
+		// 他の画面にいればタイトルからやり直す
+		if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
+		// 利用規約は前の起動で同意済み
+		new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
+		click("playBtn");
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
+			|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+	}
+
+	public static object field(object o, string name)
+	{
+		for (Type t = (o == null) ? null : o.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+			if (f != null) return f.GetValue(o);
+		}
+		return null;
+	}
+
+	//! 有効なボタンを名前で探す: 画面のボタン、グランドメニューのボタンと開いているサブメニュー (グランドメニューは自分の ButtonManager を持つ)
+	public static ButtonBase findButton(string name)
+	{
+		ButtonBase found = null;
+		Action<ButtonBase> match = b => { if (found == null && b != null && b.m_name == name && b.isEnable()) found = b; };
+		ButtonManager.getInstance().forEach(match);
+		object grandmenu = field(ProcessMain.getInstance().m_grandmenu, "_grandmenu");
+		List<ButtonBase> aButton = field(grandmenu, "_buttons") as List<ButtonBase>;
+		if (aButton != null) aButton.ForEach(match);
+		aButton = field(field(field(grandmenu, "_commandController"), "_current"), "_buttonList") as List<ButtonBase>;
+		if (aButton != null) aButton.ForEach(match);
+		return found;
+	}
+
+	//! ボタンが出るまで待って押す (プレイヤーのタップの代わり)
+	public void click(string name)
+	{
+		Assert.True(runUntil(() => findButton(name) != null, 10), "no button " + name + " in " + ProcessMain.getInstance().m_currentProcess);
+		findButton(name).clickButton(new AsPoint(0, 0));
+	}
+
+	//! グランドメニューから画面を選ぶ (menuBtn を押し、出てきたサブメニューの subBtn を押す)
+	public T open<T>(string menuBtn, string subBtn) where T : ProcessBase
+	{
+		home();
+		click(menuBtn);
+		if (subBtn != null) click(subBtn);
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is T), string.Join(",", m_aProcess));
+		return ProcessMain.getInstance().m_currentProcess as T;
+	}
+
+	//! 表示リストから型で子を探す
+	public static T findChild<T>(DisplayObjectContainer parent) where T : DisplayObject
+	{
+		for (int i = 0; i < parent.numChildren; i++)
+		{
+			DisplayObject child = parent.getChildAt(i);
+			if (child is T) return (T)child;
+			DisplayObjectContainer c = child as DisplayObjectContainer;
+			T found = (c != null) ? findChild<T>(c) : null;
+			if (found != null) return found;
+		}
+		return null;
+	}
+
 	//! ログインしたテストの後始末: プロフィールをログイン前に戻す (馬車も: マスタが空なので部品の無い馬車が残る)
 	public static void logout()
 	{

@@ -1,0 +1,14 @@
+// Stand-in for the game's server: the protocols of the menus screens.
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public sealed partial class GameProtocol
+	{
+		// null: not a protocol of this part; else the error code (0: answered)
+		private int? DispatchMenus( int pid, JsonObject param, User user, JsonObject data )
+		{
+			return null;
+		}
+	}
+}
