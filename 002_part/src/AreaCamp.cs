@@ -180,7 +180,7 @@ public class AreaCamp : AreaSymbol
 	{
 		AreaRouteProfile route = _areaProfile.getRouteProfileFormToBaseId(m_id, toBaseId);
 		if (route == null) return null;
-		return new ProfileBriefing(0, route.m_name, route.m_level, route.m_needPoint, true, route.m_averageLv, route.m_waveNum, 0, null, null, null, null, null);
+		return new ProfileBriefing(0, route.m_name, route.m_level, route.m_needPoint, false, route.m_averageLv, route.m_waveNum, 0, null, null, null, null, null);
 	}
 
 	public override void release()

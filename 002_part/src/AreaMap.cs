@@ -35,6 +35,8 @@ public partial class AreaMap :ProcessBase {
     private const int PHASE_FOCUS_IN_NEXT       = 22;
     private const int PHASE_FOCUS_OUT           = 23;
     private const int PHASE_FOCUS_MOVE_NEXT     = 24;
+    // After the camera has reached the road: the journey (or, on a boss road, the boss battle) starts.
+    private const int PHASE_FORCUS_MOVE_POINT_NEXT = PHASE_JOURNEY_START;
     private const int PHASE_ARRIVAL_MESSAGE     = 25;
     private const int PHASE_WAIT_SUB_WINDOW     = 27;
     private const int PHASE_CITY_MENU           = 30;

@@ -383,7 +383,7 @@ public partial class AreaMap : ProcessBase
 	{
 		bool status = Convert.ToBoolean( res.data[ "status" ] );
 		if( status ) {
-			_step( PHASE_FOCUS_MOVE_NEXT );
+			_step( PHASE_FORCUS_MOVE_POINT_NEXT );
 		} else {
 
 			//	ルートデータ更新
@@ -446,7 +446,7 @@ public partial class AreaMap : ProcessBase
 			// leaves the move.
 			if( _charWnd.getSelectId() == 0 ) {
 				_playSeId = 84;
-				_step( PHASE_FOCUS_MOVE_NEXT );
+				_step( PHASE_FORCUS_MOVE_POINT_NEXT );
 			} else {
 				_createBoss();				//	ワープ座標にボスを登録
 				_updateCampArrowButton();	//	ボタン情報再登録
@@ -983,7 +983,7 @@ public partial class AreaMap : ProcessBase
 			AreaCamp camp = _getAreaIconAsIdType( ProfileSystem.m_profileUser.m_baseId, AreaBaseProfile.ICON_TYPE_CAMP ) as AreaCamp;
 			_field.startMoveToIcon( camp , null );
 			
-			int next = PHASE_FOCUS_MOVE_NEXT;
+			int next = PHASE_FORCUS_MOVE_POINT_NEXT;
 			if( boss == true )
 			{
 				next = PHASE_BOSS_CHECK;

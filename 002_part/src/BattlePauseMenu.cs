@@ -44,7 +44,7 @@ public class BattlePauseMenu
 		_cbChangePause = cbChangePause;
 		_buttonMc = ResourceManager.getInstance().createResource("PauseButtonMc", SWF_PATH);
 		battleParam.getPrioritySpr(114).addChild(_buttonMc);
-		_pauseButton = new ButtonBase(_buttonMc, _cbClickPause);
+		_pauseButton = ButtonManager.getInstance().createButton(_buttonMc, _cbClickPause);
 		_updateButton();
 	}
 
@@ -59,7 +59,7 @@ public class BattlePauseMenu
 	{
 		_closeMenu();
 		if (_pauseButton != null) {
-			_pauseButton.release();
+			ButtonManager.getInstance().delButton(_pauseButton);
 			_pauseButton = null;
 		}
 		if (_buttonMc != null && _buttonMc.parent != null) {
@@ -176,8 +176,8 @@ public class BattlePauseMenu
 	{
 		_menuMc = ResourceManager.getInstance().createResource("PauseMenuMc", SWF_PATH);
 		_battleParam.getPrioritySpr(120).addChild(_menuMc);
-		_retireButton = new ButtonBase(_menuMc.getChildByName("retireBtn"), _cbClickRetire);
-		_closeButton = new ButtonBase(_menuMc.getChildByName("closeBtn"), _cbClickClose);
+		_retireButton = ButtonManager.getInstance().createButton(_menuMc.getChildByName("retireBtn"), _cbClickRetire);
+		_closeButton = ButtonManager.getInstance().createButton(_menuMc.getChildByName("closeBtn"), _cbClickClose);
 		_retireButton.enable(!_bForbidEscape);
 		float y = _STATUS_TOP;
 		foreach (BattleMonster mons in _creatureManager.getMonsters(BattleConfig.DIVISION_PLAYER)) {
@@ -197,8 +197,8 @@ public class BattlePauseMenu
 			status.release();
 		}
 		_aStatus.Clear();
-		if (_retireButton != null) { _retireButton.release(); _retireButton = null; }
-		if (_closeButton != null) { _closeButton.release(); _closeButton = null; }
+		if (_retireButton != null) { ButtonManager.getInstance().delButton(_retireButton); _retireButton = null; }
+		if (_closeButton != null) { ButtonManager.getInstance().delButton(_closeButton); _closeButton = null; }
 		if (_menuMc != null && _menuMc.parent != null) {
 			_menuMc.parent.removeChild(_menuMc);
 		}

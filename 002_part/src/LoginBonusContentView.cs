@@ -48,8 +48,7 @@ public class LoginBonusContentView : CampaignInfomationContentView
 		int currentType):
 		base(parent, contentsArea, rootSymbolName, SWF_PATH)
 	{
-		// Cached once here. _onReceivedLoginBonusDisp reads the same object later, so it must
-		// already hold the server data by then.
+		// The profile makes a new login bonus object for each reply, so the replies read it again.
 		_profileLoginBonus = ProfileSystem.getInstance().m_profileLoginBonus;
 		_aButton = new System.Collections.Generic.List<ButtonBase>();
 		_onTodayBonusReceived = onTodayBonusReceived;
@@ -70,6 +69,7 @@ public class LoginBonusContentView : CampaignInfomationContentView
 	}
 	
 	void _onReceivedLoginBonusDisp(NetResult ret){
+		_profileLoginBonus = ProfileSystem.getInstance().m_profileLoginBonus;
 		this.rootMc.visible = true;
 		
 		// The month's length comes from the reward list. A 30-entry list means day 30 is the last
@@ -271,6 +271,7 @@ public class LoginBonusContentView : CampaignInfomationContentView
 
 	private void _onReceivedLoginBonusReceive(NetResult ret)
 	{
+		_profileLoginBonus = ProfileSystem.getInstance().m_profileLoginBonus;
 
 		// Any non-zero result returns with every button still disabled by enableButton(false).
 		if (AScomp.toInt(ret.data["result"]) != 0)

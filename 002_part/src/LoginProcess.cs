@@ -1,7 +1,7 @@
 /// <summary>
 /// ログインプロセス
 /// Written from ProcessMain (LOGIN), NetTaskLogin and the title's account login: reads the master
-/// data that the login's answer is looked up in (items, species, rank-ups, player titles), then logs
+/// data that the login's answer is looked up in (items, species, rank-ups, player titles, player icons), then logs
 /// in with the session's token (and the mail address and password typed at the title, if any), then
 /// goes to the name input for a new game, else to the home screen.
 /// </summary>
@@ -18,12 +18,13 @@ public class LoginProcess : ProcessBase {
 		ProfileMonsterSpeciesManager.getInstance().loadData();
 		RankupManager.getInstance().loadData();
 		PlayerProfileManager.getInstance().loadData();
+		new CharacterIconTable().LoadData();
 	}
 
 	public override bool control() {
 		if (_bEnd) return false;
 		if (!_bRequest && ProfileSystem.m_pItemDataManager.m_bEndLoad && ProfileMonsterSpeciesManager.getInstance().m_bEndLoad
-			&& RankupManager.getInstance().m_bEndLoad && PlayerProfileManager.getInstance().m_bEndLoad) {
+			&& RankupManager.getInstance().m_bEndLoad && PlayerProfileManager.getInstance().m_bEndLoad && CharacterIconTable.m_isEnd) {
 			_bRequest = true;
 			ProcessMain main = ProcessMain.getInstance();
 			NetMediator.getInstance().request(new NetTaskLogin(_cbRecieveLogin, NetManager.getInstance().m_nativeToken, main.m_inputMailAddress, main.m_inputPassword));

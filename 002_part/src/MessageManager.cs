@@ -53,12 +53,12 @@ public sealed class MessageManager
 	* メッセージ取得
 	*/
 	public string getMessage(int id){
-		return _messageTable.select(id);
+		return _messageTable.select(id) ?? string.Empty;	// 文言表に無い id は空
 	}
 
 	//! 名前 (数でない id) で引くメッセージ
 	public string getMessage(string id){
-		return _messageTable.select(id);
+		return _messageTable.select(id) ?? string.Empty;
 	}
 	
 	public static void visibleMessageMc(MovieClip mc)

@@ -616,7 +616,7 @@ public class MonsterSelectListBase : ScrollViewBase {
 	
 	// ソート
 	protected virtual ArrayList _sortMonster( ArrayList aMonster, int sortId ){
-		return( MonsterSorter.sortMons( aMonster, sortId ) );
+		return( MonsterSorter.sortMons( aMonster, sortId, false ) );
 	}
 	
 	// ソート名の更新

@@ -939,7 +939,7 @@ public class MonsterSynthesizeSelectWindow : MonsterSelectWindowBase
 		}
 
 		// ソート
-		tmpMons = MonsterSorter.sortMons(tmpMons, sortId);
+		tmpMons = MonsterSorter.sortMons(tmpMons, sortId, false);
 
 		// ソートされたリストをマージ
 		aSort.AddRange(tmpMons);

@@ -53,7 +53,7 @@ public class MultiNetworkManager
 			return;
 		}
 		// 部屋に入ったら、サーバの付けた部屋番号を持つ
-		if( m_roomData != null && sync.m_roomId.Length > 0 && sync.m_roomId != m_roomData.m_roomId )
+		if( m_roomData != null && sync.m_roomId.Length > 0 && sync.m_roomId != m_code )
 		{
 			m_roomData.setup( sync.m_roomId, m_roomData.m_eventId );
 			m_code = sync.m_roomId;

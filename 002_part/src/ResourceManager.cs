@@ -135,12 +135,12 @@ public class ResourceManager
 		return true;
 	}
 
-	//! 毎フレーム: 待っているものを読み終える
+	//! 毎フレーム: 待っているものを読み終える (コールバックが例外で抜けても、残りは待ったままで次のフレームに読む)
 	public void control()
 	{
-		Loader[] aLoader = _queue.ToArray();
-		_queue.Clear();
-		foreach (Loader loader in aLoader) {
+		for (int n = _queue.Count; n > 0 && _queue.Count > 0; n--) {
+			Loader loader = _queue[0];
+			_queue.RemoveAt(0);
 			string file = Path.Combine(m_resourceRoot, loader.m_filePath);
 			loader.m_bytes = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
 			loader.IsEnd = true;
@@ -218,27 +218,41 @@ public class ResourceManager
 	//==============================================================================
 	// 生成
 	//------------------------------------------------------------------------------
-	//! 絵の代わりのラベル表の置き場所 (swf のパスから .swf を除いたフォルダにシンボル名.labels)
+	//! 絵の代わりのラベル表の置き場所 (swf のパスから .swf を除いたフォルダにシンボル名.labels、子の名前表はシンボル名.children)
 	public static string m_clipLabelRoot = Path.Combine(AppContext.BaseDirectory, "resources");
 
 	//! swf のシンボルからクリップを作る (絵が無いので名前だけの空のクリップ)。
-	//! ラベル表があれば、そのラベルを 1 コマに 1 つずつ順に持つクリップにする
+	//! ラベル表があれば、そのラベルを 1 コマに 1 つずつ順に持つクリップにする。
+	//! 子の表 (1 行に「子のパス [ラベル ...]」) があれば、その空の子を持たせる (ラベルがあればそのラベルの子)
 	public MovieClip createResource(string symbol, string swfPath)
 	{
 		string file = Path.Combine(m_clipLabelRoot, Path.ChangeExtension(swfPath ?? string.Empty, null), symbol + ".labels");
-		MovieClip mc;
-		if (File.Exists(file)) {
-			string[] names = File.ReadAllLines(file);
-			FrameLabel[] labels = new FrameLabel[names.Length];
-			for (int i = 0; i < names.Length; i++) {
-				labels[i] = new FrameLabel(names[i].Trim(), i + 1);
+		string children = Path.ChangeExtension(file, ".children");
+		MovieClip mc = _labelledClip(symbol, File.Exists(file) ? File.ReadAllLines(file) : new string[0]);
+		if (File.Exists(children)) {
+			foreach (string line in File.ReadAllLines(children)) {
+				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0) continue;
+				int dot = words[0].LastIndexOf('.');
+				DisplayObjectContainer parent = (dot < 0) ? mc : mc.getChildByTree(words[0].Substring(0, dot));
+				if (words.Length == 1) { parent.getChildByName(words[0].Substring(dot + 1)); continue; }
+				MovieClip child = _labelledClip(symbol + "." + words[0], words[1..]);
+				child.name = words[0].Substring(dot + 1);
+				parent.addChild(child);
 			}
-			mc = new MovieClip(symbol, labels.Length, labels);
-		} else {
-			mc = new MovieClip(symbol);
 		}
 		mc.name = symbol;
 		return mc;
+	}
+
+	private static MovieClip _labelledClip(string symbol, string[] names)
+	{
+		if (names.Length == 0) return new MovieClip(symbol);
+		FrameLabel[] labels = new FrameLabel[names.Length];
+		for (int i = 0; i < names.Length; i++) {
+			labels[i] = new FrameLabel(names[i].Trim(), i + 1);
+		}
+		return new MovieClip(symbol, labels.Length, labels);
 	}
 
 	public MovieClip createResource(string symbol, string swfPath, object x, object y)

@@ -6,7 +6,9 @@ using System.Collections;
 /// which add it to a layer and call control until it returns false) and the files beside it:
 /// the registered age is asked for (NetTaskShopCheckAge); without one the age window opens with
 /// the server's limits (NetTaskShopAgeLimit, ShopAgeInputWindow), and a cancel there ends the
-/// shop; then the gem list (ShopGemList) is shown until the back key closes it.
+/// shop; then the store is bound (InAppPaymentWrapper, which the gem list asks for its items) and
+/// the gem list (ShopGemList) is shown until the back key closes it. The screens below are told
+/// that the shop is open (AppEvent SHOP_OPEN / SHOP_CLOSE).
 /// </summary>
 public class ShopProcess : ProcessBase {
 	private const int _PHASE_CHECK_AGE = 0;
@@ -17,6 +19,7 @@ public class ShopProcess : ProcessBase {
 	private int _cbtType;
 	private int _phase;
 	private ShopAgeInputWindow _ageWindow;
+	private ButtonManager _ageButtonManager;	// 年齢入力のボタン (ショップの入力レベル cbtType で受ける)
 	private ShopGemList _gemList;
 	private AndroidBackKey _backkey;
 	private bool _bBackEnable;
@@ -27,6 +30,7 @@ public class ShopProcess : ProcessBase {
 	public ShopProcess(int cbtType) {
 		_cbtType = cbtType;
 		_phase = _PHASE_CHECK_AGE;
+		ProcessMain.getInstance().dispatchEvent(new AppEvent(AppEvent.SHOP_OPEN));
 		NetMediator.getInstance().request(new NetTaskShopCheckAge(_cbRecieveCheckAge));
 	}
 
@@ -35,14 +39,13 @@ public class ShopProcess : ProcessBase {
 			_backkey.release();
 			_backkey = null;
 		}
-		if (_ageWindow != null) {
-			_ageWindow.release();
-			_ageWindow = null;
-		}
+		_releaseAgeWindow();
 		if (_gemList != null) {
 			_gemList.release();
 			_gemList = null;
 		}
+		InAppPaymentWrapper.getInstance().Uninit();
+		ProcessMain.getInstance().dispatchEvent(new AppEvent(AppEvent.SHOP_CLOSE));
 		base.release();
 	}
 
@@ -52,8 +55,7 @@ public class ShopProcess : ProcessBase {
 			_ageWindow.control();
 			if (_ageWindow.m_bClosed) {
 				bool bInput = _ageWindow.m_result == ShopAgeInputWindow.RESULT_INPUT;
-				_ageWindow.release();
-				_ageWindow = null;
+				_releaseAgeWindow();
 				if (bInput) _openList(); else _phase = _PHASE_END;
 			}
 			break;
@@ -76,17 +78,37 @@ public class ShopProcess : ProcessBase {
 	}
 
 	private void _cbRecieveAgeLimit(NetResult res) {
-		_ageWindow = new ShopAgeInputWindow(this, _cbtType, ButtonManager.getInstance());
+		_ageButtonManager = new ButtonManager();
+		_ageButtonManager.initialize(_cbtType);
+		_ageButtonManager.enable(true);
+		_ageWindow = new ShopAgeInputWindow(this, _cbtType, _ageButtonManager);
 		ArrayList aAgeLimit = res.data["aAgeLimit"] as ArrayList;
 		_ageWindow.setAgeLimit(aAgeLimit != null ? aAgeLimit : new ArrayList());
 		_ageWindow.open();
 		_phase = _PHASE_AGE_INPUT;
 	}
 
+	private void _releaseAgeWindow() {
+		if (_ageWindow != null) {
+			_ageWindow.release();
+			_ageWindow = null;
+		}
+		if (_ageButtonManager != null) {
+			_ageButtonManager.finalize();
+			_ageButtonManager = null;
+		}
+	}
+
 	private void _openList() {
+		_phase = _PHASE_CHECK_AGE;	// 待つだけ
+		if (InAppPaymentWrapper.getInstance().IsInitialized()) _startList();
+		else InAppPaymentWrapper.getInstance().Init(r => _startList());
+	}
+
+	private void _startList() {
 		_gemList = new ShopGemList(this, _cbtType, _cbBackEnable);
 		_gemList.open();
-		_backkey = new AndroidBackKey(this);
+		_backkey = new AndroidBackKey(this, _cbtType);
 		_backkey.addBackKeyFunc(_cbBackKey);
 		_phase = _PHASE_LIST;
 	}

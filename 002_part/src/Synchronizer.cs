@@ -122,6 +122,12 @@ public class Synchronizer
 		{
 			return false;
 		}
+		// 応答 (result か roomId か userId を持つ) を待つ間に届いた前の部屋の知らせ (一覧や退室) は捨てる
+		bool bAnswer = hash.ContainsKey( "result" ) || hash.ContainsKey( "roomId" ) || hash.ContainsKey( "userId" );
+		if( _wait != _WAIT.NONE && !bAnswer )
+		{
+			return false;
+		}
 		if( _wait != _WAIT.NONE )
 		{
 			_recieveResult = hash.ContainsKey( "result" ) ? AScomp.toInt( hash["result"] ) : MultiNetworkId.SYNC_RES_OK;

@@ -1,14 +1,164 @@
-// Stand-in for the game's server: the protocols of the menus screens.
+// Stand-in for the game's server: the protocols of the menus screens (account, shop age, player
+// profile and titles, character icons, campaign information with the login bonus, VIP and daily
+// missions). Answered from what the client sends and what the user holds; lists of what the user
+// has none of or that come from master data (titles, icons, age brackets, bonus sheets, VIP ranks,
+// missions) are empty.
+using System;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
 {
 	public sealed partial class GameProtocol
 	{
+		// Results of the account requests (the client's NetError).
+		public const int ACCOUNT_MAIL_RULE = 1, ACCOUNT_MAIL_DUPLICATED = 2, ACCOUNT_PASSWORD_INVALID = 3;
+
+		public sealed partial class User
+		{
+			public string Password = "";
+			public string Introduction = "";
+			public int TitleId = -1, CharacterIconId, Age, MailAdded;	// -1: no title
+			public int LoginBonusDays, LoginBonusMonth;	// days of the month signed (bit day-1)
+		}
+
 		// null: not a protocol of this part; else the error code (0: answered)
 		private int? DispatchMenus( int pid, JsonObject param, User user, JsonObject data )
 		{
+			switch( pid )
+			{
+				case 1090:	// account: 0 register, 1 new mail address, 2 new password (1 and 2 signed in with the password)
+					data["result"] = Account( Int( param, "type" ), (string)param["mailAddress"] ?? "", (string)param["password"] ?? "", (string)param["signInPassword"] ?? "", user );
+					data["mailAddress"] = user.MailAddress;
+					data["mailAdded"] = user.MailAdded;
+					return 0;
+				case 1091:	// password reset: the mail would be sent by the real server
+					return 0;
+				case 2915:	// registered age
+					data["age"] = user.Age;
+					return 0;
+				case 2916:	// age from the birth year and month (yyyy-mm)
+					{
+						string[] birth = ( (string)param["birthYearMonth"] ?? "" ).Split( '-' );
+						int year, month;
+						if( birth.Length != 2 || !int.TryParse( birth[0], out year ) || !int.TryParse( birth[1], out month ) ) return 1;
+						DateTime now = DateTime.UtcNow;
+						user.Age = now.Year - year - ( now.Month < month ? 1 : 0 );
+						data["age"] = user.Age;
+					}
+					return 0;
+				case 2917:	// purchase limits by age bracket: none here
+					data["aAgeLimit"] = new JsonArray();
+					return 0;
+				case 3800:	// the player's own profile
+					data["name"] = user.Name;
+					data["level"] = user.Level;
+					data["honor"] = 0;
+					data["charaIcon"] = user.CharacterIconId;
+					data["titleId"] = user.TitleId;
+					data["exp"] = 0;
+					data["nextExp"] = 0;
+					data["bBlock"] = false;
+					data["introduction"] = user.Introduction;
+					// (no inquiryId: NetTask._receiveCommon takes a reply with one for a login's full profile)
+					data["mailAddress"] = user.MailAddress;
+					data["mailAdded"] = user.MailAdded;
+					data["gem"] = new JsonObject { ["total"] = user.Gem, ["pay"] = 0, ["free"] = user.Gem };
+					return 0;
+				case 3801:	// introduction
+					user.Introduction = (string)param["introduction"] ?? "";
+					data["result"] = 0;
+					return 0;
+				case 3810:	// character icons the user has
+					data["aCharacterIcon"] = new JsonArray();
+					data["lastOpenDate"] = Now();
+					return 0;
+				case 3811:
+					user.CharacterIconId = Int( param, "characterIconId" );
+					data["characterIconId"] = user.CharacterIconId;
+					return 0;
+				case 3820:	// titles the user has
+					data["aTitle"] = new JsonArray();
+					data["lastOpenDate"] = Now();
+					data["nowTitleId"] = user.TitleId;
+					return 0;
+				case 3821:
+					user.TitleId = Int( param, "titleId" );
+					return 0;
+				case 100050:	// campaign information: the standing panels (login bonus, VIP, daily missions), no campaign running
+					{
+						JsonArray ui = new JsonArray();
+						for( int type = 0; type < 3; type++ ) ui.Add( new JsonObject { ["type"] = type, ["campaignId"] = 0, ["dispName"] = "", ["notify"] = false } );
+						data["uiList"] = ui;
+					}
+					return 0;
+				case 100100:	// login bonus of this month (no bonus sheet here)
+					data["loginBonusDisp"] = LoginBonus( user );
+					return 0;
+				case 100101:	// sign a day: today's (the device's day: within a day of UTC) once; a missed day only with gems, of which no re-sign is left here
+					{
+						int day = Int( param, "loginDay" ), bit = 1 << ( day - 1 );
+						LoginBonus( user );
+						DateTime now = DateTime.UtcNow;
+						bool today = day == now.Day || day == now.AddDays( -1 ).Day || day == now.AddDays( 1 ).Day;
+						bool ok = today && Int( param, "bUseGem" ) == 0 && ( user.LoginBonusDays & bit ) == 0;
+						if( ok ) user.LoginBonusDays |= bit;
+						data["result"] = ok ? 0 : 1;
+						data["loginBonusDisp"] = LoginBonus( user );
+					}
+					return 0;
+				case 100000:	// VIP rank: the user's; no rank table here
+					data["vipRank"] = user.VipRank;
+					data["vipTitle"] = "";
+					data["currentPay"] = 0;
+					data["nextRank"] = user.VipRank;
+					data["nextVipTitle"] = "";
+					data["nextPay"] = 0;
+					data["infoList"] = new JsonArray();
+					return 0;
+				case 100200:	// daily missions: none here
+					data["dailyMissionList"] = new JsonArray();
+					return 0;
+			}
 			return null;
+		}
+
+		private static JsonObject LoginBonus( User user )
+		{
+			if( user.LoginBonusMonth != DateTime.UtcNow.Month ) user.LoginBonusDays = 0;
+			user.LoginBonusMonth = DateTime.UtcNow.Month;
+			return new JsonObject { ["getDay"] = Now(), ["receiveDays"] = user.LoginBonusDays, ["gem"] = 0, ["limit"] = 0,
+				["aNowList"] = new JsonArray(), ["sheetName"] = "", ["aNextList"] = new JsonArray(), ["nextSheetName"] = "" };
+		}
+
+		private int Account( int type, string mail, string password, string signInPassword, User user )
+		{
+			if( type != 0 && signInPassword != user.Password ) return ACCOUNT_PASSWORD_INVALID;
+			if( type != 2 )
+			{
+				if( mail.IndexOf( '@' ) <= 0 ) return ACCOUNT_MAIL_RULE;
+				foreach( User other in _users.Values ) if( other != user && other.MailAddress == mail ) return ACCOUNT_MAIL_DUPLICATED;
+				user.MailAddress = mail;
+				user.MailAdded = Now();
+			}
+			if( type != 1 ) user.Password = password;
+			return 0;
+		}
+
+		// Login with an account (1000 with the mail address and password typed at the title): the
+		// session goes over to the account's user; a wrong pair keeps the session's own user.
+		public User AccountLogin( string session, JsonObject param, User user )
+		{
+			string mail = (string)param["mailAddress"], password = (string)param["password"];
+			if( mail == null ) return user;
+			foreach( User other in _users.Values )
+			{
+				if( other.Created && other.MailAddress == mail && other.Password == password )
+				{
+					_sessions[session] = other.Uuid;
+					return other;
+				}
+			}
+			return user;
 		}
 	}
 }

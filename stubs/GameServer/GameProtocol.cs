@@ -151,7 +151,8 @@ namespace GameServerStandIn
 					user.Journey = new JsonObject { ["toBaseId"] = Int( param, "toBaseId" ), ["startIdx"] = Int( param, "startIdx" ) };
 					data["aMonsterList"] = user.Monsters.DeepClone();
 					data["bSkipParade"] = false;
-					data["skipItemNum"] = 0;
+					data["skipItemNum"] = Int( param, "bUseSkipItem" ) != 0 ? 0 : null;	// null: no skip item used
+					Quest( user, data );
 					break;
 				case 1011:	// journey end
 				case 7803:	// parade end
@@ -199,10 +200,6 @@ namespace GameServerStandIn
 					break;
 				case 5901:	// monster couple in
 					data["totalMonster"] = user.Monsters.Count;
-					break;
-				case 2700:	// wing move
-					data["miniMap"] = new JsonObject { ["aRoad"] = new JsonArray() };
-					data["itemNum"] = 0;
 					break;
 				default:	// each part's protocols (GameProtocol.<Part>.cs): null when not theirs
 					int? part = DispatchBattle( pid, param, user, data ) ?? DispatchMap( pid, param, user, data ) ?? DispatchMonsters( pid, param, user, data )
@@ -260,12 +257,12 @@ namespace GameServerStandIn
 			u["moveRecoverTime"] = Now();
 			u["moveHealSec"] = 300;
 			u["entryMax"] = 0;
-			u["monsterMax"] = 0;
-			u["equipMax"] = 0;
+			u["monsterMax"] = 100;	// box sizes of this stand-in
+			u["equipMax"] = 100;
 			u["cost"] = 0;
 			u["toBaseId"] = user.ToBaseId;
 			u["worldId"] = 0;
-			u["areaId"] = 0;
+			u["areaId"] = user.AreaId;
 			u["baseId"] = user.BaseId;
 			u["carriage"] = new JsonObject { ["proof"] = Part(), ["carriar"] = Part(), ["wheel"] = Part() };
 			return u;
@@ -291,7 +288,7 @@ namespace GameServerStandIn
 			data["exp"] = 0;
 			data["rank"] = 0;
 			data["bScout"] = false;
-			data["cart"] = new JsonObject { ["aExpNext"] = new JsonArray(), ["level"] = 1, ["cost"] = 0, ["entryMax"] = 0, ["move"] = 0 };
+			data["cart"] = new JsonObject { ["aExpNext"] = new JsonArray( 0, 0 ), ["level"] = 1, ["cost"] = 0, ["entryMax"] = 0, ["move"] = 0 };
 			foreach( string key in new[] { "aLevelUpMonster", "aGetItem", "aTreasure", "aTreasureEffect", "aGetEquip", "aDeadMonster" } )
 			{
 				data[key] = new JsonArray();

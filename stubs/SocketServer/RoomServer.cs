@@ -4,7 +4,9 @@
 // to the host. The answers to login / create / join carry "result" (the game's MultiNetworkId codes);
 // whoever leaves or drops is told to the others ("exit"), and every change of the room sends the
 // entry list ("list"). Messages are the game's own encoding: {"crc","data"} with data the serialized
-// table, masked and base64.
+// table, masked and base64. The game's server looks rooms up over plain HTTP: GET /rooms/ID and
+// GET /rooms?eventId=N (an open room of that quest with a free seat; -1: any) answer
+// {"roomId","eventId"}, or 404.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,6 +38,7 @@ namespace SocketServerStandIn
 		private class Room
 		{
 			public string Id;
+			public int EventId;
 			public bool Locked;
 			public Player[] Seats = new Player[SEAT_MAX];
 		}
@@ -80,10 +83,34 @@ namespace SocketServerStandIn
 				}
 				else
 				{
-					ctx.Response.StatusCode = 400;
-					ctx.Response.Close();
+					_lookUp( ctx );
 				}
 			}
+		}
+
+		private void _lookUp( HttpListenerContext ctx )
+		{
+			string path = ctx.Request.Url.AbsolutePath;
+			string eventId = ctx.Request.QueryString["eventId"];
+			Room found = null;
+			lock( _lock )
+			{
+				if( path.StartsWith( "/rooms/" ) ) _rooms.TryGetValue( path.Substring( "/rooms/".Length ), out found );
+				else if( path == "/rooms" && eventId != null )
+				{
+					foreach( Room r in _rooms.Values )
+					{
+						if( !r.Locked && Array.IndexOf( r.Seats, null ) >= 0 && ( eventId == "-1" || r.EventId.ToString() == eventId ) ) { found = r; break; }
+					}
+				}
+			}
+			ctx.Response.StatusCode = found != null ? 200 : 404;
+			if( found != null )
+			{
+				byte[] body = Encoding.UTF8.GetBytes( new JsonObject { ["roomId"] = found.Id, ["eventId"] = found.EventId }.ToJsonString() );
+				ctx.Response.OutputStream.Write( body, 0, body.Length );
+			}
+			ctx.Response.Close();
 		}
 
 		private async Task _serve( HttpListenerContext ctx )
@@ -165,7 +192,7 @@ namespace SocketServerStandIn
 					break;
 				case "create":
 					_leave( p );
-					Room room = new Room { Id = ( _nextRoomId++ ).ToString() };
+					Room room = new Room { Id = ( _nextRoomId++ ).ToString(), EventId = data["eventId"] is int ? (int)data["eventId"] : 0 };
 					_rooms[room.Id] = room;
 					_join( p, room, 0, data );
 					break;

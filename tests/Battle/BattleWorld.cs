@@ -14,7 +14,6 @@ public class BattleWorld
 	public BattleParam m_param;
 	public CreatureManager m_manager;
 
-	private static bool _bData;
 
 	public BattleWorld()
 	{
@@ -58,9 +57,7 @@ public class BattleWorld
 		if (carriage.m_carriar == null) carriage.m_carriar = new ProfileItemCarriage();
 		if (carriage.m_wheel == null) carriage.m_wheel = new ProfileItemCarriage();
 		_addSpecies();
-		if (_bData) return;
-		_bData = true;
-		// テストのマスタデータは一時フォルダに置く (読み終えたら元の置き場所に戻す)
+		// 戦闘やログインが表を作り直すので毎回読む。テストのマスタデータは一時フォルダに置く (読み終えたら元の置き場所に戻す)
 		string root = ResourceManager.m_resourceRoot;
 		ResourceManager.m_resourceRoot = Path.Combine(Path.GetTempPath(), "battle-tests-resources");
 		try {
@@ -84,6 +81,9 @@ public class BattleWorld
 			"<data><Trait id=\"" + (int)EFFECT_TRAIT.GAUGE_GASOMAGASO + "\" name=\"saigonoagaki\" damageNumber=\"1\" damageMaxNumber=\"1\" damageLimit=\"999\" probability=\"100\"/></data>");
 		_write(SkillManager.SKILL_XML_PATH, "<data/>");
 
+		foreach (string path in new[] { ConditionDataManager.getRegistFileName(), SkillManager.TRAIT_XML_PATH, SkillManager.SKILL_XML_PATH }) {
+			ResourceManager.getInstance().forceUnload(path);
+		}
 		ResourceManager.getInstance().load(ConditionDataManager.getRegistFileName());
 		SkillManager.getInstance().initialize();
 		for (int i = 0; i < 100 && !ResourceManager.getInstance().isLoaded(); i++) {

@@ -10,6 +10,9 @@ using Xunit;
 // the display library's behaviour and MainDriver is made. Frames run at 30 a second.
 // The game is made of singletons, so there is one game for the whole "engine" collection: it starts
 // at the first frame() that a test asks for, and the tests that need no game never start it.
+// Tests run one at a time: the game and the engine stand-in keep their state in statics.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 [CollectionDefinition("engine")]
 public class EngineCollection : ICollectionFixture<CoreGameFixture>
 {
@@ -79,20 +82,43 @@ public class CoreGameFixture : IDisposable
 		return cond();
 	}
 
-	//! ホーム画面まで進める (タイトルからゲームスタートを押し、初めてなら名前を入れる)
+	//! ホーム画面のメインまで進める (タイトルからゲームスタートを押し、初めてなら名前を入れ、ホームの案内を閉じる)
 	public void home()
 	{
 		Assert.True(runUntil(() => m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", m_aProcess));
-		if (ProcessMain.getInstance().m_currentProcess is HomeMenuProcess) return;
-		// 他の画面にいればタイトルからやり直す
-		if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
-		// 利用規約は前の起動で同意済み
-		new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
-		click("playBtn");
-		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
-			|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
-		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
-		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+		if (ProcessMain.getInstance().m_bDispError)
+		{
+			// エラーのダイアログが出ていれば、そのボタンと同じくタイトルへ戻る
+			ProcessBase old = ProcessMain.getInstance().m_currentProcess;
+			ProcessMain.getInstance().gotoTitle();
+			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess != old, 10));
+		}
+		if (!(ProcessMain.getInstance().m_currentProcess is HomeMenuProcess))
+		{
+			// 他の画面にいればタイトルからやり直す
+			if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
+			// 通信をやり直したテストの後でも入れるよう、起動時の読み込みと同じ順に接続先とセッションを作る
+			NetMediator.getInstance().request(new NetTaskGetURL(null));
+			NetMediator.getInstance().request(new NetTaskPrelogin(null));
+			NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
+			NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
+			Assert.True(runUntil(() => !NetMediator.getInstance().isRequest()), "no session");
+			// 利用規約は前の起動で同意済み
+			new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
+			click("playBtn");
+			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
+				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
+			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+		}
+		// プッシュ通知の案内、メール登録の案内 (文言が無いので閉じるボタンだけ: 押すとプロフィールが開く) を閉じる
+		Assert.True(runUntil(() => {
+			object phase = field(ProcessMain.getInstance().m_currentProcess, "_phase");
+			if (ProcessMain.getInstance().m_currentProcess is HomeMenuProcess && (int)phase == 5) return true;
+			ButtonBase b = findButton("yesBtn") ?? findButton("btn1") ?? findButton("backBtn");
+			if (b != null) b.clickButton(new AsPoint(0, 0));
+			return false;
+		}), "home not set up: phase " + field(ProcessMain.getInstance().m_currentProcess, "_phase"));
 	}
 
 	public static object field(object o, string name)
@@ -105,11 +131,17 @@ public class CoreGameFixture : IDisposable
 		return null;
 	}
 
-	//! 有効なボタンを名前で探す: 画面のボタン、グランドメニューのボタンと開いているサブメニュー (グランドメニューは自分の ButtonManager を持つ)
+	//! 有効なボタンを名前で探す: 画面のボタン、グランドメニューのボタンと開いているサブメニュー (グランドメニューは自分の ButtonManager を持つ)、
+	//! 今入力を受けるウィンドウのボタン (ウィンドウは自分の ButtonManager を InputManager に登録する)
 	public static ButtonBase findButton(string name)
 	{
 		ButtonBase found = null;
 		Action<ButtonBase> match = b => { if (found == null && b != null && b.m_name == name && b.isEnable()) found = b; };
+		foreach (object h in (IEnumerable)field(InputManager.getInstance(), "_handlers"))
+		{
+			ButtonManager manager = field(h, "owner") as ButtonManager;
+			if (manager != null && InputManager.getInstance().isEnable((int)field(h, "typeLevel"))) manager.forEach(match);
+		}
 		ButtonManager.getInstance().forEach(match);
 		object grandmenu = field(ProcessMain.getInstance().m_grandmenu, "_grandmenu");
 		List<ButtonBase> aButton = field(grandmenu, "_buttons") as List<ButtonBase>;

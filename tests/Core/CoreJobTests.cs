@@ -3,7 +3,7 @@ using pumpkin.display;
 using Xunit;
 
 // The jobs of the framework, through the program's own joins: the start up to the title screen and
-// on, a change of screen through ProcessMain, the error dialogs it shows, saved settings kept.
+// on, a change of screen through ProcessMain and the home screen's grand menu, the error dialogs it shows, saved settings kept.
 [Collection("engine")]
 public class CoreJobTests
 {
@@ -34,6 +34,16 @@ public class CoreJobTests
 		ProcessBase now = ProcessMain.getInstance().m_currentProcess;
 		Assert.Equal(ProcessDefineList.TITLE_SELECT, now.m_processId);
 		Assert.Same(ProcessMain.getInstance().getPriority(1), now.parent);
+	}
+
+	[Fact]
+	public void grand_menu_opens_a_screen_and_its_home_button_leads_back_home()
+	{
+		_game.open<OtherMain>("etcBtn", null);
+		_game.click("homeBtn");
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess, 10), string.Join(",", _game.m_aProcess));
+		_game.home();
+		Assert.NotNull(CoreGameFixture.findButton("etcBtn"));
 	}
 
 	[Fact]

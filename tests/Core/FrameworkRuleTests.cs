@@ -3,8 +3,9 @@ using pumpkin.events;
 using UnityEngine;
 using Xunit;
 
-// The rules the screens rest on: ActionScript conversions and array edits, printf formats, and
-// how InputManager hands a touch to the receivers (input levels, priority, a receiver that takes it).
+// The rules the screens rest on: ActionScript conversions and array edits, printf formats, how
+// InputManager hands a touch to the receivers (input levels, priority, a receiver that takes it), and
+// ResourceManager ending every load even when one's callback fails.
 [Collection("engine")]
 public class FrameworkRuleTests
 {
@@ -94,5 +95,21 @@ public class FrameworkRuleTests
 			im.delMouseCallback(window);
 			im.delMouseCallback(windowBack);
 		}
+	}
+
+	[Fact]
+	public void a_load_whose_callback_throws_does_not_keep_the_other_loads_from_ending()
+	{
+		ResourceManager rm = ResourceManager.getInstance();
+		bool bLoaded = false;
+		rm.load("core-tests/a.xml", (l) => { throw new System.InvalidOperationException(); });
+		rm.load("core-tests/b.xml", (l) => { bLoaded = true; });
+		Assert.Throws<System.InvalidOperationException>(() => rm.control());
+		// 残りは次のフレームで読み終わる
+		rm.control();
+		Assert.True(bLoaded);
+		Assert.True(rm.isLoaded("core-tests/b.xml"));
+		rm.forceUnload("core-tests/a.xml");
+		rm.forceUnload("core-tests/b.xml");
 	}
 }

@@ -1,14 +1,19 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using Xunit;
 
 // Test data of the monsters part: species put into the species table as its XML gives them, and
-// monsters made from the server's table form (ProfileMonster.setProfile).
+// monsters made from the server's table form (ProfileMonster.setProfile); the monsters the server
+// stand-in holds for the user (its test control MONSTERS_SET), and the player's steps on the
+// monster lists.
 public static class MonsterTestData
 {
 	public const int STATE_SYNTHE_COACH = 1 << 2;
 	public const int STATE_CARRIAGE_PARTY = 1 << 6;
 	public const int STATE_LOCK = 1 << 7;
+	public const int STATE_PUPIL = 1 << 3;
+	private const int MONSTERS_SET = 9610;
 
 	private static readonly object _lock = new object();
 
@@ -49,6 +54,56 @@ public static class MonsterTestData
 		monster.setProfile(data);
 		return monster;
 	}
+
+	//! サーバーにモンスターを持たせる (id 1 が馬車の仲間で強化できる基礎、ほかは素材)
+	public static void hold(CoreGameFixture game, int num)
+	{
+		game.home();
+		MonsterTestData.addSpecies(9401, "Slime", ConstDefine.MONS_RANK_D, 0, 1);
+		ArrayList aMonster = new ArrayList();
+		for (int id = 1; id <= num; id++) {
+			Hashtable m = new Hashtable() {
+				{ "id", id }, { "speciesId", 9401 }, { "nick", "Slime" }, { "level", 1 }, { "levelMax", 99 }, { "rank", ConstDefine.MONS_RANK_D },
+				{ "stateBit", (id == 1) ? STATE_CARRIAGE_PARTY | STATE_PUPIL | STATE_SYNTHE_COACH : STATE_SYNTHE_COACH },
+				{ "nowHp", 10 }, { "HP", 10 }, { "aTrait", new ArrayList() },
+				// ランク D のスキル枠二つ (どちらも空き: id -1)
+				{ "aSkill", new ArrayList { new Hashtable { { "id", -1 }, { "slot", 1 } }, new Hashtable { { "id", -1 }, { "slot", 2 } } } },
+				{ "aParameterDetail", new ArrayList { new Hashtable { { "level", 1 }, { "HP", 10 } } } },
+			};
+			aMonster.Add(m);
+		}
+		NetResult res = null;
+		NetManager.getInstance().sendProtocol(MONSTERS_SET, new Hashtable { { "aMonster", aMonster } }, r => res = r, (retry, end) => end());
+		Assert.True(game.runUntil(() => res != null, 10));
+		// 次に入る画面が全部のモンスターをもらい直す
+		ProfileSystem.getInstance().m_bAllMonsterRecieve = false;
+	}
+
+	//! 一覧のモンスターを触り、出てきたメニューで choice を選ぶ (2 ステータス、3 選択)
+	//! 仮置きの絵には当たり判定の大きさが無いので、触ったモンスターを一覧に渡すところから
+	public static void tap(object list, int uniqId, int choice)
+	{
+		typeof(MonsterSelectListBase).GetField("_touchMonster", BindingFlags.NonPublic | BindingFlags.Instance)
+			.SetValue(list, ProfileSystem.m_profileUser.getMonsterProfile(uniqId));
+		list.GetType().GetMethod("_cbMonsterMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { choice });
+	}
+
+	//! 画面の一覧を開いて一匹選ぶ
+	public static void choose(CoreGameFixture game, object process, string setBtn, int uniqId)
+	{
+		game.click(setBtn);
+		Assert.True(game.runUntil(() => CoreGameFixture.findButton("decisionBtn") != null, 10), "monster list not open");
+		tap(CoreGameFixture.field(process, "_selectList"), uniqId, 3);
+		game.click("decisionBtn");
+	}
+
+	//! グランドメニューのホームボタンでホームに戻る (次のテストのため)
+	public static void backHome(CoreGameFixture game)
+	{
+		game.click("homeBtn");
+		Assert.True(game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", game.m_aProcess));
+	}
+
 
 	private static string[] Select0(this string[] a)
 	{

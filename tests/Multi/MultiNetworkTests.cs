@@ -83,6 +83,26 @@ public class MultiNetworkTests : IClassFixture<SocketServerFixture>
 	}
 
 	[Fact]
+	public void theNoticesOfTheRoomLeftAreNotTakenForTheAnswerOfTheNext()
+	{
+		MultiSynchronizerController host = _login( "1004" );
+		MultiSynchronizerController guest = _login( "1005" );
+		host.createRoom( new MultiRoomData().setup( string.Empty, 7 ), r => Assert.Fail( "create error " + r ) );
+		_next( host, ROOM_PROTOCOL.P_LIST );
+		string first = host.m_synchronizer.m_roomId;
+		guest.joinRoom( new MultiRoomData().setup( first, 7 ), r => Assert.Fail( "join error " + r ) );
+		_next( guest, ROOM_PROTOCOL.P_LIST );
+		// 一覧と退室の知らせが届いている間に、新しい部屋を作る
+		host.leave( first );
+		Thread.Sleep( 200 );
+		guest.createRoom( new MultiRoomData().setup( string.Empty, 7 ), r => Assert.Fail( "create error " + r ) );
+		_until( () => guest.m_synchronizer.m_roomId != first, guest );
+		Assert.Equal( int.Parse( first ) + 1, int.Parse( guest.m_synchronizer.m_roomId ) );
+		host.setClose();
+		guest.setClose();
+	}
+
+	[Fact]
 	public void joiningARoomThatIsNotThereReportsRoomNotFound()
 	{
 		MultiSynchronizerController guest = _login( "1003" );

@@ -52,8 +52,9 @@ namespace pumpkin.display
 		{
 			DisplayObject cur = this;
 			DisplayObjectContainer obj = null;
-			foreach( string n in path.Split( '.' ) ) {
-				obj = cur.getChildByName( n );
+			string[] names = path.Split( '.' );
+			for( int i = 0; i < names.Length; i++ ) {
+				obj = ( cur is MovieClip ) ? ( (MovieClip)cur ).getChildByName( names[i], i == names.Length - 1 ) : cur.getChildByName( names[i] );
 				if( obj == null ) { return null; }
 				cur = obj;
 			}

@@ -49,9 +49,15 @@ namespace pumpkin.display
 
 		public override DisplayObjectContainer getChildByName( string name )
 		{
+			return getChildByName( name, true );
+		}
+
+		// bLeaf: the end of a path (a name in the middle of "a.b.c" holds children, so is a clip)
+		internal DisplayObjectContainer getChildByName( string name, bool bLeaf )
+		{
 			DisplayObjectContainer child = _findChild( name );
 			if( child == null && isPlaceholder ) {
-				bool bText = name.EndsWith( "Dt" ) || System.Array.IndexOf( TEXT_NAMES, name ) >= 0;
+				bool bText = bLeaf && ( name.EndsWith( "Dt" ) || System.Array.IndexOf( TEXT_NAMES, name ) >= 0 );
 				child = bText ? (DisplayObjectContainer)new TextField() : new MovieClip( symbolName + "." + name );
 				child.name = name;
 				addChild( child );

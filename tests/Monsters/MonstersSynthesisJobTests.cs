@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using pumpkin.display;
+using Xunit;
+
+// The monsters part's jobs that wait on other parts (see the monsters report): monster synthesis
+// by hand and by auto-select, and the expedition, each from the home screen's grand menu.
+// Requests go to the server stand-in (GameServerFixture); the monsters the user holds are given
+// to it with its test control MONSTERS_SET.
+[Collection("engine")]
+public class MonstersSynthesisJobTests
+{
+	private readonly CoreGameFixture _game;
+
+	public MonstersSynthesisJobTests(CoreGameFixture game)
+	{
+		_game = game;
+	}
+
+	//! 画面の会話窓 (はい/いいえ、閉じる) の最初のボタンを押す
+	private static bool _answer(object process)
+	{
+		List<ButtonBase> aBtn = CoreGameFixture.field(CoreGameFixture.field(process, "_charWnd"), "_aSelectBtn") as List<ButtonBase>;
+		if (aBtn == null || aBtn.Count == 0) return false;
+		aBtn[0].clickButton(new AsPoint(0, 0));
+		return true;
+	}
+
+	[Fact]
+	public void monster_synthesis_feeds_a_chosen_material_to_a_chosen_base()
+	{
+		MonsterTestData.hold(_game, 3);
+		MonsterSynthesizeProcess process = _game.open<MonsterSynthesizeProcess>("reinforceBtn", "subMenuBtn1");
+		MonsterTestData.choose(_game, process, "setABtn", 1);
+		MonsterTestData.choose(_game, process, "setBBtn", 2);
+		_game.click("fixBtn");
+		// 「この組み合わせで合成しますか」に はい
+		Assert.True(_game.runUntil(() => _answer(process), 10), "no yes/no");
+		// サーバーが素材を引き取り、基礎は残る
+		Assert.True(_game.runUntil(() => ProfileSystem.m_profileUser.getMonsterProfile(2) == null, 10));
+		Assert.NotNull(ProfileSystem.m_profileUser.getMonsterProfile(1));
+		Assert.NotNull(ProfileSystem.m_profileUser.getMonsterProfile(3));
+		// 演出を飛ばし、結果の会話を閉じると基礎選びに戻る
+		_game.click("cancelBtn");
+		Assert.True(_game.runUntil(() => { _answer(process); return CoreGameFixture.findButton("setABtn") != null; }, 20), "synthesis did not end");
+		MonsterTestData.backHome(_game);
+	}
+
+	[Fact]
+	public void auto_select_picks_materials_for_the_base()
+	{
+		MonsterTestData.hold(_game, 3);
+		MonsterSynthesizeProcess process = _game.open<MonsterSynthesizeProcess>("reinforceBtn", "subMenuBtn1");
+		MonsterTestData.choose(_game, process, "setABtn", 1);
+		// おまかせ: 素材にするランク (D) を選んで決める
+		_game.click("autoSelectBtn");
+		_game.click("select1Btn");
+		_game.click("rankSelectDBtn");
+		_game.click("decideBtn");
+		_game.click("decideBtn");
+		Assert.True(_game.runUntil(() => process.isMonsterSelected(), 10), "no materials chosen");
+		MonsterTestData.backHome(_game);
+	}
+
+	[Fact]
+	public void expedition_shows_the_offers_made_to_the_user()
+	{
+		// 派遣の画面が読み込む馬車のモンスターと、一つの派遣先 (ゴールドで一回)
+		_game.home();
+		MonsterTestData.addSpecies(445, "Carriage", ConstDefine.MONS_RANK_D, 0);
+		Hashtable offer = new Hashtable { { "id", 1 }, { "type", 0 }, { "payment", 1 }, { "gold", 0 }, { "name", "offer" }, { "titleImage", "title" }, { "bgImage", "bg" },
+			{ "aRank", new ArrayList() }, { "aMonster", new ArrayList { new Hashtable { { "rank", ConstDefine.MONS_RANK_D }, { "speciesId", 9401 } } } } };
+		NetResult res = null;
+		NetManager.getInstance().sendProtocol(9611, new Hashtable { { "aExpeditionInfo", new ArrayList { offer } } }, r => res = r, (retry, end) => end());
+		Assert.True(_game.runUntil(() => res != null, 10));
+		ExpeditionProcess process = _game.open<ExpeditionProcess>("gachaScoutBtn", null);
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionTop") != null, 10), "expedition top not set up");
+		MonsterTestData.backHome(_game);
+	}
+}
