@@ -180,7 +180,14 @@ public class AreaCamp : AreaSymbol
 	{
 		AreaRouteProfile route = _areaProfile.getRouteProfileFormToBaseId(m_id, toBaseId);
 		if (route == null) return null;
-		return new ProfileBriefing(0, route.m_name, route.m_level, route.m_needPoint, false, route.m_averageLv, route.m_waveNum, 0, null, null, null, null, null);
+		// 受注中の討伐クエストがこの道なら指名手配
+		BriefingHuntData hunt = null;
+		foreach (Equest equest in EquestManager.getInstance().getAcceptHuntQuest(ProfileSystem.m_profileUser.m_placeSpec)) {
+			EquestAttainHuntData attain = (EquestAttainHuntData)equest.m_currentPhaseData.m_attainData;
+			if (_areaProfile.getRouteProfileFormToBaseId(attain.m_fieldSpec.fromBase, attain.m_fieldSpec.toBase) == route)
+				hunt = new BriefingHuntData { m_monsId = attain.m_monsId, m_huntCount = equest.m_phaseProgressNow, m_huntMax = attain.m_numMons };
+		}
+		return new ProfileBriefing(0, route.m_name, route.m_level, route.m_needPoint, false, route.m_averageLv, route.m_waveNum, 0, null, hunt, null, null, null);
 	}
 
 	public override void release()

@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		{
 			switch( pid )
 			{
-				case BATTLE_SET:	// tests (a control of this stand-in, not a protocol of the game): the events, the areas and rules of quests, and the monsters this user holds
+				case BATTLE_SET:	// tests (a control of this stand-in, not a protocol of the game): the events, the areas and rules of quests, the monsters this user holds
 					user.Events = (JsonArray)( param["aEventList"] ?? new JsonArray() ).DeepClone();
 					user.QuestAreas = (JsonArray)( param["aArea"] ?? new JsonArray() ).DeepClone();
 					user.QuestRules = (JsonArray)( param["aParadeRule"] ?? new JsonArray() ).DeepClone();

@@ -104,6 +104,7 @@ namespace GameServerStandIn
 					else if( pid != 1009 && pid != 1000 && !user.Created ) error = ERROR_NOT_LOGIN;
 					else
 					{
+						if( pid == 1000 ) user = AccountLogin( session, param, user );	// GameProtocol.Menus.cs
 						user.Protocols++;
 						error = Dispatch( pid, param, user, data );
 					}
@@ -164,10 +165,6 @@ namespace GameServerStandIn
 						user.Gold += Int( param, "gold" );
 					}
 					JourneyResult( data );
-					break;
-				case 1090:	// account
-					user.MailAddress = (string)param["mailAddress"] ?? "";
-					data["mailAddress"] = user.MailAddress;
 					break;
 				case 1015:	// monster nick
 					data["bResult"] = true;

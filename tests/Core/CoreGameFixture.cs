@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using pumpkin.display;
 using Xunit;
@@ -107,7 +108,9 @@ public class CoreGameFixture : IDisposable
 			new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
 			click("playBtn");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
-				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), "DBG end " + field(ProcessMain.getInstance().m_currentProcess, "_bEnd") + " loaded " + ResourceManager.getInstance().isLoaded()
+			+ " gotoTitle " + field(ProcessMain.getInstance(), "_bGotoTitle") + " queue " + string.Join(";", ((System.Collections.IEnumerable)field(ResourceManager.getInstance(), "_queue")).Cast<object>().Select(o => field(o, "<m_filePath>k__BackingField")))
+			+ " req " + NetMediator.getInstance().isRequest() + " " + string.Join(",", m_aProcess));
 			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 		}
