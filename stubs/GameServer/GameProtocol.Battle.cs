@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		{
 			switch( pid )
 			{
-				case BATTLE_SET:	// tests (a control of this stand-in, not a protocol of the game): the events, the areas and rules of quests, the monsters this user holds
+				case BATTLE_SET:	// tests (a control of this stand-in, not a protocol of the game): the events, the areas and rules of quests, and the monsters this user holds
 					user.Events = (JsonArray)( param["aEventList"] ?? new JsonArray() ).DeepClone();
 					user.QuestAreas = (JsonArray)( param["aArea"] ?? new JsonArray() ).DeepClone();
 					user.QuestRules = (JsonArray)( param["aParadeRule"] ?? new JsonArray() ).DeepClone();
@@ -39,10 +39,12 @@ namespace GameServerStandIn
 				case 2100:	// event list
 					data["aEventList"] = user.Events.DeepClone();
 					return 0;
+				case 3500:	// event boss battle start (a map script's boss)
 				case 7808:	// event list battle start: the quest from where the player stands
 					user.Journey = new JsonObject { ["toBaseId"] = user.BaseId, ["startIdx"] = 0 };
 					Quest( user, data );
 					return 0;
+				case 3501:	// event boss battle end
 				case 7809:	// event list battle end
 					if( user.Journey == null ) return ERROR_NO_JOURNEY;
 					user.Journey = null;

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the protocols of the menus screens (account, shop age, player
-// profile and titles, character icons, campaign information with the login bonus, VIP and daily
+// profile and titles, character icons, team search, campaign information with the login bonus, VIP and daily
 // missions). Answered from what the client sends and what the user holds; lists of what the user
 // has none of or that come from master data (titles, icons, age brackets, bonus sheets, VIP ranks,
 // missions) are empty.
@@ -114,6 +114,9 @@ namespace GameServerStandIn
 					data["nextVipTitle"] = "";
 					data["nextPay"] = 0;
 					data["infoList"] = new JsonArray();
+					return 0;
+				case 6310:	// team search by id (a team invite): no team is made here, so none is found
+					data["aTeamInfo"] = new JsonArray();
 					return 0;
 				case 100200:	// daily missions: none here
 					data["dailyMissionList"] = new JsonArray();

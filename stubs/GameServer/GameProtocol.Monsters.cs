@@ -4,6 +4,7 @@
 // lists are empty and the numbers that come from them are 0. The monsters a user holds are set by
 // tests with protocol MONSTERS_SET, the expedition offers it makes with EXPEDITIONS_SET (controls of
 // this stand-in for tests, not protocols of the game).
+using System;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -12,6 +13,8 @@ namespace GameServerStandIn
 	{
 		// Error code: a monster id the user does not hold.
 		public const int ERROR_NO_MONSTER = 2390;
+		// Error code: no such expedition offer, or not enough gold for it.
+		public const int ERROR_NO_EXPEDITION = 2391;
 		public const int MONSTERS_SET = 9610;
 		public const int EXPEDITIONS_SET = 9611;
 
@@ -99,6 +102,35 @@ namespace GameServerStandIn
 					return 0;
 				case 5206:	// expedition offers viewed
 					return 0;
+				case 5201:	// expedition: one scout (ten when repeated) out of the offer's monsters, for the offer's gold
+				{
+					JsonObject offer = null;
+					foreach( JsonNode e in user.Expeditions )
+					{
+						if( Int( (JsonObject)e, "id" ) == Int( (JsonObject)param["expeditionInfo"], "id" ) ) offer = (JsonObject)e;
+					}
+					JsonArray aOffered = ( offer == null ) ? null : offer["aMonster"] as JsonArray;
+					int num = ( Int( param, "bRepeat" ) != 0 ) ? 10 : 1;
+					int price = ( offer == null ) ? 0 : Int( offer, "gold" ) * num;
+					if( aOffered == null || aOffered.Count == 0 || user.Gold < price ) return ERROR_NO_EXPEDITION;
+					user.Gold -= price;
+					JsonArray aScout = new JsonArray();
+					for( int i = 0; i < num; i++ )
+					{
+						JsonObject pick = (JsonObject)aOffered[Random.Shared.Next( aOffered.Count )];
+						int id = 1;
+						foreach( JsonNode m in user.Monsters ) id = Math.Max( id, Int( (JsonObject)m, "id" ) + 1 );
+						JsonObject mons = new JsonObject { ["id"] = id, ["speciesId"] = Int( pick, "speciesId" ), ["rank"] = Int( pick, "rank" ), ["level"] = 1, ["levelMax"] = 99,
+							["nowHp"] = 1, ["HP"] = 1, ["aSkill"] = new JsonArray(), ["aTrait"] = new JsonArray(), ["aParameterDetail"] = new JsonArray( new JsonObject { ["level"] = 1, ["HP"] = 1 } ) };
+						user.Monsters.Add( mons );
+						aScout.Add( new JsonObject { ["mons"] = mons.DeepClone(), ["futureStatus"] = new JsonObject() } );
+					}
+					data["aScout"] = aScout;
+					data["bridgeResult"] = 0;
+					data["expeditionResult"] = 0;
+					data["gem"] = new JsonObject { ["total"] = user.Gem, ["pay"] = 0, ["free"] = user.Gem };
+					return 0;
+				}
 				default:
 					return null;
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using pumpkin.display;
 using Xunit;
@@ -83,7 +82,8 @@ public class CoreGameFixture : IDisposable
 		return cond();
 	}
 
-	//! ホーム画面のメインまで進める (タイトルからゲームスタートを押し、初めてなら名前を入れ、ホームの案内を閉じる)
+	//! ホーム画面のメインまで進める (タイトルからゲームスタートを押し、初めてなら名前を入れ、ホームの案内を閉じる)。
+	//! ホームにいなければ、新しいプレイヤーでタイトルからやり直す
 	public void home()
 	{
 		Assert.True(runUntil(() => m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", m_aProcess));
@@ -98,7 +98,9 @@ public class CoreGameFixture : IDisposable
 		{
 			// 他の画面にいればタイトルからやり直す
 			if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
+			// タイトルからやり直すときは新しい端末 (新しいプレイヤー): 前のテストがサーバーのユーザーに残したものを持ち込まない。
 			// 通信をやり直したテストの後でも入れるよう、起動時の読み込みと同じ順に接続先とセッションを作る
+			Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
 			NetMediator.getInstance().request(new NetTaskGetURL(null));
 			NetMediator.getInstance().request(new NetTaskPrelogin(null));
 			NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
@@ -108,13 +110,11 @@ public class CoreGameFixture : IDisposable
 			new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
 			click("playBtn");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
-				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), "DBG end " + field(ProcessMain.getInstance().m_currentProcess, "_bEnd") + " loaded " + ResourceManager.getInstance().isLoaded()
-			+ " gotoTitle " + field(ProcessMain.getInstance(), "_bGotoTitle") + " queue " + string.Join(";", ((System.Collections.IEnumerable)field(ResourceManager.getInstance(), "_queue")).Cast<object>().Select(o => field(o, "<m_filePath>k__BackingField")))
-			+ " req " + NetMediator.getInstance().isRequest() + " " + string.Join(",", m_aProcess));
+				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 		}
-		// プッシュ通知の案内、メール登録の案内 (文言が無いので閉じるボタンだけ: 押すとプロフィールが開く) を閉じる
+		// プッシュ通知の案内とメール登録の案内 (btn1「はい」でプロフィールが開くので戻る) を閉じる
 		Assert.True(runUntil(() => {
 			object phase = field(ProcessMain.getInstance().m_currentProcess, "_phase");
 			if (ProcessMain.getInstance().m_currentProcess is HomeMenuProcess && (int)phase == 5) return true;

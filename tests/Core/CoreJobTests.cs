@@ -43,7 +43,7 @@ public class CoreJobTests
 		_game.click("homeBtn");
 		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess, 10), string.Join(",", _game.m_aProcess));
 		_game.home();
-		Assert.NotNull(CoreGameFixture.findButton("etcBtn"));
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("etcBtn") != null, 10), "grand menu not enabled at home");
 	}
 
 	[Fact]

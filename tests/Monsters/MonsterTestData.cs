@@ -60,6 +60,9 @@ public static class MonsterTestData
 	{
 		game.home();
 		MonsterTestData.addSpecies(9401, "Slime", ConstDefine.MONS_RANK_D, 0, 1);
+		// 端末にも同じものだけ (他の部分の試験が残したモンスターは、全件の受信でも消えない)
+		foreach (ProfileMonster held in new ArrayList(ProfileSystem.m_profileUser.m_aMonsterList))
+			if (held.m_uniqId < 1 || held.m_uniqId > num) ProfileSystem.m_profileUser.removeMonster(held.m_uniqId);
 		ArrayList aMonster = new ArrayList();
 		for (int id = 1; id <= num; id++) {
 			Hashtable m = new Hashtable() {

@@ -1,0 +1,102 @@
+using System.Collections;
+using System.Collections.Generic;
+using Xunit;
+
+// The multi part's jobs from the home screen, two players through the room server stand-in: the game
+// (one player) and a plain socket client (the other).
+[Collection( "engine" )]
+public class MultiJobTests : IClassFixture<SocketServerFixture>
+{
+	private readonly CoreGameFixture _game;
+	private readonly SocketServerFixture _server;
+	private MultiLobbyProcessMain _lobby;
+
+	public MultiJobTests( CoreGameFixture game, SocketServerFixture server )
+	{
+		_game = game;
+		_server = server;
+	}
+
+	private static object _room { get { return CoreGameFixture.field( ProcessMain.getInstance().m_currentProcess, "_room" ); } }
+
+	private bool _inRoom() { return "SELECT" == "" + CoreGameFixture.field( _room, "_phase" ); }
+
+	// 二人目が受け取った key のデータ (来るまでゲームを進める)
+	private Hashtable _receive( MultiSynchronizerController c, string key )
+	{
+		Hashtable found = null;
+		Assert.True( _game.runUntil( () => { c.control(); Hashtable r = c.getRoomResponse(); if( r != null && r[key] != null ) found = r[key] as Hashtable; return found != null; }, 10 ), key );
+		return found;
+	}
+
+	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目が入る
+	private MultiSynchronizerController _roomWithGuest()
+	{
+		_game.home();
+		MultiTestData.seed( _game );
+		_lobby = _game.open<MultiLobbyProcessMain>( "paradeBtn", "multiEventBtn" );
+		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
+		ProfileSystem.m_profileUser.updateMultiEmoteSetList( new MultiEmoteSetList( 0, new List<int> { MultiTestData.EMOTE_ID } ) );
+		// 一覧の項目のタップ
+		MultiLobbyQuestList list = (MultiLobbyQuestList)CoreGameFixture.field( _lobby, "_list" );
+		list._cbEventDetail( (ScrollViewItemBase)( (ArrayList)CoreGameFixture.field( CoreGameFixture.field( list, "_listCore" ), "_aItem" ) )[0] );
+		_game.click( "createBtn" );
+		_game.click( "menu1Btn" );
+		Assert.True( _game.runUntil( _inRoom ), string.Join( ",", _game.m_aProcess ) );
+		Assert.True( MultiNetworkManager.getInstance().m_bHost );
+
+		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), "2002" );
+		bool bLogin = false;
+		guest.setConnect( r => guest.login( () => bLogin = true, e => Assert.Fail( "login " + e ) ), e => Assert.Fail( "connect " + e ) );
+		Assert.True( _game.runUntil( () => { guest.control(); return bLogin; }, 10 ) );
+		guest.joinRoom( new MultiRoomData().setup( MultiNetworkManager.getInstance().m_code, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "join " + e ) );
+		return guest;
+	}
+
+	[Fact]
+	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_hosts_monster_and_emote_then_the_game_joins_the_guests_room()
+	{
+		MultiSynchronizerController guest = _roomWithGuest();
+		Assert.Equal( ProfileSystem.m_profileUser.m_multiMonsterId, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
+		Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
+		_game.click( "emotes1Btn" );
+		Assert.Equal( MultiTestData.EMOTE_FILE, _receive( guest, ROOM_PROTOCOL.P_EMOTE )[ROOM_PROTOCOL.M_EMOTEFILENAME] );
+		_game.click( "backBtn" );
+		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
+
+		// 二人目の作った部屋に番号で入る
+		string hostRoom = guest.m_synchronizer.m_roomId;
+		guest.createRoom( new MultiRoomData().setup( string.Empty, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "create " + e ) );
+		Assert.True( _game.runUntil( () => { guest.control(); return guest.m_synchronizer.m_roomId != hostRoom; }, 10 ) );
+		_game.click( "inputCodeBtn" );
+		SystemKeyboard.getInstance().input( guest.m_synchronizer.m_roomId );
+		// 部屋の主 (二人目) が参加を受け入れる
+		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_ACCEPT, _receive( guest, ROOM_PROTOCOL.P_JOIN ) } } );
+		Assert.True( _game.runUntil( _inRoom ) );
+		Assert.False( MultiNetworkManager.getInstance().m_bHost );
+		Assert.Equal( guest.m_synchronizer.m_roomId, MultiNetworkManager.getInstance().m_code );
+		guest.setClose();
+		_game.click( "backBtn" );
+		_game.click( "backBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
+	}
+
+	// 二人目は準備をしないので、戦うのはホストだけ (二人目はゲームサーバの利用者ではなく、サーバがそのモンスターを知らない)
+	[Fact]
+	public void battle_the_host_starts_the_parade_and_its_commands_reach_the_guest_in_the_room()
+	{
+		MultiSynchronizerController guest = _roomWithGuest();
+		_game.click( "readyBtn" );
+		_game.click( "decisionBtn" );
+		_game.click( "btn1" );
+		_receive( guest, ROOM_PROTOCOL.P_START );
+		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_STARTOK, new Hashtable { { ROOM_PROTOCOL.M_USERID, "2002" } } } } );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiBattleParade ), string.Join( ",", _game.m_aProcess ) );
+		ArrayList coms = null;
+		Assert.True( _game.runUntil( () => { guest.control(); Hashtable r = guest.getRoomResponse(); if( r != null && r["type"] != null ) coms = r["data"] as ArrayList; return coms != null; }, 20 ) );
+		Hashtable com = coms[0] as Hashtable;
+		Assert.Equal( (int)MultiComBase.COM.GET_PARADE_START_OK, com["com"] );
+		Assert.Equal( ( (MultiBattleParade)ProcessMain.getInstance().m_currentProcess ).m_multiBattleParam.m_rand.seed, AScomp.toUint( com[MultiComGetParadeStartOk.LABEL_RANDOM_SEED] ) );
+		guest.setClose();
+	}
+}
