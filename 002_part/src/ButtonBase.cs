@@ -51,10 +51,9 @@ public class ButtonBase {
 		_bOnMouse = false;
 	}
 
+	//! 押されている状態を解く。クリップと呼び出し先は残す (Grandmenu は外したボタンをまた登録する)
 	public virtual void release() {
-		_cbClick = _cbOn = _cbOff = _cbDown = null;
 		_bOnMouse = false;
-		_movie = null;
 	}
 
 	public MovieClip movie { get { return _movie; } }

@@ -152,7 +152,7 @@ namespace GameServerStandIn
 					user.Journey = new JsonObject { ["toBaseId"] = Int( param, "toBaseId" ), ["startIdx"] = Int( param, "startIdx" ) };
 					data["aMonsterList"] = user.Monsters.DeepClone();
 					data["bSkipParade"] = false;
-					data["skipItemNum"] = Int( param, "bUseSkipItem" ) != 0 ? 0 : null;	// null: no skip item used
+					data["skipItemNum"] = Int( param, "bUseSkipItem" ) != 0 ? 0 : -1;	// -1: no skip item used (the client reads it as JSON null)
 					Quest( user, data );
 					break;
 				case 1011:	// journey end

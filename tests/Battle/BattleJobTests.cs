@@ -231,7 +231,7 @@ public class BattleJobTests
 		}
 		finally
 		{
-			// グランドメニューのボタンは戦闘へ行く間に解放されたまま (ButtonBase.release): タイトルから入り直す
+			// 次のテストはタイトルから (ホームはイベント一覧を開いたまま)
 			ProcessMain.getInstance().gotoTitle();
 			_game.runUntil(() => !(ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), 10);
 			_end();

@@ -1,7 +1,10 @@
+using System.IO;
 using Xunit;
 
 // Logging in with an account from the title (AccountLoginAuthentication, then LoginProcess with the
-// typed mail address and password) on another device: the account's player comes back.
+// typed mail address and password) on another device: the account's player comes back. A registered
+// player's account button (PlayerProfileControl's account information) changes the mail address
+// (AccountChangeMailAddress) and the password (AccountChangePassword).
 [Collection("engine")]
 public class MenusAccountLoginTests
 {
@@ -31,5 +34,56 @@ public class MenusAccountLoginTests
 		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
 		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess));
 		Assert.Equal(inquiryId, ProfileSystem.getInstance().m_inquiryId);
+	}
+
+	// アカウント情報の選択肢の文言 (無いと三つとも空の同じ文言で、押したのがどれか分からない)
+	private static void _choiceTexts(bool bSet)
+	{
+		string file = Path.Combine(ResourceManager.m_resourceRoot, "message/message_jpn.xml");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		if (bSet) File.WriteAllText(file, "<messages><message id=\"2690\" text=\"mail\"/><message id=\"2692\" text=\"password\"/><message id=\"10\" text=\"close\"/></messages>");
+		else File.Delete(file);
+		MessageManager.getInstance().reinitialize();
+	}
+
+	[Fact]
+	public void account_mail_address_and_password_changes_refuse_a_blank_field()
+	{
+		MenusScreenTests.register(_game, "secret", false);
+		_choiceTexts(true);
+		try
+		{
+			object profile = MenusScreenTests.openProfile(_game);
+			_game.click("accountButton");
+			// メールアドレス: パスワードが空なら送られない
+			_game.click("btn1");
+			string mail = "menus-new" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+			MenusScreenTests.type(_game, "inputMailAddressMc", mail);
+			_game.click("registrationButton");
+			_game.runUntil(() => false, 1);
+			Assert.NotEqual(mail, ProfileSystem.m_profileUser.m_mailAddress);
+			MenusScreenTests.type(_game, "inputPasswordMc", "secret");
+			_game.click("registrationButton");
+			Assert.True(_game.runUntil(() => ProfileSystem.m_profileUser.m_mailAddress == mail, 10));
+			_game.click("btn1");
+			Assert.True(_game.runUntil(() => ((PlayerProfileInfo)CoreGameFixture.field(profile, "_playerProfile")).m_mailAddress == mail, 10));
+			// パスワード: 確認用が空なら送られない。今のパスワードで変わると完了の知らせ
+			_game.click("btn2");
+			MenusScreenTests.type(_game, "inputCurrentPasswordMc", "secret");
+			MenusScreenTests.type(_game, "inputNewPasswordMc", "secret2");
+			_game.click("registrationButton");
+			_game.runUntil(() => false, 1);
+			Assert.Equal("Exec", CoreGameFixture.field(CoreGameFixture.field(profile, "_accountChangePasswordWindow"), "_currentPhase").ToString());
+			MenusScreenTests.type(_game, "inputNewPasswordConfirmMc", "secret2");
+			_game.click("registrationButton");
+			_game.click("btn1");
+			Assert.True(_game.runUntil(() => CoreGameFixture.field(profile, "_accountChangePasswordWindow") == null, 10));
+			_game.click("btn3");
+			MenusScreenTests.closeProfile(_game);
+		}
+		finally
+		{
+			_choiceTexts(false);
+		}
 	}
 }

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using pumpkin.display;
 using Xunit;
 
-// The monsters part's jobs that wait on other parts (see the monsters report): monster synthesis
-// by hand and by auto-select, and the expedition, each from the home screen's grand menu.
+// The monsters part's jobs from the home screen's grand menu: monster synthesis by hand and by
+// auto-select, and an expedition (send, come back, scout).
 // Requests go to the server stand-in (GameServerFixture); the monsters the user holds are given
 // to it with its test control MONSTERS_SET.
 [Collection("engine")]
@@ -64,10 +64,10 @@ public class MonstersSynthesisJobTests
 	}
 
 	[Fact]
-	public void expedition_shows_the_offers_made_to_the_user()
+	public void expedition_sends_the_carriage_and_comes_back_with_a_scouted_monster()
 	{
-		// 派遣の画面が読み込む馬車のモンスターと、一つの派遣先 (ゴールドで一回)
-		_game.home();
+		// 派遣の画面が読み込む馬車のモンスターと、一つの派遣先 (ゴールド 0 で一回、スライムだけが出る)
+		MonsterTestData.hold(_game, 1);
 		MonsterTestData.addSpecies(445, "Carriage", ConstDefine.MONS_RANK_D, 0);
 		Hashtable offer = new Hashtable { { "id", 1 }, { "type", 0 }, { "payment", 1 }, { "gold", 0 }, { "name", "offer" }, { "titleImage", "title" }, { "bgImage", "bg" },
 			{ "aRank", new ArrayList() }, { "aMonster", new ArrayList { new Hashtable { { "rank", ConstDefine.MONS_RANK_D }, { "speciesId", 9401 } } } } };
@@ -75,7 +75,23 @@ public class MonstersSynthesisJobTests
 		NetManager.getInstance().sendProtocol(9611, new Hashtable { { "aExpeditionInfo", new ArrayList { offer } } }, r => res = r, (retry, end) => end());
 		Assert.True(_game.runUntil(() => res != null, 10));
 		ExpeditionProcess process = _game.open<ExpeditionProcess>("gachaScoutBtn", null);
-		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionTop") != null, 10), "expedition top not set up");
+		// 一回スカウトを選び、出発の窓を閉じ、馬車のひもを左へ引いて放す
+		_game.click("scout01Btn");
+		_game.click("btn1");
+		Assert.True(_game.runUntil(() => (int)CoreGameFixture.field(CoreGameFixture.field(process, "_expeditionSendControl"), "_phase") == 4, 10), "no pull");
+		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(600, 300, 0);
+		_game.frame();
+		UnityEngine.Input.setMouseButton(0, true);
+		_game.frame();
+		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(200, 300, 0);
+		_game.frame();
+		UnityEngine.Input.setMouseButton(0, false);
+		// 連れてきたモンスター (サーバーの新しい番号 2) を持ち、結果をタップで閉じると派遣先の一覧に戻る
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionResult") != null, 20), "no scout result");
+		Assert.Equal(9401, ProfileSystem.m_profileUser.getMonsterProfile(2).m_speciesId);
+		typeof(ExpeditionResultBase).GetMethod("_cbClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(CoreGameFixture.field(process, "_expeditionResult"), new object[] { null });
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionTop") != null, 20), "did not come back");
 		MonsterTestData.backHome(_game);
 	}
 }
