@@ -17,4 +17,9 @@ public class GemPurchaseRequestGrandMenu : GemRequestBase {
 	protected override void _waitNeedGemMessage() {
 		_setPhase(_PHASE_PURCHASE_IN);
 	}
+
+	//! ショップのボタンで止めたグランドメニューを戻す (画面は変わらない)
+	protected override void _finishRequest() {
+		ProcessMain.getInstance().m_grandmenu.enable(true);
+	}
 }

@@ -36,6 +36,7 @@ public class LoginProcess : ProcessBase {
 		// 入力されたアカウント情報は一度きり
 		ProcessMain.getInstance().m_inputMailAddress = null;
 		ProcessMain.getInstance().m_inputPassword = null;
+		ProcessMain.getInstance().m_teamInviteTester.m_bLogined = true;
 		_nextProcessId = ProfileSystem.m_profileUser.m_bNewGame ? ProcessDefineList.NAME_INPUT : ProcessDefineList.HOME_MENU;
 		_bEnd = true;
 	}

@@ -81,9 +81,10 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
 	}
 
-	// 二人目は準備をしないので、戦うのはホストだけ (二人目はゲームサーバの利用者ではなく、サーバがそのモンスターを知らない)
+	// 二人目は準備をしないので、戦うのはホストのモンスターだけ (二人目はゲームサーバの利用者ではなく、サーバがそのモンスターを知らない)。
+	// 二人目は読み込みと登場を終えたと知らせ、ホストは全員がそろったと返して、クエストのボスと出会う
 	[Fact]
-	public void battle_the_host_starts_the_parade_and_its_commands_reach_the_guest_in_the_room()
+	public void battle_the_host_starts_the_parade_and_after_the_guests_stage_in_sync_meets_the_boss()
 	{
 		MultiSynchronizerController guest = _roomWithGuest();
 		_game.click( "readyBtn" );
@@ -92,11 +93,26 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_receive( guest, ROOM_PROTOCOL.P_START );
 		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_STARTOK, new Hashtable { { ROOM_PROTOCOL.M_USERID, "2002" } } } } );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiBattleParade ), string.Join( ",", _game.m_aProcess ) );
-		ArrayList coms = null;
-		Assert.True( _game.runUntil( () => { guest.control(); Hashtable r = guest.getRoomResponse(); if( r != null && r["type"] != null ) coms = r["data"] as ArrayList; return coms != null; }, 20 ) );
-		Hashtable com = coms[0] as Hashtable;
-		Assert.Equal( (int)MultiComBase.COM.GET_PARADE_START_OK, com["com"] );
-		Assert.Equal( ( (MultiBattleParade)ProcessMain.getInstance().m_currentProcess ).m_multiBattleParam.m_rand.seed, AScomp.toUint( com[MultiComGetParadeStartOk.LABEL_RANDOM_SEED] ) );
+		MultiBattleParade parade = (MultiBattleParade)ProcessMain.getInstance().m_currentProcess;
+		Hashtable com = _command( guest, MultiComBase.COM.GET_PARADE_START_OK );
+		Assert.Equal( parade.m_multiBattleParam.m_rand.seed, AScomp.toUint( com[MultiComGetParadeStartOk.LABEL_RANDOM_SEED] ) );
+		_command( guest, MultiComBase.COM.LOAD_OK );
+		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER },
+			{ "data", new ArrayList { new MultiComSynchronize( guest.m_synchronizer.m_playerId ).m_param } } } );
+		_command( guest, MultiComBase.COM.BATTLE_SYNCHRONIZE );
+		Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ) );
 		guest.setClose();
+	}
+
+	// 二人目が受け取った、ホストからのその番号のコマンド
+	private Hashtable _command( MultiSynchronizerController guest, MultiComBase.COM id )
+	{
+		Hashtable found = null;
+		Assert.True( _game.runUntil( () => {
+			guest.control();
+			Hashtable r = guest.getRoomResponse();
+			foreach( Hashtable c in ( r != null ? r["data"] as ArrayList : null ) ?? new ArrayList() ) if( AScomp.toInt( c["com"] ) == (int)id ) found = c;
+			return found != null; }, 20 ), id.ToString() );
+		return found;
 	}
 }
