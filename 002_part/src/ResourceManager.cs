@@ -233,9 +233,9 @@ public class ResourceManager
 			foreach (string line in File.ReadAllLines(children)) {
 				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0) continue;
+				if (words.Length == 1) { mc.getChildByTree(words[0]); continue; }
 				int dot = words[0].LastIndexOf('.');
 				DisplayObjectContainer parent = (dot < 0) ? mc : mc.getChildByTree(words[0].Substring(0, dot));
-				if (words.Length == 1) { parent.getChildByName(words[0].Substring(dot + 1)); continue; }
 				MovieClip child = _labelledClip(symbol + "." + words[0], words[1..]);
 				child.name = words[0].Substring(dot + 1);
 				parent.addChild(child);
