@@ -99,6 +99,12 @@ namespace GameServerStandIn
 				case 7813:	// room lock
 				case 7823:	// room closed by the host
 					break;
+				case 7803:	// parade end (host)
+				case 7804:	// the guest's result
+					JourneyResult( data );
+					// the multi rank: no rank thresholds without master data, so nothing gained and the rank capped
+					data["lvUpMulti"] = new JsonObject { ["exp"] = 0, ["aExpNext"] = new JsonArray( 0, 0 ), ["level"] = 0, ["limitLv"] = 0 };
+					break;
 				default:
 					return null;
 			}

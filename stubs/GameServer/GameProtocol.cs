@@ -156,14 +156,10 @@ namespace GameServerStandIn
 					Quest( user, data );
 					break;
 				case 1011:	// journey end
-				case 7803:	// parade end
-					if( pid == 1011 )
-					{
-						if( user.Journey == null ) return ERROR_NO_JOURNEY;
-						user.BaseId = user.ToBaseId = (int)user.Journey["toBaseId"];
-						user.Journey = null;
-						user.Gold += Int( param, "gold" );
-					}
+					if( user.Journey == null ) return ERROR_NO_JOURNEY;
+					user.BaseId = user.ToBaseId = (int)user.Journey["toBaseId"];
+					user.Journey = null;
+					user.Gold += Int( param, "gold" );
 					JourneyResult( data );
 					break;
 				case 1015:	// monster nick
