@@ -1147,6 +1147,7 @@ public class EventScriptVM : EventScriptVMResister {
 			if (command == null)
 			{
                 DebugUtil.assert(false, "EventScriptVM.as:1077");
+                _changeStep(_STEP_ERROR);
                 return;
 			}
 			int count = _objectStack.m_size;
