@@ -4,7 +4,7 @@
 /// its symbols from fileName: shows the title bar under the grand menu; its back button leaves
 /// for the screen before.
 /// </summary>
-public class EquipSynthesizeMain : ProcessBase {
+public class EquipSynthesizeMain : GrandmenuScreenProcess {
 	public const string fileName = "main/EquipSynthesis.swf";
 
 	private EquipsynthesisTopBar _topBar;
@@ -13,7 +13,6 @@ public class EquipSynthesizeMain : ProcessBase {
 	public static string[] m_aPreloadFileName { get { return new string[] { fileName }; } }
 
 	public override int m_processId { get { return ProcessDefineList.MONSTER_EVOLUTION; } }
-	public override int m_nextProcessId { get { return ProcessMain.getInstance().getReturnProecessId(); } }
 
 	public EquipSynthesizeMain() {
 		ResourceManager.getInstance().load(fileName);
@@ -32,7 +31,6 @@ public class EquipSynthesizeMain : ProcessBase {
 			if (ResourceManager.getInstance().isLoaded()) {
 				_topBar = new EquipsynthesisTopBar(this, _cbBack);
 				_topBar.open();
-				_start();
 			}
 		}
 		else if (_bBack && _topBar.m_bEnd) {
@@ -41,17 +39,11 @@ public class EquipSynthesizeMain : ProcessBase {
 		return base.control();
 	}
 
+	protected override bool _isReady() { return _topBar != null; }
+
 	private void _cbBack() {
 		if (_bBack) return;
 		_bBack = true;
 		_topBar.close();
-	}
-
-	private void _start() {
-		ProcessMain main = ProcessMain.getInstance();
-		main.m_grandmenu.visible(true, null);
-		main.m_grandmenu.enable(true);
-		if (main.isFadeShow()) main.fadeIn((int)Config.DEFAULT_FADE_FRAME);
-		else if (main.isWipeShow()) main.wipeIn((int)Config.DEFAULT_WIPE_FRAME);
 	}
 }
