@@ -40,6 +40,7 @@ public class MCMonster : MovieClip {
 	protected DisplayObjectContainer _shadowLayer;
 	protected float _specificScale = 1f;
 	protected string _motionLabel = string.Empty;
+	private int _motionFrame;
 	protected bool _bFlipX;
 	protected bool _bPause;
 
@@ -129,8 +130,8 @@ public class MCMonster : MovieClip {
 	public int m_attackRotEndFrame { get { return _labelFrame("attackRotEnd"); } }
 	/// <summary>攻撃が当たるフレーム ("_attack" のラベル)</summary>
 	public int m_attakHitFrame { get { return _labelFrame("_attack"); } }
-	/// <summary>今のモーションが終わったか (別のラベルへ進んだか、止まった)</summary>
-	public bool m_bEndMotion { get { return _monsterClip.currentLabel != _motionLabel || !_monsterClip.isPlaying; } }
+	/// <summary>今のモーションが終わったか (別のラベルへ進んだか、止まった)。ラベルも無い空の絵のモーションは始めたフレームの間だけ続く</summary>
+	public bool m_bEndMotion { get { return _monsterClip.currentLabel != _motionLabel || !_monsterClip.isPlaying && !(_monsterClip.currentLabels.Length == 0 && UnityEngine.Time.frameCount == _motionFrame); } }
 	public bool m_bPause { get { return _bPause; } set { _bPause = value; } }
 
 	private MovieClip _monsterClip {
@@ -147,6 +148,7 @@ public class MCMonster : MovieClip {
 	public void setMotion(string label, bool bForce = false, bool bRandom = false) {
 		if (!bForce && label == _motionLabel && !m_bEndMotion) return;
 		_motionLabel = label;
+		_motionFrame = UnityEngine.Time.frameCount;
 		ZnUtils.playLabel(_mcMons, label);
 	}
 

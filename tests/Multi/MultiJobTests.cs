@@ -30,7 +30,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 	}
 
 	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目が入る
-	private MultiSynchronizerController _roomWithGuest()
+	private MultiSynchronizerController _roomWithGuest( string guestId = "2002" )
 	{
 		_game.home();
 		MultiTestData.seed( _game );
@@ -45,7 +45,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( _inRoom ), string.Join( ",", _game.m_aProcess ) );
 		Assert.True( MultiNetworkManager.getInstance().m_bHost );
 
-		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), "2002" );
+		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), guestId );
 		bool bLogin = false;
 		guest.setConnect( r => guest.login( () => bLogin = true, e => Assert.Fail( "login " + e ) ), e => Assert.Fail( "connect " + e ) );
 		Assert.True( _game.runUntil( () => { guest.control(); return bLogin; }, 10 ) );
@@ -81,27 +81,62 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
 	}
 
-	// 二人目は準備をしないので、戦うのはホストのモンスターだけ (二人目はゲームサーバの利用者ではなく、サーバがそのモンスターを知らない)。
-	// 二人目は読み込みと登場を終えたと知らせ、ホストは全員がそろったと返して、クエストのボスと出会う
+	// 二人目はゲームサーバの別の利用者で、自分のモンスターを選んで準備する。二人目は読み込みと登場を終えたと知らせ、
+	// ホストは全員がそろったと返して、クエストのボスと出会う。ホストがボスを倒すと、二人目も戦いの終わりとパレードの終わりを受け取る。
+	// ホストは結果の画面で二人目をブラックリストに入れ (サーバが覚える)、次へでロビーへ戻る
 	[Fact]
-	public void battle_the_host_starts_the_parade_and_after_the_guests_stage_in_sync_meets_the_boss()
+	public void battle_the_host_defeats_the_boss_both_reach_the_end_and_the_result_shows_then_the_host_black_lists_the_guest()
 	{
-		MultiSynchronizerController guest = _roomWithGuest();
+		_game.home();
+		MultiTestData.seed( _game );
+		string guestId = ProfileSystem.m_profileUser.m_userId;
+		ProcessMain.getInstance().gotoTitle();
+		_game.runUntil( () => !( ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ), 10 );
+		MultiSynchronizerController guest = _roomWithGuest( guestId );
+		// 二人目はホストのと別の番号のモンスター (どちらの利用者も 0 と 1 を持ち、番号は対戦の中でモンスターを見分ける)
+		Hashtable mons = _receive( guest, ROOM_PROTOCOL.P_MONSTER );
+		mons[ROOM_PROTOCOL.M_USERID] = guestId;
+		mons[ROOM_PROTOCOL.M_MONSTER_ID] = 1 - AScomp.toInt( mons[ROOM_PROTOCOL.M_MONSTER_ID] );
+		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_MONSTER, mons },
+			{ ROOM_PROTOCOL.P_READY, new Hashtable { { ROOM_PROTOCOL.M_USERID, guestId }, { ROOM_PROTOCOL.M_FLAGREADY, true } } } } );
 		_game.click( "readyBtn" );
 		_game.click( "decisionBtn" );
 		_game.click( "btn1" );
 		_receive( guest, ROOM_PROTOCOL.P_START );
-		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_STARTOK, new Hashtable { { ROOM_PROTOCOL.M_USERID, "2002" } } } } );
+		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_STARTOK, new Hashtable { { ROOM_PROTOCOL.M_USERID, guestId } } } } );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiBattleParade ), string.Join( ",", _game.m_aProcess ) );
 		MultiBattleParade parade = (MultiBattleParade)ProcessMain.getInstance().m_currentProcess;
 		Hashtable com = _command( guest, MultiComBase.COM.GET_PARADE_START_OK );
 		Assert.Equal( parade.m_multiBattleParam.m_rand.seed, AScomp.toUint( com[MultiComGetParadeStartOk.LABEL_RANDOM_SEED] ) );
+		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER },
+			{ "data", new ArrayList { new MultiComLoadOk( guest.m_synchronizer.m_playerId, MultiComBase.SEND.MASTER ).m_param } } } );
 		_command( guest, MultiComBase.COM.LOAD_OK );
 		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER },
 			{ "data", new ArrayList { new MultiComSynchronize( guest.m_synchronizer.m_playerId ).m_param } } } );
 		_command( guest, MultiComBase.COM.BATTLE_SYNCHRONIZE );
 		Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ) );
+		Assert.Equal( 2, parade.m_multiCreatureManager.getAliveMonsters( 0 ).Count );
+		// 行動ゲージがたまったら (実時間で約 10 秒) 攻撃を選んでボスを狙う
+		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "ActionAttackBtn" ) != null, 30 ) );
+		_game.click( "ActionAttackBtn" );
+		_game.click( "btn" );
+		_command( guest, MultiComBase.COM.REQUEST_ATTACK );
+		_command( guest, MultiComBase.COM.DEATH );
+		_command( guest, MultiComBase.COM.BATTLE_END );
+		Assert.True( _game.runUntil( () => CoreGameFixture.field( parade, "_multiResult" ) is MultiBattleResult r && r.parent != null, 30 ), string.Join( ",", _game.m_aProcess ) );
+		_command( guest, MultiComBase.COM.PARADE_END );
 		guest.setClose();
+		// 選ぶ画面 (二人目に印が付いている) の決定、確かめるウィンドウのはい、サーバの返事の後の結果のウィンドウを閉じる
+		_game.click( "reportBtn" );
+		_game.click( "btn1" );
+		_game.click( "btn1" );
+		_game.click( "btn1" );
+		BlackListMainControl blackList = (BlackListMainControl)CoreGameFixture.field( CoreGameFixture.field( parade, "_multiResult" ), "_blMainControl" );
+		Assert.True( _game.runUntil( () => blackList.m_bEnd && CoreGameFixture.findButton( "endBtn" ) != null ) );
+		Assert.Equal( 1, blackList.m_sendedBlackListCount );
+		Assert.Null( CoreGameFixture.findButton( "reportBtn" ) );
+		_game.click( "endBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ), string.Join( ",", _game.m_aProcess ) );
 	}
 
 	// 二人目が受け取った、ホストからのその番号のコマンド
