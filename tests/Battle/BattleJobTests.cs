@@ -17,6 +17,8 @@ public class BattleJobTests
 	private const int STATE_BOSS = 1 << 11;
 	private const int PHASE_MAP_EXEC = 9;
 	private const int PHASE_HOME_EVENT_LIST = 32;
+	// 味方の通常攻撃 4 撃分: 倒れるまでに敵も攻撃する
+	private const int ENEMY_HP = 150;
 	private readonly CoreGameFixture _game;
 
 	public BattleJobTests(CoreGameFixture game)
@@ -62,7 +64,7 @@ public class BattleJobTests
 		_species();
 		Hashtable party = _monster(1, STATE_CARRIAGE_PARTY, 100, 500);
 		Hashtable group = new Hashtable { { "y_min", 0 }, { "y_max", 100 }, { "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
-			{ "unit", new Hashtable { { "monster", new ArrayList { _monster(900, bBoss ? STATE_BOSS : 0, 30, 60) } } } } };
+			{ "unit", new Hashtable { { "monster", new ArrayList { _monster(900, bBoss ? STATE_BOSS : 0, 30, ENEMY_HP) } } } } };
 		_send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } }, { "aMonsterList", new ArrayList { party } },
 			{ "aParadeRule", rules }, { "aEventList", events } });
 		ProfileSystem.m_profileUser.addMonster(party);
@@ -168,9 +170,9 @@ public class BattleJobTests
 			Assert.True(_game.runUntil(() => {
 				CreatureManager cm = _creatures(battle);
 				if (cm != null && cm.getCreatures(1).Count > 0) enemy = (BattleMonster)cm.getCreatures(1)[0];
-				return enemy != null && enemy.m_hp < 60;
+				return enemy != null && enemy.m_hp < ENEMY_HP;
 			}), "no hit");
-			Assert.InRange(enemy.m_hp, 60 - 28, 60 - 18);
+			Assert.InRange(enemy.m_hp, ENEMY_HP - 28, ENEMY_HP - 18);
 		}
 		finally
 		{

@@ -54,11 +54,19 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 	}
 
 	[Fact]
-	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_hosts_monster_and_emote_then_the_game_joins_the_guests_room()
+	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_hosts_monster_its_change_and_emote_then_the_game_joins_the_guests_room()
 	{
 		MultiSynchronizerController guest = _roomWithGuest();
-		Assert.Equal( ProfileSystem.m_profileUser.m_multiMonsterId, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
+		int first = ProfileSystem.m_profileUser.m_multiMonsterId;
+		Assert.Equal( first, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
 		Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
+		// 自分の席のモンスターを触って、もう一匹に替える
+		_game.click( "monsChangeBtn" );
+		Assert.True( _game.runUntil( () => CoreGameFixture.field( _room, "_monsterSelect" ) != null ) );
+		MonsterTestData.tap( CoreGameFixture.field( _room, "_monsterSelect" ), 1 - first, 3 );
+		_game.click( "decisionBtn" );
+		Assert.True( _game.runUntil( () => { guest.control(); Hashtable r = guest.getRoomResponse();
+			return r != null && r[ROOM_PROTOCOL.P_MONSTER] is Hashtable m && AScomp.toInt( m[ROOM_PROTOCOL.M_MONSTER_ID] ) == 1 - first; }, 10 ), "monster " + ProfileSystem.m_profileUser.m_multiMonsterId );
 		_game.click( "emotes1Btn" );
 		Assert.Equal( MultiTestData.EMOTE_FILE, _receive( guest, ROOM_PROTOCOL.P_EMOTE )[ROOM_PROTOCOL.M_EMOTEFILENAME] );
 		_game.click( "backBtn" );

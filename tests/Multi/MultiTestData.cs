@@ -22,7 +22,7 @@ public static class MultiTestData
 		ArrayList mons = new ArrayList();
 		for( int id = 0; id < 2; id++ )
 		{
-			mons.Add( new Hashtable { { "id", id }, { "speciesId", SPECIES_ID }, { "level", 1 }, { "levelMax", 99 }, { "rank", 1 }, { "stateBit", 4 },
+			mons.Add( new Hashtable { { "id", id }, { "speciesId", SPECIES_ID }, { "level", 1 }, { "levelMax", 99 }, { "rank", 1 }, { "stateBit", 6 },
 				{ "nowHp", 10 }, { "HP", 10 }, { "Atk", 100 }, { "aSkill", new ArrayList() }, { "aTrait", new ArrayList() },
 				{ "aParameterDetail", new ArrayList { new Hashtable { { "level", 1 }, { "HP", 10 } } } } } );
 		}
