@@ -116,11 +116,9 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		MultiBattleParade parade = (MultiBattleParade)ProcessMain.getInstance().m_currentProcess;
 		Hashtable com = _command( guest, MultiComBase.COM.GET_PARADE_START_OK );
 		Assert.Equal( parade.m_multiBattleParam.m_rand.seed, AScomp.toUint( com[MultiComGetParadeStartOk.LABEL_RANDOM_SEED] ) );
-		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER },
-			{ "data", new ArrayList { new MultiComLoadOk( guest.m_synchronizer.m_playerId, MultiComBase.SEND.MASTER ).m_param } } } );
+		_toHost( guest, new MultiComLoadOk( guest.m_synchronizer.m_playerId, MultiComBase.SEND.MASTER ) );
 		_command( guest, MultiComBase.COM.LOAD_OK );
-		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER },
-			{ "data", new ArrayList { new MultiComSynchronize( guest.m_synchronizer.m_playerId ).m_param } } } );
+		_toHost( guest, new MultiComSynchronize( guest.m_synchronizer.m_playerId ) );
 		_command( guest, MultiComBase.COM.BATTLE_SYNCHRONIZE );
 		Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ) );
 		Assert.Equal( 2, parade.m_multiCreatureManager.getAliveMonsters( 0 ).Count );
@@ -145,6 +143,12 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.Null( CoreGameFixture.findButton( "reportBtn" ) );
 		_game.click( "endBtn" );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ), string.Join( ",", _game.m_aProcess ) );
+	}
+
+	// 二人目からホストへのコマンド
+	private static void _toHost( MultiSynchronizerController guest, MultiComBase com )
+	{
+		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER }, { "data", new ArrayList { com.m_param } } } );
 	}
 
 	// 二人目が受け取った、ホストからのその番号のコマンド
