@@ -12,24 +12,17 @@ public class BattleRuleTests
 	private const int _DEADLY_POISON = 2;
 	private const int _SLEEP = 5;
 
-	private static DamageInfo _simulate(BattleMonster from, BattleMonster target)
-	{
-		CalcDamageNormalAttack calc = new CalcDamageNormalAttack();
-		calc.setSimulationParamNormalAttack(from, target, 1f, 0);
-		return calc.calcDamage();
-	}
-
 	[Fact]
 	public void normal_attack_deals_half_of_attack_less_half_defence_and_at_least_one()
 	{
 		BattleWorld world = new BattleWorld();
 		BattleMonster player = world.add(1, 0, atk: 200);
 		BattleMonster enemy = world.add(2, 1, def: 100);
-		Assert.Equal(75, _simulate(player, enemy).m_value);
+		Assert.Equal(75, BattleWorld.normalAttack(player, enemy).m_value);
 
 		// 守備力が攻撃力の倍を超えると 1 (シミュレーション)
 		enemy.m_status.m_def = 500;
-		Assert.Equal(1, _simulate(player, enemy).m_value);
+		Assert.Equal(1, BattleWorld.normalAttack(player, enemy).m_value);
 
 		// 実際の攻撃はばらつきが ±(75/16)+1 に収まる
 		enemy.m_status.m_def = 100;
@@ -55,7 +48,7 @@ public class BattleRuleTests
 		world.m_param.m_paradeRule = _rule(108, 50);
 		BattleMonster player = world.add(1, 0, atk: 200);
 		BattleMonster enemy = world.add(2, 1, def: 100);
-		Assert.Equal(38, _simulate(player, enemy).m_value);
+		Assert.Equal(38, BattleWorld.normalAttack(player, enemy).m_value);
 		Assert.False(player.m_profMons.m_bParadeRuleSealTrait);
 
 		// 107 が -1 なら特性なし

@@ -2,18 +2,10 @@ using System.Collections;
 using Xunit;
 
 // HP lost to damage until the last enemy is down (BattleMonster.addDamage,
-// CreatureManager.isDeadMonsters). Left .wip: a dead monster comes back at full HP, since
-// MonsterStatus.m_hp (core's) is not written to the profile that BattleMonster reads back on death.
+// CreatureManager.isDeadMonsters).
 [Collection("engine")]
 public class BattleStateTests
 {
-	private static DamageInfo _simulate(BattleMonster from, BattleMonster target)
-	{
-		CalcDamageNormalAttack calc = new CalcDamageNormalAttack();
-		calc.setSimulationParamNormalAttack(from, target, 1f, 0);
-		return calc.calcDamage();
-	}
-
 	[Fact]
 	public void damage_takes_hp_and_the_last_enemy_down_ends_the_battle_in_a_win()
 	{
@@ -21,11 +13,11 @@ public class BattleStateTests
 		BattleMonster player = world.add(1, 0, atk: 200);
 		BattleMonster enemy = world.add(2, 1, def: 100, hp: 100);
 
-		enemy.addDamage(player, _simulate(player, enemy), 0);
+		enemy.addDamage(player, BattleWorld.normalAttack(player, enemy), 0);
 		Assert.Equal(25, enemy.m_hp);
 		Assert.False(world.m_manager.isDeadMonsters(1));
 
-		enemy.addDamage(player, _simulate(player, enemy), 0);
+		enemy.addDamage(player, BattleWorld.normalAttack(player, enemy), 0);
 		Assert.Equal(0, enemy.m_hp);
 		Assert.False(enemy.m_bAlive);
 		Assert.True(world.m_manager.isDeadMonsters(1));

@@ -31,6 +31,14 @@ public class BattleWorld
 		return m_manager.createMonster(_profile(uniqId, atk, def, hp), division, false);
 	}
 
+	//! from の通常攻撃が target に与えるダメージ (シミュレーション)
+	public static DamageInfo normalAttack(BattleMonster from, BattleMonster target)
+	{
+		CalcDamageNormalAttack calc = new CalcDamageNormalAttack();
+		calc.setSimulationParamNormalAttack(from, target, 1f, 0);
+		return calc.calcDamage();
+	}
+
 	private static ProfileMonster _profile(int uniqId, int atk, int def, int hp)
 	{
 		Hashtable data = new Hashtable() {

@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
-using Xunit;
 
 // Starts the multiplayer room server stand-in (stubs/SocketServer) as its own program on 127.0.0.1;
 // Url is what the game server hands out as the multiplayer address. The port is chosen when the
@@ -33,25 +31,7 @@ public class SocketServerFixture : IDisposable
 
 	public SocketServerFixture()
 	{
-		string root = Path.GetFullPath( Path.Combine( Path.GetDirectoryName( _here() ), "..", ".." ) );
-		ProcessStartInfo info = new ProcessStartInfo( "dotnet" );
-		foreach( string a in new[] { "run", "--project", Path.Combine( root, "stubs", "SocketServer", "SocketServer.csproj" ),
-			"--artifacts-path", Path.Combine( AppContext.BaseDirectory, "socketserver" ), "--", _port.ToString() } )
-		{
-			info.ArgumentList.Add( a );
-		}
-		info.RedirectStandardOutput = true;
-		info.UseShellExecute = false;
-		_process = Process.Start( info );
-		string line;
-		while( ( line = _process.StandardOutput.ReadLine() ) != null && !line.StartsWith( "multiurl=" ) ) { }
-		Assert.NotNull( line );
-		Url = line.Substring( "multiurl=".Length );
-	}
-
-	private static string _here( [CallerFilePath] string path = "" )
-	{
-		return path;
+		Url = GameServerFixture.startStub( "SocketServer", "multiurl", out _process, _port.ToString() );
 	}
 
 	public void Dispose()

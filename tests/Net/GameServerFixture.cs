@@ -20,28 +20,34 @@ public class GameServerFixture : IDisposable
 
 	public GameServerFixture()
 	{
-		string root = _root();
 		string data = Path.Combine( Path.GetTempPath(), "net-tests-" + Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( data );
 		UnityEngine.Application.persistentDataPath = data;
 
-		ProcessStartInfo info = new ProcessStartInfo( "dotnet" );
-		foreach( string a in new[] { "run", "--project", Path.Combine( root, "stubs", "GameServer", "GameServer.csproj" ),
-			"--artifacts-path", Path.Combine( AppContext.BaseDirectory, "gameserver" ), "--", "0", AES_KEY, AES_IV } )
-		{
-			info.ArgumentList.Add( a );
-		}
-		info.RedirectStandardOutput = true;
-		info.UseShellExecute = false;
-		_process = Process.Start( info );
-		string line;
-		while( ( line = _process.StandardOutput.ReadLine() ) != null && !line.StartsWith( "guideurl=" ) ) { }
-		Assert.NotNull( line );
-		GuideUrl = line.Substring( "guideurl=".Length );
+		GuideUrl = startStub( "GameServer", "guideurl", out _process, "0", AES_KEY, AES_IV );
 
 		Preference.getInstance().setConfigValue( Preference.KEY_GUIDEURL, GuideUrl );
 		Preference.getInstance().setConfigValue( NetManager.KEY_AES_KEY, AES_KEY );
 		Preference.getInstance().setConfigValue( NetManager.KEY_AES_IV, AES_IV );
+	}
+
+	// Runs the stand-in stubs/<name> as its own program with args, and waits for the line "<key>=<value>" it prints when it listens: the value.
+	internal static string startStub( string name, string key, out Process process, params string[] args )
+	{
+		ProcessStartInfo info = new ProcessStartInfo( "dotnet" );
+		foreach( string a in new[] { "run", "--project", Path.Combine( _root(), "stubs", name, name + ".csproj" ),
+			"--artifacts-path", Path.Combine( AppContext.BaseDirectory, name.ToLowerInvariant() ), "--" } )
+		{
+			info.ArgumentList.Add( a );
+		}
+		foreach( string a in args ) info.ArgumentList.Add( a );
+		info.RedirectStandardOutput = true;
+		info.UseShellExecute = false;
+		process = Process.Start( info );
+		string line;
+		while( ( line = process.StandardOutput.ReadLine() ) != null && !line.StartsWith( key + "=" ) ) { }
+		Assert.NotNull( line );
+		return line.Substring( key.Length + 1 );
 	}
 
 	// The repository: two folders above this source file (tests/Net/), where the test was built.
