@@ -15,6 +15,8 @@ namespace GameServerStandIn
 		public const int ERROR_NO_JOURNEY = 1101;	// journey end without a started journey
 		// Purchase end result (in the reply's data): the receipt can't be validated here.
 		public const int RESULT_RECEIPT_VALIDATION_ERROR = 6;
+		// Control of this stand-in for tests (not a protocol of the game): the items and gold a user holds.
+		public const int ITEMS_SET = 9620;
 
 		public sealed partial class User
 		{
@@ -190,6 +192,10 @@ namespace GameServerStandIn
 					data["token"] = Guid.NewGuid().ToString( "N" );
 					data["cryptKey"] = (uint)Guid.NewGuid().GetHashCode();
 					data["monsId"] = 0;
+					break;
+				case ITEMS_SET:	// tests: the items (the login reply's aItemList form) and the gold this user holds
+					if( param.ContainsKey( "aItemList" ) ) user.Items = (JsonArray)param["aItemList"].DeepClone();
+					if( param.ContainsKey( "gold" ) ) user.Gold = Int( param, "gold" );
 					break;
 				case 5901:	// monster couple in
 					data["totalMonster"] = user.Monsters.Count;
