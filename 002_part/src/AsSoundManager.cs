@@ -1,8 +1,9 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// BGM・ME (ジングル)・SE の管理。音のデータ (サウンドバンク) はリソースとして読み、
-/// 鳴らす・止める・フェードの状態を持つ。音を出す装置が無いので、ME と SE は鳴らした次のフレームで終わる。
+/// BGM・ME (ジングル)・SE の管理。音のデータ (サウンドバンク) はリソースとして読み、読めたら端末の音のライブラリ
+/// (EvlarexBridge) に登録する。鳴らす・止める・フェード・鳴っているかはライブラリに任せる。
 /// </summary>
 public class AsSoundManager
 {
@@ -54,13 +55,17 @@ public class AsSoundManager
 		return _instance;
 	}
 
+	private EvlarexBridge _bridge;
 	private HashSet<string> _loading = new HashSet<string>();
-	private HashSet<int> _playingSe = new HashSet<int>();
-	private int _playingMe = -1;
-	private int _meFrame;
+	//! 読んだバンクのファイル → ライブラリのバンク番号 (中身が無ければ -1)
+	private Dictionary<string, int> _aBankId = new Dictionary<string, int>();
+	//! 処理をまたいで残すバンク
+	private HashSet<string> _aResident = new HashSet<string>();
+	//! SE の番号 → 鳴らした音
+	private Dictionary<int, int> _aSeSoundId = new Dictionary<int, int>();
+	private int _bgmSoundId = -1;
+	private int _meSoundId = -1;
 	private int _resumeBgmId = -1;
-	private int _fadeOutFrame;
-	private bool _bSuspend;
 
 	//! 鳴っている BGM (無ければ -1)
 	public int m_playingBgmId { get; private set; }
@@ -72,29 +77,25 @@ public class AsSoundManager
 
 	public void initialize()
 	{
+		_bridge = new GameObject("EvlarexBridge").AddComponent<EvlarexBridge>();
+		_bridge.InitializePlugin();
 	}
 
 	public void finalize()
 	{
-		stopBgm();
-		_playingSe.Clear();
-		_playingMe = -1;
+		releaseResource(true);
 	}
 
-	public void suspend() { _bSuspend = true; }
-	public void resume() { _bSuspend = false; }
+	public void suspend() { _bridge.ApplicationPause(true); }
+	public void resume() { _bridge.ApplicationPause(false); }
 
-	//! 毎フレーム: フェードアウトと鳴り終わり
+	//! 毎フレーム: フェードアウトし終えた BGM
 	public void control()
 	{
-		if (_bSuspend) return;
-		if (_fadeOutFrame > 0 && --_fadeOutFrame == 0) {
+		if (_bgmSoundId >= 0 && !_bridge.isExist(_bgmSoundId)) {
+			_bgmSoundId = -1;
 			m_playingBgmId = -1;
 		}
-		if (_playingMe >= 0 && --_meFrame <= 0) {
-			_playingMe = -1;
-		}
-		_playingSe.Clear();
 	}
 
 	//==============================================================================
@@ -105,26 +106,61 @@ public class AsSoundManager
 		return "sound/" + kind + "_" + id + ".akb";
 	}
 
-	private void _load(string path)
+	private void _load(string path, bool bProcessUnload = false)
 	{
+		if (!bProcessUnload) _aResident.Add(path);
 		_loading.Add(path);
-		ResourceManager.getInstance().load(path, (loader) => { _loading.Remove(path); }, null, false);
+		ResourceManager.getInstance().load(path, (loader) => {
+			_loading.Remove(path);
+			if (!_aBankId.ContainsKey(path)) {
+				_aBankId[path] = (loader.m_bytes.Length > 0) ? _bridge.RegisterBank(loader.m_bytes) : -1;
+			}
+		}, null, bProcessUnload);
 	}
 
 	public void loadBgmResource(int id) { _load(_bankPath("bgm", id)); }
 	public void loadMeResource(int id) { _load(_bankPath("me", id)); }
-	public void loadSeResource(int id, bool bProcessUnload = true) { _load(_bankPath("se", id)); }
+	public void loadSeResource(int id, bool bProcessUnload = true) { _load(_bankPath("se", id), bProcessUnload); }
 
 	public bool isLoaded()
 	{
 		return _loading.Count == 0;
 	}
 
-	//! 処理の切り替えで鳴り物を止める。bAll で BGM も
+	//! 処理の切り替えで SE を止め、その処理のバンクを外す。bAll で BGM と ME も止め、すべてのバンクを外す
 	public void releaseResource(bool bAll = false)
 	{
-		_playingSe.Clear();
-		if (bAll) stopBgm();
+		foreach (int soundId in _aSeSoundId.Values) _bridge.stop(soundId);
+		if (bAll) {
+			stopBgm();
+			_stop(_meSoundId);
+		}
+		foreach (string path in new List<string>(_aBankId.Keys)) {
+			if (bAll || !_aResident.Contains(path)) {
+				if (_aBankId[path] >= 0) _bridge.ReleaseBank(_aBankId[path]);
+				_aBankId.Remove(path);
+				_aResident.Remove(path);
+				ResourceManager.getInstance().forceUnload(path);
+			}
+		}
+	}
+
+	//! 読んだバンクから音を作る (バンクが無ければ -1)
+	private int _createSound(string kind, int id)
+	{
+		int bankId;
+		if (!_aBankId.TryGetValue(_bankPath(kind, id), out bankId) || bankId < 0) return -1;
+		return _bridge.CreateSound(bankId);
+	}
+
+	private bool _isPlay(int soundId)
+	{
+		return soundId >= 0 && _bridge.isExist(soundId);
+	}
+
+	private void _stop(int soundId)
+	{
+		if (soundId >= 0) _bridge.stop(soundId);
 	}
 
 	//==============================================================================
@@ -132,27 +168,32 @@ public class AsSoundManager
 	//------------------------------------------------------------------------------
 	public void playBgm(int id, int fadeMSec = 0)
 	{
+		stopBgm();
 		m_playingBgmId = id;
-		_fadeOutFrame = 0;
+		_bgmSoundId = _createSound("bgm", id);
+		if (_bgmSoundId < 0) return;
+		if (fadeMSec > 0) _bridge.fadeIn(_bgmSoundId, fadeMSec, 1.0f);
+		else _bridge.play(_bgmSoundId);
 	}
 
 	public bool isPlayBgm(int id)
 	{
-		return m_playingBgmId == id;
+		return m_playingBgmId == id && _isPlay(_bgmSoundId);
 	}
 
 	public void stopBgm()
 	{
+		_stop(_bgmSoundId);
+		_bgmSoundId = -1;
 		m_playingBgmId = -1;
-		_fadeOutFrame = 0;
 	}
 
-	//! frame フレームかけて消す
+	//! frame フレーム (1 秒 30 フレーム) かけて消す
 	public void fadeOutBgm(int frame, bool bRecord = true)
 	{
 		if (bRecord) recordResumeBgm();
-		if (frame <= 0) stopBgm();
-		else _fadeOutFrame = frame;
+		if (frame <= 0 || _bgmSoundId < 0) stopBgm();
+		else _bridge.stop(_bgmSoundId, frame * 1000 / 30);
 	}
 
 	//! 今の BGM を、あとで resumeBgm で戻すために覚える
@@ -172,16 +213,21 @@ public class AsSoundManager
 	public void playMe(int id, float volume = 1.0f, bool bStopBgm = false, bool bResumeBgm = true)
 	{
 		if (bStopBgm) stopBgm();
-		_playingMe = id;
-		_meFrame = 1;
+		_stop(_meSoundId);
+		_meSoundId = _createSound("me", id);
+		if (_meSoundId >= 0) _bridge.play(_meSoundId);
 	}
 
-	public bool isPlayMe() { return _playingMe >= 0; }
+	public bool isPlayMe() { return _isPlay(_meSoundId); }
 	public bool isMeMute() { return false; }
 
 	public void playSe(int id, float volume = 1.0f, int player = DEFAULT_SE_LOOPNUM, int loop = 0)
 	{
-		if (id != SOUND_SE_NONE) _playingSe.Add(id);
+		stopSe(id);
+		int soundId = _createSound("se", id);
+		if (soundId < 0) return;
+		_bridge.play(soundId);
+		_aSeSoundId[id] = soundId;
 	}
 
 	public void playSeMe(int id, float volume = 1.0f)
@@ -189,7 +235,17 @@ public class AsSoundManager
 		playSe(id, volume);
 	}
 
-	public void stopSe(int id) { _playingSe.Remove(id); }
-	public bool isPlaySe(int id) { return _playingSe.Contains(id); }
+	public void stopSe(int id)
+	{
+		int soundId;
+		if (_aSeSoundId.TryGetValue(id, out soundId)) _bridge.stop(soundId);
+	}
+
+	public bool isPlaySe(int id)
+	{
+		int soundId;
+		return _aSeSoundId.TryGetValue(id, out soundId) && _bridge.isExist(soundId);
+	}
+
 	public void stopTalkSe() { }
 }
