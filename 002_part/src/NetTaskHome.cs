@@ -67,7 +67,8 @@ public class NetTaskHome : NetTask
 			ProfileSystem.m_profileUser.m_informationUnreadCount = ProfileSystem.m_profileUser.m_informationUnreadCount + messageNum;
 			ProfileSystem.m_profileUser.m_bPlantCompletion = System.Convert.ToBoolean( res.data[ "bPlantCompletion" ] );
 			
-			ProfileSystem.m_profileUser.m_isMailRegistered = AScomp.toBoolean( res.data[ "bMailRegist" ] );
+			// Raised only: once the register notice has been shown this session, a reload does not clear it.
+			ProfileSystem.m_profileUser.m_isMailRegistered |= AScomp.toBoolean( res.data[ "bMailRegist" ] );
 			
 			_receiveCommon( res );
 			return true;
