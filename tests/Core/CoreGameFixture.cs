@@ -84,7 +84,7 @@ public class CoreGameFixture : IDisposable
 
 	//! ホーム画面のメインまで進める (タイトルからゲームスタートを押し、初めてなら名前を入れ、ホームの案内を閉じる)。
 	//! ホームにいなければ、新しいプレイヤーでタイトルからやり直す
-	public void home()
+	public void home(string registerAnswer = "btn1")
 	{
 		Assert.True(runUntil(() => m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", m_aProcess));
 		if (ProcessMain.getInstance().m_bDispError)
@@ -114,11 +114,12 @@ public class CoreGameFixture : IDisposable
 			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 		}
-		// プッシュ通知の案内とメール登録の案内 (btn1「はい」でプロフィールが開くので戻る) を閉じる
+		// プッシュ通知の案内 (35) を yesBtn で、一度だけ出るメール登録の案内 (81) を registerAnswer (btn1「はい」/ btn2「いいえ」) で閉じる。
+		// 「はい」で開いたプロフィール (60) は backBtn で閉じる
 		Assert.True(runUntil(() => {
-			object phase = field(ProcessMain.getInstance().m_currentProcess, "_phase");
-			if (ProcessMain.getInstance().m_currentProcess is HomeMenuProcess && (int)phase == 5) return true;
-			ButtonBase b = findButton("yesBtn") ?? findButton("btn1") ?? findButton("backBtn");
+			int phase = (ProcessMain.getInstance().m_currentProcess is HomeMenuProcess) ? (int)field(ProcessMain.getInstance().m_currentProcess, "_phase") : -1;
+			if (phase == 5) return true;
+			ButtonBase b = (phase == 35) ? findButton("yesBtn") : (phase == 81) ? findButton(registerAnswer) : (phase == 60) ? findButton("backBtn") : null;
 			if (b != null) b.clickButton(new AsPoint(0, 0));
 			return false;
 		}), "home not set up: phase " + field(ProcessMain.getInstance().m_currentProcess, "_phase"));

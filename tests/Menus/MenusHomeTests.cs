@@ -133,4 +133,48 @@ public class MenusHomeTests
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is DailyMissionContentView, 10));
 		_close("backBtn", "_CampaignInfo");
 	}
+
+	// メール登録の案内の「はい」(2687) と「いいえ」(5) の文言: ダウンロードで置かれる文言表 (無いと二つとも空の同じ文言で、「いいえ」も「はい」になる)
+	private static void _registerNoticeTexts(bool bSet)
+	{
+		string file = System.IO.Path.Combine(ResourceManager.m_resourceRoot, "message/message_jpn.xml");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+		if (bSet) System.IO.File.WriteAllText(file, "<messages><message id=\"2687\" text=\"yes\"/><message id=\"5\" text=\"no\"/></messages>");
+		else System.IO.File.Delete(file);
+		MessageManager.getInstance().reinitialize();
+	}
+
+	[Fact]
+	public void register_notice_shows_once_a_session_and_either_answer_gives_home_back()
+	{
+		_registerNoticeTexts(true);
+		try
+		{
+			// 「いいえ」はそのままホームへ、「はい」はプロフィールを開き、閉じるとホームへ
+			foreach (string answer in new[] { "btn2", "btn1" })
+			{
+				// 起動し直した新しいプレイヤー: 案内が出て、答えると出したことが残る
+				MenusScreenTests.newDevice(_game);
+				CoreGameFixture.logout();
+				_game.home(answer);
+				Assert.True(ProfileSystem.m_profileUser.m_isMailRegistered);
+				// ホームの読み直しを挟んでプロフィールを開いて閉じても、案内は二度と出ずホームのメインに戻る
+				object home = ProcessMain.getInstance().m_currentProcess;
+				for (int i = 0; i < 2; i++)
+				{
+					MenusScreenTests.openProfile(_game);
+					MenusScreenTests.closeProfile(_game);
+					Assert.True(_game.runUntil(() => (int)CoreGameFixture.field(home, "_phase") == 5 || (int)CoreGameFixture.field(home, "_phase") == 81, 10));
+					Assert.Equal(5, (int)CoreGameFixture.field(home, "_phase"));
+				}
+				_game.click("mailBtn");
+				Assert.True(_game.runUntil(() => CoreGameFixture.field(home, "_mailBox") != null, 10));
+				_close("closeBtn", "_mailBox");
+			}
+		}
+		finally
+		{
+			_registerNoticeTexts(false);
+		}
+	}
 }
