@@ -1,7 +1,10 @@
+using System.Collections;
+
 /// <summary>
 /// ネットタスク：エリアマップ
 /// Stands in for the missing request for the area the party is in: the reply holds the area, its
-/// camps, roads, dungeons, moves and recovery points (AreaProfile.setProfile reads them).
+/// camps, roads, dungeons, moves and recovery points (AreaProfile.setProfile reads them), and the
+/// user data with the camp where the party is.
 /// </summary>
 public class NetTaskAreaMap : NetTask
 {
@@ -25,6 +28,8 @@ public class NetTaskAreaMap : NetTask
 	{
 		if (res.errorCode == 0)
 		{
+			// 馬車のいる所 (旅の終わりで着いた拠点) は、翼の移動と同じく返事のユーザー情報から
+			if (res.data["userData"] != null) ProfileSystem.m_profileUser.setCarriageProfile(res.data["userData"] as Hashtable);
 			_receiveCommon(res);
 			return true;
 		}

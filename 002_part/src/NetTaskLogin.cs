@@ -62,6 +62,10 @@ public class NetTaskLogin : NetTask
 			
 			// Registrations are cleared before this reply fills them again.
 			EventScriptManager.getInstance().allUnregisterInfos();  // コンティニューでは、一度システムデータをクリアしてから内容を入れ直す 
+			foreach ( Hashtable info in res.data[ "aEventInfo" ] as ArrayList ?? new ArrayList() )
+			{
+				EventScriptManager.getInstance().registerInfo( (uint)AScomp.toInt( info[ "eventId" ] ), (uint)AScomp.toInt( info[ "triggerId" ] ), info[ "aParam" ] as ArrayList );
+			}
 
 			// 陣形生成時ワープゲートの利用金額を取得
 			if (res.data[ "aWingNum" ] != null) {

@@ -57,6 +57,18 @@ namespace GameServerStandIn
 			return null;
 		}
 
+		// A parade skip item (the client's item 1004: category 0, id 1004) used: the count the user holds after, kept
+		private static int UseSkipItem( User user )
+		{
+			foreach( JsonNode item in user.Items )
+			{
+				if( Int( (JsonObject)item, "category" ) != 0 || Int( (JsonObject)item, "id" ) != 1004 ) continue;
+				item["num"] = System.Math.Max( Int( (JsonObject)item, "num" ) - 1, 0 );
+				return (int)item["num"];
+			}
+			return 0;
+		}
+
 		// The quest of a started journey (user.Journey): no route background here; the carriage
 		// (no parts) moves at the default speed 1; no exp table, so no monster levels up.
 		private static void Quest( User user, JsonObject data )

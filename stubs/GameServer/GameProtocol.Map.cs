@@ -10,6 +10,7 @@ namespace GameServerStandIn
 	public sealed partial class GameProtocol
 	{
 		public const int AREA_SET = 9600;
+		public const int EVENT_INFO_SET = 9601;
 
 		public sealed partial class User
 		{
@@ -25,6 +26,7 @@ namespace GameServerStandIn
 				}
 			}
 			public JsonArray Quests = new JsonArray();
+			public JsonArray EventInfos = new JsonArray();	// sent with the login (eventId, triggerId, aParam)
 		}
 
 		// null: not a protocol of this part; else the error code (0: answered)
@@ -37,6 +39,9 @@ namespace GameServerStandIn
 					user.AreaId = user.Areas.Count > 0 ? Int( (JsonObject)user.Areas[0], "id" ) : 0;
 					user.BaseId = user.ToBaseId = 0;
 					user.Quests = (JsonArray)( param["aQuestInfo"] ?? new JsonArray() ).DeepClone();
+					return 0;
+				case EVENT_INFO_SET:	// tests: the event scripts registered for this user (the login's aEventInfo)
+					user.EventInfos = (JsonArray)( param["aEventInfo"] ?? new JsonArray() ).DeepClone();
 					return 0;
 				case 2600:	// area map
 					user.AreaId = Int( param, "areaId" );

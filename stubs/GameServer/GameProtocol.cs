@@ -146,6 +146,7 @@ namespace GameServerStandIn
 					FullProfile( user, data );
 					data["resumeType"] = 0;
 					data["aSystemSwitch"] = new JsonArray();
+					data["aEventInfo"] = user.EventInfos.DeepClone();	// GameProtocol.Map.cs
 					break;
 				case 1001:	// user name
 					user.Name = (string)param["name"] ?? "";
@@ -154,12 +155,13 @@ namespace GameServerStandIn
 					user.Journey = new JsonObject { ["toBaseId"] = Int( param, "toBaseId" ), ["startIdx"] = Int( param, "startIdx" ) };
 					data["aMonsterList"] = user.Monsters.DeepClone();
 					data["bSkipParade"] = false;
-					data["skipItemNum"] = Int( param, "bUseSkipItem" ) != 0 ? 0 : -1;	// -1: no skip item used (the client reads it as JSON null)
+					data["skipItemNum"] = Int( param, "bUseSkipItem" ) != 0 ? UseSkipItem( user ) : -1;	// -1: no skip item used (the client reads it as JSON null)
 					Quest( user, data );
 					break;
 				case 1011:	// journey end
 					if( user.Journey == null ) return ERROR_NO_JOURNEY;
-					user.BaseId = user.ToBaseId = (int)user.Journey["toBaseId"];
+					if( Int( param, "questResult" ) == 0 ) user.BaseId = (int)user.Journey["toBaseId"];	// won: at the new camp
+					user.ToBaseId = user.BaseId;
 					user.Journey = null;
 					user.Gold += Int( param, "gold" );
 					JourneyResult( data );
@@ -240,9 +242,10 @@ namespace GameServerStandIn
 			return 0;
 		}
 
-		private static JsonObject Part()
+		// A carriage part: an item of the carriage category (2) of the client's item master (item/item_cart.xml)
+		private static JsonObject Part( int id )
 		{
-			return new JsonObject { ["category"] = 0, ["id"] = 0 };
+			return new JsonObject { ["category"] = 2, ["id"] = id };
 		}
 
 		private static JsonObject UserData( User user )
@@ -263,7 +266,7 @@ namespace GameServerStandIn
 			u["worldId"] = 0;
 			u["areaId"] = user.AreaId;
 			u["baseId"] = user.BaseId;
-			u["carriage"] = new JsonObject { ["proof"] = Part(), ["carriar"] = Part(), ["wheel"] = Part() };
+			u["carriage"] = new JsonObject { ["proof"] = Part( 3 ), ["carriar"] = Part( 1 ), ["wheel"] = Part( 2 ) };	// a new user's carriage: parts 1 to 3
 			return u;
 		}
 
