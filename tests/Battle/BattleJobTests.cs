@@ -1,18 +1,18 @@
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 // The battles as the game reaches them: home, the grand menu's town button and its story entry,
 // a road of the area map, the briefing's start or skip; its event entry and the list's rows; a map
-// script that starts a boss. The server stand-in has no master data, so a test
-// gives it the area (map protocol 9600) and the party and enemies of the quest (battle protocol
-// 9900), and the game the species of both (its table) with the labels of their motions (the art
-// is blank: an attack hits on the clip's "_attack" label).
+// script that starts a boss. The server stand-in has no master data, so a test gives it the area
+// (map protocol 9600), the party and enemies of the quest (battle protocol 9900), the items
+// (9620) and the scripts the login registers (9601), and writes the species of both where the
+// download puts the game's data, with the labels of their motions (the art is blank: an attack
+// hits on the clip's "_attack" label); then the player logs in again to read them.
 [Collection("engine")]
 public class BattleJobTests
 {
-	private const int SPECIES = 9002;
+	internal const int SPECIES = 9002;
 	private const int STATE_CARRIAGE_PARTY = 1 << 6;
 	private const int STATE_BOSS = 1 << 11;
 	private const int PHASE_MAP_EXEC = 9;
@@ -35,14 +35,9 @@ public class BattleJobTests
 		};
 	}
 
-	//! 種族 (近寄って攻撃する) と、その絵の代わりのモーションのラベル
-	private static void _species()
+	//! モンスターの絵の代わりのモーションのラベル (種族は配信データ: CoreGameFixture)
+	private static void _labels()
 	{
-		FieldInfo field = typeof(ProfileMonsterSpeciesManager).GetField("_oSpeciesData", BindingFlags.NonPublic | BindingFlags.Instance);
-		ProfileMonsterSpecies species = new ProfileMonsterSpecies();
-		species.setXml(XMLNode.parse(string.Format("<Monster id=\"{0}\" name=\"test\" rank=\"1\" swf=\"m{0}.swf\" resists=\"{1}\" scale=\"1\" aiType=\"\" searchDistance=\"2000\" attackDist=\"60\" delay=\"20\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\"/>",
-			SPECIES, string.Join(",", new string[SkillResistInfo.RESIST_NUM]).Replace(",", "0,") + "0")));
-		((Hashtable)field.GetValue(ProfileMonsterSpeciesManager.getInstance()))[SPECIES] = species;
 		string dir = Path.Combine(ResourceManager.m_clipLabelRoot, "Monster", "m" + SPECIES);
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "m" + SPECIES + ".labels"), "attack\n_attack\nwait\n");
@@ -55,40 +50,43 @@ public class BattleJobTests
 		Assert.True(_game.runUntil(() => got != null, 10) && got.errorCode == 0, "protocol " + pid);
 	}
 
-	//! 馬車のモンスター 1 匹と、戦う敵 1 匹 (イベント一覧のイベントも) をサーバに持たせる
-	private void _give(bool bBoss, ArrayList rules = null, ArrayList events = null)
+	//! サーバに馬車のモンスター 1 匹 (弱ければ攻撃 10、HP 20)、戦う敵 1 匹 (5 ゴールド)、クエストのルール、イベント一覧、
+	//! 持ち物、ログインで登録するスクリプトとエリア (拠点 0 から拠点 1 への道、bossInfo があればボスのいる道) を持たせて、ログインし直す
+	private void _give(bool bBoss, Hashtable bossInfo = null, ArrayList rules = null, ArrayList events = null, bool bWeak = false, ArrayList items = null, ArrayList scripts = null)
 	{
 		_game.home();
-		new BattleWorld();
-		ProfileSystem.m_profileUser.m_carriage.m_proof.m_hp = 300;
-		_species();
-		Hashtable party = _monster(1, STATE_CARRIAGE_PARTY, 100, 500);
+		_labels();
+		Hashtable enemy = _monster(900, bBoss ? STATE_BOSS : 0, 30, ENEMY_HP);
+		enemy["gold"] = 5;
 		Hashtable group = new Hashtable { { "y_min", 0 }, { "y_max", 100 }, { "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
-			{ "unit", new Hashtable { { "monster", new ArrayList { _monster(900, bBoss ? STATE_BOSS : 0, 30, ENEMY_HP) } } } } };
-		_send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } }, { "aMonsterList", new ArrayList { party } },
-			{ "aParadeRule", rules }, { "aEventList", events } });
-		ProfileSystem.m_profileUser.addMonster(party);
-		ProfileSystem.m_profileUser.m_monsterMax = 1;
-	}
-
-	//! 今いる拠点から次の拠点への道 (bossInfo があればボスのいる道) を行く旅
-	private BattleJourney _journey(Hashtable bossInfo, ArrayList rules = null)
-	{
-		_give(bossInfo != null, rules);
+			{ "unit", new Hashtable { { "monster", new ArrayList { enemy } } } } };
+		_send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } },
+			{ "aMonsterList", new ArrayList { bWeak ? _monster(1, STATE_CARRIAGE_PARTY, 10, 20) : _monster(1, STATE_CARRIAGE_PARTY, 100, 500) } }, { "aParadeRule", rules }, { "aEventList", events } });
+		_send(9620, new Hashtable { { "aItemList", items ?? new ArrayList() } });
+		_send(9601, new Hashtable { { "aEventInfo", scripts ?? new ArrayList() } });
 		Hashtable road = new Hashtable { { "id", 1 }, { "name", "road1" } };
 		if (bossInfo != null) road["bossInfo"] = bossInfo;
-		int from = ProfileSystem.m_profileUser.m_baseId;
-		_send(9600, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "id", ProfileSystem.m_profileUser.m_areaId }, { "name", "area" }, { "filename", "w01_area.swf" },
-			{ "campImage", "camp.swf" }, { "aCamp", new ArrayList { _camp(from, from + 1), _camp(from + 1, from) } }, { "aRoute", new ArrayList { road } } } } } });
-		string xml = Path.Combine(ResourceManager.m_resourceRoot, Printf.printf("map/AreaMap/area_%02d_%02d.xml", ProfileSystem.m_profileUser.m_worldId, ProfileSystem.m_profileUser.m_areaId));
-		Directory.CreateDirectory(Path.GetDirectoryName(xml));
-		File.WriteAllText(xml, Printf.printf("<area><info><route id=\"1\" name=\"road1\"><camp id=\"%d\"/><camp id=\"%d\"/></route></info></area>", from, from + 1));
-		AreaMap map = _game.open<AreaMap>("paradeBtn", "paradeStoryBtn");
-		Assert.True(_game.runUntil(() => (int)CoreGameFixture.field(map, "_phase") == PHASE_MAP_EXEC), "map not shown: phase " + CoreGameFixture.field(map, "_phase"));
+		Tests.Map.AreaMapJobTests.giveAreas(_game, null, new Hashtable { { "id", 0 }, { "name", "area" }, { "filename", "w01_area.swf" }, { "campImage", "camp.swf" },
+			{ "aCamp", new ArrayList { _camp(0, 1), _camp(1, 0) } }, { "aRoute", new ArrayList { road } } });
+		_game.relogin();
+	}
+
+	//! 拠点 0 から拠点 1 への道を行く旅
+	private BattleJourney _journey(Hashtable bossInfo = null, ArrayList rules = null, bool bWeak = false)
+	{
+		_give(bossInfo != null, bossInfo, rules, null, bWeak);
+		AreaMap map = _openMap();
 		_game.click("arrowMc");
 		_game.click("YesBtn");
 		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is BattleJourney), string.Join(",", _game.m_aProcess));
 		return (BattleJourney)ProcessMain.getInstance().m_currentProcess;
+	}
+
+	private AreaMap _openMap()
+	{
+		AreaMap map = _game.open<AreaMap>("paradeBtn", "paradeStoryBtn");
+		Assert.True(_game.runUntil(() => (int)CoreGameFixture.field(map, "_phase") == PHASE_MAP_EXEC), "map not shown: phase " + CoreGameFixture.field(map, "_phase"));
+		return map;
 	}
 
 	//! 種別 2 は拠点でない地点: 着いても到着の知らせ (絵が無くて閉じられない窓) を出さない
@@ -98,10 +96,11 @@ public class BattleJobTests
 			{ "aConnect", new ArrayList { new Hashtable { { "id", to }, { "routeId", 1 }, { "condition", 1 } } } } };
 	}
 
-	//! 終わり: 持たせたものをサーバから消してホームへ (プロフィールはログインで読み直す)
+	//! 終わり: 新しいユーザーでホームへ (サーバに渡したものも、ログインで登録したものも次のテストに持ち込まない)
 	private void _end()
 	{
-		_send(9900, new Hashtable());
+		ProcessMain.getInstance().gotoTitle();
+		_game.runUntil(() => CoreGameFixture.findButton("playBtn") != null, 10);
 		_game.home();
 	}
 
@@ -124,18 +123,48 @@ public class BattleJobTests
 		return hp;
 	}
 
+	//! 結果から地図に戻るまで: 戻った地図で馬車のいる拠点
+	private int _backToMap()
+	{
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is AreaMap
+			&& (int)CoreGameFixture.field(ProcessMain.getInstance().m_currentProcess, "_phase") == PHASE_MAP_EXEC), string.Join(",", _game.m_aProcess));
+		return ProfileSystem.m_profileUser.m_baseId;
+	}
+
 	[Fact]
 	public void quest_battle_on_the_road_is_fought_by_the_ai_and_won()
 	{
-		BattleJourney battle = _journey(null);
+		BattleJourney battle = _journey();
 		try
 		{
 			int[] hp = _fight(battle);
-			// 敵は倒れ、敵も攻撃した; 勝ちの結果で旅の終わりを送り、着いた拠点の地図へ
+			// 敵は倒れ、敵も攻撃した; 勝ちの結果で旅の終わりを送り、着いた拠点 1 の地図へ
 			Assert.Equal(0, hp[1]);
 			Assert.InRange(hp[0], 1, 499);
 			Assert.Equal((int)BattleParam.RESULT_FLAG.WIN, ((BattleParam)CoreGameFixture.field(battle, "_battleParam")).m_resultFlag);
-			Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is AreaMap), string.Join(",", _game.m_aProcess));
+			Assert.Equal(1, _backToMap());
+			// 敵の落としたゴールドを拾った
+			Assert.Equal(5, ProfileSystem.m_profileUser.m_gold);
+		}
+		finally
+		{
+			_end();
+		}
+	}
+
+	[Fact]
+	public void quest_battle_lost_by_the_party_ends_in_its_result_and_the_map_of_the_camp_it_left()
+	{
+		BattleJourney battle = _journey(bWeak: true);
+		try
+		{
+			// 味方が倒れ、失敗の知らせの後に出る「次へ」をタップして結果へ
+			Assert.True(_game.runUntil(() => CoreGameFixture.findButton("AnimBtn") != null, 60), "no next button: step " + CoreGameFixture.field(battle, "_phase"));
+			Assert.Equal(0, ((BattleMonster)_creatures(battle).getCreatures(0)[0]).m_hp);
+			_game.click("AnimBtn");
+			_fight(battle);
+			Assert.Equal((int)BattleParam.RESULT_FLAG.LOSE, ((BattleParam)CoreGameFixture.field(battle, "_battleParam")).m_resultFlag);
+			Assert.Equal(0, _backToMap());
 		}
 		finally
 		{
@@ -214,7 +243,7 @@ public class BattleJobTests
 	[InlineData(1, typeof(EventListBossBattle))]
 	public void event_list_battle_is_won_and_returns_home(int type, System.Type process)
 	{
-		_give(type == 1, null, new ArrayList { new Hashtable { { "eventId", 1 }, { "name", "event" }, { "image", "" },
+		_give(type == 1, null, null, new ArrayList { new Hashtable { { "eventId", 1 }, { "name", "event" }, { "image", "" },
 			{ "aLevel", new ArrayList { new Hashtable { { "type", type }, { "level", 1 }, { "name", "lv1" }, { "enemyLevel", 10 }, { "waveNum", 1 } } } } } });
 		try
 		{
@@ -233,9 +262,6 @@ public class BattleJobTests
 		}
 		finally
 		{
-			// 次のテストはタイトルから (ホームはイベント一覧を開いたまま)
-			ProcessMain.getInstance().gotoTitle();
-			_game.runUntil(() => !(ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), 10);
 			_end();
 		}
 	}
@@ -244,8 +270,8 @@ public class BattleJobTests
 	[Fact]
 	public void skipped_battle_on_the_road_of_a_hunt_quest_is_won_without_fighting()
 	{
-		_give(false);
-		ProfileSystem.m_profileUser.addItemProfile(new Hashtable { { "category", 0 }, { "id", 1004 }, { "num", 1 } });
+		// スキップのアイテムを 2 つ持つ
+		_give(false, items: new ArrayList { new Hashtable { { "category", 0 }, { "id", 1004 }, { "num", 2 } } });
 		Hashtable field = Tests.Map.AreaMapJobTests.area(0, Tests.Map.AreaMapJobTests.camp(1, 5, 0, 1));
 		field["aMove"] = new ArrayList { new Hashtable { { "id", 1 }, { "worldId", 0 }, { "areaId", 1 }, { "campId", 0 }, { "areaName", "area1" }, { "icon", "" }, { "title", "" } } };
 		Hashtable hunt = new Hashtable { { "id", 1 }, { "state", (int)Equest.STATE.eSTATE_UNDER_PROGRESS }, { "phase", 0 }, { "progress", 0 },
@@ -253,10 +279,10 @@ public class BattleJobTests
 				{ "attain", new Hashtable { { "type", EquestAttainData.ATTAIN_TYPE_HUNT }, { "monsId", SPECIES }, { "num", 3 }, { "world", 0 }, { "area", 1 }, { "fromBase", 0 }, { "toBase", 1 } } } } } } } } };
 		try
 		{
-			AreaMap map = Tests.Map.AreaMapJobTests.openMap(_game, new ArrayList { hunt }, field, Tests.Map.AreaMapJobTests.area(1, _camp(1, 0)));
+			Tests.Map.AreaMapJobTests.giveAreas(_game, new ArrayList { hunt }, field, Tests.Map.AreaMapJobTests.area(1, _camp(1, 0)));
+			AreaMap map = _openMap();
 			((ButtonBase)CoreGameFixture.field(((ArrayList)CoreGameFixture.field(map, "_aIcon"))[1], "_button")).clickButton(new AsPoint(0, 0));
 			Assert.True(_game.runUntil(() => ProfileSystem.m_profileUser.m_areaId == 1 && (int)CoreGameFixture.field(map, "_phase") == PHASE_MAP_EXEC), "not in area 1");
-			new BattleWorld();	// 翼の移動の返事で作り直された馬車 (アイテム表が無いので部品が無い)
 			_game.click("arrowMc");
 			Assert.True(_game.runUntil(() => CoreGameFixture.findButton("paradeSkipButton") != null && CoreGameFixture.findButton("paradeSkipButton").isVisible()), "no skip button");
 			_game.click("paradeSkipButton");
@@ -267,12 +293,10 @@ public class BattleJobTests
 			Assert.True(_game.runUntil(() => (int)CoreGameFixture.field(battle, "_phase") == BattleBase.STEP_RESULT), "no result");
 			Assert.Equal((int)BattleParam.RESULT_FLAG.WIN, ((BattleParam)CoreGameFixture.field(battle, "_battleParam")).m_resultFlag);
 			Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is AreaMap), string.Join(",", _game.m_aProcess));
-			Assert.Equal(0, ProfileSystem.m_profileUser.getItemNumBySpec(ItemSpec.getSpecFromId(1004)));
+			Assert.Equal(1, ProfileSystem.m_profileUser.getItemNumBySpec(ItemSpec.getSpecFromId(1004)));
 		}
 		finally
 		{
-			Tests.Map.AreaMapJobTests.giveAreas(_game, null, Tests.Map.AreaMapJobTests.area(0, Tests.Map.AreaMapJobTests.camp(1, 1, 0, 1)));
-			ProfileSystem.m_profileUser.moveArea(0, 0, 0);
 			_end();
 		}
 	}
@@ -281,17 +305,16 @@ public class BattleJobTests
 	[Fact]
 	public void event_boss_battle_started_by_a_map_script_is_won()
 	{
-		_give(true);
 		Tests.Map.ScriptWriter w = new Tests.Map.ScriptWriter();
 		w.Cmd(298, 0);
 		w.Return().Int(0).End();
 		string file = Path.Combine(ResourceManager.m_resourceRoot, EventScriptManager.createScriptFilenameByEventID(91201));
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
 		File.WriteAllBytes(file, w.Bytes());
-		EventScriptManager.getInstance().registerInfo(91201, 200, new ArrayList { -1 }, true);
+		// ログインの返事で登録されるスクリプト: どの拠点 (-1) に着いても
+		_give(true, scripts: new ArrayList { new Hashtable { { "eventId", 91201 }, { "triggerId", 200 }, { "aParam", new ArrayList { -1 } } } });
 		try
 		{
-			Tests.Map.AreaMapJobTests.giveAreas(_game, null, Tests.Map.AreaMapJobTests.area(0, Tests.Map.AreaMapJobTests.camp(1, 1, 0, 1)));
 			_game.open<AreaMap>("paradeBtn", "paradeStoryBtn");
 			Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is EventBossBattle), string.Join(",", _game.m_aProcess));
 			BattleBase battle = (BattleBase)ProcessMain.getInstance().m_currentProcess;
@@ -301,8 +324,6 @@ public class BattleJobTests
 		}
 		finally
 		{
-			EventScriptManager.getInstance().unregisterTemporaryInfo(91201);
-			EventScriptManager.getInstance().reset();
 			_end();
 		}
 	}

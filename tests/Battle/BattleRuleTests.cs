@@ -7,6 +7,13 @@ using Xunit;
 [Collection("engine")]
 public class BattleRuleTests
 {
+	private readonly CoreGameFixture _game;
+
+	public BattleRuleTests(CoreGameFixture game)
+	{
+		_game = game;
+	}
+
 	// ConditionId (ゲーム内のみ) の睡眠・毒・猛毒
 	private const int _POISON = 1;
 	private const int _DEADLY_POISON = 2;
@@ -15,7 +22,7 @@ public class BattleRuleTests
 	[Fact]
 	public void normal_attack_deals_half_of_attack_less_half_defence_and_at_least_one()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		BattleMonster player = world.add(1, 0, atk: 200);
 		BattleMonster enemy = world.add(2, 1, def: 100);
 		Assert.Equal(75, BattleWorld.normalAttack(player, enemy).m_value);
@@ -43,7 +50,7 @@ public class BattleRuleTests
 	[Fact]
 	public void parade_rule_scales_normal_attacks_and_seals_the_traits_of_monsters_made_under_it()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		// 108: 通常攻撃のダメージ % (切り上げ)
 		world.m_param.m_paradeRule = _rule(108, 50);
 		BattleMonster player = world.add(1, 0, atk: 200);
@@ -60,7 +67,7 @@ public class BattleRuleTests
 	[Fact]
 	public void sleep_starts_on_the_next_control_and_wears_off_after_its_seconds_but_not_in_pause()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		BattleMonster mons = world.add(1, 0);
 		ConditionManager conditions = mons.m_conditionManager;
 
@@ -85,7 +92,7 @@ public class BattleRuleTests
 	[Fact]
 	public void deadly_poison_replaces_poison_and_poison_is_not_added_under_it()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		BattleMonster mons = world.add(1, 0);
 		ConditionManager conditions = mons.m_conditionManager;
 
@@ -103,7 +110,7 @@ public class BattleRuleTests
 	[Fact]
 	public void saigonoagaki_starts_once_waits_a_second_then_hits_every_rival()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		BattleMonster enemy = world.add(2, 1);
 		BattleMonster player1 = world.add(1, 0);
 		BattleMonster player2 = world.add(3, 0);
@@ -132,7 +139,7 @@ public class BattleRuleTests
 	[Fact]
 	public void enemy_attacked_by_the_nearest_rival_goes_for_it()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		BattleMonster player = world.add(1, 0);
 		BattleMonster enemy = world.add(2, 1);
 		// 既定の AI (AIThinkNormal)

@@ -6,10 +6,17 @@ using Xunit;
 [Collection("engine")]
 public class BattleStateTests
 {
+	private readonly CoreGameFixture _game;
+
+	public BattleStateTests(CoreGameFixture game)
+	{
+		_game = game;
+	}
+
 	[Fact]
 	public void damage_takes_hp_and_the_last_enemy_down_ends_the_battle_in_a_win()
 	{
-		BattleWorld world = new BattleWorld();
+		BattleWorld world = new BattleWorld(_game);
 		BattleMonster player = world.add(1, 0, atk: 200);
 		BattleMonster enemy = world.add(2, 1, def: 100, hp: 100);
 

@@ -15,8 +15,10 @@ public class BattleWorld
 	public CreatureManager m_manager;
 
 
-	public BattleWorld()
+	//! 馬車はログインで受け取ったもの (部品は配信データのアイテム表から)
+	public BattleWorld(CoreGameFixture game)
 	{
+		game.home();
 		_loadData();
 		m_priority = new PriorityBattle();
 		m_param = new BattleParam(m_priority);
@@ -55,15 +57,6 @@ public class BattleWorld
 
 	private static void _loadData()
 	{
-		// BattleParam は馬車の HP をログインで受け取った馬車から読む (部品がアイテム表に無ければ空の部品)
-		ProfileCarriage carriage = ProfileSystem.m_profileUser.m_carriage;
-		if (carriage == null) {
-			carriage = new ProfileCarriage();
-			typeof(ProfileUser).GetField("_carriage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ProfileSystem.m_profileUser, carriage);
-		}
-		if (carriage.m_proof == null) carriage.m_proof = new ProfileItemCarriage();
-		if (carriage.m_carriar == null) carriage.m_carriar = new ProfileItemCarriage();
-		if (carriage.m_wheel == null) carriage.m_wheel = new ProfileItemCarriage();
 		_addSpecies();
 		// 戦闘やログインが表を作り直すので毎回読む。テストのマスタデータは一時フォルダに置く (読み終えたら元の置き場所に戻す)
 		string root = ResourceManager.m_resourceRoot;

@@ -42,7 +42,24 @@ public class CoreGameFixture : IDisposable
 			{ NetManager.KEY_AES_KEY, GameServerFixture.AES_KEY },
 			{ NetManager.KEY_AES_IV, GameServerFixture.AES_IV },
 		};
+		_gameData();
 		new GameObject("ModeMenu").AddComponent<ModeMenu>();
+	}
+
+	//! 配信データ (ダウンロードが resources に置く表): アイテム表の馬車の部品 1 から 3 (サーバの代わりは新しいユーザーにこの馬車を持たせる) と
+	//! 戦闘のテストの種族 (近寄って攻撃し、5 ゴールド落とす)。ホームが先読みして持ち続けるので、ゲームを起こす前に置く
+	private static void _gameData()
+	{
+		string parts = "";
+		for (int id = 1; id <= 3; id++) parts += "<Item Category=\"2\" id=\"" + id + "\" type=\"" + (id - 1) + "\" swf=\"\" hp=\"100\" spd=\"0\" weight=\"0\" luk=\"0\"/>";
+		string resists = string.Join(",", new string[SkillResistInfo.RESIST_NUM]).Replace(",", "0,") + "0";
+		foreach (string[] file in new[] { new[] { "item/item_cart.xml", "<data>" + parts + "</data>" }, new[] { "parameter/MonsterParameter.xml", string.Format("<data><Monster id=\"{0}\" name=\"test\" rank=\"1\" swf=\"m{0}.swf\" "
+			+ "resists=\"{1}\" scale=\"1\" aiType=\"\" searchDistance=\"2000\" attackDist=\"60\" delay=\"20\" gold=\"5\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\"/></data>", BattleJobTests.SPECIES, resists) } })
+		{
+			string path = System.IO.Path.Combine(ResourceManager.m_resourceRoot, file[0]);
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+			System.IO.File.WriteAllText(path, file[1]);
+		}
 	}
 
 	public void frame()
@@ -98,21 +115,8 @@ public class CoreGameFixture : IDisposable
 		{
 			// 他の画面にいればタイトルからやり直す
 			if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
-			// タイトルからやり直すときは新しい端末 (新しいプレイヤー): 前のテストがサーバーのユーザーに残したものを持ち込まない。
-			// 通信をやり直したテストの後でも入れるよう、起動時の読み込みと同じ順に接続先とセッションを作る
-			Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
-			NetMediator.getInstance().request(new NetTaskGetURL(null));
-			NetMediator.getInstance().request(new NetTaskPrelogin(null));
-			NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
-			NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
-			Assert.True(runUntil(() => !NetMediator.getInstance().isRequest()), "no session");
-			// 利用規約は前の起動で同意済み
-			new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
-			click("playBtn");
-			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
-				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
-			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
-			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+			// タイトルからやり直すときは新しい端末 (新しいプレイヤー): 前のテストがサーバーのユーザーに残したものを持ち込まない
+			_login(Guid.NewGuid().ToString());
 		}
 		// プッシュ通知の案内とメール登録の案内 (btn1「はい」でプロフィールが開くので戻る) を閉じる
 		Assert.True(runUntil(() => {
@@ -122,6 +126,33 @@ public class CoreGameFixture : IDisposable
 			if (b != null) b.clickButton(new AsPoint(0, 0));
 			return false;
 		}), "home not set up: phase " + field(ProcessMain.getInstance().m_currentProcess, "_phase"));
+	}
+
+	//! タイトルに戻り、同じユーザーで起動し直してホームへ: ゲームが配信データとサーバに渡したものをログインで読み直す
+	public void relogin()
+	{
+		ProcessMain.getInstance().gotoTitle();
+		Assert.True(runUntil(() => findButton("playBtn") != null, 10), "title not reached");
+		_login(Preference.getInstance().m_uuid);
+		home();
+	}
+
+	//! 端末 uuid でゲームスタートを押してホームまで。通信をやり直したテストの後でも入れるよう、起動時の読み込みと同じ順に接続先とセッションを作る
+	private void _login(string uuid)
+	{
+		Preference.getInstance().m_uuid = uuid;
+		NetMediator.getInstance().request(new NetTaskGetURL(null));
+		NetMediator.getInstance().request(new NetTaskPrelogin(null));
+		NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
+		NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
+		Assert.True(runUntil(() => !NetMediator.getInstance().isRequest()), "no session");
+		// 利用規約は前の起動で同意済み
+		new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
+		click("playBtn");
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
+			|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 	}
 
 	public static object field(object o, string name)
@@ -185,11 +216,10 @@ public class CoreGameFixture : IDisposable
 		return null;
 	}
 
-	//! ログインしたテストの後始末: プロフィールをログイン前に戻す (馬車も: マスタが空なので部品の無い馬車が残る)
+	//! ログインしたテストの後始末: プロフィールをログイン前に戻す
 	public static void logout()
 	{
 		ProfileSystem.getInstance().reset();
-		typeof(ProfileUser).GetField("_carriage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ProfileSystem.m_profileUser, null);
 	}
 
 	public void Dispose()

@@ -83,9 +83,12 @@ namespace Tests.Map
 			open.Cmd(341, 3).Int(1).End().Int(5).End().Int(2).End();
 			open.Return().Int(0).End();
 			_writeScript(91102, open);
-			// ログインで届く事件の登録の代わり (ログインは登録を消すので、その後で)
+			// ログインの返事で登録される (サーバに渡して、ログインし直す)
 			_game.home();
-			EventScriptManager.getInstance().registerInfo(91101, 200, new ArrayList { -1 }, true);
+			bool sent = false;
+			NetManager.getInstance().sendProtocol(9601, new Hashtable { { "aEventInfo", new ArrayList { new Hashtable { { "eventId", 91101 }, { "triggerId", 200 }, { "aParam", new ArrayList { -1 } } } } } }, res => sent = true, null);
+			Assert.True(_game.runUntil(() => sent, 10));
+			_game.relogin();
 			try
 			{
 				AreaMap map = _openMap();
@@ -94,13 +97,20 @@ namespace Tests.Map
 				Assert.True(_game.runUntil(() => EventScriptManager.getInstance().isSleep()), "box not opened");
 				object box = ((ArrayList)CoreGameFixture.field(map, "_aEtcIcon"))[0];
 				Assert.True((bool)CoreGameFixture.field(box, "_bOpened"));
-				Assert.False(((AreaCharWnd)CoreGameFixture.field(map, "_charWnd")).isClosed());
+				AreaCharWnd notice = (AreaCharWnd)CoreGameFixture.field(map, "_charWnd");
+				Assert.False(notice.isClosed());
+				// タップで知らせが閉じ、スクリプトが終わる
+				Assert.True(_game.runUntil(() => {
+					UnityEngine.Input.setMouseButton(0, !UnityEngine.Input.GetMouseButton(0));
+					return notice.isClosed() && !EventScriptManager.getInstance().isExecute();
+				}, 10), "notice not closed");
 			}
 			finally
 			{
-				EventScriptManager.getInstance().unregisterTemporaryInfo(91101);
-				// 知らせの窓は絵が無くて開ききらない (MessageWindow2 は子 windowMc の "stay" を待つ): 眠ったスクリプトを残さない
-				EventScriptManager.getInstance().reset();
+				// 登録したユーザーを次のテストに持ち込まない
+				UnityEngine.Input.setMouseButton(0, false);
+				ProcessMain.getInstance().gotoTitle();
+				_game.runUntil(() => CoreGameFixture.findButton("playBtn") != null, 10);
 			}
 			_game.home();
 		}

@@ -33,10 +33,5 @@ public static class MultiTestData
 		NetResult res = null;
 		NetManager.getInstance().sendProtocol( 9610, new Hashtable { { "aMonster", mons } }, r => res = r, ( retry, end ) => end() );
 		Xunit.Assert.True( game.runUntil( () => res != null, 10 ) );
-		// 戦闘は馬車の HP を読む: マスタに無い部品は空の部品
-		ProfileCarriage carriage = ProfileSystem.m_profileUser.m_carriage;
-		if( carriage.m_proof == null ) carriage.m_proof = new ProfileItemCarriage();
-		if( carriage.m_carriar == null ) carriage.m_carriar = new ProfileItemCarriage();
-		if( carriage.m_wheel == null ) carriage.m_wheel = new ProfileItemCarriage();
 	}
 }
