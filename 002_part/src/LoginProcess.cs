@@ -14,10 +14,7 @@ public class LoginProcess : ProcessBase {
 	public override int m_nextProcessId { get { return _nextProcessId; } }
 
 	public LoginProcess() {
-		// 前のログインで読み終えた表では待たない: 返事のアイテムと種族は読み直した表で引く
-		ProfileSystem.m_pItemDataManager = new ProfileItemDataManager();
 		ProfileSystem.m_pItemDataManager.loadData();
-		ProfileMonsterSpeciesManager.getInstance().initialize();
 		ProfileMonsterSpeciesManager.getInstance().loadData();
 		RankupManager.getInstance().loadData();
 		PlayerProfileManager.getInstance().loadData();

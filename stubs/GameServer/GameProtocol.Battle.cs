@@ -70,7 +70,7 @@ namespace GameServerStandIn
 		}
 
 		// The quest of a started journey (user.Journey): no route background here; the carriage
-		// (no parts) moves at the default speed 1; no exp table, so no monster levels up.
+		// moves at the default speed 1; no exp table, so no monster levels up.
 		private static void Quest( User user, JsonObject data )
 		{
 			JsonObject level = new JsonObject { ["world"] = 0, ["area"] = 0, ["base"] = user.BaseId, ["toBase"] = (int)user.Journey["toBaseId"], ["level"] = user.Level };

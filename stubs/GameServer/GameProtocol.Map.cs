@@ -2,7 +2,8 @@
 // It has no area master: the area map (2600) and the wing move (2700) answer with the camps, roads,
 // dungeons, moves and recovery points of the area where the user stands, of the areas the user
 // holds, and the wing move with the quests the user has taken; all empty unless a test gave them
-// with protocol AREA_SET (a control of this stand-in for tests, not a protocol of the game).
+// with protocol AREA_SET (a control of this stand-in for tests, not a protocol of the game). The
+// event scripts that the login registers are what a test gave with EVENT_INFO_SET.
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
