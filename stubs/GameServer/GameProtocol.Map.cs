@@ -2,7 +2,8 @@
 // It has no area master: the area map (2600) and the wing move (2700) answer with the camps, roads,
 // dungeons, moves and recovery points of the area where the user stands, of the areas the user
 // holds, and the wing move with the quests the user has taken; all empty unless a test gave them
-// with protocol AREA_SET (a control of this stand-in for tests, not a protocol of the game).
+// with protocol AREA_SET (a control of this stand-in for tests, not a protocol of the game). The
+// event scripts that the login registers are what a test gave with EVENT_INFO_SET.
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -10,6 +11,7 @@ namespace GameServerStandIn
 	public sealed partial class GameProtocol
 	{
 		public const int AREA_SET = 9600;
+		public const int EVENT_INFO_SET = 9601;
 
 		public sealed partial class User
 		{
@@ -25,6 +27,7 @@ namespace GameServerStandIn
 				}
 			}
 			public JsonArray Quests = new JsonArray();
+			public JsonArray EventInfos = new JsonArray();	// sent with the login (eventId, triggerId, aParam)
 		}
 
 		// null: not a protocol of this part; else the error code (0: answered)
@@ -37,6 +40,9 @@ namespace GameServerStandIn
 					user.AreaId = user.Areas.Count > 0 ? Int( (JsonObject)user.Areas[0], "id" ) : 0;
 					user.BaseId = user.ToBaseId = 0;
 					user.Quests = (JsonArray)( param["aQuestInfo"] ?? new JsonArray() ).DeepClone();
+					return 0;
+				case EVENT_INFO_SET:	// tests: the event scripts registered for this user (the login's aEventInfo)
+					user.EventInfos = (JsonArray)( param["aEventInfo"] ?? new JsonArray() ).DeepClone();
 					return 0;
 				case 2600:	// area map
 					user.AreaId = Int( param, "areaId" );
