@@ -619,6 +619,7 @@ public class ProfileUser : ProfileBase{
         this.m_mailAddress = AScomp.toString(objectData["mailAddress"]);
 
         setCarriageProfile(objectData["userData"] as Hashtable);
+        _team.setProfile(objectData["team"] as Hashtable);
 		if (objectData["vipRank"] != null)
 		{
 			m_vipRank = AScomp.toInt(objectData["vipRank"]);

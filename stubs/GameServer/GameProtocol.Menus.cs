@@ -1,9 +1,10 @@
 // Stand-in for the game's server: the protocols of the menus screens (account, shop age, player
-// profile and titles, character icons, team search, campaign information with the login bonus, VIP and daily
+// profile and titles, character icons, teams, campaign information with the login bonus, VIP and daily
 // missions). Answered from what the client sends and what the user holds; lists of what the user
 // has none of or that come from master data (titles, icons, age brackets, bonus sheets, VIP ranks,
 // missions) are empty.
 using System;
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -115,9 +116,8 @@ namespace GameServerStandIn
 					data["nextPay"] = 0;
 					data["infoList"] = new JsonArray();
 					return 0;
-				case 6310:	// team search by id (a team invite): no team is made here, so none is found
-					data["aTeamInfo"] = new JsonArray();
-					return 0;
+				case 6307: case 6308: case 6309: case 6310: case 6317: case 6318: case 6319: case TEAM_SET:
+					return DispatchTeam( pid, param, user, data );	// the team region below
 				case 100200:	// daily missions: none here
 					data["dailyMissionList"] = new JsonArray();
 					return 0;
@@ -163,5 +163,124 @@ namespace GameServerStandIn
 			}
 			return user;
 		}
+
+		#region Team
+		// Teams: given by the control TEAM_SET (none is made here); each keeps its members (the first
+		// is the leader), the players invited and its board. Results of the team requests (the
+		// client's TeamReceiveErrorNotifier shows any other than 0):
+		public const int TEAM_NOT_FOUND = 2, TEAM_NO_PLAYER = 3, TEAM_JOINED = 4, TEAM_NOT_MEMBER = 5, TEAM_INVITED = 7;
+		// Control of this stand-in for tests (not a protocol of the game): a team (teamId, teamName,
+		// aMember: the members' inquiry ids, the leader first); members leave the team they were in.
+		public const int TEAM_SET = 9820;
+
+		public sealed class Team
+		{
+			public string Id, Name;
+			public int Created, NextIndex = 1;
+			public List<User> Members = new List<User>();
+			public List<uint> Invited = new List<uint>();
+			public List<JsonObject> Board = new List<JsonObject>();
+		}
+
+		public sealed partial class User
+		{
+			public Team Team;
+		}
+
+		private readonly Dictionary<string, Team> _teams = new Dictionary<string, Team>();
+
+		private int DispatchTeam( int pid, JsonObject param, User user, JsonObject data )
+		{
+			Team team = user.Team, found;
+			_teams.TryGetValue( (string)param["teamId"] ?? "", out found );
+			User other = null;
+			foreach( User u in _users.Values ) if( u.Created && u.InquiryId == (uint)Int( param, "inquiryId" ) ) other = u;
+			param.Remove( "inquiryId" );	// not confirmed back: the client takes a reply with an inquiryId for a login reply
+			int result = 0;
+			switch( pid )
+			{
+				case TEAM_SET:
+					found = new Team { Id = (string)param["teamId"] ?? "", Name = (string)param["teamName"] ?? "", Created = Now() };
+					foreach( JsonNode id in param["aMember"] as JsonArray ?? new JsonArray() )
+					{
+						foreach( User u in _users.Values ) if( u.Created && u.InquiryId.ToString() == id.ToString() ) JoinTeam( u, found );
+					}
+					_teams[found.Id] = found;
+					return 0;
+				case 6310:	// search by id (a team invite)
+					data["aTeamInfo"] = found == null ? new JsonArray() : new JsonArray( TeamInfo( found ) );
+					return 0;
+				case 6308:	// join (every team here takes anyone)
+					result = found == null ? TEAM_NOT_FOUND : team != null ? TEAM_JOINED : 0;
+					if( result == 0 ) JoinTeam( user, found );
+					break;
+				case 6309:	// before an invite: the player asked for, who must be in no team yet
+				case 6307:	// invite
+					result = team == null ? TEAM_NOT_MEMBER : other == null ? TEAM_NO_PLAYER : other.Team != null ? TEAM_JOINED
+						: pid == 6307 && team.Invited.Contains( other.InquiryId ) ? TEAM_INVITED : 0;
+					if( other != null ) data["playerProfile"] = new JsonObject { ["name"] = other.Name, ["inquiryId"] = other.InquiryId,
+						["charaIcon"] = other.CharacterIconId, ["titleId"] = other.TitleId, ["level"] = other.Level, ["gold"] = other.Gold };
+					if( result == 0 && pid == 6307 ) team.Invited.Add( other.InquiryId );
+					break;
+				case 6317:	// board: the messages after the index (requestType 0) or before it; all without an index
+					{
+						JsonObject index = param["index"] as JsonObject;
+						JsonArray list = new JsonArray();
+						if( team == null ) result = TEAM_NOT_MEMBER;
+						else foreach( JsonObject m in team.Board )
+						{
+							int low = Int( (JsonObject)m["index"], "low" );
+							if( index == null || ( Int( param, "requestType" ) == 0 ? low > Int( index, "low" ) : low < Int( index, "low" ) ) ) list.Add( m.DeepClone() );
+						}
+						data["aMessage"] = list;
+					}
+					break;
+				case 6318:	// board: a message (type: the client's kind of message)
+					if( team == null ) { result = TEAM_NOT_MEMBER; break; }
+					team.Board.Add( new JsonObject { ["index"] = new JsonObject { ["low"] = team.NextIndex++, ["high"] = 0 }, ["inquiryId"] = user.InquiryId,
+						["userName"] = user.Name, ["iconId"] = user.CharacterIconId, ["sendTime"] = Now(), ["role"] = Role( user ),
+						["message"] = (string)param["message"] ?? "", ["systemType"] = Int( param, "type" ), ["multiRoomId"] = "" } );
+					break;
+				case 6319:	// board: delete a message: one's own, or one of a lower role
+					{
+						JsonObject index = param["index"] as JsonObject;
+						JsonObject m = team == null || index == null ? null : team.Board.Find( b => Int( (JsonObject)b["index"], "low" ) == Int( index, "low" ) );
+						result = m == null ? TEAM_NOT_FOUND : (uint)m["inquiryId"] == user.InquiryId || Role( user ) > Int( m, "role" ) ? 0 : TEAM_NOT_MEMBER;
+						if( result == 0 ) team.Board.Remove( m );
+					}
+					break;
+			}
+			data["result"] = result;
+			return 0;
+		}
+
+		private static void JoinTeam( User user, Team team )
+		{
+			if( user.Team != null ) user.Team.Members.Remove( user );
+			user.Team = team;
+			team.Members.Add( user );
+			team.Invited.Remove( user.InquiryId );
+		}
+
+		// The board role (the client's TEAM_LEADER_AUTH_TYPE_*): the leader 2, a member 0.
+		private static int Role( User user )
+		{
+			return user.Team.Members[0] == user ? 2 : 0;
+		}
+
+		private static JsonObject TeamInfo( Team team )
+		{
+			User leader = team.Members.Count > 0 ? team.Members[0] : new User();
+			return new JsonObject { ["teamId"] = team.Id, ["teamName"] = team.Name, ["createdTime"] = team.Created, ["numMember"] = team.Members.Count,
+				["leader"] = new JsonObject { ["name"] = leader.Name, ["characterIconId"] = leader.CharacterIconId, ["titleId"] = leader.TitleId } };
+		}
+
+		// The user's team in the login reply (read by the client's ProfileTeamInfo.setProfile): an empty id when in none.
+		private static JsonObject TeamEntry( User user )
+		{
+			Team team = user.Team;
+			return new JsonObject { ["teamId"] = team?.Id ?? "", ["teamName"] = team?.Name ?? "", ["leaderInquiryId"] = team == null ? 0 : team.Members[0].InquiryId };
+		}
+		#endregion
 	}
 }

@@ -280,6 +280,7 @@ namespace GameServerStandIn
 			data["totalMonster"] = user.Monsters.Count;
 			data["miniMap"] = new JsonObject { ["aRoad"] = new JsonArray() };
 			data["aGameSetting"] = new JsonArray();
+			data["team"] = TeamEntry( user );	// GameProtocol.Menus.cs
 		}
 
 		private static void JourneyResult( JsonObject data )
