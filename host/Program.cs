@@ -8,10 +8,12 @@
 // (stubs/SocketServer) and gives its address to the server stand-in, and makes the scene's
 // "PushNotificationPlugin" object. The player's input comes from the command line.
 //
-// Usage: dotnet run --project host -- [frames (0 = until the game quits)] [--press BUTTON]... [--name NAME]
+// Usage: dotnet run --project host -- [frames (0 = until the game quits)] [--press BUTTON]... [--name NAME] [--url URL]
 //   --press BUTTON  the player's tap: presses the screen's button of that name once it is shown and
-//                   enabled (each --press once, whichever is shown first)
+//                   enabled (each --press once, whichever is shown first; a list row's buttons too)
 //   --name NAME     the player's typing: answers the device's keyboard (SystemKeyboard) with NAME
+//   --url URL       the device opened the game by URL (e.g. a team invite "game://?team=ID"): its
+//                   parameters are the launch parameters of the URL-launch plug-in (ExpandUIViewPlugin)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,6 +39,7 @@ public static class Program
 		{
 			if (args[i] == "--press" && i + 1 < args.Length) presses.Add(args[++i]);
 			else if (args[i] == "--name" && i + 1 < args.Length) name = args[++i];
+			else if (args[i] == "--url" && i + 1 < args.Length) ExpandUIViewPlugin.openURL(args[++i]);
 			else maxFrames = int.Parse(args[i]);
 		}
 		string key = Environment.GetEnvironmentVariable("GAME_AES_KEY") ?? _randomText(32);
@@ -122,7 +125,7 @@ public static class Program
 	}
 
 	//! 画面のボタンを名前で押す (プレイヤーのタップ)。出ていて押せるものがなければ false。
-	//! 探すのは画面のボタンと、今入力を受ける ButtonManager (ウィンドウやグランドメニューは自分のものを InputManager に登録する) のボタン
+	//! 探すのは画面のボタンと、今入力を受ける ButtonManager (ウィンドウやグランドメニューは自分のものを InputManager に登録する) と一覧 (ScrollViewBase) の行のボタン
 	public static bool press(string buttonName)
 	{
 		if (MainDriver.instance == null || MainDriver.instance.MainMc == null)
@@ -140,6 +143,14 @@ public static class Program
 			if (manager != null && InputManager.getInstance().isEnable((int)h.GetType().GetField("typeLevel", flags).GetValue(h)))
 			{
 				manager.forEach(match);
+			}
+			ScrollViewBase list = h.GetType().GetField("owner", flags).GetValue(h) as ScrollViewBase;
+			if (list != null && InputManager.getInstance().isEnable((int)h.GetType().GetField("typeLevel", flags).GetValue(h)))
+			{
+				foreach (object item in (IEnumerable)typeof(ScrollViewBase).GetField("_aItem", flags).GetValue(list))
+				{
+					foreach (ButtonBase b in (IEnumerable)typeof(ScrollViewItemBase).GetField("_aButton", flags).GetValue(item)) match(b);
+				}
 			}
 		}
 		ButtonManager.getInstance().forEach(match);

@@ -144,6 +144,9 @@ public class CoreGameFixture : IDisposable
 		{
 			ButtonManager manager = field(h, "owner") as ButtonManager;
 			if (manager != null && InputManager.getInstance().isEnable((int)field(h, "typeLevel"))) manager.forEach(match);
+			// 一覧 (ScrollViewBase) の行のボタンは行が持つ
+			if (field(h, "owner") is ScrollViewBase list && InputManager.getInstance().isEnable((int)field(h, "typeLevel")))
+				foreach (object item in (IEnumerable)field(list, "_aItem")) foreach (ButtonBase b in (IEnumerable)field(item, "_aButton")) match(b);
 		}
 		ButtonManager.getInstance().forEach(match);
 		object grandmenu = field(ProcessMain.getInstance().m_grandmenu, "_grandmenu");
