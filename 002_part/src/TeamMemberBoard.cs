@@ -500,12 +500,12 @@ public class TeamMemberBoard : ITeamWindowComponent
 		_parent.addChild(_baseMc);
 		_scrollView = new TeamMemberBoardScrollList(_baseMc.getChildByTree("windowMc.listMc") as MovieClip, m_inputLevel);
 		_inputBtn = m_buttonManager.createButton(_baseMc.getChildByTree("windowMc.decideBtn"), new ZnCallback.ButtonCallback(this._cbInputButton), null, null);
-		TextControl.setIdText(_baseMc.getChildByTree("windowMc.decideBtn.textMc.textDt") as MovieClip, 2233);
-		TextControl.setIdText(_baseMc.getChildByTree("windowMc.textMc.textDt") as MovieClip, 2197);
+		TextControl.setIdText(_baseMc.getChildByTree("windowMc.decideBtn.textMc.textDt"), 2233);
+		TextControl.setIdText(_baseMc.getChildByTree("windowMc.textMc.textDt"), 2197);
 		
 		_updateTeamInfo();
 		
-		TextControl.setIdText(_baseMc.getChildByTree("windowMc.backBtn.textMc.textDt") as MovieClip, 3);
+		TextControl.setIdText(_baseMc.getChildByTree("windowMc.backBtn.textMc.textDt"), 3);
 		_backBtn = new ButtonBase(_baseMc.getChildByTree("windowMc.backBtn") as MovieClip, new ZnCallback.ButtonCallback(this._cbBackButton));
 		m_buttonManager.addButton(_backBtn, 0);
 		// The back button starts disabled; _enableBoard switches it on once loading and the open
@@ -525,7 +525,7 @@ public class TeamMemberBoard : ITeamWindowComponent
 
 	void _updateTeamInfo()
 	{
-		TextControl.setText(_baseMc.getChildByTree("windowMc.titleMc.textDt") as MovieClip, MessageManager.getInstance().getMessage(2232).Replace("/teamName/", ProfileSystem.m_profileUser.m_team.m_teamName));
+		TextControl.setText(_baseMc.getChildByTree("windowMc.titleMc.textDt"), MessageManager.getInstance().getMessage(2232).Replace("/teamName/", ProfileSystem.m_profileUser.m_team.m_teamName));
 	}
 
 	void _phaseMain()
@@ -874,11 +874,11 @@ public class TeamMemberBoard : ITeamWindowComponent
 			_inputBtn.enable(bEnable && bEnableWaitTime);
 			
 			if (bEnableWaitTime)
-				TextControl.setText(_inputBtn.movie.getChildByTree("waitTimeMc.textDt") as MovieClip, string.Empty);
+				TextControl.setText(_inputBtn.movie.getChildByTree("waitTimeMc.textDt"), string.Empty);
 			else {
 				int timeWait = _teamInfo.m_lastInputBoardTime + _teamInfo.m_bbsInputTime - now;
 				string stringWaitTime = Printf.printf(MessageManager.getInstance().getMessage(2358), timeWait);
-				TextControl.setText(_inputBtn.movie.getChildByTree("waitTimeMc.textDt") as MovieClip, stringWaitTime);
+				TextControl.setText(_inputBtn.movie.getChildByTree("waitTimeMc.textDt"), stringWaitTime);
 			}
 		}
 	}
@@ -898,7 +898,7 @@ public class TeamMemberBoard : ITeamWindowComponent
 	void _setUpdateTimeText()
 	{
 		string stringWaitTime = Printf.printf(MessageManager.getInstance().getMessage(2359), _teamInfo.m_bbsReloadTime);
-		TextControl.setText(_baseMc.getChildByTree("windowMc.waitTimeMc.textDt") as MovieClip, stringWaitTime);
+		TextControl.setText(_baseMc.getChildByTree("windowMc.waitTimeMc.textDt"), stringWaitTime);
 	}
 	
 	void _cbBackButton(ButtonBase btn, AsPoint pos)
