@@ -2,7 +2,8 @@ using System.Collections;
 using Xunit;
 
 // The team board's rules as the board reply (NetTaskTeamBoardList) and the board rows
-// (TeamMemberBoardScrollItem) use them: messages in index order, one per index, and the ranks.
+// (TeamMemberBoardScrollItem) use them: messages in index order, one per index, and the ranks; and
+// the team entry of the login reply (ProfileTeamInfo.setProfile), which the board button follows.
 public class TeamBoardRuleTests
 {
 	private static Hashtable _message(uint low, string text)
@@ -32,5 +33,17 @@ public class TeamBoardRuleTests
 		Assert.True(team.m_bTeamJoined);
 		Assert.True(team.getLeaderAuthInBBS(10) > team.getLeaderAuthInBBS(11));
 		Assert.True(team.getLeaderAuthInBBS(11) > team.getLeaderAuthInBBS(12));
+	}
+
+	[Fact]
+	public void team_entry_with_no_team_leaves_the_team_held_before_and_tells_the_join_listeners()
+	{
+		ProfileTeamInfo team = new ProfileTeamInfo();
+		System.Collections.Generic.List<bool> told = new System.Collections.Generic.List<bool>();
+		team.addJoinStatusCallback(told.Add);
+		team.setProfile(new Hashtable { { "teamId", "T1" } });
+		team.setProfile(new Hashtable { { "teamId", "" } });
+		Assert.False(team.m_bTeamJoined);
+		Assert.Equal(new[] { true, false }, told);
 	}
 }

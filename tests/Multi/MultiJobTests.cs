@@ -95,6 +95,12 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 	[Fact]
 	public void battle_the_host_defeats_the_boss_both_reach_the_end_and_the_result_shows_then_the_host_black_lists_the_guest()
 	{
+		_blackListGuest( battleToResult() );
+	}
+
+	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)
+	internal MultiBattleParade battleToResult()
+	{
 		_game.home();
 		MultiTestData.seed( _game );
 		string guestId = ProfileSystem.m_profileUser.m_userId;
@@ -132,6 +138,11 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => CoreGameFixture.field( parade, "_multiResult" ) is MultiBattleResult r && r.parent != null, 30 ), string.Join( ",", _game.m_aProcess ) );
 		_command( guest, MultiComBase.COM.PARADE_END );
 		guest.setClose();
+		return parade;
+	}
+
+	private void _blackListGuest( MultiBattleParade parade )
+	{
 		// 選ぶ画面 (二人目に印が付いている) の決定、確かめるウィンドウのはい、サーバの返事の後の結果のウィンドウを閉じる
 		_game.click( "reportBtn" );
 		_game.click( "btn1" );
