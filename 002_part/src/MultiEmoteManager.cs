@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// スタンプ(エモート)の定義表。parameter/MultiEmote.xml の emote 要素 (@id, @name, @icon) を id で引く
+/// スタンプ(エモート)の定義表。parameter/MultiEmote.xml (ロビーの読み込みで読む) の emote 要素 (@id, @name, @icon) を id で引く
 /// </summary>
 public class MultiEmoteManager
 {
-	private const string _PATH = "parameter/MultiEmote.xml";
+	public const string FILE_NAME = "parameter/MultiEmote.xml";
 
 	private static MultiEmoteManager _instance = null;
 	public static MultiEmoteManager getInstance()
@@ -25,7 +25,7 @@ public class MultiEmoteManager
 		// まだ読んでいなければ読んだ xml から作る
 		if( _aParam.Count == 0 )
 		{
-			foreach( XMLNode node in ResourceManager.getInstance().createXml( _PATH ).GetNodeList( "emote" ) )
+			foreach( XMLNode node in ResourceManager.getInstance().createXml( FILE_NAME ).GetNodeList( "emote" ) )
 			{
 				MultiEmoteParam param = new MultiEmoteParam( node );
 				_aParam[param.m_id] = param;

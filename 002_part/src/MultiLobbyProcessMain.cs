@@ -273,6 +273,8 @@ public class MultiLobbyProcessMain : ProcessBase
 	{
 		ResourceManager.getInstance().load(m_swfName);
 		ResourceManager.getInstance().loadArray(MonsterSelectListBase.getSwfPath());
+		// スタンプの表は対戦でも引くので残す
+		ResourceManager.getInstance().load(MultiEmoteManager.FILE_NAME, null, null, false);
 
 		AsSoundManager.getInstance().loadBgmResource(1);
 	}

@@ -1,7 +1,8 @@
-// Stand-in for the game's server: the protocols of the multi screens (78xx; 7800 is in GameProtocol.cs).
+// Stand-in for the game's server: the protocols of the multi screens (78xx).
 // It has no master data: the multiplayer quests on offer are read from GAME_MULTI_QUESTS (a JSON
 // array of quests as the client reads them; none when unset). The rooms are the room server's
-// (MultiPlayUrl): a room code is looked up there (GET rooms/ID, rooms?eventId=N).
+// (MultiPlayUrl): a room code is looked up there (GET rooms/ID, rooms?eventId=N). The emotes a user
+// owns and its emote sets are given by tests with EMOTES_SET (a control, not a protocol of the game).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -13,11 +14,17 @@ namespace GameServerStandIn
 	{
 		private static readonly string _multiQuests = Environment.GetEnvironmentVariable( "GAME_MULTI_QUESTS" ) ?? "[]";
 		private static readonly HttpClient _roomServer = new HttpClient();
+		public const int EMOTES_SET = 9700;
 
 		public sealed partial class User
 		{
 			// the emote sets: 0 in the lobby, 1 in the battle
 			public JsonArray MultiEmotes = new JsonArray { new JsonObject { ["type"] = 0, ["aEmoteId"] = new JsonArray() }, new JsonObject { ["type"] = 1, ["aEmoteId"] = new JsonArray() } };
+			// the emotes owned ({id, getDate}) and when their list was last opened
+			public JsonArray MultiEmoteOwned = new JsonArray();
+			public int MultiEmoteOpenDate;
+			// the monster taken into multiplayer (-1: none chosen)
+			public int MultiMonsterId = -1;
 			public JsonArray BlackList = new JsonArray();
 			public int MultiEventId;
 		}
@@ -35,12 +42,29 @@ namespace GameServerStandIn
 					data["aPreList"] = new JsonArray();
 					data["aEmoteList"] = user.MultiEmotes.DeepClone();
 					break;
-				case 7819:	// emote list
-					data["aEmoteList"] = user.MultiEmotes.DeepClone();
-					data["lastOpenDate"] = Now();
+				case 7800:	// multiplayer prelogin: the multiplayer server's address, a connection token and the monster chosen (-1: none, or no longer held)
+					data["result"] = MultiPlayUrl.Length > 0 ? 0 : 1;
+					data["url"] = MultiPlayUrl;
+					data["token"] = Guid.NewGuid().ToString( "N" );
+					data["cryptKey"] = (uint)Guid.NewGuid().GetHashCode();
+					data["monsId"] = FindMonster( user, user.MultiMonsterId ) != null ? user.MultiMonsterId : -1;
 					break;
-				case 7820:	// emote sets changed
-					user.MultiEmotes = (JsonArray)( param["aSetList"] ?? new JsonArray() ).DeepClone();
+				case 7816:	// the monster the user takes into multiplayer
+					user.MultiMonsterId = Int( param, "monsterId" );
+					break;
+				case 7819:	// the emotes owned, and when the list was opened before
+					data["aEmoteList"] = user.MultiEmoteOwned.DeepClone();
+					data["lastOpenDate"] = user.MultiEmoteOpenDate;
+					user.MultiEmoteOpenDate = Now();
+					break;
+				case 7820:	// emote sets changed: the sets sent, by type
+				case EMOTES_SET:	// tests: the emotes this user owns (7819's form) and its sets (7820's form)
+					if( param["aEmoteList"] is JsonArray owned ) user.MultiEmoteOwned = (JsonArray)owned.DeepClone();
+					foreach( JsonNode set in param["aSetList"] as JsonArray ?? new JsonArray() )
+					{
+						for( int i = user.MultiEmotes.Count - 1; i >= 0; i-- ) if( (int)user.MultiEmotes[i]["type"] == (int)set["type"] ) user.MultiEmotes.RemoveAt( i );
+						user.MultiEmotes.Add( set.DeepClone() );
+					}
 					break;
 				case 7818:	// black list: the users added
 					foreach( JsonNode id in param["aUserId"] as JsonArray ?? new JsonArray() ) user.BlackList.Add( id.DeepClone() );
@@ -95,7 +119,6 @@ namespace GameServerStandIn
 					break;
 				}
 				case 7814:	// parade start check
-				case 7816:	// the monster the user takes into multiplayer
 				case 7813:	// room lock
 				case 7823:	// room closed by the host
 					break;

@@ -186,13 +186,6 @@ namespace GameServerStandIn
 					data["bPlantCompletion"] = false;
 					data["bMailRegist"] = user.MailAddress.Length > 0;
 					break;
-				case 7800:	// multiplayer prelogin: the multiplayer server's address and a connection token
-					data["result"] = MultiPlayUrl.Length > 0 ? 0 : 1;
-					data["url"] = MultiPlayUrl;
-					data["token"] = Guid.NewGuid().ToString( "N" );
-					data["cryptKey"] = (uint)Guid.NewGuid().GetHashCode();
-					data["monsId"] = 0;
-					break;
 				case ITEMS_SET:	// tests: the items (the login reply's aItemList form) and the gold this user holds
 					if( param.ContainsKey( "aItemList" ) ) user.Items = (JsonArray)param["aItemList"].DeepClone();
 					if( param.ContainsKey( "gold" ) ) user.Gold = Int( param, "gold" );

@@ -29,14 +29,19 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		return found;
 	}
 
-	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目が入る
-	private MultiSynchronizerController _roomWithGuest( string guestId = "2002" )
+	// ロビーを開く
+	private void _openLobby()
 	{
 		_game.home();
 		MultiTestData.seed( _game );
 		_lobby = _game.open<MultiLobbyProcessMain>( "paradeBtn", "multiEventBtn" );
 		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
-		ProfileSystem.m_profileUser.updateMultiEmoteSetList( new MultiEmoteSetList( 0, new List<int> { MultiTestData.EMOTE_ID } ) );
+	}
+
+	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目が入る
+	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true )
+	{
+		if( bOpenLobby ) _openLobby();
 		// 一覧の項目のタップ
 		MultiLobbyQuestList list = (MultiLobbyQuestList)CoreGameFixture.field( _lobby, "_list" );
 		list._cbEventDetail( (ScrollViewItemBase)( (ArrayList)CoreGameFixture.field( CoreGameFixture.field( list, "_listCore" ), "_aItem" ) )[0] );
@@ -53,22 +58,24 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		return guest;
 	}
 
-	[Fact]
-	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_hosts_monster_its_change_and_emote_then_the_game_joins_the_guests_room()
+	// 部屋の自分の席のモンスターを触って、一覧から選ぶ
+	private void _chooseMonster( int id )
 	{
-		MultiSynchronizerController guest = _roomWithGuest();
-		int first = ProfileSystem.m_profileUser.m_multiMonsterId;
-		Assert.Equal( first, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
-		Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
-		// 自分の席のモンスターを触って、もう一匹に替える
 		_game.click( "monsChangeBtn" );
 		Assert.True( _game.runUntil( () => CoreGameFixture.field( _room, "_monsterSelect" ) != null ) );
-		MonsterTestData.tap( CoreGameFixture.field( _room, "_monsterSelect" ), 1 - first, 3 );
+		MonsterTestData.tap( CoreGameFixture.field( _room, "_monsterSelect" ), id, 3 );
 		_game.click( "decisionBtn" );
-		Assert.True( _game.runUntil( () => { guest.control(); Hashtable r = guest.getRoomResponse();
-			return r != null && r[ROOM_PROTOCOL.P_MONSTER] is Hashtable m && AScomp.toInt( m[ROOM_PROTOCOL.M_MONSTER_ID] ) == 1 - first; }, 10 ), "monster " + ProfileSystem.m_profileUser.m_multiMonsterId );
-		_game.click( "emotes1Btn" );
-		Assert.Equal( MultiTestData.EMOTE_FILE, _receive( guest, ROOM_PROTOCOL.P_EMOTE )[ROOM_PROTOCOL.M_EMOTEFILENAME] );
+	}
+
+	// 選んだモンスターはサーバが覚えていて、次の部屋でもそのモンスターで入る (持つモンスターに 0 は無い)
+	[Fact]
+	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_monster_the_host_picks_then_the_game_joins_the_guests_room_with_it()
+	{
+		MultiSynchronizerController guest = _roomWithGuest();
+		Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
+		Assert.Equal( -1, ProfileSystem.m_profileUser.m_multiMonsterId );
+		_chooseMonster( MultiTestData.MONSTER_B );
+		Assert.Equal( MultiTestData.MONSTER_B, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
 		_game.click( "backBtn" );
 		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
 
@@ -83,10 +90,48 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( _inRoom ) );
 		Assert.False( MultiNetworkManager.getInstance().m_bHost );
 		Assert.Equal( guest.m_synchronizer.m_roomId, MultiNetworkManager.getInstance().m_code );
+		Assert.Equal( MultiTestData.MONSTER_B, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
 		guest.setClose();
 		_game.click( "backBtn" );
 		_game.click( "backBtn" );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
+	}
+
+	// ロビーのスタンプ編集で、部屋のセットの 1 番を持っている 6 番に替える (一覧で 1 を外して 6 を選び、決定して戻る)。
+	// 部屋のスタンプの 1 番のボタンで、二人目に 6 番の絵が届く
+	[Fact]
+	public void emotes_the_player_sets_an_owned_emote_in_the_setup_screen_and_sends_it_in_the_room()
+	{
+		_openLobby();
+		_game.click( "stampCustomizeBtn" );
+		// 部屋のセット (上の席) の変更ボタン: 対戦のセットのと同じ名前なので席から
+		object custom = CoreGameFixture.field( CoreGameFixture.field( _lobby, "_list" ), "_emoteCustom" );
+		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "backBtn" ) != null ) );
+		( (ButtonBase)CoreGameFixture.field( ( (IList)CoreGameFixture.field( custom, "_aSetSeat" ) )[0], "_btnChange" ) ).clickButton( new AsPoint( 0, 0 ) );
+		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "fixBtn" ) != null ) );
+		object select = CoreGameFixture.field( custom, "_selectWindow" );
+		_tapEmote( select, 1 );
+		_tapEmote( select, MultiTestData.EMOTE_NUM );
+		_game.click( "fixBtn" );
+		_game.click( "backBtn" );
+		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
+		Assert.Equal( new List<int> { MultiTestData.EMOTE_NUM, 2, 3, 4, 5 }, ProfileSystem.m_profileUser.searchMultiEmoteSetList( 0 ).m_aIdList );
+
+		MultiSynchronizerController guest = _roomWithGuest( "2002", false );
+		_game.click( "emotes1Btn" );
+		Assert.Equal( MultiTestData.emoteFile( MultiTestData.EMOTE_NUM ), _receive( guest, ROOM_PROTOCOL.P_EMOTE )[ROOM_PROTOCOL.M_EMOTEFILENAME] );
+		guest.setClose();
+		_game.click( "backBtn" );
+		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
+	}
+
+	// スタンプ一覧のその番号のスタンプを触る (仮置きの絵には当たり判定の大きさが無いので、触ったスタンプを一覧に渡すところから)
+	private static void _tapEmote( object select, int id )
+	{
+		object scroll = CoreGameFixture.field( select, "_scrollList" );
+		ButtonBase btn = ( (List<ButtonBase>)CoreGameFixture.field( scroll, "_aBtnList" ) ).Find( b => b.m_id == id );
+		MultiEmoteInfo info = ( (List<MultiEmoteInfo>)CoreGameFixture.field( scroll, "_aEmoteList" ) ).Find( e => e.m_id == id );
+		scroll.GetType().GetMethod( "_updateListItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( scroll, new object[] { btn.movie, info } );
 	}
 
 	// 二人目はゲームサーバの別の利用者で、自分のモンスターを選んで準備する。二人目は読み込みと登場を終えたと知らせ、
@@ -101,10 +146,11 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		ProcessMain.getInstance().gotoTitle();
 		_game.runUntil( () => !( ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ), 10 );
 		MultiSynchronizerController guest = _roomWithGuest( guestId );
-		// 二人目はホストのと別の番号のモンスター (どちらの利用者も 0 と 1 を持ち、番号は対戦の中でモンスターを見分ける)
+		_chooseMonster( MultiTestData.MONSTER_A );
+		// 二人目はホストのと別の番号のモンスター (どちらの利用者も 1 と 2 を持ち、番号は対戦の中でモンスターを見分ける)
 		Hashtable mons = _receive( guest, ROOM_PROTOCOL.P_MONSTER );
 		mons[ROOM_PROTOCOL.M_USERID] = guestId;
-		mons[ROOM_PROTOCOL.M_MONSTER_ID] = 1 - AScomp.toInt( mons[ROOM_PROTOCOL.M_MONSTER_ID] );
+		mons[ROOM_PROTOCOL.M_MONSTER_ID] = MultiTestData.MONSTER_B;
 		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_MONSTER, mons },
 			{ ROOM_PROTOCOL.P_READY, new Hashtable { { ROOM_PROTOCOL.M_USERID, guestId }, { ROOM_PROTOCOL.M_FLAGREADY, true } } } } );
 		_game.click( "readyBtn" );
