@@ -37,6 +37,8 @@ public class LoginProcess : ProcessBase {
 		ProcessMain.getInstance().m_inputMailAddress = null;
 		ProcessMain.getInstance().m_inputPassword = null;
 		ProcessMain.getInstance().m_teamInviteTester.m_bLogined = true;
+		// この端末で作った鍵は、ログインできたら次の起動のために保存する
+		Preference.getInstance().safeSaveUUID();
 		_nextProcessId = ProfileSystem.m_profileUser.m_bNewGame ? ProcessDefineList.NAME_INPUT : ProcessDefineList.HOME_MENU;
 		_bEnd = true;
 	}

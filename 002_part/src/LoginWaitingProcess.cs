@@ -2,7 +2,7 @@
 /// タイトル画面プロセス
 /// Written from ProcessMain (TITLE_SELECT) and GameStartMain: shows the title screen until it
 /// exits, then goes on to the login when the game start was chosen. Coming back from inside
-/// the game skips the title's opening animation.
+/// the game skips the title's opening animation and makes the session again, as the start does.
 /// </summary>
 public class LoginWaitingProcess : ProcessBase {
 	private GameStartMain _gameStart;
@@ -13,6 +13,13 @@ public class LoginWaitingProcess : ProcessBase {
 
 	public LoginWaitingProcess() {
 		bool bResume = ProcessMain.getInstance().m_prevProcessId != ProcessDefineList.INITIAL_LOADING;
+		if (bResume) {
+			// ゲームの中から戻ったときは、起動時の読み込み (InitialLoadingProcess) と同じく接続先とセッションを作り直す (新しいゲームかはセッションの更新で決まる)
+			NetMediator.getInstance().request(new NetTaskGetURL(null));
+			NetMediator.getInstance().request(new NetTaskPrelogin(null));
+			NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
+			NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
+		}
 		_gameStart = new GameStartMain(bResume);
 		m_Parent.addChild(_gameStart);
 	}

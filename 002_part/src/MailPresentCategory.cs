@@ -3,5 +3,5 @@
 /// </summary>
 public class MailPresentCategory
 {
-	public const int FRIENDGIFT = 1;	// フレンドからの贈り物
+	public const int FRIENDGIFT = 11;	// フレンドからの贈り物 (ConstDefine.MAIL_CATEGORY_* のどれでもない: 1 はゴールド)
 }

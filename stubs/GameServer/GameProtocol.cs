@@ -49,9 +49,7 @@ namespace GameServerStandIn
 			{ 2100, new[] { "aEventList", "aPreEventList" } },
 			{ 2700, new[] { "aGuildRankInfo", "aPassenger", "aQuestInfo", "aWingMove" } },
 			{ 2900, new[] { "aDealingItem" } },
-			{ 2918, new[] { "aDepositInfo" } },
 			{ 3000, new[] { "aAddQuestInfo", "aDecrementItem", "aDelMons", "aPassenger", "aVerifyMons" } },
-			{ 4001, new[] { "aMails" } },
 			{ 5202, new[] { "aBanner", "aExpeditionInfo" } },
 			{ 7806, new[] { "aEmoteList" } },
 		};
@@ -123,6 +121,7 @@ namespace GameServerStandIn
 			JsonObject status = new JsonObject();
 			status["serverTime"] = Now();
 			status["aSystemSwitch"] = new JsonArray();
+			status["bNetRetryCancelToTitle"] = true;	// the error and retry dialogs offer the way back to the title
 			data["systemStatus"] = status;
 			data["waitingSec"] = 0;
 			data["sessionId"] = _nextSessionId++;
@@ -253,8 +252,8 @@ namespace GameServerStandIn
 			u["gold"] = user.Gold;
 			u["move"] = user.Move;
 			u["limitMove"] = user.LimitMove;
-			u["moveRecoverTime"] = Now();
 			u["moveHealSec"] = 300;
+			u["moveRecoverTime"] = Now() + Math.Max( 0, user.LimitMove - user.Move ) * 300;	// when the stamina is full
 			u["entryMax"] = 0;
 			u["monsterMax"] = 100;	// box sizes of this stand-in
 			u["equipMax"] = 100;

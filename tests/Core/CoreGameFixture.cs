@@ -89,28 +89,21 @@ public class CoreGameFixture : IDisposable
 		Assert.True(runUntil(() => m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", m_aProcess));
 		if (ProcessMain.getInstance().m_bDispError)
 		{
-			// エラーのダイアログが出ていれば、そのボタンと同じくタイトルへ戻る
+			// エラーのダイアログが出ていれば、そのボタンでタイトルへ戻る
 			ProcessBase old = ProcessMain.getInstance().m_currentProcess;
-			ProcessMain.getInstance().gotoTitle();
+			click("buttonCMc");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess != old, 10));
 		}
 		if (!(ProcessMain.getInstance().m_currentProcess is HomeMenuProcess))
 		{
-			// 他の画面にいればタイトルからやり直す
-			if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
-			// タイトルからやり直すときは新しい端末 (新しいプレイヤー): 前のテストがサーバーのユーザーに残したものを持ち込まない。
-			// 通信をやり直したテストの後でも入れるよう、起動時の読み込みと同じ順に接続先とセッションを作る
-			Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
-			NetMediator.getInstance().request(new NetTaskGetURL(null));
-			NetMediator.getInstance().request(new NetTaskPrelogin(null));
-			NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
-			NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
-			Assert.True(runUntil(() => !NetMediator.getInstance().isRequest()), "no session");
-			// 利用規約は前の起動で同意済み
-			new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
+			// 他の画面にいればタイトルからやり直す。新しい端末 (新しいプレイヤー) で: 前のテストがサーバーのユーザーに残したものを持ち込まない
+			title(true);
 			click("playBtn");
-			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
-				|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+			// 利用規約は初めての起動だけ (btn1 で同意)
+			Assert.True(runUntil(() => {
+				if (ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess && findButton("btn1") != null) click("btn1");
+				return ProcessMain.getInstance().m_currentProcess is NameInputProcess || ProcessMain.getInstance().m_currentProcess is HomeMenuProcess;
+			}), string.Join(",", m_aProcess));
 			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 		}
@@ -122,6 +115,29 @@ public class CoreGameFixture : IDisposable
 			if (b != null) b.clickButton(new AsPoint(0, 0));
 			return false;
 		}), "home not set up: phase " + field(ProcessMain.getInstance().m_currentProcess, "_phase"));
+	}
+
+	//! タイトルへ戻る (ゲームの中からと同じく。タイトルが接続先とセッションを作り直す)。bNewDevice なら別の端末として (端末の鍵を新しく)
+	public void title(bool bNewDevice)
+	{
+		if (bNewDevice) Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
+		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
+		ProcessMain.getInstance().gotoTitle();
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess != old && ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess
+			&& findButton("playBtn") != null), string.Join(",", m_aProcess));
+	}
+
+	//! 文言の表 (ダウンロードで届く message/message_jpn.xml) を id と文言の組で置き、読み直す。組が無ければ表を消す
+	public void texts(params object[] aIdText)
+	{
+		string file = System.IO.Path.Combine(ResourceManager.m_resourceRoot, "message/message_jpn.xml");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+		string xml = "<messages>";
+		for (int i = 0; i + 1 < aIdText.Length; i += 2) xml += "<message id=\"" + aIdText[i] + "\" text=\"" + aIdText[i + 1] + "\"/>";
+		if (aIdText.Length > 0) System.IO.File.WriteAllText(file, xml + "</messages>");
+		else System.IO.File.Delete(file);
+		MessageManager.getInstance().reinitialize();
+		Assert.True(runUntil(() => MessageManager.getInstance().Isloaded(), 10));
 	}
 
 	public static object field(object o, string name)

@@ -58,9 +58,11 @@ public class CoreJobTests
 		ProcessMain.getInstance().dispNetErrorDialog(11, 8007);
 		ProcessMain.getInstance().dispLoadErrorDialog("load");
 		Assert.Equal(before + 1, layer.numChildren);
+		// ダイアログのボタンでタイトルへ戻る
 		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
-		ProcessMain.getInstance().gotoTitle();
+		_game.click("buttonCMc");
 		Assert.False(ProcessMain.getInstance().m_bDispError);
+		Assert.Equal(before, layer.numChildren);
 		// タイトルに着くまで進める (次のテストがまだ前の画面にいると思わないように)
 		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess != old, 10));
 	}

@@ -18,27 +18,45 @@ public class ScreenFlowTests : IDisposable
 	[Fact]
 	public void title_start_goes_through_login_and_name_input_to_home()
 	{
-		// タイトルから、初めての端末で (起動時の読み込みと同じ順に接続先とセッションを作り直す)
-		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
-		ProcessMain.getInstance().gotoTitle();
-		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess != old, 10));
-		Preference.getInstance().m_uuid = System.Guid.NewGuid().ToString();
-		NetMediator.getInstance().request(new NetTaskGetURL(null));
-		NetMediator.getInstance().request(new NetTaskPrelogin(null));
-		NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
-		NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
-		Assert.True(_game.runUntil(() => !NetMediator.getInstance().isRequest()));
-		// 利用規約は前の起動で同意済み
-		new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
+		// タイトルから、初めての端末で (タイトルが接続先とセッションを作り直す)
+		_game.title(true);
 		Assert.True(_game.runUntil(() => _pressButton("playBtn")), "no game start button");
-
-		Assert.True(_game.runUntil(() => _game.m_aProcess.Contains("LoginProcess")), string.Join(",", _game.m_aProcess));
-		// 初めてのプレイヤーなので名前を入れる
-		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess), string.Join(",", _game.m_aProcess));
+		// 利用規約は初めての起動だけ。初めてのプレイヤーなので名前を入れる
+		Assert.True(_game.runUntil(() => {
+			if (ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess && CoreGameFixture.findButton("btn1") != null) _game.click("btn1");
+			return ProcessMain.getInstance().m_currentProcess is NameInputProcess;
+		}), string.Join(",", _game.m_aProcess));
 		SystemKeyboard.getInstance().input("  ゆうしゃゆうしゃゆうしゃ ");
 		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", _game.m_aProcess));
 		// 前後の空白を除いて8文字まで
 		Assert.Equal("ゆうしゃゆうしゃ", ProfileSystem.m_profileUser.m_name);
+	}
+
+	[Fact]
+	public void a_player_sent_back_to_the_title_by_a_lost_connection_logs_in_again_as_himself()
+	{
+		_game.title(true);
+		_game.home();
+		uint inquiryId = ProfileSystem.getInstance().m_inquiryId;
+		// 通信が切れると、やり直すかタイトルへ戻るかを聞かれる (文言の表が届いていれば、btn2 がタイトル)
+		_game.texts(1, "retry", 2, "title");
+		try
+		{
+			_game.m_server.dropNext(1);
+			_game.click("mailBtn");
+			_game.click("btn2");
+			Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess && CoreGameFixture.findButton("playBtn") != null), string.Join(",", _game.m_aProcess));
+		}
+		finally
+		{
+			_game.texts();
+		}
+		int names = _game.m_aProcess.FindAll(p => p == "NameInputProcess").Count;
+		_game.click("playBtn");
+		// 名前は聞かれずにホームへ、同じプレイヤーで
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", _game.m_aProcess));
+		Assert.Equal(names, _game.m_aProcess.FindAll(p => p == "NameInputProcess").Count);
+		Assert.Equal(inquiryId, ProfileSystem.getInstance().m_inquiryId);
 	}
 
 	//! 登録中のボタンを名前で探して押す (プレイヤーのタップの代わり)

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 // Logging in with an account from the title (AccountLoginAuthentication, then LoginProcess with the
@@ -21,7 +20,7 @@ public class MenusAccountLoginTests
 	{
 		string mail = MenusScreenTests.register(_game, "secret", false);
 		uint inquiryId = ProfileSystem.getInstance().m_inquiryId;
-		MenusScreenTests.newDevice(_game);
+		_game.title(true);
 		_game.click("accountLoginButton");
 		MenusScreenTests.type(_game, "inputMailAddressMc", mail);
 		_game.click("loginButton");
@@ -36,21 +35,12 @@ public class MenusAccountLoginTests
 		Assert.Equal(inquiryId, ProfileSystem.getInstance().m_inquiryId);
 	}
 
-	// アカウント情報の選択肢の文言 (無いと三つとも空の同じ文言で、押したのがどれか分からない)
-	private static void _choiceTexts(bool bSet)
-	{
-		string file = Path.Combine(ResourceManager.m_resourceRoot, "message/message_jpn.xml");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		if (bSet) File.WriteAllText(file, "<messages><message id=\"2690\" text=\"mail\"/><message id=\"2692\" text=\"password\"/><message id=\"10\" text=\"close\"/></messages>");
-		else File.Delete(file);
-		MessageManager.getInstance().reinitialize();
-	}
-
 	[Fact]
 	public void account_mail_address_and_password_changes_refuse_a_blank_field()
 	{
 		MenusScreenTests.register(_game, "secret", false);
-		_choiceTexts(true);
+		// アカウント情報の選択肢の文言 (無いと三つとも空の同じ文言で、押したのがどれか分からない)
+		_game.texts(2690, "mail", 2692, "password", 10, "close");
 		try
 		{
 			object profile = MenusScreenTests.openProfile(_game);
@@ -83,7 +73,7 @@ public class MenusAccountLoginTests
 		}
 		finally
 		{
-			_choiceTexts(false);
+			_game.texts();
 		}
 	}
 }

@@ -3,7 +3,8 @@ using Xunit;
 
 // The home screen's own buttons (HomeMenuMain) and the status bar's campaign button, as the player
 // taps them: the mailbox with the presents, the mission list, the information (news) and the
-// campaign information with the login bonus and the daily missions. Each closes back to home.
+// campaign information with the login bonus, the VIP rank and the daily missions. Each closes back
+// to home. The lists are what the server stand-in was given for the player (its controls 9800-9807).
 [Collection("engine")]
 public class MenusHomeTests
 {
@@ -22,6 +23,19 @@ public class MenusHomeTests
 		object home = ProcessMain.getInstance().m_currentProcess;
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(home, window) != null, 10));
 		return CoreGameFixture.field(home, window);
+	}
+
+	//! サーバーの代わりにこのユーザーの一覧を持たせる (試験用の制御 9800-9807)
+	internal static void give(CoreGameFixture game, int control, Hashtable param)
+	{
+		NetResult res = null;
+		NetManager.getInstance().sendProtocol(control, param, r => res = r, (retry, end) => end());
+		Assert.True(game.runUntil(() => res != null, 10));
+	}
+
+	private static Hashtable _gems(int num)
+	{
+		return new Hashtable { { "type", QuestBonus.TYPE_GEM }, { "id", 0 }, { "num", num } };
 	}
 
 	private void _close(string button, string window)
@@ -83,41 +97,72 @@ public class MenusHomeTests
 	}
 
 	[Fact]
-	public void mailbox_lists_the_players_mails_and_presents()
+	public void mailbox_lists_the_players_mails_and_receives_the_presents()
 	{
+		_game.home();
+		give(_game, 9802, new Hashtable { { "aMails", new ArrayList {
+			new Hashtable { { "id", 1 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_GOLD }, { "bRead", false } },
+			new Hashtable { { "id", 2 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_NONE }, { "bRead", true } } } } });
 		MailboxMenu mailbox = (MailboxMenu)_open("mailBtn", "_mailBox");
-		// 届いているメールは無い: 行は押せない
-		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("receiveAllBtn") != null, 10));
-		Assert.Empty(mailbox.m_aMail);
-		Assert.Null(CoreGameFixture.findButton("mail1Mc"));
+		Assert.True(_game.runUntil(() => mailbox.m_aMail.Count == 2 && CoreGameFixture.findButton("mail2Mc") != null, 10));
+		Assert.False(((MailInfo)mailbox.m_aMail[0]).m_bRead);
+		// まとめて受け取ると読んだものになり、読んだものは消せる
+		_game.click("receiveAllBtn");
+		Assert.True(_game.runUntil(() => ((MailInfo)mailbox.m_aMail[0]).m_bRead && CoreGameFixture.findButton("deleteBtn") != null, 10));
+		_game.click("deleteBtn");
+		Assert.True(_game.runUntil(() => mailbox.m_aMail.Count == 0 && CoreGameFixture.findButton("closeBtn") != null, 10));
 		_close("closeBtn", "_mailBox");
 	}
 
 	[Fact]
-	public void mission_list_opens_from_the_mission_banner()
+	public void mission_list_shows_the_players_missions()
 	{
-		_open("MissionInfoBtn", "_missionList");
+		_game.home();
+		give(_game, 9803, new Hashtable { { "aMission", new ArrayList { new Hashtable { { "id", 1 }, { "title", "walk" }, { "help", "" }, { "bClear", true }, { "item", _gems(5) } } } } });
+		object list = _open("MissionInfoBtn", "_missionList");
+		Assert.True(_game.runUntil(() => ((pumpkin.display.MovieClip)CoreGameFixture.field(list, "_mc")).getChildByName("mission1Mc").visible, 10));
+		Assert.Contains(ProfileSystem.getInstance().m_mission.m_aMissionData, m => m.m_id == 1 && m.m_title == "walk" && m.m_bClear);
 		_close("closeBtn", "_missionList");
 	}
 
 	[Fact]
 	public void information_shows_the_news()
 	{
-		_open("infoBtn", "_informationWindow");
+		_game.home();
+		give(_game, 9804, new Hashtable { { "aInformation", new ArrayList { new Hashtable { { "title", "maintenance" } } } } });
+		object window = _open("infoBtn", "_informationWindow");
+		pumpkin.display.MovieClip mc = (pumpkin.display.MovieClip)CoreGameFixture.field(window, "_windowMc");
+		Assert.True(_game.runUntil(() => CoreGameFixture.findChild<BitmapTextField>((pumpkin.display.MovieClip)mc.getChildByTree("info1Mc.titleMc"))?.text == "maintenance", 10));
 		_close("closeBtn", "_informationWindow");
+	}
+
+	//! キャンペーン情報の一覧の項目に触れる
+	private void _touchItem(object info, CampaignInformation.ContentPhase phase)
+	{
+		IList items = (IList)CoreGameFixture.field(CoreGameFixture.field(info, "_scrollView"), "_aItem");
+		object item = null;
+		foreach (object i in items) if (((CampaignInformationData)CoreGameFixture.field(i, "_buttonData")).type == (int)phase) item = i;
+		Assert.True(_game.runUntil(() => (bool)CoreGameFixture.field(item, "_bEnable"), 10));
+		item.GetType().GetMethod("_touch", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, null);
 	}
 
 	[Fact]
 	public void campaign_information_signs_todays_login_bonus_once_and_shows_the_daily_missions()
 	{
+		// 今月のボーナスの表: 毎日 5 ジェム
+		_game.home();
+		ArrayList sheet = new ArrayList();
+		for (int day = System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month); day > 0; day--) sheet.Add(_gems(5));
+		give(_game, 9806, new Hashtable { { "aNowList", sheet }, { "sheetName", "sheet" }, { "aNextList", new ArrayList() } });
 		object info = _open("campaignInfoBtnMc", "_CampaignInfo");
 		// 先頭のログインボーナスが開く
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is LoginBonusContentView, 10));
-		// 今日の分に押すと、押したことが残る (ボーナスの表が無いので、貰う物を出す前に閉じて開き直す)
+		// 今日の分に押すと判が押されて貰う物が出て、押したことが残る
 		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("signButton") != null, 10));
 		Assert.False(ProfileSystem.getInstance().m_profileLoginBonus.isEarnedTodaysBonus);
 		_game.click("signButton");
-		Assert.True(_game.runUntil(() => ProfileSystem.getInstance().m_profileLoginBonus.isEarnedTodaysBonus, 10));
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(CoreGameFixture.field(info, "_currentContentView"), "_mesAnime") != null, 10));
+		Assert.True(ProfileSystem.getInstance().m_profileLoginBonus.isEarnedTodaysBonus);
 		_close("backBtn", "_CampaignInfo");
 		info = _open("campaignInfoBtnMc", "_CampaignInfo");
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is LoginBonusContentView, 10));
@@ -125,12 +170,30 @@ public class MenusHomeTests
 		Assert.True(ProfileSystem.getInstance().m_profileLoginBonus.isEarnedTodaysBonus);
 		Assert.Null(CoreGameFixture.findButton("signButton"));
 		// 一覧のデイリーミッションに触れる
-		IList items = (IList)CoreGameFixture.field(CoreGameFixture.field(info, "_scrollView"), "_aItem");
-		object daily = null;
-		foreach (object item in items) if (((CampaignInformationData)CoreGameFixture.field(item, "_buttonData")).type == (int)CampaignInformation.ContentPhase._DAILY_MISSION) daily = item;
-		Assert.True(_game.runUntil(() => (bool)CoreGameFixture.field(daily, "_bEnable"), 10));
-		daily.GetType().GetMethod("_touch", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(daily, null);
+		_touchItem(info, CampaignInformation.ContentPhase._DAILY_MISSION);
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is DailyMissionContentView, 10));
+		_close("backBtn", "_CampaignInfo");
+	}
+
+	[Fact]
+	public void campaign_information_shows_the_vip_rank_to_reach_next()
+	{
+		// VIP の階級の表: 1 は支払い 0 から、2 は 1000 ジェムから
+		_game.home();
+		ArrayList aRank = new ArrayList();
+		foreach (int rank in new[] { 1, 2 }) aRank.Add(new Hashtable { { "id", rank }, { "title", "vip" + rank }, { "totalPay", (rank - 1) * 1000 },
+			{ "rewards", new ArrayList() }, { "packageItems", new ArrayList() }, { "packagePrice", 0 } });
+		give(_game, 9807, new Hashtable { { "infoList", aRank } });
+		object info = _open("campaignInfoBtnMc", "_CampaignInfo");
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is LoginBonusContentView, 10));
+		_touchItem(info, CampaignInformation.ContentPhase._VIP);
+		// 次の階級の頁が開く
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(CoreGameFixture.field(info, "_currentContentView"), "profileVipRank") != null, 10));
+		object view = CoreGameFixture.field(info, "_currentContentView");
+		ProfileVipRank vip = (ProfileVipRank)CoreGameFixture.field(view, "profileVipRank");
+		Assert.Equal(1, vip.vipRank);
+		Assert.Equal("vip2", vip.nextVipTitle);
+		Assert.Equal(2, (int)CoreGameFixture.field(view, "currentPageNum"));
 		_close("backBtn", "_CampaignInfo");
 	}
 }

@@ -42,22 +42,10 @@ public class MenusScreenTests
 		Assert.True(game.runUntil(() => _profile() == null, 10));
 	}
 
-	// 別の端末として (新しい uuid のセッションを起動時と同じく作って) タイトルに戻る
-	internal static void newDevice(CoreGameFixture game)
-	{
-		Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
-		bool bDone = false;
-		NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
-		NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(r => bDone = true));
-		Assert.True(game.runUntil(() => bDone, 10));
-		if (!(ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess)) ProcessMain.getInstance().gotoTitle();
-		Assert.True(game.runUntil(() => ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess && CoreGameFixture.findButton("playBtn") != null));
-	}
-
 	// 新しいユーザーがプロフィールのアカウントボタンから登録する (確認用パスワードが空なら送られない)
 	internal static string register(CoreGameFixture game, string password, bool bBlankFirst)
 	{
-		newDevice(game);
+		game.title(true);
 		object profile = openProfile(game);
 		string mail = "menus" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
 		game.click("accountButton");

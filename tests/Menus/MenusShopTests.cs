@@ -33,7 +33,7 @@ public class MenusShopTests
 	[Fact]
 	public void gem_shop_asks_a_new_players_age_once_before_the_gem_list()
 	{
-		MenusScreenTests.newDevice(_game);
+		_game.title(true);
 		ShopProcess shop = _openShop();
 		// 生年月 (初期値 1990 年 1 月) を決定し、確認の「はい」
 		_game.click("decisionBtn");

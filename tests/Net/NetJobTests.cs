@@ -112,9 +112,9 @@ public class NetJobTests : IDisposable
 		pump( () => !NetMediator.getInstance().isRequest() );
 		Assert.False( called );
 		Assert.True( ProcessMain.getInstance().m_bDispError );
-		// ダイアログの OK と同じくタイトルへ戻す
+		// ダイアログのボタンでタイトルへ戻る
 		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
-		ProcessMain.getInstance().gotoTitle();
+		_game.click( "buttonCMc" );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess != old, 10 ) );
 	}
 
@@ -166,9 +166,10 @@ public class NetJobTests : IDisposable
 	[Fact]
 	public void TheDeviceKeyIsKeptAndABrokenFileReadsEmpty()
 	{
-		string key = Guid.NewGuid().ToString();
-		new Preference.UUIDPref().saveUUID( key );
-		Assert.Equal( key, new Preference.UUIDPref().getUUID() );
+		// ログインした端末の鍵が次の起動のために残る
+		_game.title( true );
+		_game.home();
+		Assert.Equal( Preference.getInstance().m_uuid, new Preference.UUIDPref().getUUID() );
 
 		// 書き換えられたファイル(マジックナンバー不一致)は空として読む
 		TemporaryFile file = new TemporaryFile( "broken", false );
