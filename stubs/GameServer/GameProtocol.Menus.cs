@@ -19,6 +19,8 @@ namespace GameServerStandIn
 		// (or the bonus sheet) under the key its protocol answers it with.
 		public const int TITLES_SET = 9800, ICONS_SET = 9801, MAILS_SET = 9802, MISSIONS_SET = 9803, NEWS_SET = 9804,
 			GEM_PACKS_SET = 9805, LOGIN_BONUS_SET = 9806, VIP_RANKS_SET = 9807;
+		// Control for tests: the user's stamina now (move; nothing here spends it)
+		public const int STAMINA_SET = 9808;
 
 		public sealed partial class User
 		{
@@ -56,6 +58,9 @@ namespace GameServerStandIn
 			{
 				case TITLES_SET: case ICONS_SET: case MAILS_SET: case MISSIONS_SET: case NEWS_SET: case GEM_PACKS_SET: case LOGIN_BONUS_SET: case VIP_RANKS_SET:
 					user.Given[pid] = (JsonObject)param.DeepClone();
+					return 0;
+				case STAMINA_SET:
+					user.Move = Int( param, "move" );
 					return 0;
 				case 1090:	// account: 0 register, 1 new mail address, 2 new password (1 and 2 signed in with the password)
 					data["result"] = Account( Int( param, "type" ), (string)param["mailAddress"] ?? "", (string)param["password"] ?? "", (string)param["signInPassword"] ?? "", user );

@@ -3,8 +3,9 @@ using System.Collections;
 using Xunit;
 
 // The menus' jobs from the home screen as the player reaches them: the status bar's player image
-// opens the profile (PlayerProfileControl), whose buttons open the titles, the account
-// registration, the held items and the sell shop.
+// opens the profile (PlayerProfileControl), whose buttons open the titles, the character icons, the account
+// registration, the held items and the sell shop; the grand menu's "other" screen opens the
+// backup and contact pages.
 [Collection("engine")]
 public class MenusScreenTests
 {
@@ -69,17 +70,65 @@ public class MenusScreenTests
 	}
 
 	[Fact]
-	public void titles_list_the_players_titles_and_closing_it_sets_the_shown_one()
+	public void titles_list_the_players_titles_and_the_chosen_one_is_kept()
 	{
+		// 称号の表 (ダウンロードで届く parameter/Title.xml: 読んだものと差し替わる) は次のログインで読まれる
+		string xml = System.IO.Path.Combine(ResourceManager.m_resourceRoot, "parameter/Title.xml");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(xml));
+		System.IO.File.WriteAllText(xml, "<titles><title id=\"7\" title=\"hero\" kana=\"\" comment=\"\"/></titles>");
+		ResourceManager.getInstance().forceUnload("parameter/Title.xml");
+		_game.title(true);
+		_game.home();
+		MenusHomeTests.give(_game, 9800, new Hashtable { { "aTitle", new ArrayList { new Hashtable { { "id", 7 }, { "getDate", 0 } } } } });
 		object profile = openProfile(_game);
 		_game.click("syougouBtn");
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(profile, "_pTitleSelect") != null && CoreGameFixture.findButton("changeBtn") != null, 10));
-		// 称号はまだ無い
-		Assert.Empty((IList)CoreGameFixture.field(profile, "_aTitleList"));
+		Assert.Equal("hero", ((PlayerProfileTitleData)((IList)CoreGameFixture.field(profile, "_aTitleList"))[0]).m_TitleName);
+		// 一覧で選んで閉じると、サーバーに残る
+		foreach (PlayerProfileTitleItem item in (IList)CoreGameFixture.field(CoreGameFixture.field(CoreGameFixture.field(profile, "_pTitleSelect"), "_scrollList"), "_aItem"))
+			if (item.m_id == 7) item.touchStart();
 		_game.click("closeBtn");
 		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("syougouBtn") != null, 10));
-		Assert.Equal(-1, (int)CoreGameFixture.field(profile, "_setTitleId"));
 		closeProfile(_game);
+		profile = openProfile(_game);
+		Assert.Equal(7, ((PlayerProfileInfo)CoreGameFixture.field(profile, "_playerProfile")).m_titleId);
+		closeProfile(_game);
+	}
+
+	[Fact]
+	public void character_icons_list_the_players_icons_and_the_chosen_one_is_kept()
+	{
+		_game.home();
+		MenusHomeTests.give(_game, 9801, new Hashtable { { "aCharacterIcon", new ArrayList { new Hashtable { { "id", 3 }, { "getDate", 0 } } } } });
+		object profile = openProfile(_game);
+		_game.click("imageBtn");
+		_game.click("icon1Mc");
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("imageBtn") != null, 10));
+		closeProfile(_game);
+		profile = openProfile(_game);
+		Assert.Equal(3, ((PlayerProfileInfo)CoreGameFixture.field(profile, "_playerProfile")).m_charaIconId);
+		closeProfile(_game);
+	}
+
+	[Fact]
+	public void other_screen_opens_the_backup_and_contact_pages_from_its_buttons()
+	{
+		OtherMain other = _game.open<OtherMain>("etcBtn", null);
+		_game.click("backupBtn");
+		// この端末のバックアップ登録の頁。開いている間は他のボタンは待つ
+		WindowWebViewScreen page = (WindowWebViewScreen)CoreGameFixture.field(CoreGameFixture.field(other, "_backup"), "_webViewWindow");
+		Assert.Equal(ProfileSystem.getInstance().m_backupRegistUrl, page.m_url);
+		Assert.EndsWith(Preference.getInstance().m_uuid, page.m_url);
+		_game.runUntil(() => false, 1);
+		Assert.Null(CoreGameFixture.findButton("contactBtn"));
+		_game.click("closeBtn");
+		_game.click("contactBtn");
+		page = (WindowWebViewScreen)CoreGameFixture.field(CoreGameFixture.field(other, "_contact"), "_webViewWindow");
+		Assert.Equal(ProfileSystem.getInstance().m_contactUrl, page.m_url);
+		_game.click("closeBtn");
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("backupBtn") != null && CoreGameFixture.findButton("homeBtn") != null, 10));
+		_game.click("homeBtn");
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess, 10));
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -44,5 +45,29 @@ public class MenusShopTests
 		shop = _openShop();
 		_closeShop(shop);
 		Assert.Null(CoreGameFixture.field(shop, "_ageWindow"));
+	}
+
+	[Fact]
+	public void a_gem_pack_bought_in_the_gem_shop_ends_unpaid_and_gives_no_gems()
+	{
+		_game.title(true);
+		_game.home();
+		MenusHomeTests.give(_game, 9805, new Hashtable { { "aDepositInfo", new ArrayList {
+			new Hashtable { { "itemId", "gem.100" }, { "yen", 120 }, { "coin", 100 }, { "deviceType", 2 } } } } });
+		int gem = ProfileSystem.m_profileUser.m_gem;
+		ShopProcess shop = _openShop();
+		_game.click("decisionBtn");
+		_game.click("btn1");
+		// 一覧の行の買うボタン (行のボタンは一覧が当たりを見て押す)、確認の「はい」: 課金の代わりは支払われずに終わり、一覧に戻る
+		ShopGemList list = null;
+		Assert.True(_game.runUntil(() => (list = CoreGameFixture.field(shop, "_gemList") as ShopGemList) != null && list.isOpened, 10));
+		IList aItem = (IList)CoreGameFixture.field(list, "_aItem");
+		Assert.Equal("gem.100", ((ShopGemListItem)aItem[0]).m_productId);
+		((ButtonBase)CoreGameFixture.field(aItem[0], "m_buyBtn")).clickButton(new AsPoint(0, 0));
+		_game.click("btn1");
+		bool bPurchase = false;
+		Assert.True(_game.runUntil(() => (bPurchase |= (int)CoreGameFixture.field(list, "_phase") == 9) && list.isOpened, 10));
+		Assert.Equal(gem, ProfileSystem.m_profileUser.m_gem);
+		_closeShop(shop);
 	}
 }

@@ -88,6 +88,25 @@ public class NetJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AJourneyEndBooksTheStaminaNoticeForWhenTheStaminaIsFull()
+	{
+		new UnityEngine.GameObject( "PushNotificationPlugin" ).AddComponent<PushNotificationPlugin>();
+		login();
+		// スタミナ 10 のうち 4 (サーバの代わりの試験用の制御 9808)
+		bool bSet = false;
+		NetManager.getInstance().sendProtocol( 9808, new Hashtable { { "move", 4 } }, r => bSet = true, null );
+		pump( () => bSet );
+		request( cb => new NetTaskJourneyStart( cb ) );
+		Hashtable end = new Hashtable();
+		end[ "aItemEffect" ] = new ArrayList();
+		request( cb => new NetTaskJourneyEnd( cb, end ) );
+		// 満タンになる時刻 (一つ 300 秒で残り 6) に回復の知らせ
+		Assert.Equal( 4, ProfileSystem.m_profileUser.m_move );
+		Assert.InRange( ProfileSystem.m_profileUser.getStaminaRestTimeAll(), 6 * 300 - 5, 6 * 300 );
+		Assert.True( PushNotificationPlugin.IsRegisteredLocalPushNotification( (int)PushNotificationPlugin.ELocalPushMsgType.BOOST_SP_REPLAY ) );
+	}
+
+	[Fact]
 	public void TheProfileReadsWhatTheServerKeeps()
 	{
 		login();
