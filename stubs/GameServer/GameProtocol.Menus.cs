@@ -149,13 +149,13 @@ namespace GameServerStandIn
 				case 100100:	// login bonus of this month
 					data["loginBonusDisp"] = LoginBonus( user );
 					return 0;
-				case 100101:	// sign a day: today's (the device's day: within a day of UTC) once; a missed day only with gems, of which no re-sign is left here
+				case 100101:	// sign a day of the sheet: today's (the device's day: within a day of UTC) once; a missed day only with gems, of which no re-sign is left here
 					{
 						int day = Int( param, "loginDay" ), bit = 1 << ( day - 1 );
 						LoginBonus( user );
 						DateTime now = DateTime.UtcNow;
 						bool today = day == now.Day || day == now.AddDays( -1 ).Day || day == now.AddDays( 1 ).Day;
-						bool ok = today && Int( param, "bUseGem" ) == 0 && ( user.LoginBonusDays & bit ) == 0;
+						bool ok = today && Int( param, "bUseGem" ) == 0 && ( user.LoginBonusDays & bit ) == 0 && day <= ( (JsonArray)Given( user, LOGIN_BONUS_SET, "aNowList" ) ).Count;
 						if( ok ) user.LoginBonusDays |= bit;
 						data["result"] = ok ? 0 : 1;
 						data["loginBonusDisp"] = LoginBonus( user );

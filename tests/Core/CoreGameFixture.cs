@@ -97,7 +97,7 @@ public class CoreGameFixture : IDisposable
 		if (!(ProcessMain.getInstance().m_currentProcess is HomeMenuProcess))
 		{
 			// 他の画面にいればタイトルからやり直す。新しい端末 (新しいプレイヤー) で: 前のテストがサーバーのユーザーに残したものを持ち込まない
-			title(true);
+			newDevice();
 			click("playBtn");
 			// 利用規約は初めての起動だけ (btn1 で同意)
 			Assert.True(runUntil(() => {
@@ -117,10 +117,10 @@ public class CoreGameFixture : IDisposable
 		}), "home not set up: phase " + field(ProcessMain.getInstance().m_currentProcess, "_phase"));
 	}
 
-	//! タイトルへ戻る (ゲームの中からと同じく。タイトルが接続先とセッションを作り直す)。bNewDevice なら別の端末として (端末の鍵を新しく)
-	public void title(bool bNewDevice)
+	//! 別の端末 (新しい端末の鍵) でタイトルへ戻る。タイトルはゲームの中から戻ったときと同じく接続先とセッションを作り直す
+	public void newDevice()
 	{
-		if (bNewDevice) Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
+		Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
 		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
 		ProcessMain.getInstance().gotoTitle();
 		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess != old && ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess

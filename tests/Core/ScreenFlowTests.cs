@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Xunit;
 
 // The screens' part of the start, through the program's own joins: from the title the game start
@@ -19,7 +18,7 @@ public class ScreenFlowTests : IDisposable
 	public void title_start_goes_through_login_and_name_input_to_home()
 	{
 		// タイトルから、初めての端末で (タイトルが接続先とセッションを作り直す)
-		_game.title(true);
+		_game.newDevice();
 		Assert.True(_game.runUntil(() => _pressButton("playBtn")), "no game start button");
 		// 利用規約は初めての起動だけ。初めてのプレイヤーなので名前を入れる
 		Assert.True(_game.runUntil(() => {
@@ -35,7 +34,7 @@ public class ScreenFlowTests : IDisposable
 	[Fact]
 	public void a_player_sent_back_to_the_title_by_a_lost_connection_logs_in_again_as_himself()
 	{
-		_game.title(true);
+		_game.newDevice();
 		_game.home();
 		uint inquiryId = ProfileSystem.getInstance().m_inquiryId;
 		// 通信が切れると、やり直すかタイトルへ戻るかを聞かれる (文言の表が届いていれば、btn2 がタイトル)

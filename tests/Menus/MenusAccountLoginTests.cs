@@ -20,7 +20,7 @@ public class MenusAccountLoginTests
 	{
 		string mail = MenusScreenTests.register(_game, "secret", false);
 		uint inquiryId = ProfileSystem.getInstance().m_inquiryId;
-		_game.title(true);
+		_game.newDevice();
 		_game.click("accountLoginButton");
 		MenusScreenTests.type(_game, "inputMailAddressMc", mail);
 		_game.click("loginButton");

@@ -46,7 +46,7 @@ public class MenusScreenTests
 	// 新しいユーザーがプロフィールのアカウントボタンから登録する (確認用パスワードが空なら送られない)
 	internal static string register(CoreGameFixture game, string password, bool bBlankFirst)
 	{
-		game.title(true);
+		game.newDevice();
 		object profile = openProfile(game);
 		string mail = "menus" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
 		game.click("accountButton");
@@ -77,7 +77,7 @@ public class MenusScreenTests
 		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(xml));
 		System.IO.File.WriteAllText(xml, "<titles><title id=\"7\" title=\"hero\" kana=\"\" comment=\"\"/></titles>");
 		ResourceManager.getInstance().forceUnload("parameter/Title.xml");
-		_game.title(true);
+		_game.newDevice();
 		_game.home();
 		MenusHomeTests.give(_game, 9800, new Hashtable { { "aTitle", new ArrayList { new Hashtable { { "id", 7 }, { "getDate", 0 } } } } });
 		object profile = openProfile(_game);

@@ -34,7 +34,7 @@ public class MenusShopTests
 	[Fact]
 	public void gem_shop_asks_a_new_players_age_once_before_the_gem_list()
 	{
-		_game.title(true);
+		_game.newDevice();
 		ShopProcess shop = _openShop();
 		// 生年月 (初期値 1990 年 1 月) を決定し、確認の「はい」
 		_game.click("decisionBtn");
@@ -50,7 +50,7 @@ public class MenusShopTests
 	[Fact]
 	public void a_gem_pack_bought_in_the_gem_shop_ends_unpaid_and_gives_no_gems()
 	{
-		_game.title(true);
+		_game.newDevice();
 		_game.home();
 		MenusHomeTests.give(_game, 9805, new Hashtable { { "aDepositInfo", new ArrayList {
 			new Hashtable { { "itemId", "gem.100" }, { "yen", 120 }, { "coin", 100 }, { "deviceType", 2 } } } } });

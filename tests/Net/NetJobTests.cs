@@ -186,7 +186,7 @@ public class NetJobTests : IDisposable
 	public void TheDeviceKeyIsKeptAndABrokenFileReadsEmpty()
 	{
 		// ログインした端末の鍵が次の起動のために残る
-		_game.title( true );
+		_game.newDevice();
 		_game.home();
 		Assert.Equal( Preference.getInstance().m_uuid, new Preference.UUIDPref().getUUID() );
 
