@@ -252,8 +252,8 @@ namespace GameServerStandIn
 			u["gold"] = user.Gold;
 			u["move"] = user.Move;
 			u["limitMove"] = user.LimitMove;
+			u["moveRecoverTime"] = Now() + Math.Max( 0, user.LimitMove - user.Move ) * 300;	// when the stamina is full (moveHealSec a point)
 			u["moveHealSec"] = 300;
-			u["moveRecoverTime"] = Now() + Math.Max( 0, user.LimitMove - user.Move ) * 300;	// when the stamina is full
 			u["entryMax"] = 0;
 			u["monsterMax"] = 100;	// box sizes of this stand-in
 			u["equipMax"] = 100;
