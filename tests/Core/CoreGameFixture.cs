@@ -106,17 +106,23 @@ public class CoreGameFixture : IDisposable
 		Assert.True(runUntil(() => m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", m_aProcess));
 		if (ProcessMain.getInstance().m_bDispError)
 		{
-			// エラーのダイアログが出ていれば、そのボタンと同じくタイトルへ戻る
+			// エラーのダイアログが出ていれば、そのボタンでタイトルへ戻る
 			ProcessBase old = ProcessMain.getInstance().m_currentProcess;
-			ProcessMain.getInstance().gotoTitle();
+			click("buttonCMc");
 			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess != old, 10));
 		}
 		if (!(ProcessMain.getInstance().m_currentProcess is HomeMenuProcess))
 		{
-			// 他の画面にいればタイトルからやり直す
-			if (findButton("playBtn") == null) ProcessMain.getInstance().gotoTitle();
-			// タイトルからやり直すときは新しい端末 (新しいプレイヤー): 前のテストがサーバーのユーザーに残したものを持ち込まない
-			_login(Guid.NewGuid().ToString());
+			// 他の画面にいればタイトルからやり直す。新しい端末 (新しいプレイヤー) で: 前のテストがサーバーのユーザーに残したものを持ち込まない
+			newDevice();
+			click("playBtn");
+			// 利用規約は初めての起動だけ (btn1 で同意)
+			Assert.True(runUntil(() => {
+				if (ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess && findButton("btn1") != null) click("btn1");
+				return ProcessMain.getInstance().m_currentProcess is NameInputProcess || ProcessMain.getInstance().m_currentProcess is HomeMenuProcess;
+			}), string.Join(",", m_aProcess));
+			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
+			Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 		}
 		// プッシュ通知の案内 (35) を yesBtn で、一度だけ出るメール登録の案内 (81) を registerAnswer (btn1「はい」/ btn2「いいえ」) で閉じる。
 		// 「はい」で開いたプロフィール (60) は backBtn で閉じる
@@ -132,28 +138,39 @@ public class CoreGameFixture : IDisposable
 	//! タイトルに戻り、同じユーザーで起動し直してホームへ: ゲームが配信データとサーバに渡したものをログインで読み直す
 	public void relogin()
 	{
-		ProcessMain.getInstance().gotoTitle();
-		Assert.True(runUntil(() => findButton("playBtn") != null, 10), "title not reached");
-		_login(Preference.getInstance().m_uuid);
+		title();
+		click("playBtn");
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
 		home();
 	}
 
-	//! 端末 uuid でゲームスタートを押してホームまで。通信をやり直したテストの後でも入れるよう、起動時の読み込みと同じ順に接続先とセッションを作る
-	private void _login(string uuid)
+	//! 別の端末 (新しい端末の鍵) でタイトルへ戻る
+	public void newDevice()
 	{
-		Preference.getInstance().m_uuid = uuid;
-		NetMediator.getInstance().request(new NetTaskGetURL(null));
-		NetMediator.getInstance().request(new NetTaskPrelogin(null));
-		NetMediator.getInstance().request(new NetTaskNativeSessionCreate(null));
-		NetMediator.getInstance().request(new NetTaskNativeSessionUpdate(null));
-		Assert.True(runUntil(() => !NetMediator.getInstance().isRequest()), "no session");
-		// 利用規約は前の起動で同意済み
-		new TemporaryFile("membername", false).save(new Hashtable() { { "bApproval", 1 } });
-		click("playBtn");
-		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess
-			|| ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
-		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
-		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", m_aProcess));
+		Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
+		title();
+	}
+
+	//! タイトルへ戻る。タイトルはゲームの中から戻ったときと同じく接続先とセッションを作り直す
+	public void title()
+	{
+		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
+		ProcessMain.getInstance().gotoTitle();
+		Assert.True(runUntil(() => ProcessMain.getInstance().m_currentProcess != old && ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess
+			&& findButton("playBtn") != null), string.Join(",", m_aProcess));
+	}
+
+	//! 文言の表 (ダウンロードで届く message/message_jpn.xml) を id と文言の組で置き、読み直す。組が無ければ表を消す
+	public void texts(params object[] aIdText)
+	{
+		string file = System.IO.Path.Combine(ResourceManager.m_resourceRoot, "message/message_jpn.xml");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+		string xml = "<messages>";
+		for (int i = 0; i + 1 < aIdText.Length; i += 2) xml += "<message id=\"" + aIdText[i] + "\" text=\"" + aIdText[i + 1] + "\"/>";
+		if (aIdText.Length > 0) System.IO.File.WriteAllText(file, xml + "</messages>");
+		else System.IO.File.Delete(file);
+		MessageManager.getInstance().reinitialize();
+		Assert.True(runUntil(() => MessageManager.getInstance().Isloaded(), 10));
 	}
 
 	public static object field(object o, string name)

@@ -88,6 +88,25 @@ public class NetJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AJourneyEndBooksTheStaminaNoticeForWhenTheStaminaIsFull()
+	{
+		new UnityEngine.GameObject( "PushNotificationPlugin" ).AddComponent<PushNotificationPlugin>();
+		login();
+		// スタミナ 10 のうち 4 (サーバの代わりの試験用の制御 9808)
+		bool bSet = false;
+		NetManager.getInstance().sendProtocol( 9808, new Hashtable { { "move", 4 } }, r => bSet = true, null );
+		pump( () => bSet );
+		request( cb => new NetTaskJourneyStart( cb ) );
+		Hashtable end = new Hashtable();
+		end[ "aItemEffect" ] = new ArrayList();
+		request( cb => new NetTaskJourneyEnd( cb, end ) );
+		// 満タンになる時刻 (一つ 300 秒で残り 6) に回復の知らせ
+		Assert.Equal( 4, ProfileSystem.m_profileUser.m_move );
+		Assert.InRange( ProfileSystem.m_profileUser.getStaminaRestTimeAll(), 6 * 300 - 5, 6 * 300 );
+		Assert.True( PushNotificationPlugin.IsRegisteredLocalPushNotification( (int)PushNotificationPlugin.ELocalPushMsgType.BOOST_SP_REPLAY ) );
+	}
+
+	[Fact]
 	public void TheProfileReadsWhatTheServerKeeps()
 	{
 		login();
@@ -112,9 +131,9 @@ public class NetJobTests : IDisposable
 		pump( () => !NetMediator.getInstance().isRequest() );
 		Assert.False( called );
 		Assert.True( ProcessMain.getInstance().m_bDispError );
-		// ダイアログの OK と同じくタイトルへ戻す
+		// ダイアログのボタンでタイトルへ戻る
 		ProcessBase old = ProcessMain.getInstance().m_currentProcess;
-		ProcessMain.getInstance().gotoTitle();
+		_game.click( "buttonCMc" );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess != old, 10 ) );
 	}
 
@@ -166,9 +185,10 @@ public class NetJobTests : IDisposable
 	[Fact]
 	public void TheDeviceKeyIsKeptAndABrokenFileReadsEmpty()
 	{
-		string key = Guid.NewGuid().ToString();
-		new Preference.UUIDPref().saveUUID( key );
-		Assert.Equal( key, new Preference.UUIDPref().getUUID() );
+		// ログインした端末の鍵が次の起動のために残る
+		_game.newDevice();
+		_game.home();
+		Assert.Equal( Preference.getInstance().m_uuid, new Preference.UUIDPref().getUUID() );
 
 		// 書き換えられたファイル(マジックナンバー不一致)は空として読む
 		TemporaryFile file = new TemporaryFile( "broken", false );
