@@ -10,7 +10,7 @@
 //
 // Usage: dotnet run --project host -- [frames (0 = until the game quits)] [--press BUTTON]... [--name NAME] [--url URL]
 //   --press BUTTON  the player's tap: presses the screen's button of that name once it is shown and
-//                   enabled (each --press once, whichever is shown first; a list row's buttons too)
+//                   enabled (each --press once, whichever is shown first; a list row's buttons and the grand menu's too)
 //   --name NAME     the player's typing: answers the device's keyboard (SystemKeyboard) with NAME
 //   --url URL       the device opened the game by URL (e.g. a team invite "game://?team=ID"): its
 //                   parameters are the launch parameters of the URL-launch plug-in (ExpandUIViewPlugin)
@@ -125,36 +125,62 @@ public static class Program
 	}
 
 	//! 画面のボタンを名前で押す (プレイヤーのタップ)。出ていて押せるものがなければ false。
-	//! 探すのは画面のボタンと、今入力を受ける ButtonManager (ウィンドウやグランドメニューは自分のものを InputManager に登録する) と一覧 (ScrollViewBase) の行のボタン
 	public static bool press(string buttonName)
+	{
+		ButtonBase target = findButton(buttonName);
+		return target != null && target.clickButton(new AsPoint(0, 0));
+	}
+
+	//! 出ていて押せるボタンを名前で探す: 画面のボタン、今入力を受ける ButtonManager (ウィンドウは自分のものを InputManager に登録する) と
+	//! 一覧 (ScrollViewBase) の行のボタン、グランドメニューのボタンと開いているサブメニュー (グランドメニューは自分の ButtonManager を持つ)
+	public static ButtonBase findButton(string buttonName)
 	{
 		if (MainDriver.instance == null || MainDriver.instance.MainMc == null)
 		{
-			return false;
+			return null;
 		}
 		ButtonBase target = null;
 		Action<ButtonBase> match = (ButtonBase b) => {
-			if (target == null && b.m_name == buttonName && b.isEnable()) target = b;
+			if (target == null && b != null && b.m_name == buttonName && b.isEnable()) target = b;
 		};
-		BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-		foreach (object h in (IEnumerable)typeof(InputManager).GetField("_handlers", flags).GetValue(InputManager.getInstance()))
+		foreach (object h in (IEnumerable)field(InputManager.getInstance(), "_handlers"))
 		{
-			ButtonManager manager = h.GetType().GetField("owner", flags).GetValue(h) as ButtonManager;
-			if (manager != null && InputManager.getInstance().isEnable((int)h.GetType().GetField("typeLevel", flags).GetValue(h)))
+			if (!InputManager.getInstance().isEnable((int)field(h, "typeLevel")))
+			{
+				continue;
+			}
+			ButtonManager manager = field(h, "owner") as ButtonManager;
+			if (manager != null)
 			{
 				manager.forEach(match);
 			}
-			ScrollViewBase list = h.GetType().GetField("owner", flags).GetValue(h) as ScrollViewBase;
-			if (list != null && InputManager.getInstance().isEnable((int)h.GetType().GetField("typeLevel", flags).GetValue(h)))
+			ScrollViewBase list = field(h, "owner") as ScrollViewBase;
+			if (list != null)
 			{
-				foreach (object item in (IEnumerable)typeof(ScrollViewBase).GetField("_aItem", flags).GetValue(list))
+				foreach (object item in (IEnumerable)field(list, "_aItem"))
 				{
-					foreach (ButtonBase b in (IEnumerable)typeof(ScrollViewItemBase).GetField("_aButton", flags).GetValue(item)) match(b);
+					foreach (ButtonBase b in (IEnumerable)field(item, "_aButton")) match(b);
 				}
 			}
 		}
 		ButtonManager.getInstance().forEach(match);
-		return target != null && target.clickButton(new AsPoint(0, 0));
+		object grandmenu = field(ProcessMain.getInstance().m_grandmenu, "_grandmenu");
+		List<ButtonBase> aButton = field(grandmenu, "_buttons") as List<ButtonBase>;
+		if (aButton != null) aButton.ForEach(match);
+		aButton = field(field(field(grandmenu, "_commandController"), "_current"), "_buttonList") as List<ButtonBase>;
+		if (aButton != null) aButton.ForEach(match);
+		return target;
+	}
+
+	//! o の (基底の型のものも含めて) 名前のフィールドの値。o が null か、無ければ null
+	public static object field(object o, string name)
+	{
+		for (Type t = (o == null) ? null : o.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+			if (f != null) return f.GetValue(o);
+		}
+		return null;
 	}
 
 	public static string currentProcessName()

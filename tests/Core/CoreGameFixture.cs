@@ -37,13 +37,8 @@ public class CoreGameFixture : IDisposable
 	{
 		server();
 		m_bStarted = true;
-		AsMain.m_loadParameters = new Hashtable() {
-			{ Preference.KEY_GUIDEURL, m_server.GuideUrl },
-			{ NetManager.KEY_AES_KEY, GameServerFixture.AES_KEY },
-			{ NetManager.KEY_AES_IV, GameServerFixture.AES_IV },
-		};
 		_gameData();
-		new GameObject("ModeMenu").AddComponent<ModeMenu>();
+		Program.startGame(m_server.GuideUrl, GameServerFixture.AES_KEY, GameServerFixture.AES_IV);
 	}
 
 	//! 配信データ (ダウンロードが resources に置く表): アイテム表の馬車の部品 1 から 3 (サーバの代わりは新しいユーザーにこの馬車を持たせる) と
@@ -66,18 +61,7 @@ public class CoreGameFixture : IDisposable
 	{
 		if (!m_bStarted) _start();
 		EngineLoop.frame(1f / 30f);
-		// host/Program.cs の loadRequestedScene と同じ
-		if (Application.loadedLevelName == "ModeA" && GameObject.Find("Main") == null)
-		{
-			GameObject main = new GameObject("Main");
-			main.AddComponent<InteractiveMovieClipBehaviour>();
-			MainDriver driver = main.AddComponent<MainDriver>();
-			driver.Mode = MainDriver.EMode.ObjMode;
-			driver.mTimerEvent = new TimerEvent[10];
-			for (int i = 0; i < driver.mTimerEvent.Length; i++) driver.mTimerEvent[i] = new TimerEvent();
-			main.AddComponent<URLLoaderMgr>();
-			main.AddComponent<launch>();
-		}
+		Program.loadRequestedScene();
 		if (MainDriver.instance != null && MainDriver.instance.MainMc != null)
 		{
 			ProcessBase process = ProcessMain.getInstance().m_currentProcess;
@@ -175,35 +159,13 @@ public class CoreGameFixture : IDisposable
 
 	public static object field(object o, string name)
 	{
-		for (Type t = (o == null) ? null : o.GetType(); t != null; t = t.BaseType)
-		{
-			System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-			if (f != null) return f.GetValue(o);
-		}
-		return null;
+		return Program.field(o, name);
 	}
 
-	//! 有効なボタンを名前で探す: 画面のボタン、グランドメニューのボタンと開いているサブメニュー (グランドメニューは自分の ButtonManager を持つ)、
-	//! 今入力を受けるウィンドウのボタン (ウィンドウは自分の ButtonManager を InputManager に登録する)
+	//! 有効なボタンを名前で探す (host の press と同じ)
 	public static ButtonBase findButton(string name)
 	{
-		ButtonBase found = null;
-		Action<ButtonBase> match = b => { if (found == null && b != null && b.m_name == name && b.isEnable()) found = b; };
-		foreach (object h in (IEnumerable)field(InputManager.getInstance(), "_handlers"))
-		{
-			ButtonManager manager = field(h, "owner") as ButtonManager;
-			if (manager != null && InputManager.getInstance().isEnable((int)field(h, "typeLevel"))) manager.forEach(match);
-			// 一覧 (ScrollViewBase) の行のボタンは行が持つ
-			if (field(h, "owner") is ScrollViewBase list && InputManager.getInstance().isEnable((int)field(h, "typeLevel")))
-				foreach (object item in (IEnumerable)field(list, "_aItem")) foreach (ButtonBase b in (IEnumerable)field(item, "_aButton")) match(b);
-		}
-		ButtonManager.getInstance().forEach(match);
-		object grandmenu = field(ProcessMain.getInstance().m_grandmenu, "_grandmenu");
-		List<ButtonBase> aButton = field(grandmenu, "_buttons") as List<ButtonBase>;
-		if (aButton != null) aButton.ForEach(match);
-		aButton = field(field(field(grandmenu, "_commandController"), "_current"), "_buttonList") as List<ButtonBase>;
-		if (aButton != null) aButton.ForEach(match);
-		return found;
+		return Program.findButton(name);
 	}
 
 	//! ボタンが出るまで待って押す (プレイヤーのタップの代わり)
