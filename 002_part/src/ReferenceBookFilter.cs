@@ -6,7 +6,8 @@ using pumpkin.display;
 /// 図鑑の絞り込み
 /// Written from its caller (the reference book's list, ListView2) and the sort window beside it
 /// (ReferenceBookSort): a single-choice window of the monster tribes (MonsterCommon's tribe
-/// names); the chosen tribe is the filter id, and getFilterTextId gives its name's message id. The window's title is not in the files.
+/// names); the filter id is the chosen tribe + 1 (ReferenceBookCatalog: 0 is all), and getFilterTextId gives its name's
+/// message id (all: the button's title). The window's title is not in the files.
 /// </summary>
 public class ReferenceBookFilter : WindowSelectSingleWindowBase {
 	private int _selectId;
@@ -17,13 +18,13 @@ public class ReferenceBookFilter : WindowSelectSingleWindowBase {
 		_selectId = -1;
 		List<WindowSelectButtonBase> buttonList = new List<WindowSelectButtonBase>();
 		for (int tribe = 0; tribe < MonsterCommon.A_TRIBE_MSG_ID.Count; ++tribe) {
-			buttonList.Add(new WindowSelectButtonSelect(MonsterCommon.getTribeName(tribe), _cbSelect, tribe));
+			buttonList.Add(new WindowSelectButtonSelect(MonsterCommon.getTribeName(tribe), _cbSelect, tribe + 1));
 		}
 		construct(parent, string.Empty, new ArrayList(), buttonList);
 	}
 
 	public static int getFilterTextId(int filterId) {
-		return (int)MonsterCommon.A_TRIBE_MSG_ID[filterId];
+		return (filterId == ReferenceBookCatalog.FILTER_ID_ALL) ? 1242 : (int)MonsterCommon.A_TRIBE_MSG_ID[filterId - 1];
 	}
 
 	private void _cbSelect(int filterId) { _selectId = filterId; }

@@ -42,6 +42,7 @@ public class CoreGameFixture : IDisposable
 			{ NetManager.KEY_AES_KEY, GameServerFixture.AES_KEY },
 			{ NetManager.KEY_AES_IV, GameServerFixture.AES_IV },
 		};
+		MonsterTestData.writeGameData();
 		new GameObject("ModeMenu").AddComponent<ModeMenu>();
 	}
 

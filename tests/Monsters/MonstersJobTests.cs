@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using pumpkin.display;
 using Xunit;
 
@@ -46,11 +47,18 @@ public class MonstersJobTests
 		MonsterTestData.backHome(_game);
 	}
 
-	[Fact]
-	public void reference_book_lists_the_species_the_user_holds()
+	private static List<int> _shown(ReferenceBookCatalog catalog)
 	{
+		List<int> aId = new List<int>();
+		for (int i = 0; i < catalog.calcSize(); i++) aId.Add(catalog.selectByIndex(i).m_id);
+		return aId;
+	}
+
+	[Fact]
+	public void reference_book_lists_the_species_the_user_holds_and_filters_by_tribe()
+	{
+		// 種族はゲームのデータ (スライムは種族 0、ドラキーは種族 1 で持っていない)
 		MonsterTestData.hold(_game, 1);
-		MonsterTestData.addSpecies(9402, "Dracky", ConstDefine.MONS_RANK_D, 1, 2);
 		ReferenceBookProcess process = _game.open<ReferenceBookProcess>("monstersBtn", "subMenuBtn3");
 		Assert.True(_game.runUntil(() => CoreGameFixture.findChild<ListView2>(process) != null), "no list");
 		ReferenceBookCatalog catalog = CoreGameFixture.field(CoreGameFixture.findChild<ListView2>(process), "_catalog") as ReferenceBookCatalog;
@@ -59,8 +67,19 @@ public class MonstersJobTests
 			for (int i = 0; i < catalog.calcSize(); i++) if (catalog.selectByIndex(i).m_id == id) return catalog.selectByIndex(i);
 			return null;
 		};
-		Assert.False(info(9401).m_bIsHatena);
-		Assert.True(info(9402).m_bIsHatena);
+		Assert.False(info(MonsterTestData.SLIME).m_bIsHatena);
+		Assert.True(info(MonsterTestData.DRACKY).m_bIsHatena);
+		// 絞り込みで 2 番目の種族 (種族 1) を選ぶと、その種族だけ
+		_game.click("sortBtn");
+		_game.click("Btn2");
+		Assert.True(_game.runUntil(() => catalog.m_filterId != ReferenceBookCatalog.FILTER_ID_ALL, 10), "not filtered");
+		Assert.Contains(MonsterTestData.DRACKY, _shown(catalog));
+		Assert.DoesNotContain(MonsterTestData.SLIME, _shown(catalog));
+		// 1 番目 (種族 0) ならスライムだけ
+		_game.click("sortBtn");
+		_game.click("Btn1");
+		Assert.True(_game.runUntil(() => _shown(catalog).Contains(MonsterTestData.SLIME), 10), "tribe 0 not shown");
+		Assert.DoesNotContain(MonsterTestData.DRACKY, _shown(catalog));
 		MonsterTestData.backHome(_game);
 	}
 }
