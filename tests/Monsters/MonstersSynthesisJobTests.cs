@@ -63,18 +63,23 @@ public class MonstersSynthesisJobTests
 		MonsterTestData.backHome(_game);
 	}
 
-	[Fact]
-	public void expedition_sends_the_carriage_and_comes_back_with_a_scouted_monster()
+	//! 派遣の画面が読み込む馬車のモンスターと、一つの派遣先 (一回 gold ゴールド、スライムだけが出る) で派遣の画面を開く
+	private ExpeditionProcess _expedition(int gold)
 	{
-		// 派遣の画面が読み込む馬車のモンスターと、一つの派遣先 (ゴールド 0 で一回、スライムだけが出る)
 		MonsterTestData.hold(_game, 1);
 		MonsterTestData.addSpecies(445, "Carriage", ConstDefine.MONS_RANK_D, 0);
-		Hashtable offer = new Hashtable { { "id", 1 }, { "type", 0 }, { "payment", 1 }, { "gold", 0 }, { "name", "offer" }, { "titleImage", "title" }, { "bgImage", "bg" },
+		Hashtable offer = new Hashtable { { "id", 1 }, { "type", 0 }, { "payment", 1 }, { "gold", gold }, { "name", "offer" }, { "titleImage", "title" }, { "bgImage", "bg" },
 			{ "aRank", new ArrayList() }, { "aMonster", new ArrayList { new Hashtable { { "rank", ConstDefine.MONS_RANK_D }, { "speciesId", 9401 } } } } };
 		NetResult res = null;
 		NetManager.getInstance().sendProtocol(9611, new Hashtable { { "aExpeditionInfo", new ArrayList { offer } } }, r => res = r, (retry, end) => end());
 		Assert.True(_game.runUntil(() => res != null, 10));
-		ExpeditionProcess process = _game.open<ExpeditionProcess>("gachaScoutBtn", null);
+		return _game.open<ExpeditionProcess>("gachaScoutBtn", null);
+	}
+
+	[Fact]
+	public void expedition_sends_the_carriage_and_comes_back_with_a_scouted_monster()
+	{
+		ExpeditionProcess process = _expedition(0);
 		// 一回スカウトを選び、出発の窓を閉じ、馬車のひもを左へ引いて放す
 		_game.click("scout01Btn");
 		_game.click("btn1");
@@ -92,6 +97,21 @@ public class MonstersSynthesisJobTests
 		typeof(ExpeditionResultBase).GetMethod("_cbClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 			.Invoke(CoreGameFixture.field(process, "_expeditionResult"), new object[] { null });
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionTop") != null, 20), "did not come back");
+		MonsterTestData.backHome(_game);
+	}
+
+	[Fact]
+	public void expedition_refuses_an_offer_the_player_cannot_pay_and_offers_the_scouts_again()
+	{
+		ExpeditionProcess process = _expedition(999999);
+		// 出発を選ぶとゴールドが足りない知らせ (1468)、閉じると派遣先の一覧に戻り、また選べる
+		_game.click("scout01Btn");
+		_game.click("btn1");
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_infoWindowMoneyNotEnough") != null, 10), "no refusal");
+		_game.click("btn1");
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_infoWindowMoneyNotEnough") == null, 10));
+		_game.click("probabilityBtn");
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_monsterInfoList") != null, 10), "no rates");
 		MonsterTestData.backHome(_game);
 	}
 }
