@@ -48,7 +48,6 @@ namespace GameServerStandIn
 			{ 1000, new[] { "aWingNum" } },
 			{ 2100, new[] { "aEventList", "aPreEventList" } },
 			{ 2700, new[] { "aGuildRankInfo", "aPassenger", "aQuestInfo", "aWingMove" } },
-			{ 2900, new[] { "aDealingItem" } },
 			{ 2918, new[] { "aDepositInfo" } },
 			{ 3000, new[] { "aAddQuestInfo", "aDecrementItem", "aDelMons", "aPassenger", "aVerifyMons" } },
 			{ 4001, new[] { "aMails" } },
@@ -274,8 +273,8 @@ namespace GameServerStandIn
 			data["userData"] = UserData( user );
 			data["vipRank"] = user.VipRank;
 			data["aItemList"] = user.Items.DeepClone();
-			data["aEquipItem"] = new JsonArray();
-			data["aEquippedId"] = new JsonArray();
+			data["aEquipItem"] = user.Equips.DeepClone();	// GameProtocol.Monsters.cs
+			data["aEquippedId"] = EquippedIds( user );
 			data["aMonsterList"] = user.Monsters.DeepClone();
 			data["totalMonster"] = user.Monsters.Count;
 			data["miniMap"] = new JsonObject { ["aRoad"] = new JsonArray() };

@@ -110,6 +110,27 @@ public static class MonsterTestData
 		ProfileSystem.getInstance().m_bAllMonsterRecieve = false;
 	}
 
+	//! サーバーの代わりの試験用の制御 (pid) を送る
+	public static void send(CoreGameFixture game, int pid, Hashtable param)
+	{
+		NetResult res = null;
+		NetManager.getInstance().sendProtocol(pid, param, r => res = r, (retry, end) => end());
+		Assert.True(game.runUntil(() => res != null, 10) && res.errorCode == 0, "protocol " + pid);
+	}
+
+	//! タイトルに戻って同じユーザーでログインし直す (サーバーに持たせたものをログインで受け取る)
+	public static void relogin(CoreGameFixture game)
+	{
+		ProcessMain.getInstance().gotoTitle();
+		game.click("playBtn");
+		// 名前を聞かれたら答える (新しいゲームの印は起動でしか下りない)
+		Assert.True(game.runUntil(() => {
+			if (ProcessMain.getInstance().m_currentProcess is NameInputProcess && SystemKeyboard.getInstance().m_bOpened) SystemKeyboard.getInstance().input("ゆうしゃ");
+			return ProcessMain.getInstance().m_currentProcess is HomeMenuProcess;
+		}), string.Join(",", game.m_aProcess));
+		game.home();
+	}
+
 	//! 一覧のモンスターを触り、出てきたメニューで choice を選ぶ (2 ステータス、3 選択)
 	//! 仮置きの絵には当たり判定の大きさが無いので、触ったモンスターを一覧に渡すところから
 	public static void tap(object list, int uniqId, int choice)

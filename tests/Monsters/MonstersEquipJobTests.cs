@@ -1,11 +1,15 @@
+using System.Collections;
 using Xunit;
 
-// The monsters part's equipment job from the home screen's grand menu (reinforce, fourth sub-menu
-// button). The first commit holds only the screen's title bar (and an augment chooser that nothing
-// opens), so the job sets up its title bar under the grand menu and goes back home.
+// The monsters part's equipment jobs: the equipment synthesis screen from the home screen's grand
+// menu (reinforce, fourth sub-menu button; the first commit holds only its title bar and an augment
+// chooser that nothing opens), and equipping a monster from its status window, which the home
+// screen opens on a long press of a monster of the carriage. The equipment held is given to the
+// server stand-in with its test control EQUIPS_SET; the sword is in the game's item data.
 [Collection("engine")]
 public class MonstersEquipJobTests
 {
+	private const int EQUIPS_SET = 9613;
 	private readonly CoreGameFixture _game;
 
 	public MonstersEquipJobTests(CoreGameFixture game)
@@ -20,5 +24,41 @@ public class MonstersEquipJobTests
 		EquipsynthesisTopBar bar = null;
 		Assert.True(_game.runUntil(() => (bar = CoreGameFixture.field(process, "_topBar") as EquipsynthesisTopBar) != null && bar.m_bStay, 10), "title bar not set up");
 		MonsterTestData.backHome(_game);
+	}
+
+	[Fact]
+	public void a_monster_is_equipped_from_its_status_window_on_the_home_screen()
+	{
+		// 馬車のスライムと剣一本を持ってログインし直すと、ホームをスライムが歩く
+		MonsterTestData.hold(_game, 1);
+		MonsterTestData.send(_game, EQUIPS_SET, new Hashtable { { "aEquipItem", new ArrayList {
+			new Hashtable { { "uniqueId", 7 }, { "equipInfoId", MonsterTestData.ITEM_SWORD }, { "aAugments", new ArrayList() }, { "getDate", 0 } } } } });
+		MonsterTestData.relogin(_game);
+		HomeMenuProcess home = (HomeMenuProcess)ProcessMain.getInstance().m_currentProcess;
+		HomeMonsterIcon slime = (HomeMonsterIcon)((IList)CoreGameFixture.field(CoreGameFixture.field(home, "_homeMenuMain"), "_aMonster"))[0];
+		// スライムを長押しするとステータス
+		pumpkin.geom.Rectangle rect = slime.m_collisionGlobalRect;
+		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(rect.left, UnityEngine.Screen.height - rect.top, 0);
+		_game.frame();
+		UnityEngine.Input.setMouseButton(0, true);
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(home, "_status") != null, 10), "no status window");
+		UnityEngine.Input.setMouseButton(0, false);
+		MonsterStatusWindow status = (MonsterStatusWindow)CoreGameFixture.field(home, "_status");
+		// 装備ボタンで装備の一覧、剣を選ぶとサーバーが装備させ、ステータスに剣が出る
+		_game.click("equipBtn");
+		EquipStatusWindow equip = null;
+		Assert.True(_game.runUntil(() => (equip = CoreGameFixture.field(status, "_equipStatus") as EquipStatusWindow) != null && equip.m_bOpened, 10), "no equipment list");
+		object row = ((IList)CoreGameFixture.field(CoreGameFixture.field(equip, "_scroll"), "_aItem"))[0];
+		equip.GetType().GetMethod("_cbSelect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(equip, new object[] { row });
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(status, "_equipStatus") == null, 10), "equipment list not closed");
+		Assert.Equal(7, ProfileSystem.m_profileUser.getMonsterProfile(1).m_equipUniqueId);
+		pumpkin.display.DisplayObjectContainer equipText = ((pumpkin.display.MovieClip)CoreGameFixture.field(status, "_wndMc")).getChildByTree("baseMc.personalStatusSetMc.equipTextMc");
+		Assert.Equal("Sword", CoreGameFixture.field(equipText.getChildByName("textDtorgText"), "text"));
+		// サーバーも覚えている
+		((ButtonBase)CoreGameFixture.field(status, "_closeBtn")).clickButton(new AsPoint(0, 0));
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(home, "_status") == null, 10), "status window not closed");
+		MonsterTestData.relogin(_game);
+		Assert.Equal(7, ProfileSystem.m_profileUser.getMonsterProfile(1).m_equipUniqueId);
+		Assert.True(ProfileSystem.m_profileUser.getEquipped(7));
 	}
 }
