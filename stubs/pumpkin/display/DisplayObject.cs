@@ -184,7 +184,7 @@ namespace pumpkin.display
 			return _transformBounds( _localBounds() ?? new Rectangle(), m );
 		}
 
-		private static Rectangle _transformBounds( Rectangle r, Matrix m )
+		protected static Rectangle _transformBounds( Rectangle r, Matrix m )
 		{
 			Vector2 p0 = m.transformPoint( new Vector2( r.left, r.top ) );
 			Vector2 p1 = m.transformPoint( new Vector2( r.right, r.top ) );

@@ -105,9 +105,11 @@ namespace pumpkin.display
 		protected internal override Rectangle _localBounds()
 		{
 			Rectangle r = null;
+			// 子の範囲は一度だけ求める (子の座標からこの座標へは子の行列)
 			foreach( DisplayObject c in m_children ) {
-				if( c._localBounds() != null ) {
-					r = _join( r, c.getBounds( this ) );
+				Rectangle b = c._localBounds();
+				if( b != null ) {
+					r = _join( r, _transformBounds( b, c.getMatrix() ) );
 				}
 			}
 			return r;
