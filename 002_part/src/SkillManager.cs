@@ -2,14 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Master data of skills and traits, read at start from "parameter/skill.xml" and
-/// "parameter/trait.xml" (one Skill or Trait element per entry). Where the files are not there
+/// Master data of skills and traits, read at start from "parameter/SkillParameter.xml" and
+/// "parameter/TraitParameter.xml" (one Skill or Trait element per entry). Where the files are not there
 /// the tables stay empty and every lookup gives null.
 /// </summary>
 public class SkillManager
 {
-	public const string SKILL_XML_PATH = "parameter/skill.xml";
-	public const string TRAIT_XML_PATH = "parameter/trait.xml";
+	public const string SKILL_XML_PATH = "parameter/SkillParameter.xml";
+	public const string TRAIT_XML_PATH = "parameter/TraitParameter.xml";
 
 	private static SkillManager _instance;
 

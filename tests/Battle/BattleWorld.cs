@@ -5,7 +5,7 @@ using System.Reflection;
 
 // A battle field put together as BattleBase does it (PriorityBattle, BattleParam, CreatureManager,
 // CreatureManager.createMonster), with the master data the rule tests need written as the game
-// reads it (parameter/condition.xml, parameter/trait.xml under a temporary resource folder).
+// reads it (parameter/condition.xml, parameter/TraitParameter.xml under a temporary resource folder).
 public class BattleWorld
 {
 	public const int SPECIES = 9001;

@@ -162,6 +162,15 @@ public class CoreGameFixture : IDisposable
 		findButton(name).clickButton(new AsPoint(0, 0));
 	}
 
+	//! 画面をタップする (押して放す)
+	public void tap()
+	{
+		Input.setMouseButton(0, true);
+		frame();
+		Input.setMouseButton(0, false);
+		frame();
+	}
+
 	//! グランドメニューから画面を選ぶ (menuBtn を押し、出てきたサブメニューの subBtn を押す)
 	public T open<T>(string menuBtn, string subBtn) where T : ProcessBase
 	{

@@ -14,6 +14,7 @@ public static class MonsterTestData
 	public const int STATE_CARRIAGE_PARTY = 1 << 6;
 	public const int STATE_LOCK = 1 << 7;
 	public const int STATE_PUPIL = 1 << 3;
+	public const int STATE_SYNTHE_SKILL = 1 << 13;
 	private const int MONSTERS_SET = 9610;
 
 	// 種族、スキル、アイテムの id (ゲームのデータとして置く)
@@ -83,8 +84,8 @@ public static class MonsterTestData
 		return monster;
 	}
 
-	//! サーバーにモンスターを持たせる (id 1 が馬車の仲間で強化できる基礎、ほかは素材)
-	public static void hold(CoreGameFixture game, int num)
+	//! サーバーにモンスターを持たせる (id 1 が馬車の仲間で強化できる基礎、ほかは素材; id 2 は枠 1 にスキル skillId を覚えている)
+	public static void hold(CoreGameFixture game, int num, int skillId = -1)
 	{
 		game.home();
 		MonsterTestData.addSpecies(9401, "Slime", ConstDefine.MONS_RANK_D, 0, 1);
@@ -95,10 +96,10 @@ public static class MonsterTestData
 		for (int id = 1; id <= num; id++) {
 			Hashtable m = new Hashtable() {
 				{ "id", id }, { "speciesId", 9401 }, { "nick", "Slime" }, { "level", 1 }, { "levelMax", 99 }, { "rank", ConstDefine.MONS_RANK_D },
-				{ "stateBit", (id == 1) ? STATE_CARRIAGE_PARTY | STATE_PUPIL | STATE_SYNTHE_COACH : STATE_SYNTHE_COACH },
+				{ "stateBit", ((id == 1) ? STATE_CARRIAGE_PARTY | STATE_PUPIL | STATE_SYNTHE_COACH : STATE_SYNTHE_COACH) | STATE_SYNTHE_SKILL },
 				{ "nowHp", 10 }, { "HP", 10 }, { "aTrait", new ArrayList() },
 				// ランク D のスキル枠二つ (どちらも空き: id -1)
-				{ "aSkill", new ArrayList { new Hashtable { { "id", -1 }, { "slot", 1 } }, new Hashtable { { "id", -1 }, { "slot", 2 } } } },
+				{ "aSkill", new ArrayList { new Hashtable { { "id", (id == 2) ? skillId : -1 }, { "slot", 1 } }, new Hashtable { { "id", -1 }, { "slot", 2 } } } },
 				{ "aParameterDetail", new ArrayList { new Hashtable { { "level", 1 }, { "HP", 10 } } } },
 			};
 			aMonster.Add(m);

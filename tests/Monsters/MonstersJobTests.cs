@@ -11,6 +11,7 @@ using Xunit;
 [Collection("engine")]
 public class MonstersJobTests
 {
+	private const int SKILL_SYNTHESIZE_SET = 9612;
 	private readonly CoreGameFixture _game;
 
 	public MonstersJobTests(CoreGameFixture game)
@@ -39,11 +40,53 @@ public class MonstersJobTests
 		MonsterTestData.backHome(_game);
 	}
 
-	[Fact]
-	public void skill_synthesis_screen_is_reached_from_the_menu()
+	//! 画面の UI (_ui の表から型で)
+	private static T _ui<T>(SkillSynthesizeProcess process) where T : class
 	{
-		_game.open<SkillSynthesizeProcess>("reinforceBtn", "subMenuBtn3");
-		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("setABtn") != null, 10), "skill synthesis not set up");
+		foreach (object ui in ((IDictionary)CoreGameFixture.field(CoreGameFixture.field(process, "_ui"), "_uiMap")).Values) if (ui is T) return (T)ui;
+		return null;
+	}
+
+	//! 会話の窓 (キャラクター付き) を読み進め、出た最初のボタン (はい、閉じる) を押す
+	private bool _answer(object ui, string window)
+	{
+		List<ButtonBase> aBtn = CoreGameFixture.field(CoreGameFixture.field(ui, window), "_aSelectBtn") as List<ButtonBase>;
+		if (aBtn != null && aBtn.Count > 0) { aBtn[0].clickButton(new AsPoint(0, 0)); return true; }
+		_game.tap();
+		return false;
+	}
+
+	[Fact]
+	public void skill_synthesis_teaches_the_base_the_instructors_skill()
+	{
+		// 基礎 1、枠 1 にファイアを覚えた師匠 2; サーバーにはファイアの継承率 100
+		MonsterTestData.hold(_game, 2, MonsterTestData.SKILL_FIRE);
+		MonsterTestData.send(_game, SKILL_SYNTHESIZE_SET, new Hashtable {
+			{ "aSkillSynthesizeParam", new ArrayList { new Hashtable { { "skillId", MonsterTestData.SKILL_FIRE }, { "synthesizeValue", 100 } } } },
+			{ "aSupportParam", new ArrayList() } });
+		SkillSynthesizeProcess process = _game.open<SkillSynthesizeProcess>("reinforceBtn", "subMenuBtn3");
+		// 基礎を選び、その枠 1 を選び、師匠を選び、助っ人なしで決める
+		_game.click("setABtn");
+		SkillSynthesizeUISelectBasicMonster selectBase = _ui<SkillSynthesizeUISelectBasicMonster>(process);
+		Assert.True(_game.runUntil(() => CoreGameFixture.field(selectBase, "_window") != null, 10), "no monster list");
+		_game.runUntil(() => false, 1);
+		MonsterTestData.tap(CoreGameFixture.field(selectBase, "_window"), 1, 3);
+		_game.click("decisionBtn");
+		_game.click("skill1Btn");
+		object lists = CoreGameFixture.field(_ui<SkillSynthesizeUISelectInstructor>(process), "_listManager");
+		Assert.True(_game.runUntil(() => ((MonsterSelectListBase)CoreGameFixture.field(lists, "_instructorList")).m_aDispMons.Count == 1, 10), "no instructor");
+		MonsterTestData.tap(CoreGameFixture.field(lists, "_instructorList"), 2, 3);
+		_game.click("decisionBtn");
+		_game.click("decisionBtn");
+		// 始める: 確かめる会話を読み進め、はい
+		_game.click("fixBtn");
+		Assert.True(_game.runUntil(() => _answer(_ui<SkillSynthesizeUIConfirm>(process), "_charaWnd"), 10), "no yes/no");
+		// サーバーが師匠を引き取り、基礎は枠 1 にファイアを覚える
+		Assert.True(_game.runUntil(() => ProfileSystem.m_profileUser.getMonsterProfile(2) == null, 10), "not synthesized");
+		Assert.Equal(MonsterTestData.SKILL_FIRE, ProfileSystem.m_profileUser.getMonsterProfile(1).getMonsSkillBySlot(1, false).m_skillId);
+		// 演出を飛ばし、結果の会話を読み終えると基礎選びに戻る
+		_game.click("cancelBtn");
+		Assert.True(_game.runUntil(() => { _answer(_ui<SkillSynthesizeUIResult>(process), "_mesWnd"); return CoreGameFixture.findButton("setABtn") != null; }, 20), "synthesis did not end");
 		MonsterTestData.backHome(_game);
 	}
 

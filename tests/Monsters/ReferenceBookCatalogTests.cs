@@ -53,11 +53,9 @@ public class ReferenceBookCatalogTests
 		Assert.False(scouted.m_bIsHatena);
 
 		// The detail view pages only through the species found.
-		int all = catalog.calcSize();
 		catalog.setNotHatena(true);
-		Assert.Equal(all - 1, catalog.calcSize());
+		Assert.Equal(new List<int> { 9301, 9302, 9303 }, _ids(catalog));
 		Assert.Equal(catalog.calcSize(), catalog.calcNotHatenaSize());
-		Assert.DoesNotContain(9304, _ids(catalog));
 	}
 
 	[Fact]
