@@ -61,6 +61,13 @@ public class MonstersJobTests
 	{
 		// 基礎 1、枠 1 にファイアを覚えた師匠 2; サーバーにはファイアの継承率 100
 		MonsterTestData.hold(_game, 2, MonsterTestData.SKILL_FIRE);
+		// スキルの表は起動時にゲームのデータから読む: 戦闘の規則の試験 (BattleWorld) が一時のフォルダの表を読み込んでいれば、起動時と同じく読み直す
+		if (SkillManager.getInstance().getSkillParam(MonsterTestData.SKILL_FIRE) == null) {
+			ResourceManager.getInstance().forceUnload(SkillManager.SKILL_XML_PATH);
+			ResourceManager.getInstance().forceUnload(SkillManager.TRAIT_XML_PATH);
+			SkillManager.getInstance().initialize();
+		}
+		Assert.True(_game.runUntil(() => SkillManager.getInstance().getSkillParam(MonsterTestData.SKILL_FIRE) != null, 10), "no skill table");
 		MonsterTestData.send(_game, SKILL_SYNTHESIZE_SET, new Hashtable {
 			{ "aSkillSynthesizeParam", new ArrayList { new Hashtable { { "skillId", MonsterTestData.SKILL_FIRE }, { "synthesizeValue", 100 } } } },
 			{ "aSupportParam", new ArrayList() } });
