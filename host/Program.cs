@@ -143,15 +143,6 @@ public static class Program
 			}
 		}
 		ButtonManager.getInstance().forEach(match);
-		// グランドメニューの開いているサブメニュー (自分でボタンを持つ)
-		Func<object, string, object> field = (o, n) => {
-			for (Type t = (o == null) ? null : o.GetType(); t != null; t = t.BaseType) {
-				if (t.GetField(n, flags) != null) return t.GetField(n, flags).GetValue(o);
-			}
-			return null;
-		};
-		List<ButtonBase> aSub = field(field(field(field(ProcessMain.getInstance().m_grandmenu, "_grandmenu"), "_commandController"), "_current"), "_buttonList") as List<ButtonBase>;
-		if (aSub != null) aSub.ForEach(match);
 		return target != null && target.clickButton(new AsPoint(0, 0));
 	}
 
