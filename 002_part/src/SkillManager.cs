@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Master data of skills and traits, read at start from "parameter/SkillParameter.xml" and
-/// "parameter/TraitParameter.xml" (one Skill or Trait element per entry). Where the files are not there
-/// the tables stay empty and every lookup gives null.
+/// "parameter/TraitParameter.xml" (the files the home screen preloads; one Skill or Trait element
+/// per entry). Where the files are not there the tables stay empty and every lookup gives null.
 /// </summary>
 public class SkillManager
 {
