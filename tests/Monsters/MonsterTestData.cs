@@ -20,30 +20,31 @@ public static class MonsterTestData
 	// 種族、スキル、アイテムの id (ゲームのデータとして置く)
 	public const int SLIME = 9401, DRACKY = 9402;
 	public const int SKILL_FIRE = 9501;
-	public const int ITEM_HERB = 9601, ITEM_STAMINA = 9602, ITEM_SWORD = 9603;
+	public const int ITEM_HERB = 9601, ITEM_SWORD = 9603;
 
 	private static readonly object _lock = new object();
 
-	//! ゲームのデータを、ダウンロードが置くようにリソースのフォルダへ書く (ゲームの起動前: スキルの表は起動時に読む)
+	//! ゲームのデータを、ダウンロードが置くようにリソースのフォルダへ書く (ゲームの起動前: スキルの表は起動時に読む)。表のファイルに行を足す
 	public static void writeGameData()
 	{
 		string resists = string.Join(",", new string[(int)SkillResistInfo.RESIST_NUM].Select0());
 		string species = "<Monster id=\"{0}\" name=\"{1}\" rank=\"{2}\" tribe=\"{3}\" bookNum=\"{4}\" swf=\"m{0}.swf\" resists=\"" + resists + "\" scale=\"1\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\"/>";
-		_write("parameter/MonsterParameter.xml", "<data>" + string.Format(species, SLIME, "Slime", ConstDefine.MONS_RANK_D, 0, 1)
-			+ string.Format(species, DRACKY, "Dracky", ConstDefine.MONS_RANK_D, 1, 2) + "</data>");
-		_write("parameter/SkillParameter.xml", "<data><Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/></data>");
-		// 売れる薬草、スタミナ回復 (消費の種類 8)、装備の剣
+		_write("parameter/MonsterParameter.xml", string.Format(species, SLIME, "Slime", ConstDefine.MONS_RANK_D, 0, 1)
+			+ string.Format(species, DRACKY, "Dracky", ConstDefine.MONS_RANK_D, 1, 2));
+		_write("parameter/SkillParameter.xml", "<Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/>");
+		// 売れる薬草 (消費の種類 2)、装備の剣
 		string item = "<Item Category=\"{0}\" id=\"{1}\" name=\"{2}\" sell=\"{3}\" canSell=\"1\" category=\"{4}\"/>";
-		_write("item/item_consumed.xml", "<data>" + string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_HERB, "Herb", 10, 2)
-			+ string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_STAMINA, "Stamina", 0, 8) + "</data>");
-		_write("item/item_equip.xml", "<data>" + string.Format(item.Replace("/>", " aSyntheEquipId=\"0\" spType=\"1\"/>"), ProfileItem.CATEGORY_EQUIP, ITEM_SWORD, "Sword", 50, 0) + "</data>");
+		_write("item/item_consumed.xml", string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_HERB, "Herb", 10, 2));
+		_write("item/item_equip.xml", string.Format(item.Replace("/>", " aSyntheEquipId=\"0\" spType=\"1\"/>"), ProfileItem.CATEGORY_EQUIP, ITEM_SWORD, "Sword", 50, 0));
 	}
 
+	//! 表のファイル (<data>) に行を足す: 他の部分の試験が先に置いた行は残す
 	private static void _write(string path, string text)
 	{
 		string file = Path.Combine(ResourceManager.m_resourceRoot, path);
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, text);
+		string old = File.Exists(file) ? File.ReadAllText(file) : "<data></data>";
+		File.WriteAllText(file, old.Insert(old.LastIndexOf("</"), text));
 	}
 
 	//! 種族を表に入れる (bookNum 0 は図鑑に出ない)

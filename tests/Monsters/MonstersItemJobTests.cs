@@ -2,11 +2,10 @@ using System.Collections;
 using System.Reflection;
 using Xunit;
 
-// Selling and using items, as the player reaches them: the sell shop from the player profile's held
-// items, and a stamina item from the quest briefing when the stamina is short. The items and gold
-// are given to the server stand-in with its test control ITEMS_SET (the login reply's item form),
-// each item's sell price and stamina with ITEM_PARAMS_SET; the items themselves are in the game's
-// item data.
+// Selling an item, as the player reaches it: the sell shop from the player profile's held items.
+// The items and gold are given to the server stand-in with its test control ITEMS_SET (the login
+// reply's item form), each item's sell price with ITEM_PARAMS_SET; the items themselves are in the
+// game's item data.
 [Collection("engine")]
 public class MonstersItemJobTests
 {
