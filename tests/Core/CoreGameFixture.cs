@@ -38,6 +38,7 @@ public class CoreGameFixture : IDisposable
 		server();
 		m_bStarted = true;
 		_gameData();
+		MonsterTestData.writeGameData();
 		Program.startGame(m_server.GuideUrl, GameServerFixture.AES_KEY, GameServerFixture.AES_IV);
 	}
 
@@ -173,6 +174,15 @@ public class CoreGameFixture : IDisposable
 	{
 		Assert.True(runUntil(() => findButton(name) != null, 10), "no button " + name + " in " + ProcessMain.getInstance().m_currentProcess);
 		findButton(name).clickButton(new AsPoint(0, 0));
+	}
+
+	//! 画面をタップする (押して放す)
+	public void tap()
+	{
+		Input.setMouseButton(0, true);
+		frame();
+		Input.setMouseButton(0, false);
+		frame();
 	}
 
 	//! グランドメニューから画面を選ぶ (menuBtn を押し、出てきたサブメニューの subBtn を押す)

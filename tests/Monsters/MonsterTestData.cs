@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Reflection;
 using Xunit;
 
@@ -13,9 +14,38 @@ public static class MonsterTestData
 	public const int STATE_CARRIAGE_PARTY = 1 << 6;
 	public const int STATE_LOCK = 1 << 7;
 	public const int STATE_PUPIL = 1 << 3;
+	public const int STATE_SYNTHE_SKILL = 1 << 13;
 	private const int MONSTERS_SET = 9610;
 
+	// 種族、スキル、アイテムの id (ゲームのデータとして置く)
+	public const int SLIME = 9401, DRACKY = 9402;
+	public const int SKILL_FIRE = 9501;
+	public const int ITEM_HERB = 9601, ITEM_SWORD = 9603;
+
 	private static readonly object _lock = new object();
+
+	//! ゲームのデータを、ダウンロードが置くようにリソースのフォルダへ書く (ゲームの起動前: スキルの表は起動時に読む)。表のファイルに行を足す
+	public static void writeGameData()
+	{
+		string resists = string.Join(",", new string[(int)SkillResistInfo.RESIST_NUM].Select0());
+		string species = "<Monster id=\"{0}\" name=\"{1}\" rank=\"{2}\" tribe=\"{3}\" bookNum=\"{4}\" swf=\"m{0}.swf\" resists=\"" + resists + "\" scale=\"1\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\"/>";
+		_write("parameter/MonsterParameter.xml", string.Format(species, SLIME, "Slime", ConstDefine.MONS_RANK_D, 0, 1)
+			+ string.Format(species, DRACKY, "Dracky", ConstDefine.MONS_RANK_D, 1, 2));
+		_write("parameter/SkillParameter.xml", "<Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/>");
+		// 売れる薬草 (消費の種類 2)、装備の剣
+		string item = "<Item Category=\"{0}\" id=\"{1}\" name=\"{2}\" sell=\"{3}\" canSell=\"1\" category=\"{4}\"/>";
+		_write("item/item_consumed.xml", string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_HERB, "Herb", 10, 2));
+		_write("item/item_equip.xml", string.Format(item.Replace("/>", " aSyntheEquipId=\"0\" spType=\"1\"/>"), ProfileItem.CATEGORY_EQUIP, ITEM_SWORD, "Sword", 50, 0));
+	}
+
+	//! 表のファイル (<data>) に行を足す: 他の部分の試験が先に置いた行は残す
+	private static void _write(string path, string text)
+	{
+		string file = Path.Combine(ResourceManager.m_resourceRoot, path);
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		string old = File.Exists(file) ? File.ReadAllText(file) : "<data></data>";
+		File.WriteAllText(file, old.Insert(old.LastIndexOf("</"), text));
+	}
 
 	//! 種族を表に入れる (bookNum 0 は図鑑に出ない)
 	public static void addSpecies(int id, string name, int rank, int tribe, int bookNum = 0, string kana = "")
@@ -55,8 +85,8 @@ public static class MonsterTestData
 		return monster;
 	}
 
-	//! サーバーにモンスターを持たせる (id 1 が馬車の仲間で強化できる基礎、ほかは素材)
-	public static void hold(CoreGameFixture game, int num)
+	//! サーバーにモンスターを持たせる (id 1 が馬車の仲間で強化できる基礎、ほかは素材; id 2 は枠 1 にスキル skillId を覚えている)
+	public static void hold(CoreGameFixture game, int num, int skillId = -1)
 	{
 		game.home();
 		MonsterTestData.addSpecies(9401, "Slime", ConstDefine.MONS_RANK_D, 0, 1);
@@ -67,10 +97,10 @@ public static class MonsterTestData
 		for (int id = 1; id <= num; id++) {
 			Hashtable m = new Hashtable() {
 				{ "id", id }, { "speciesId", 9401 }, { "nick", "Slime" }, { "level", 1 }, { "levelMax", 99 }, { "rank", ConstDefine.MONS_RANK_D },
-				{ "stateBit", (id == 1) ? STATE_CARRIAGE_PARTY | STATE_PUPIL | STATE_SYNTHE_COACH : STATE_SYNTHE_COACH },
+				{ "stateBit", ((id == 1) ? STATE_CARRIAGE_PARTY | STATE_PUPIL | STATE_SYNTHE_COACH : STATE_SYNTHE_COACH) | STATE_SYNTHE_SKILL },
 				{ "nowHp", 10 }, { "HP", 10 }, { "aTrait", new ArrayList() },
 				// ランク D のスキル枠二つ (どちらも空き: id -1)
-				{ "aSkill", new ArrayList { new Hashtable { { "id", -1 }, { "slot", 1 } }, new Hashtable { { "id", -1 }, { "slot", 2 } } } },
+				{ "aSkill", new ArrayList { new Hashtable { { "id", (id == 2) ? skillId : -1 }, { "slot", 1 } }, new Hashtable { { "id", -1 }, { "slot", 2 } } } },
 				{ "aParameterDetail", new ArrayList { new Hashtable { { "level", 1 }, { "HP", 10 } } } },
 			};
 			aMonster.Add(m);
@@ -80,6 +110,14 @@ public static class MonsterTestData
 		Assert.True(game.runUntil(() => res != null, 10));
 		// 次に入る画面が全部のモンスターをもらい直す
 		ProfileSystem.getInstance().m_bAllMonsterRecieve = false;
+	}
+
+	//! サーバーの代わりの試験用の制御 (pid) を送る
+	public static void send(CoreGameFixture game, int pid, Hashtable param)
+	{
+		NetResult res = null;
+		NetManager.getInstance().sendProtocol(pid, param, r => res = r, (retry, end) => end());
+		Assert.True(game.runUntil(() => res != null, 10) && res.errorCode == 0, "protocol " + pid);
 	}
 
 	//! 一覧のモンスターを触り、出てきたメニューで choice を選ぶ (2 ステータス、3 選択)
