@@ -39,6 +39,7 @@ public class CoreGameFixture : IDisposable
 		m_bStarted = true;
 		_gameData();
 		MonsterTestData.writeGameData();
+		MultiTestData.writeGameData();
 		Program.startGame(m_server.GuideUrl, GameServerFixture.AES_KEY, GameServerFixture.AES_IV);
 	}
 

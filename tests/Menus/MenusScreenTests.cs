@@ -72,10 +72,8 @@ public class MenusScreenTests
 	[Fact]
 	public void titles_list_the_players_titles_and_the_chosen_one_is_kept()
 	{
-		// 称号の表 (ダウンロードで届く parameter/Title.xml: 読んだものと差し替わる) は次のログインで読まれる
-		string xml = System.IO.Path.Combine(ResourceManager.m_resourceRoot, "parameter/Title.xml");
-		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(xml));
-		System.IO.File.WriteAllText(xml, "<titles><title id=\"7\" title=\"hero\" kana=\"\" comment=\"\"/></titles>");
+		// 称号の表 (ダウンロードで届く parameter/Title.xml) に足した称号は、読んだものを捨てた次のログインで読まれる
+		MonsterTestData.addRows("parameter/Title.xml", "<title id=\"7\" title=\"hero\" kana=\"\" comment=\"\"/>");
 		ResourceManager.getInstance().forceUnload("parameter/Title.xml");
 		_game.newDevice();
 		_game.home();

@@ -20,26 +20,24 @@ public static class MonsterTestData
 	// 種族、スキル、アイテムの id (ゲームのデータとして置く)
 	public const int SLIME = 9401, DRACKY = 9402;
 	public const int SKILL_FIRE = 9501;
-	public const int ITEM_HERB = 9601, ITEM_SWORD = 9603;
+	public const int ITEM_HERB = 9601, ITEM_STAMINA = 9602, ITEM_SWORD = 9603;
 
 	private static readonly object _lock = new object();
 
 	//! ゲームのデータを、ダウンロードが置くようにリソースのフォルダへ書く (ゲームの起動前: スキルの表は起動時に読む)。表のファイルに行を足す
 	public static void writeGameData()
 	{
-		string resists = string.Join(",", new string[(int)SkillResistInfo.RESIST_NUM].Select0());
-		string species = "<Monster id=\"{0}\" name=\"{1}\" rank=\"{2}\" tribe=\"{3}\" bookNum=\"{4}\" swf=\"m{0}.swf\" resists=\"" + resists + "\" scale=\"1\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\"/>";
-		_write("parameter/MonsterParameter.xml", string.Format(species, SLIME, "Slime", ConstDefine.MONS_RANK_D, 0, 1)
-			+ string.Format(species, DRACKY, "Dracky", ConstDefine.MONS_RANK_D, 1, 2));
-		_write("parameter/SkillParameter.xml", "<Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/>");
-		// 売れる薬草 (消費の種類 2)、装備の剣
+		addRows("parameter/MonsterParameter.xml", speciesRow(SLIME, "Slime", ConstDefine.MONS_RANK_D, 0, 1) + speciesRow(DRACKY, "Dracky", ConstDefine.MONS_RANK_D, 1, 2));
+		addRows("parameter/SkillParameter.xml", "<Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/>");
+		// 売れる薬草 (消費の種類 2)、スタミナの回復薬 (8)、装備の剣
 		string item = "<Item Category=\"{0}\" id=\"{1}\" name=\"{2}\" sell=\"{3}\" canSell=\"1\" category=\"{4}\"/>";
-		_write("item/item_consumed.xml", string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_HERB, "Herb", 10, 2));
-		_write("item/item_equip.xml", string.Format(item.Replace("/>", " aSyntheEquipId=\"0\" spType=\"1\"/>"), ProfileItem.CATEGORY_EQUIP, ITEM_SWORD, "Sword", 50, 0));
+		addRows("item/item_consumed.xml", string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_HERB, "Herb", 10, 2)
+			+ string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_STAMINA, "Stamina", 0, 8));
+		addRows("item/item_equip.xml", string.Format(item.Replace("/>", " aSyntheEquipId=\"0\" spType=\"1\"/>"), ProfileItem.CATEGORY_EQUIP, ITEM_SWORD, "Sword", 50, 0));
 	}
 
 	//! 表のファイル (<data>) に行を足す: 他の部分の試験が先に置いた行は残す
-	private static void _write(string path, string text)
+	public static void addRows(string path, string text)
 	{
 		string file = Path.Combine(ResourceManager.m_resourceRoot, path);
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -60,14 +58,17 @@ public static class MonsterTestData
 				table = new Hashtable();
 				field.SetValue(manager, table);
 			}
-			string resists = string.Join(",", new string[(int)SkillResistInfo.RESIST_NUM].Select0());
-			XMLNode xml = XMLNode.parse(string.Format(
-				"<Monster id=\"{0}\" name=\"{1}\" rank=\"{2}\" tribe=\"{3}\" bookNum=\"{4}\" kana=\"{5}\" swf=\"m{0}.swf\" resists=\"{6}\" scale=\"1\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\" callMons=\"\"/>",
-				id, name, rank, tribe, bookNum, kana, resists));
 			ProfileMonsterSpecies species = new ProfileMonsterSpecies();
-			species.setXml(xml);
+			species.setXml(XMLNode.parse(speciesRow(id, name, rank, tribe, bookNum, kana)));
 			table[id] = species;
 		}
+	}
+
+	//! 種族の表 (parameter/MonsterParameter.xml) の行
+	public static string speciesRow(int id, string name, int rank, int tribe, int bookNum = 0, string kana = "")
+	{
+		return string.Format("<Monster id=\"{0}\" name=\"{1}\" rank=\"{2}\" tribe=\"{3}\" bookNum=\"{4}\" kana=\"{5}\" swf=\"m{0}.swf\" resists=\"{6}\" scale=\"1\" bRemoteHitFollow=\"false\" bCloseRemote=\"false\" callMons=\"\"/>",
+			id, name, rank, tribe, bookNum, kana, string.Join(",", new string[(int)SkillResistInfo.RESIST_NUM].Select0()));
 	}
 
 	public static ProfileMonster monster(int uniqId, int speciesId, int rank, int level = 1, int stateBit = STATE_SYNTHE_COACH,
@@ -89,7 +90,6 @@ public static class MonsterTestData
 	public static void hold(CoreGameFixture game, int num, int skillId = -1)
 	{
 		game.home();
-		MonsterTestData.addSpecies(9401, "Slime", ConstDefine.MONS_RANK_D, 0, 1);
 		// 端末にも同じものだけ (他の部分の試験が残したモンスターは、全件の受信でも消えない)
 		foreach (ProfileMonster held in new ArrayList(ProfileSystem.m_profileUser.m_aMonsterList))
 			if (held.m_uniqId < 1 || held.m_uniqId > num) ProfileSystem.m_profileUser.removeMonster(held.m_uniqId);

@@ -1,11 +1,10 @@
 using System.Collections;
-using System.IO;
-using System.Reflection;
 
-// Test data of the multi part: the master rows the lobby reads (the quest's boss and the player's
-// monster species, the player title 0), the emote table as the download puts it, and on the server
-// stand-in the two monsters the player holds (1 and 2, no 0) and the emotes it owns with its sets
-// (its control EMOTES_SET); and empty parts for the carriage (the item master is empty).
+// Test data of the multi part: the game's data as the download puts it, written before the game
+// starts (writeGameData: the quest's boss and the player's monster species, the player title 0, the
+// emote table); and on the server stand-in the two monsters the player holds (1 and 2, no 0) and the
+// emotes it owns with its sets (its control EMOTES_SET). The carriage comes from the login and
+// item/item_cart.xml.
 public static class MultiTestData
 {
 	public const int SPECIES_ID = 9102, MONSTER_A = 1, MONSTER_B = 2, EMOTES_SET = 9700;
@@ -14,23 +13,20 @@ public static class MultiTestData
 
 	public static string emoteFile( int id ) { return "e" + id + ".png"; }
 
+	//! ゲームのデータ (ログインが種族と称号の表を、ロビーがスタンプの表を読む) を表のファイルに足す
+	public static void writeGameData()
+	{
+		MonsterTestData.addRows( "parameter/MonsterParameter.xml", MonsterTestData.speciesRow( SocketServerFixture.BOSS_ID, "boss", 3, 1 ) + MonsterTestData.speciesRow( SPECIES_ID, "m", 1, 1 ) );
+		MonsterTestData.addRows( "parameter/Title.xml", "<title id=\"0\" title=\"t\"/>" );
+		string emotes = "";
+		for( int id = 1; id <= EMOTE_NUM; id++ ) emotes += "<emote id=\"" + id + "\" name=\"e" + id + "\" icon=\"" + emoteFile( id ) + "\"/>";
+		MonsterTestData.addRows( MultiEmoteManager.FILE_NAME, emotes );
+	}
+
 	public static void seed( CoreGameFixture game )
 	{
-		MonsterTestData.addSpecies( SocketServerFixture.BOSS_ID, "boss", 3, 1 );
-		MonsterTestData.addSpecies( SPECIES_ID, "m", 1, 1 );
-		FieldInfo f = typeof( PlayerProfileManager ).GetField( "_aTitleInfo", BindingFlags.NonPublic | BindingFlags.Instance );
-		if( f.GetValue( PlayerProfileManager.getInstance() ) == null ) f.SetValue( PlayerProfileManager.getInstance(), new ArrayList() );
-		( (ArrayList)f.GetValue( PlayerProfileManager.getInstance() ) ).Add( new TitleInfo( new Hashtable { { "@id", 0 }, { "@title", "t" } } ) );
-		string table = Path.Combine( ResourceManager.m_resourceRoot, MultiEmoteManager.FILE_NAME );
-		Directory.CreateDirectory( Path.GetDirectoryName( table ) );
-		string xml = "<data>";
 		ArrayList owned = new ArrayList();
-		for( int id = 1; id <= EMOTE_NUM; id++ )
-		{
-			xml += "<emote id=\"" + id + "\" name=\"e" + id + "\" icon=\"" + emoteFile( id ) + "\"/>";
-			owned.Add( new Hashtable { { "id", id }, { "getDate", 0 } } );
-		}
-		File.WriteAllText( table, xml + "</data>" );
+		for( int id = 1; id <= EMOTE_NUM; id++ ) owned.Add( new Hashtable { { "id", id }, { "getDate", 0 } } );
 		ArrayList set = new ArrayList { 1, 2, 3, 4, 5 };
 		_send( game, EMOTES_SET, new Hashtable { { "aEmoteList", owned }, { "aSetList", new ArrayList {
 			new Hashtable { { "type", 0 }, { "aEmoteId", set } }, new Hashtable { { "type", 1 }, { "aEmoteId", set } } } } } );
