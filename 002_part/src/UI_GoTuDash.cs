@@ -428,8 +428,8 @@ public class SelectUseItem {
 
     /// <summary>
     /// Recovery is only requested while stamina is below the player's limit; at or above it a
-    /// warning window opens instead and closing it ends the screen. Input stays disabled from here
-    /// until the END phase turns it back on.
+    /// warning window opens instead and closing it ends the screen. Input stays disabled while the
+    /// request is in flight; its answer turns it back on for the result window.
     /// </summary>
     private void _phaseRequest() {
         if (ProfileSystem.m_profileUser.m_move < ProfileSystem.m_profileUser.m_limitMove) {
@@ -558,6 +558,7 @@ public class SelectUseItem {
         ProfileSystem.m_profileUser.setItemNum(_selectItem.m_category, _selectItem.m_id, itemNum);
         ProfileSystem.m_profileUser.m_move = move;
 
+        isInputEnable = true;
         _recoverResultWindow = new WindowYesNoWindow(
             new WindowYesNoWindowConfig()
             .addTexts(

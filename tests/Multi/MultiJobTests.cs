@@ -67,6 +67,48 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_game.click( "decisionBtn" );
 	}
 
+	// スタミナ (サーバの代わりの制御 9808) がクエストの消費より少ないと、部屋を作るときの確かめでスタミナ不足の窓が出る。
+	// 「アイテム」で一覧を開き、持っている回復薬 (制御 9620 で二つ、回復量は 9614) を一つ使う (1709)。
+	// スタミナは回復量だけ増え、回復薬は一つ減る: 端末でも、ログインし直したサーバの返事でも
+	[Fact]
+	public void stamina_item_short_of_the_quests_stamina_the_player_uses_a_stamina_item_from_the_room_check()
+	{
+		_game.home();
+		_game.texts( 2724, "item", 1887, "gem", 1888, "quit" );
+		try
+		{
+			MonsterTestData.send( _game, 9620, new Hashtable { { "aItemList", new ArrayList { new Hashtable {
+				{ "category", ProfileItem.CATEGORY_CONSUMED }, { "id", MonsterTestData.ITEM_STAMINA }, { "num", 2 } } } }, { "gold", 0 } } );
+			MonsterTestData.send( _game, 9614, new Hashtable { { "aItemParam", new ArrayList { new Hashtable {
+				{ "category", ProfileItem.CATEGORY_CONSUMED }, { "id", MonsterTestData.ITEM_STAMINA }, { "stamina", 4 } } } } } );
+			MonsterTestData.send( _game, 9808, new Hashtable { { "move", 0 } } );
+			_game.relogin();
+			_openLobby();
+			MultiLobbyQuestList list = (MultiLobbyQuestList)CoreGameFixture.field( _lobby, "_list" );
+			list._cbEventDetail( (ScrollViewItemBase)( (ArrayList)CoreGameFixture.field( CoreGameFixture.field( list, "_listCore" ), "_aItem" ) )[0] );
+			_game.click( "createBtn" );
+			_game.click( "menu1Btn" );
+			// スタミナ不足の窓の「アイテム」、回復薬の一覧の行、使う数の窓の決定
+			_game.click( "btn1" );
+			object checker = CoreGameFixture.field( CoreGameFixture.field( list, "_detail" ), "_checker" ), select = null;
+			Assert.True( _game.runUntil( () => ( select = CoreGameFixture.field( checker, "_selectUseItem" ) ) != null, 10 ) );
+			( (ScrollViewItemBase)( (ArrayList)CoreGameFixture.field( CoreGameFixture.field( select, "_selectItemScroll" ), "_aItem" ) )[0] ).touchStart();
+			_game.click( "decideBtn" );
+			Assert.True( _game.runUntil( () => ProfileSystem.m_profileUser.m_move == 4, 10 ), "stamina " + ProfileSystem.m_profileUser.m_move );
+			Assert.Equal( 1, ProfileSystem.m_profileUser.getItemNum( ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_STAMINA ) );
+			// 結果の窓を閉じるとクエストの詳細に戻る
+			_game.click( "btn1" );
+			Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "createBtn" ) != null, 10 ) );
+			_game.relogin();
+			Assert.Equal( 4, ProfileSystem.m_profileUser.m_move );
+			Assert.Equal( 1, ProfileSystem.m_profileUser.getItemNum( ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_STAMINA ) );
+		}
+		finally
+		{
+			_game.texts();
+		}
+	}
+
 	// 選んだモンスターはサーバが覚えていて、次の部屋でもそのモンスターで入る (持つモンスターに 0 は無い)
 	[Fact]
 	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_monster_the_host_picks_then_the_game_joins_the_guests_room_with_it()

@@ -24,7 +24,7 @@ public class SocketServerFixture : IDisposable
 		free.Stop();
 		Environment.SetEnvironmentVariable( "GAME_MULTI_URL", "http://127.0.0.1:" + _port + "/" );
 		Environment.SetEnvironmentVariable( "GAME_MULTI_QUESTS", ( "[{'eventId':" + QUEST_ID + ",'bossId':" + BOSS_ID
-			+ ",'title':'q','partyComment':'p','enemyComment':'e','enableMonsType':-1,'enableMonsSex':-1,'endTime':2000000000,'aReward':[{'type':1,'num':100}]"
+			+ ",'stamina':1,'title':'q','partyComment':'p','enemyComment':'e','enableMonsType':-1,'enableMonsSex':-1,'endTime':2000000000,'aReward':[{'type':1,'num':100}]"
 			+ ",'aArea':[{'encountPos':0,'group':[{'y_min':0,'y_max':0,'tact':0,'aCallMons':[],'aSplitMons':[],'unit':{'monster':[{'id':-1,'speciesId':" + BOSS_ID
 			+ ",'level':1,'levelMax':1,'rank':1,'nowHp':1,'HP':1,'aSkill':[],'aTrait':[],'aParameterDetail':[{'level':1,'HP':1}]}]}}]}]}]" ).Replace( '\'', '"' ) );
 	}
