@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 // Starts the multiplayer room server stand-in (stubs/SocketServer) as its own program on 127.0.0.1;
 // Url is what the game server hands out as the multiplayer address. The port is chosen when the
 // tests load, before any game server stand-in starts, which is told it (GAME_MULTI_URL) with the
-// multiplayer quest it offers (GAME_MULTI_QUESTS).
+// multiplayer quest it offers (GAME_MULTI_QUESTS; it costs 1 stamina).
 public class SocketServerFixture : IDisposable
 {
 	public const int QUEST_ID = 9001, BOSS_ID = 9101;
