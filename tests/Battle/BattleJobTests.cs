@@ -58,6 +58,8 @@ public class BattleJobTests
 		_labels();
 		Hashtable enemy = _monster(900, bBoss ? STATE_BOSS : 0, 30, ENEMY_HP);
 		enemy["gold"] = 5;
+		// 守り 60: 普通の攻撃 (35 前後) と守りを無視する会心 (100 前後) のダメージが重ならない
+		enemy["Def"] = 60;
 		Hashtable group = new Hashtable { { "y_min", 0 }, { "y_max", 100 }, { "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
 			{ "unit", new Hashtable { { "monster", new ArrayList { enemy } } } } };
 		_send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } },
@@ -191,7 +193,7 @@ public class BattleJobTests
 	[Fact]
 	public void parade_rule_of_the_quest_halves_normal_attacks()
 	{
-		// 108: 通常攻撃のダメージ % (ルールなしなら 1 撃で 45)
+		// 108: 通常攻撃のダメージ % (ルールなしなら 1 撃で 35 前後、会心なら 100 前後: いちばん低い会心率 0.1 でも 100 回に 1 回は出る)
 		BattleJourney battle = _journey(null, new ArrayList { new Hashtable { { "name", "half" }, { "type", 108 }, { "val", 50 } } });
 		try
 		{
@@ -201,7 +203,8 @@ public class BattleJobTests
 				if (cm != null && cm.getCreatures(1).Count > 0) enemy = (BattleMonster)cm.getCreatures(1)[0];
 				return enemy != null && enemy.m_hp < ENEMY_HP;
 			}), "no hit");
-			Assert.InRange(enemy.m_hp, ENEMY_HP - 28, ENEMY_HP - 18);
+			int damage = ENEMY_HP - enemy.m_hp;
+			Assert.True(damage >= 14 && damage <= 21 || damage >= 45 && damage <= 55, "damage " + damage);
 		}
 		finally
 		{
