@@ -43,13 +43,6 @@ public class BattleJobTests
 		File.WriteAllText(Path.Combine(dir, "m" + SPECIES + ".labels"), "attack\n_attack\nwait\n");
 	}
 
-	private void _send(int pid, Hashtable param)
-	{
-		NetResult got = null;
-		NetManager.getInstance().sendProtocol(pid, param, res => got = res, null);
-		Assert.True(_game.runUntil(() => got != null, 10) && got.errorCode == 0, "protocol " + pid);
-	}
-
 	//! サーバに馬車のモンスター 1 匹 (弱ければ攻撃 10、HP 20)、戦う敵 1 匹 (5 ゴールド)、クエストのルール、イベント一覧、
 	//! 持ち物、ログインで登録するスクリプトとエリア (拠点 0 から拠点 1 への道、bossInfo があればボスのいる道) を持たせて、ログインし直す
 	private void _give(bool bBoss, Hashtable bossInfo = null, ArrayList rules = null, ArrayList events = null, bool bWeak = false, ArrayList items = null, ArrayList scripts = null)
@@ -62,10 +55,10 @@ public class BattleJobTests
 		enemy["Def"] = 60;
 		Hashtable group = new Hashtable { { "y_min", 0 }, { "y_max", 100 }, { "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
 			{ "unit", new Hashtable { { "monster", new ArrayList { enemy } } } } };
-		_send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } },
+		_game.send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } },
 			{ "aMonsterList", new ArrayList { bWeak ? _monster(1, STATE_CARRIAGE_PARTY, 10, 20) : _monster(1, STATE_CARRIAGE_PARTY, 100, 500) } }, { "aParadeRule", rules }, { "aEventList", events } });
-		_send(9620, new Hashtable { { "aItemList", items ?? new ArrayList() } });
-		_send(9601, new Hashtable { { "aEventInfo", scripts ?? new ArrayList() } });
+		_game.send(9620, new Hashtable { { "aItemList", items ?? new ArrayList() } });
+		_game.send(9601, new Hashtable { { "aEventInfo", scripts ?? new ArrayList() } });
 		Hashtable road = new Hashtable { { "id", 1 }, { "name", "road1" } };
 		if (bossInfo != null) road["bossInfo"] = bossInfo;
 		Tests.Map.AreaMapJobTests.giveAreas(_game, null, new Hashtable { { "id", 0 }, { "name", "area" }, { "filename", "w01_area.swf" }, { "campImage", "camp.swf" },

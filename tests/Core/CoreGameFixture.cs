@@ -170,6 +170,14 @@ public class CoreGameFixture : IDisposable
 		return Program.findButton(name);
 	}
 
+	//! サーバの代わりの試験用の制御 (pid) を送り、受け付けられるまで待つ
+	public void send(int pid, Hashtable param)
+	{
+		NetResult res = null;
+		NetManager.getInstance().sendProtocol(pid, param, r => res = r, (retry, end) => end());
+		Assert.True(runUntil(() => res != null, 10) && res.errorCode == 0, "protocol " + pid);
+	}
+
 	//! ボタンが出るまで待って押す (プレイヤーのタップの代わり)
 	public void click(string name)
 	{

@@ -38,9 +38,7 @@ namespace Tests.Map
 		//! ユーザーが持つエリア (最初のエリアにいる) と受けているクエストをサーバの代わりに渡し、道のファイルを置く
 		internal static void giveAreas(CoreGameFixture game, ArrayList aQuestInfo, params Hashtable[] aArea)
 		{
-			bool sent = false;
-			NetManager.getInstance().sendProtocol(9600, new Hashtable { { "aArea", new ArrayList(aArea) }, { "aQuestInfo", aQuestInfo ?? new ArrayList() } }, res => sent = true, null);
-			Assert.True(game.runUntil(() => sent, 10));
+			game.send(9600, new Hashtable { { "aArea", new ArrayList(aArea) }, { "aQuestInfo", aQuestInfo ?? new ArrayList() } });
 			foreach (Hashtable area in aArea) {
 				string xml = Path.Combine(ResourceManager.m_resourceRoot, Printf.printf("map/AreaMap/area_%02d_%02d.xml", 0, (int)area["id"]));
 				Directory.CreateDirectory(Path.GetDirectoryName(xml));
@@ -85,9 +83,7 @@ namespace Tests.Map
 			_writeScript(91102, open);
 			// ログインの返事で登録される (サーバに渡して、ログインし直す)
 			_game.home();
-			bool sent = false;
-			NetManager.getInstance().sendProtocol(9601, new Hashtable { { "aEventInfo", new ArrayList { new Hashtable { { "eventId", 91101 }, { "triggerId", 200 }, { "aParam", new ArrayList { -1 } } } } } }, res => sent = true, null);
-			Assert.True(_game.runUntil(() => sent, 10));
+			_game.send(9601, new Hashtable { { "aEventInfo", new ArrayList { new Hashtable { { "eventId", 91101 }, { "triggerId", 200 }, { "aParam", new ArrayList { -1 } } } } } });
 			_game.relogin();
 			try
 			{

@@ -25,14 +25,6 @@ public class MenusHomeTests
 		return CoreGameFixture.field(home, window);
 	}
 
-	//! サーバーの代わりにこのユーザーの一覧を持たせる (試験用の制御 9800-9807)
-	internal static void give(CoreGameFixture game, int control, Hashtable param)
-	{
-		NetResult res = null;
-		NetManager.getInstance().sendProtocol(control, param, r => res = r, (retry, end) => end());
-		Assert.True(game.runUntil(() => res != null, 10));
-	}
-
 	private static Hashtable _gems(int num)
 	{
 		return new Hashtable { { "type", QuestBonus.TYPE_GEM }, { "id", 0 }, { "num", num } };
@@ -100,7 +92,7 @@ public class MenusHomeTests
 	public void mailbox_lists_the_players_mails_and_receives_the_presents()
 	{
 		_game.home();
-		give(_game, 9802, new Hashtable { { "aMails", new ArrayList {
+		_game.send(9802, new Hashtable { { "aMails", new ArrayList {
 			new Hashtable { { "id", 1 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_GOLD }, { "bRead", false } },
 			new Hashtable { { "id", 2 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_NONE }, { "bRead", true } } } } });
 		MailboxMenu mailbox = (MailboxMenu)_open("mailBtn", "_mailBox");
@@ -118,7 +110,7 @@ public class MenusHomeTests
 	public void mission_list_shows_the_players_missions()
 	{
 		_game.home();
-		give(_game, 9803, new Hashtable { { "aMission", new ArrayList { new Hashtable { { "id", 1 }, { "title", "walk" }, { "help", "" }, { "bClear", true }, { "item", _gems(5) } } } } });
+		_game.send(9803, new Hashtable { { "aMission", new ArrayList { new Hashtable { { "id", 1 }, { "title", "walk" }, { "help", "" }, { "bClear", true }, { "item", _gems(5) } } } } });
 		object list = _open("MissionInfoBtn", "_missionList");
 		Assert.True(_game.runUntil(() => ((pumpkin.display.MovieClip)CoreGameFixture.field(list, "_mc")).getChildByName("mission1Mc").visible, 10));
 		Assert.Contains(ProfileSystem.getInstance().m_mission.m_aMissionData, m => m.m_id == 1 && m.m_title == "walk" && m.m_bClear);
@@ -129,7 +121,7 @@ public class MenusHomeTests
 	public void information_shows_the_news()
 	{
 		_game.home();
-		give(_game, 9804, new Hashtable { { "aInformation", new ArrayList { new Hashtable { { "title", "maintenance" } } } } });
+		_game.send(9804, new Hashtable { { "aInformation", new ArrayList { new Hashtable { { "title", "maintenance" } } } } });
 		object window = _open("infoBtn", "_informationWindow");
 		pumpkin.display.MovieClip mc = (pumpkin.display.MovieClip)CoreGameFixture.field(window, "_windowMc");
 		Assert.True(_game.runUntil(() => CoreGameFixture.findChild<BitmapTextField>((pumpkin.display.MovieClip)mc.getChildByTree("info1Mc.titleMc"))?.text == "maintenance", 10));
@@ -153,7 +145,7 @@ public class MenusHomeTests
 		_game.home();
 		ArrayList sheet = new ArrayList();
 		for (int day = System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month); day > 0; day--) sheet.Add(_gems(5));
-		give(_game, 9806, new Hashtable { { "aNowList", sheet }, { "sheetName", "sheet" }, { "aNextList", new ArrayList() } });
+		_game.send(9806, new Hashtable { { "aNowList", sheet }, { "sheetName", "sheet" }, { "aNextList", new ArrayList() } });
 		object info = _open("campaignInfoBtnMc", "_CampaignInfo");
 		// 先頭のログインボーナスが開く
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is LoginBonusContentView, 10));
@@ -218,7 +210,7 @@ public class MenusHomeTests
 		ArrayList aRank = new ArrayList();
 		foreach (int rank in new[] { 1, 2 }) aRank.Add(new Hashtable { { "id", rank }, { "title", "vip" + rank }, { "totalPay", (rank - 1) * 1000 },
 			{ "rewards", new ArrayList() }, { "packageItems", new ArrayList() }, { "packagePrice", 0 } });
-		give(_game, 9807, new Hashtable { { "infoList", aRank } });
+		_game.send(9807, new Hashtable { { "infoList", aRank } });
 		object info = _open("campaignInfoBtnMc", "_CampaignInfo");
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(info, "_currentContentView") is LoginBonusContentView, 10));
 		_touchItem(info, CampaignInformation.ContentPhase._VIP);

@@ -77,7 +77,7 @@ public class MenusScreenTests
 		ResourceManager.getInstance().forceUnload("parameter/Title.xml");
 		_game.newDevice();
 		_game.home();
-		MenusHomeTests.give(_game, 9800, new Hashtable { { "aTitle", new ArrayList { new Hashtable { { "id", 7 }, { "getDate", 0 } } } } });
+		_game.send(9800, new Hashtable { { "aTitle", new ArrayList { new Hashtable { { "id", 7 }, { "getDate", 0 } } } } });
 		object profile = openProfile(_game);
 		_game.click("syougouBtn");
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(profile, "_pTitleSelect") != null && CoreGameFixture.findButton("changeBtn") != null, 10));
@@ -97,7 +97,7 @@ public class MenusScreenTests
 	public void character_icons_list_the_players_icons_and_the_chosen_one_is_kept()
 	{
 		_game.home();
-		MenusHomeTests.give(_game, 9801, new Hashtable { { "aCharacterIcon", new ArrayList { new Hashtable { { "id", 3 }, { "getDate", 0 } } } } });
+		_game.send(9801, new Hashtable { { "aCharacterIcon", new ArrayList { new Hashtable { { "id", 3 }, { "getDate", 0 } } } } });
 		object profile = openProfile(_game);
 		_game.click("imageBtn");
 		_game.click("icon1Mc");

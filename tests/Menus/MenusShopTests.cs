@@ -52,7 +52,7 @@ public class MenusShopTests
 	{
 		_game.newDevice();
 		_game.home();
-		MenusHomeTests.give(_game, 9805, new Hashtable { { "aDepositInfo", new ArrayList {
+		_game.send(9805, new Hashtable { { "aDepositInfo", new ArrayList {
 			new Hashtable { { "itemId", "gem.100" }, { "yen", 120 }, { "coin", 100 }, { "deviceType", 2 } } } } });
 		int gem = ProfileSystem.m_profileUser.m_gem;
 		ShopProcess shop = _openShop();

@@ -20,10 +20,8 @@ public class MenusTeamTests
 	//! 今ログインしている利用者だけのチームをサーバの代わりに持たせる
 	public static void giveTeam(CoreGameFixture game, string teamId)
 	{
-		NetResult res = null;
-		NetManager.getInstance().sendProtocol(TEAM_SET, new Hashtable { { "teamId", teamId }, { "teamName", "team " + teamId },
-			{ "aMember", new ArrayList { ProfileSystem.getInstance().m_inquiryId } } }, r => res = r, (retry, end) => end());
-		Assert.True(game.runUntil(() => res != null, 10));
+		game.send(TEAM_SET, new Hashtable { { "teamId", teamId }, { "teamName", "team " + teamId },
+			{ "aMember", new ArrayList { ProfileSystem.getInstance().m_inquiryId } } });
 	}
 
 	[Fact]

@@ -105,19 +105,9 @@ public static class MonsterTestData
 			};
 			aMonster.Add(m);
 		}
-		NetResult res = null;
-		NetManager.getInstance().sendProtocol(MONSTERS_SET, new Hashtable { { "aMonster", aMonster } }, r => res = r, (retry, end) => end());
-		Assert.True(game.runUntil(() => res != null, 10));
+		game.send(MONSTERS_SET, new Hashtable { { "aMonster", aMonster } });
 		// 次に入る画面が全部のモンスターをもらい直す
 		ProfileSystem.getInstance().m_bAllMonsterRecieve = false;
-	}
-
-	//! サーバーの代わりの試験用の制御 (pid) を送る
-	public static void send(CoreGameFixture game, int pid, Hashtable param)
-	{
-		NetResult res = null;
-		NetManager.getInstance().sendProtocol(pid, param, r => res = r, (retry, end) => end());
-		Assert.True(game.runUntil(() => res != null, 10) && res.errorCode == 0, "protocol " + pid);
 	}
 
 	//! 一覧のモンスターを触り、出てきたメニューで choice を選ぶ (2 ステータス、3 選択)

@@ -31,7 +31,7 @@ public class MonstersEquipJobTests
 	{
 		// 馬車のスライムと剣一本を持ってログインし直すと、ホームをスライムが歩く
 		MonsterTestData.hold(_game, 1);
-		MonsterTestData.send(_game, EQUIPS_SET, new Hashtable { { "aEquipItem", new ArrayList {
+		_game.send(EQUIPS_SET, new Hashtable { { "aEquipItem", new ArrayList {
 			new Hashtable { { "uniqueId", 7 }, { "equipInfoId", MonsterTestData.ITEM_SWORD }, { "aAugments", new ArrayList() }, { "getDate", 0 } } } } });
 		_game.relogin();
 		HomeMenuProcess home = (HomeMenuProcess)ProcessMain.getInstance().m_currentProcess;

@@ -22,10 +22,10 @@ public class MonstersItemJobTests
 	private void _give(int id, int num, int gold, Hashtable param)
 	{
 		_game.home();
-		MonsterTestData.send(_game, ITEMS_SET, new Hashtable { { "aItemList", new ArrayList { new Hashtable { { "category", ProfileItem.CATEGORY_CONSUMED }, { "id", id }, { "num", num } } } }, { "gold", gold } });
+		_game.send(ITEMS_SET, new Hashtable { { "aItemList", new ArrayList { new Hashtable { { "category", ProfileItem.CATEGORY_CONSUMED }, { "id", id }, { "num", num } } } }, { "gold", gold } });
 		param["category"] = ProfileItem.CATEGORY_CONSUMED;
 		param["id"] = id;
-		MonsterTestData.send(_game, ITEM_PARAMS_SET, new Hashtable { { "aItemParam", new ArrayList { param } } });
+		_game.send(ITEM_PARAMS_SET, new Hashtable { { "aItemParam", new ArrayList { param } } });
 		_game.relogin();
 	}
 

@@ -68,7 +68,7 @@ public class MonstersJobTests
 			SkillManager.getInstance().initialize();
 		}
 		Assert.True(_game.runUntil(() => SkillManager.getInstance().getSkillParam(MonsterTestData.SKILL_FIRE) != null, 10), "no skill table");
-		MonsterTestData.send(_game, SKILL_SYNTHESIZE_SET, new Hashtable {
+		_game.send(SKILL_SYNTHESIZE_SET, new Hashtable {
 			{ "aSkillSynthesizeParam", new ArrayList { new Hashtable { { "skillId", MonsterTestData.SKILL_FIRE }, { "synthesizeValue", 100 } } } },
 			{ "aSupportParam", new ArrayList() } });
 		SkillSynthesizeProcess process = _game.open<SkillSynthesizeProcess>("reinforceBtn", "subMenuBtn3");

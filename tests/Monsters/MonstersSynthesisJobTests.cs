@@ -70,9 +70,7 @@ public class MonstersSynthesisJobTests
 		MonsterTestData.addSpecies(445, "Carriage", ConstDefine.MONS_RANK_D, 0);
 		Hashtable offer = new Hashtable { { "id", 1 }, { "type", 0 }, { "payment", 1 }, { "gold", gold }, { "name", "offer" }, { "titleImage", "title" }, { "bgImage", "bg" },
 			{ "aRank", new ArrayList() }, { "aMonster", new ArrayList { new Hashtable { { "rank", ConstDefine.MONS_RANK_D }, { "speciesId", 9401 } } } } };
-		NetResult res = null;
-		NetManager.getInstance().sendProtocol(9611, new Hashtable { { "aExpeditionInfo", new ArrayList { offer } } }, r => res = r, (retry, end) => end());
-		Assert.True(_game.runUntil(() => res != null, 10));
+		_game.send(9611, new Hashtable { { "aExpeditionInfo", new ArrayList { offer } } });
 		return _game.open<ExpeditionProcess>("gachaScoutBtn", null);
 	}
 

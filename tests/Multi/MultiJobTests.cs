@@ -77,11 +77,11 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_game.texts( 2724, "item", 1887, "gem", 1888, "quit" );
 		try
 		{
-			MonsterTestData.send( _game, 9620, new Hashtable { { "aItemList", new ArrayList { new Hashtable {
+			_game.send( 9620, new Hashtable { { "aItemList", new ArrayList { new Hashtable {
 				{ "category", ProfileItem.CATEGORY_CONSUMED }, { "id", MonsterTestData.ITEM_STAMINA }, { "num", 2 } } } }, { "gold", 0 } } );
-			MonsterTestData.send( _game, 9614, new Hashtable { { "aItemParam", new ArrayList { new Hashtable {
+			_game.send( 9614, new Hashtable { { "aItemParam", new ArrayList { new Hashtable {
 				{ "category", ProfileItem.CATEGORY_CONSUMED }, { "id", MonsterTestData.ITEM_STAMINA }, { "stamina", 4 } } } } } );
-			MonsterTestData.send( _game, 9808, new Hashtable { { "move", 0 } } );
+			_game.send( 9808, new Hashtable { { "move", 0 } } );
 			_game.relogin();
 			_openLobby();
 			MultiLobbyQuestList list = (MultiLobbyQuestList)CoreGameFixture.field( _lobby, "_list" );

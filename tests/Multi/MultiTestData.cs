@@ -28,7 +28,7 @@ public static class MultiTestData
 		ArrayList owned = new ArrayList();
 		for( int id = 1; id <= EMOTE_NUM; id++ ) owned.Add( new Hashtable { { "id", id }, { "getDate", 0 } } );
 		ArrayList set = new ArrayList { 1, 2, 3, 4, 5 };
-		_send( game, EMOTES_SET, new Hashtable { { "aEmoteList", owned }, { "aSetList", new ArrayList {
+		game.send( EMOTES_SET, new Hashtable { { "aEmoteList", owned }, { "aSetList", new ArrayList {
 			new Hashtable { { "type", 0 }, { "aEmoteId", set } }, new Hashtable { { "type", 1 }, { "aEmoteId", set } } } } } );
 		ArrayList mons = new ArrayList();
 		for( int id = MONSTER_A; id <= MONSTER_B; id++ )
@@ -38,13 +38,6 @@ public static class MultiTestData
 				{ "aParameterDetail", new ArrayList { new Hashtable { { "level", 1 }, { "HP", 10 } } } } } );
 		}
 		// サーバの代わり (monsters の試験用の制御 9610) にモンスターを持たせる (ロビーのクエスト一覧の返事で端末にも来る)
-		_send( game, 9610, new Hashtable { { "aMonster", mons } } );
-	}
-
-	private static void _send( CoreGameFixture game, int protocolId, Hashtable param )
-	{
-		NetResult res = null;
-		NetManager.getInstance().sendProtocol( protocolId, param, r => res = r, ( retry, end ) => end() );
-		Xunit.Assert.True( game.runUntil( () => res != null, 10 ) );
+		game.send( 9610, new Hashtable { { "aMonster", mons } } );
 	}
 }
