@@ -214,7 +214,7 @@ namespace GameServerStandIn
 
 		// Login with an account (1000 with the mail address and password typed at the title): the
 		// device (its key, so its later sessions too) goes over to the account's user; a wrong pair
-		// keeps the device's own user.
+		// is refused (null: the login answers ACCOUNT_PASSWORD_INVALID) and the device keeps its own user.
 		public User AccountLogin( string session, JsonObject param, User user )
 		{
 			string mail = (string)param["mailAddress"], password = (string)param["password"];
@@ -227,7 +227,7 @@ namespace GameServerStandIn
 					return other;
 				}
 			}
-			return user;
+			return null;
 		}
 
 		#region Team

@@ -101,9 +101,9 @@ namespace GameServerStandIn
 					User user = _sessions.TryGetValue( session, out uuid ) ? _users[uuid] : null;
 					if( user == null ) error = ERROR_SESSION;
 					else if( pid != 1009 && pid != 1000 && !user.Created ) error = ERROR_NOT_LOGIN;
+					else if( pid == 1000 && ( user = AccountLogin( session, param, user ) ) == null ) error = ACCOUNT_PASSWORD_INVALID;	// GameProtocol.Menus.cs
 					else
 					{
-						if( pid == 1000 ) user = AccountLogin( session, param, user );	// GameProtocol.Menus.cs
 						user.Protocols++;
 						error = Dispatch( pid, param, user, data );
 					}

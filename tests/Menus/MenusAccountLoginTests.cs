@@ -1,7 +1,8 @@
 using Xunit;
 
 // Logging in with an account from the title (AccountLoginAuthentication, then LoginProcess with the
-// typed mail address and password) on another device: the account's player comes back. A registered
+// typed mail address and password) on another device: the account's player comes back, and a wrong
+// password is refused by the login's error dialog. A registered
 // player's account button (PlayerProfileControl's account information) changes the mail address
 // (AccountChangeMailAddress) and the password (AccountChangePassword).
 [Collection("engine")]
@@ -16,10 +17,11 @@ public class MenusAccountLoginTests
 	}
 
 	[Fact]
-	public void account_login_at_the_title_refuses_a_blank_password_and_logs_into_the_account()
+	public void account_login_at_the_title_refuses_a_blank_password_and_goes_home_as_the_account()
 	{
 		string mail = MenusScreenTests.register(_game, "secret", false);
 		uint inquiryId = ProfileSystem.getInstance().m_inquiryId;
+		string name = ProfileSystem.m_profileUser.m_name;
 		_game.newDevice();
 		_game.click("accountLoginButton");
 		MenusScreenTests.type(_game, "inputMailAddressMc", mail);
@@ -27,12 +29,34 @@ public class MenusAccountLoginTests
 		_game.runUntil(() => false, 1);
 		Assert.True(ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess);
 		MenusScreenTests.type(_game, "inputPasswordMc", "secret");
+		int count = _game.m_aProcess.Count;
 		_game.click("loginButton");
-		// 新しい端末なので名前を入れてからホームへ
-		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess || ProcessMain.getInstance().m_currentProcess is HomeMenuProcess));
-		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input("ゆうしゃ");
-		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess));
+		// 新しい端末でも名前の入力は出ず、アカウントの名前と番号でホームへ
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", _game.m_aProcess));
+		Assert.DoesNotContain("NameInputProcess", _game.m_aProcess.GetRange(count, _game.m_aProcess.Count - count));
 		Assert.Equal(inquiryId, ProfileSystem.getInstance().m_inquiryId);
+		Assert.Equal(name, ProfileSystem.m_profileUser.m_name);
+	}
+
+	[Fact]
+	public void account_login_with_a_wrong_password_is_refused_by_the_error_dialog_and_the_device_stays_its_own_player()
+	{
+		string mail = MenusScreenTests.register(_game, "secret", false);
+		_game.newDevice();
+		_game.home();
+		uint own = ProfileSystem.getInstance().m_inquiryId;
+		_game.title();
+		_game.click("accountLoginButton");
+		MenusScreenTests.type(_game, "inputMailAddressMc", mail);
+		MenusScreenTests.type(_game, "inputPasswordMc", "wrong");
+		_game.click("loginButton");
+		// ログインが断られるとエラーのダイアログ。そのボタンでタイトルへ戻り、ゲームスタートはこの端末のプレイヤー
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_bDispError && ProcessMain.getInstance().m_currentProcess is LoginProcess, 10));
+		_game.click("buttonCMc");
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is LoginWaitingProcess && CoreGameFixture.findButton("playBtn") != null, 10));
+		_game.click("playBtn");
+		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess), string.Join(",", _game.m_aProcess));
+		Assert.Equal(own, ProfileSystem.getInstance().m_inquiryId);
 	}
 
 	[Fact]

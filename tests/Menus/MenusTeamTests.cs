@@ -50,12 +50,8 @@ public class MenusTeamTests
 	{
 		_game.home();
 		giveTeam(_game, "T22");
-		// 入り直すと、ログインの返事のチームで掲示板のボタンが出る (名前の入力がまた出れば同じ名前)
-		ProcessMain.getInstance().gotoTitle();
-		_game.click("playBtn");
-		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is NameInputProcess || ProcessMain.getInstance().m_currentProcess is HomeMenuProcess));
-		if (ProcessMain.getInstance().m_currentProcess is NameInputProcess) SystemKeyboard.getInstance().input(ProfileSystem.m_profileUser.m_name);
-		Assert.True(_game.runUntil(() => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess));
+		// 入り直すと、ログインの返事のチームで掲示板のボタンが出る
+		_game.relogin();
 		_game.open<OtherMain>("etcBtn", null);
 		_game.click("bulletinBoardBtn");
 		Assert.True(_game.runUntil(() => _board() != null && CoreGameFixture.field(_board(), "_scrollView") != null, 10));
