@@ -51,6 +51,23 @@ namespace GameServerStandIn
 			return aMail;
 		}
 
+		// A mail's present, given with it (control 9802): num gold (presentCategory 1, the client's
+		// ConstDefine.MAIL_CATEGORY_GOLD), num gems (7) or num of the item itemCategory/itemId (0)
+		private static void Present( User user, JsonObject mail )
+		{
+			int category = Int( mail, "presentCategory" ), num = Int( mail, "num" );
+			if( category == 1 ) user.Gold += num;
+			if( category == 7 ) user.Gem += num;
+			if( category != 0 || num == 0 ) return;
+			JsonObject held = null;
+			foreach( JsonNode i in user.Items )
+			{
+				if( Int( (JsonObject)i, "category" ) == Int( mail, "itemCategory" ) && Int( (JsonObject)i, "id" ) == Int( mail, "itemId" ) ) held = (JsonObject)i;
+			}
+			if( held == null ) user.Items.Add( held = new JsonObject { ["category"] = Int( mail, "itemCategory" ), ["id"] = Int( mail, "itemId" ), ["num"] = 0 } );
+			held["num"] = Int( held, "num" ) + num;
+		}
+
 		// null: not a protocol of this part; else the error code (0: answered)
 		private int? DispatchMenus( int pid, JsonObject param, User user, JsonObject data )
 		{
@@ -124,8 +141,13 @@ namespace GameServerStandIn
 					data["aMails"] = Given( user, MAILS_SET, "aMails" );
 					return 0;
 				case 4002:	// one mail opened (its present received)
-				case 4004:	// the presents of these mails received
-					foreach( JsonObject mail in Mails( user, param ) ) mail["bRead"] = true;
+				case 4004:	// the presents of these mails received: answered with the user's data
+					foreach( JsonObject mail in Mails( user, param ) )
+					{
+						if( Int( mail, "bRead" ) == 0 ) Present( user, mail );
+						mail["bRead"] = true;
+					}
+					FullProfile( user, data );
 					return 0;
 				case 4003:	// mails deleted
 					foreach( JsonObject mail in Mails( user, param ) ) ( (JsonArray)user.Given[MAILS_SET]["aMails"] ).Remove( mail );

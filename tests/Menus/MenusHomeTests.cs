@@ -89,21 +89,35 @@ public class MenusHomeTests
 	}
 
 	[Fact]
-	public void mailbox_lists_the_players_mails_and_receives_the_presents()
+	public void mailbox_opens_a_gold_mail_alone_and_receives_an_item_mail_with_all_on_server_and_client()
 	{
 		_game.home();
+		int gold = ProfileSystem.m_profileUser.m_gold;
 		_game.send(9802, new Hashtable { { "aMails", new ArrayList {
-			new Hashtable { { "id", 1 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_GOLD }, { "bRead", false } },
-			new Hashtable { { "id", 2 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_NONE }, { "bRead", true } } } } });
+			new Hashtable { { "id", 1 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_GOLD }, { "num", 50 }, { "bRead", false } },
+			new Hashtable { { "id", 2 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_ITEM }, { "itemCategory", ProfileItem.CATEGORY_CONSUMED },
+				{ "itemId", MonsterTestData.ITEM_HERB }, { "num", 3 }, { "bRead", false } },
+			new Hashtable { { "id", 3 }, { "presentCategory", ConstDefine.MAIL_CATEGORY_NONE }, { "bRead", true } } } } });
 		MailboxMenu mailbox = (MailboxMenu)_open("mailBtn", "_mailBox");
-		Assert.True(_game.runUntil(() => mailbox.m_aMail.Count == 2 && CoreGameFixture.findButton("mail2Mc") != null, 10));
-		Assert.False(((MailInfo)mailbox.m_aMail[0]).m_bRead);
-		// まとめて受け取ると読んだものになり、読んだものは消せる
+		Assert.True(_game.runUntil(() => mailbox.m_aMail.Count == 3 && CoreGameFixture.findButton("mail3Mc") != null, 10));
+		// 一通だけ開くと、そのゴールドが増える
+		_game.click("mail1Mc");
+		Assert.True(_game.runUntil(() => ((MailInfo)mailbox.m_aMail[0]).m_bRead && CoreGameFixture.findButton("receiveAllBtn") != null, 10));
+		Assert.Equal(gold + 50, ProfileSystem.m_profileUser.m_gold);
+		Assert.Equal(0, ProfileSystem.m_profileUser.getItemNum(ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_HERB));
+		// まとめて受け取ると、読んでいないアイテムのメールのアイテムが増える (開いたメールのゴールドはもう増えない)
 		_game.click("receiveAllBtn");
-		Assert.True(_game.runUntil(() => ((MailInfo)mailbox.m_aMail[0]).m_bRead && CoreGameFixture.findButton("deleteBtn") != null, 10));
+		Assert.True(_game.runUntil(() => ((MailInfo)mailbox.m_aMail[1]).m_bRead && CoreGameFixture.findButton("deleteBtn") != null, 10));
+		Assert.Equal(3, ProfileSystem.m_profileUser.getItemNum(ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_HERB));
+		Assert.Equal(gold + 50, ProfileSystem.m_profileUser.m_gold);
+		// 読んだものは消せる
 		_game.click("deleteBtn");
 		Assert.True(_game.runUntil(() => mailbox.m_aMail.Count == 0 && CoreGameFixture.findButton("closeBtn") != null, 10));
 		_close("closeBtn", "_mailBox");
+		// サーバーも持っている: ログインし直しても同じ
+		_game.relogin();
+		Assert.Equal(gold + 50, ProfileSystem.m_profileUser.m_gold);
+		Assert.Equal(3, ProfileSystem.m_profileUser.getItemNum(ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_HERB));
 	}
 
 	[Fact]
