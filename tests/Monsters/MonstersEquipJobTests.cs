@@ -44,7 +44,8 @@ public class MonstersEquipJobTests
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(home, "_status") != null, 10), "no status window");
 		UnityEngine.Input.setMouseButton(0, false);
 		MonsterStatusWindow status = (MonsterStatusWindow)CoreGameFixture.field(home, "_status");
-		// 装備ボタンで装備の一覧、剣を選ぶとサーバーが装備させ、ステータスに剣が出る
+		// スキルのタブを見てから装備ボタンで装備の一覧、剣を選ぶとサーバーが装備させ、ステータスに剣が出る
+		_game.click("tab2Btn");
 		_game.click("equipBtn");
 		EquipStatusWindow equip = null;
 		Assert.True(_game.runUntil(() => (equip = CoreGameFixture.field(status, "_equipStatus") as EquipStatusWindow) != null && equip.m_bOpened, 10), "no equipment list");
