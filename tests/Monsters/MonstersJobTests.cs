@@ -105,7 +105,7 @@ public class MonstersJobTests
 	}
 
 	[Fact]
-	public void reference_book_lists_the_species_the_user_holds_and_filters_by_tribe()
+	public void reference_book_lists_the_species_the_user_holds_and_filters_by_tribe_and_by_all()
 	{
 		// 種族はゲームのデータ (スライムは種族 0、ドラキーは種族 1 で持っていない)
 		MonsterTestData.hold(_game, 1);
@@ -119,17 +119,17 @@ public class MonstersJobTests
 		};
 		Assert.False(info(MonsterTestData.SLIME).m_bIsHatena);
 		Assert.True(info(MonsterTestData.DRACKY).m_bIsHatena);
-		// 絞り込みで 2 番目の種族 (種族 1) を選ぶと、その種族だけ
+		// 絞り込みの 3 番目 (種族 1) を選ぶと、その種族だけ
 		_game.click("sortBtn");
-		_game.click("Btn2");
+		_game.click("Btn3");
 		Assert.True(_game.runUntil(() => catalog.m_filterId != ReferenceBookCatalog.FILTER_ID_ALL, 10), "not filtered");
 		Assert.Contains(MonsterTestData.DRACKY, _shown(catalog));
 		Assert.DoesNotContain(MonsterTestData.SLIME, _shown(catalog));
-		// 1 番目 (種族 0) ならスライムだけ
+		// 1 番目の「すべて」で図鑑の全部に戻る
 		_game.click("sortBtn");
 		_game.click("Btn1");
-		Assert.True(_game.runUntil(() => _shown(catalog).Contains(MonsterTestData.SLIME), 10), "tribe 0 not shown");
-		Assert.DoesNotContain(MonsterTestData.DRACKY, _shown(catalog));
+		Assert.True(_game.runUntil(() => _shown(catalog).Contains(MonsterTestData.SLIME), 10), "all not shown");
+		Assert.Contains(MonsterTestData.DRACKY, _shown(catalog));
 		MonsterTestData.backHome(_game);
 	}
 }
