@@ -49,6 +49,7 @@ public class ScoutStatus : MovieClip {
 				style.m_topMargin= -6;
 			}
 			_window				= new WindowMenu( null, 0, style );
+			_window.m_bOuterClickCancel	= false;	// 決定の無い窓: タップは呼び出し側が受ける
 		}
 		// ウインドウアイテム生成
 		_window.addWindowItem( _getCenteringWindowText( 29 ), false ); // ちょうさ

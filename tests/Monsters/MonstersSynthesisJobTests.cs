@@ -74,12 +74,14 @@ public class MonstersSynthesisJobTests
 		return _game.open<ExpeditionProcess>("gachaScoutBtn", null);
 	}
 
-	[Fact]
-	public void expedition_sends_the_carriage_and_comes_back_with_a_scouted_monster()
+	[Theory]
+	[InlineData("scout01Btn", 1)]
+	[InlineData("scout02Btn", 10)]
+	public void expedition_sends_the_carriage_and_comes_back_with_scouted_monsters(string scoutBtn, int num)
 	{
 		ExpeditionProcess process = _expedition(0);
-		// 一回スカウトを選び、出発の窓を閉じ、馬車のひもを左へ引いて放す
-		_game.click("scout01Btn");
+		// 一回 (十回) スカウトを選び、出発の窓を閉じ、馬車のひもを左へ引いて放す
+		_game.click(scoutBtn);
 		_game.click("btn1");
 		Assert.True(_game.runUntil(() => (int)CoreGameFixture.field(CoreGameFixture.field(process, "_expeditionSendControl"), "_phase") == 4, 10), "no pull");
 		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(600, 300, 0);
@@ -89,12 +91,10 @@ public class MonstersSynthesisJobTests
 		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(200, 300, 0);
 		_game.frame();
 		UnityEngine.Input.setMouseButton(0, false);
-		// 連れてきたモンスター (サーバーの新しい番号 2) を持ち、結果をタップで閉じると派遣先の一覧に戻る
+		// 連れてきたモンスター (サーバーの新しい番号 2 から) を持ち、結果をタップで閉じるとスカウトのボタンに戻る
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionResult") != null, 20), "no scout result");
-		Assert.Equal(9401, ProfileSystem.m_profileUser.getMonsterProfile(2).m_speciesId);
-		typeof(ExpeditionResultBase).GetMethod("_cbClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.Invoke(CoreGameFixture.field(process, "_expeditionResult"), new object[] { null });
-		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_expeditionTop") != null, 20), "did not come back");
+		Assert.Equal(9401, ProfileSystem.m_profileUser.getMonsterProfile(1 + num).m_speciesId);
+		Assert.True(_game.runUntil(() => { _game.tap(); return CoreGameFixture.findButton(scoutBtn) != null; }, 20), "did not come back");
 		MonsterTestData.backHome(_game);
 	}
 
