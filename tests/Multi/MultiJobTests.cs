@@ -185,8 +185,27 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_blackListGuest( battleToResult() );
 	}
 
-	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)
-	internal MultiBattleParade battleToResult()
+	// 対戦の中のスタンプのメニューの 1 番のボタン (対戦のセットの 1 番目のスタンプ) が二人目に届き、
+	// 二人目が送ったスタンプは二人目のモンスターの上に出る
+	[Fact]
+	public void emotes_an_emote_sent_from_the_battles_emote_menu_reaches_the_other_player_and_the_other_players_emote_shows()
+	{
+		battleToResult( ( guest, parade ) => {
+			_game.click( "emotes1Btn" );
+			Hashtable com = _command( guest, MultiComBase.COM.EMOTO );
+			Assert.Equal( parade.m_multiCreatureManager.getMyMonster().m_uniqId, AScomp.toInt( com[MultiComEmote.LABEL_UNIQUE_ID] ) );
+			Assert.Equal( 1, AScomp.toInt( com[MultiComEmote.LABEL_EMOTE_ID] ) );
+			MultiBattleMonster other = null;
+			foreach( MultiBattleMonster m in parade.m_multiCreatureManager.getAliveMonsters( 0 ) ) if( !m.m_bMyMons ) other = m;
+			_toHost( guest, new MultiComEmote( other.m_uniqId, 2 ) );
+			Assert.True( _game.runUntil( () => 2 == (int)CoreGameFixture.field( CoreGameFixture.field( other, "_emoteView" ), "_lastEmoteId" ), 10 ) );
+		} );
+		_game.click( "endBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
+	}
+
+	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)。inBattle: 戦いの中ですること
+	internal MultiBattleParade battleToResult( System.Action<MultiSynchronizerController, MultiBattleParade> inBattle = null )
 	{
 		_game.home();
 		MultiTestData.seed( _game );
@@ -216,6 +235,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_command( guest, MultiComBase.COM.BATTLE_SYNCHRONIZE );
 		Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ) );
 		Assert.Equal( 2, parade.m_multiCreatureManager.getAliveMonsters( 0 ).Count );
+		if( inBattle != null ) inBattle( guest, parade );
 		// 行動ゲージがたまったら (実時間で約 10 秒) 攻撃を選んでボスを狙う
 		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "ActionAttackBtn" ) != null, 30 ) );
 		_game.click( "ActionAttackBtn" );
