@@ -270,14 +270,16 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER }, { "data", new ArrayList { com.m_param } } } );
 	}
 
-	// 二人目が受け取った、ホストからのその番号のコマンド
+	// 二人目が受け取った、ホストからのその番号のコマンド (同じ送りで届いた後のコマンドは次に探すときのために残す)
+	private readonly Queue<Hashtable> _aReceived = new Queue<Hashtable>();
 	private Hashtable _command( MultiSynchronizerController guest, MultiComBase.COM id )
 	{
 		Hashtable found = null;
 		Assert.True( _game.runUntil( () => {
 			guest.control();
 			Hashtable r = guest.getRoomResponse();
-			foreach( Hashtable c in ( r != null ? r["data"] as ArrayList : null ) ?? new ArrayList() ) if( AScomp.toInt( c["com"] ) == (int)id ) found = c;
+			foreach( Hashtable c in ( r != null ? r["data"] as ArrayList : null ) ?? new ArrayList() ) _aReceived.Enqueue( c );
+			while( found == null && _aReceived.Count > 0 ) { Hashtable c = _aReceived.Dequeue(); if( AScomp.toInt( c["com"] ) == (int)id ) found = c; }
 			return found != null; }, 20 ), id.ToString() );
 		return found;
 	}
