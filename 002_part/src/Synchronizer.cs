@@ -56,6 +56,8 @@ public class Synchronizer
 		data["level"] = user.m_level;
 		data["multiLevel"] = user.m_multiRank;
 		data["vipRank"] = user.m_vipRank;
+		data["teamId"] = user.m_team.m_teamId;
+		data["teamName"] = user.m_team.m_teamName;
 		_request( _WAIT.LOGIN, "login", data, null );
 	}
 

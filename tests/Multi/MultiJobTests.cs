@@ -38,8 +38,18 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
 	}
 
-	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目が入る
-	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true )
+	// 素のソケットの二人目が部屋のサーバにログインする (ログインは今のプレイヤーのプロフィールを送る)
+	private MultiSynchronizerController _guestLogin( string guestId )
+	{
+		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), guestId );
+		bool bLogin = false;
+		guest.setConnect( r => guest.login( () => bLogin = true, e => Assert.Fail( "login " + e ) ), e => Assert.Fail( "connect " + e ) );
+		Assert.True( _game.runUntil( () => { guest.control(); return bLogin; }, 10 ) );
+		return guest;
+	}
+
+	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目 (ログインしていなければする) が入る
+	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true, MultiSynchronizerController guest = null )
 	{
 		if( bOpenLobby ) _openLobby();
 		// 一覧の項目のタップ
@@ -50,10 +60,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( _inRoom ), string.Join( ",", _game.m_aProcess ) );
 		Assert.True( MultiNetworkManager.getInstance().m_bHost );
 
-		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), guestId );
-		bool bLogin = false;
-		guest.setConnect( r => guest.login( () => bLogin = true, e => Assert.Fail( "login " + e ) ), e => Assert.Fail( "connect " + e ) );
-		Assert.True( _game.runUntil( () => { guest.control(); return bLogin; }, 10 ) );
+		guest = guest ?? _guestLogin( guestId );
 		guest.joinRoom( new MultiRoomData().setup( MultiNetworkManager.getInstance().m_code, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "join " + e ) );
 		return guest;
 	}
@@ -190,7 +197,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 	[Fact]
 	public void emotes_an_emote_sent_from_the_battles_emote_menu_reaches_the_other_player_and_the_other_players_emote_shows()
 	{
-		battleToResult( ( guest, parade ) => {
+		battleToResult( null, ( guest, parade ) => {
 			_game.click( "emotes1Btn" );
 			Hashtable com = _command( guest, MultiComBase.COM.EMOTO );
 			Assert.Equal( parade.m_multiCreatureManager.getMyMonster().m_uniqId, AScomp.toInt( com[MultiComEmote.LABEL_UNIQUE_ID] ) );
@@ -204,15 +211,42 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
 	}
 
-	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)。inBattle: 戦いの中ですること
-	internal MultiBattleParade battleToResult( System.Action<MultiSynchronizerController, MultiBattleParade> inBattle = null )
+	// 二人目はチームの人: 部屋の二人目の席にそのチームの名前が出て、結果の画面でお誘いのボタンは出ない
+	[Fact]
+	public void team_a_team_members_team_shows_in_the_room_and_the_result_offers_no_invite_to_it()
+	{
+		battleToResult( "T28" );
+		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "endBtn" ) != null ) );
+		Assert.Null( CoreGameFixture.findButton( "teamInviteBtn" ) );
+		_game.click( "endBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
+	}
+
+	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)。
+	// teamId: 二人目はそのチームの人 (チームを持ってログインし直し、部屋のサーバにログインしてからプレイヤーが替わる)。
+	// 部屋の二人目の席にそのチームの名前が出るのを確かめる。inBattle: 戦いの中ですること
+	internal MultiBattleParade battleToResult( string teamId = null, System.Action<MultiSynchronizerController, MultiBattleParade> inBattle = null )
 	{
 		_game.home();
 		MultiTestData.seed( _game );
 		string guestId = ProfileSystem.m_profileUser.m_userId;
+		MultiSynchronizerController guest = null;
+		if( teamId != null )
+		{
+			MenusTeamTests.giveTeam( _game, teamId );
+			_game.relogin();
+			guest = _guestLogin( guestId );
+		}
 		ProcessMain.getInstance().gotoTitle();
 		_game.runUntil( () => !( ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ), 10 );
-		MultiSynchronizerController guest = _roomWithGuest( guestId );
+		guest = _roomWithGuest( guestId, true, guest );
+		if( teamId != null )
+		{
+			pumpkin.display.DisplayObjectContainer team = ( (pumpkin.display.DisplayObject)CoreGameFixture.field( _room, "_baseMc" ) ).getChildByTree( "roomMc.player2Mc.infoMc.teamNameMc" );
+			Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
+			Assert.True( team.visible );
+			Assert.Equal( "team " + teamId, CoreGameFixture.findChild<BitmapTextField>( team ).text );
+		}
 		_chooseMonster( MultiTestData.MONSTER_A );
 		// 二人目はホストのと別の番号のモンスター (どちらの利用者も 1 と 2 を持ち、番号は対戦の中でモンスターを見分ける)
 		Hashtable mons = _receive( guest, ROOM_PROTOCOL.P_MONSTER );
