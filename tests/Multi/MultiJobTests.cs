@@ -38,8 +38,18 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
 	}
 
-	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目が入る
-	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true )
+	// 素のソケットの二人目が部屋のサーバにログインする (ログインは今のプレイヤーのプロフィールを送る)
+	private MultiSynchronizerController _guestLogin( string guestId )
+	{
+		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), guestId );
+		bool bLogin = false;
+		guest.setConnect( r => guest.login( () => bLogin = true, e => Assert.Fail( "login " + e ) ), e => Assert.Fail( "connect " + e ) );
+		Assert.True( _game.runUntil( () => { guest.control(); return bLogin; }, 10 ) );
+		return guest;
+	}
+
+	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目 (ログインしていなければする) が入る
+	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true, MultiSynchronizerController guest = null )
 	{
 		if( bOpenLobby ) _openLobby();
 		// 一覧の項目のタップ
@@ -50,10 +60,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( _inRoom ), string.Join( ",", _game.m_aProcess ) );
 		Assert.True( MultiNetworkManager.getInstance().m_bHost );
 
-		MultiSynchronizerController guest = new MultiSynchronizerController( new Synchronizer( new WebSocket( _server.Url ) ), guestId );
-		bool bLogin = false;
-		guest.setConnect( r => guest.login( () => bLogin = true, e => Assert.Fail( "login " + e ) ), e => Assert.Fail( "connect " + e ) );
-		Assert.True( _game.runUntil( () => { guest.control(); return bLogin; }, 10 ) );
+		guest = guest ?? _guestLogin( guestId );
 		guest.joinRoom( new MultiRoomData().setup( MultiNetworkManager.getInstance().m_code, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "join " + e ) );
 		return guest;
 	}
@@ -185,15 +192,61 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_blackListGuest( battleToResult() );
 	}
 
-	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)
-	internal MultiBattleParade battleToResult()
+	// 対戦の中のスタンプのメニューの 1 番のボタン (対戦のセットの 1 番目のスタンプ) が二人目に届き、
+	// 二人目が送ったスタンプは二人目のモンスターの上に出る
+	[Fact]
+	public void emotes_an_emote_sent_from_the_battles_emote_menu_reaches_the_other_player_and_the_other_players_emote_shows()
+	{
+		battleToResult( null, ( guest, parade ) => {
+			_game.click( "emotes1Btn" );
+			Hashtable com = _command( guest, MultiComBase.COM.EMOTO );
+			Assert.Equal( parade.m_multiCreatureManager.getMyMonster().m_uniqId, AScomp.toInt( com[MultiComEmote.LABEL_UNIQUE_ID] ) );
+			Assert.Equal( 1, AScomp.toInt( com[MultiComEmote.LABEL_EMOTE_ID] ) );
+			MultiBattleMonster other = null;
+			foreach( MultiBattleMonster m in parade.m_multiCreatureManager.getAliveMonsters( 0 ) ) if( !m.m_bMyMons ) other = m;
+			_toHost( guest, new MultiComEmote( other.m_uniqId, 2 ) );
+			Assert.True( _game.runUntil( () => 2 == (int)CoreGameFixture.field( CoreGameFixture.field( other, "_emoteView" ), "_lastEmoteId" ), 10 ) );
+		} );
+		_game.click( "endBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
+	}
+
+	// 二人目はチームの人: 部屋の二人目の席にそのチームの名前が出て、結果の画面でお誘いのボタンは出ない
+	[Fact]
+	public void team_a_team_members_team_shows_in_the_room_and_the_result_offers_no_invite_to_it()
+	{
+		battleToResult( "T28" );
+		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "endBtn" ) != null ) );
+		Assert.Null( CoreGameFixture.findButton( "teamInviteBtn" ) );
+		_game.click( "endBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
+	}
+
+	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)。
+	// teamId: 二人目はそのチームの人 (チームを持ってログインし直し、部屋のサーバにログインしてからプレイヤーが替わる)。
+	// 部屋の二人目の席にそのチームの名前が出るのを確かめる。inBattle: 戦いの中ですること
+	internal MultiBattleParade battleToResult( string teamId = null, System.Action<MultiSynchronizerController, MultiBattleParade> inBattle = null )
 	{
 		_game.home();
 		MultiTestData.seed( _game );
 		string guestId = ProfileSystem.m_profileUser.m_userId;
+		MultiSynchronizerController guest = null;
+		if( teamId != null )
+		{
+			MenusTeamTests.giveTeam( _game, teamId );
+			_game.relogin();
+			guest = _guestLogin( guestId );
+		}
 		ProcessMain.getInstance().gotoTitle();
 		_game.runUntil( () => !( ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ), 10 );
-		MultiSynchronizerController guest = _roomWithGuest( guestId );
+		guest = _roomWithGuest( guestId, true, guest );
+		if( teamId != null )
+		{
+			pumpkin.display.DisplayObjectContainer team = ( (pumpkin.display.DisplayObject)CoreGameFixture.field( _room, "_baseMc" ) ).getChildByTree( "roomMc.player2Mc.infoMc.teamNameMc" );
+			Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
+			Assert.True( team.visible );
+			Assert.Equal( "team " + teamId, CoreGameFixture.findChild<BitmapTextField>( team ).text );
+		}
 		_chooseMonster( MultiTestData.MONSTER_A );
 		// 二人目はホストのと別の番号のモンスター (どちらの利用者も 1 と 2 を持ち、番号は対戦の中でモンスターを見分ける)
 		Hashtable mons = _receive( guest, ROOM_PROTOCOL.P_MONSTER );
@@ -216,6 +269,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_command( guest, MultiComBase.COM.BATTLE_SYNCHRONIZE );
 		Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ) );
 		Assert.Equal( 2, parade.m_multiCreatureManager.getAliveMonsters( 0 ).Count );
+		if( inBattle != null ) inBattle( guest, parade );
 		// 行動ゲージがたまったら (実時間で約 10 秒) 攻撃を選んでボスを狙う
 		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "ActionAttackBtn" ) != null, 30 ) );
 		_game.click( "ActionAttackBtn" );
@@ -250,14 +304,16 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER }, { "data", new ArrayList { com.m_param } } } );
 	}
 
-	// 二人目が受け取った、ホストからのその番号のコマンド
+	// 二人目が受け取った、ホストからのその番号のコマンド (同じ送りで届いた後のコマンドは次に探すときのために残す)
+	private readonly Queue<Hashtable> _aReceived = new Queue<Hashtable>();
 	private Hashtable _command( MultiSynchronizerController guest, MultiComBase.COM id )
 	{
 		Hashtable found = null;
 		Assert.True( _game.runUntil( () => {
 			guest.control();
 			Hashtable r = guest.getRoomResponse();
-			foreach( Hashtable c in ( r != null ? r["data"] as ArrayList : null ) ?? new ArrayList() ) if( AScomp.toInt( c["com"] ) == (int)id ) found = c;
+			foreach( Hashtable c in ( r != null ? r["data"] as ArrayList : null ) ?? new ArrayList() ) _aReceived.Enqueue( c );
+			while( found == null && _aReceived.Count > 0 ) { Hashtable c = _aReceived.Dequeue(); if( AScomp.toInt( c["com"] ) == (int)id ) found = c; }
 			return found != null; }, 20 ), id.ToString() );
 		return found;
 	}
