@@ -135,7 +135,8 @@ public class AIBase2 : AIBase
 
 	/// <summary>
 	/// Attacks the target once it is in reach and the monster's delay has run out, else asks the
-	/// monster to walk up to it (once). A target that is gone sends the thinking back to search.
+	/// monster to walk up to it, again whenever the monster stands (its walk ended or was broken).
+	/// A target that is gone sends the thinking back to search.
 	/// </summary>
 	protected bool doAttackApproach()
 	{
@@ -153,7 +154,7 @@ public class AIBase2 : AIBase
 			setMode(MODE_SEARCH, 0);
 			return true;
 		}
-		if (_bFollowRequested) {
+		if (_bFollowRequested && _owner.m_aiAccept != BattleMonster.AI_ACCEPT_NOW) {
 			return false;
 		}
 		_bFollowRequested = true;

@@ -3008,6 +3008,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 		_stopAiAction(false);
 		_action.end();
 		_releaseAction();
+		startActionDelay();		// 次の行動までの待ち (二回行動の特性は _checkTraitDouble で消す)
 
 		_bWaitAction = false;
 
