@@ -77,6 +77,7 @@ namespace GameServerStandIn
 				data[key] = area[key] != null ? area[key].DeepClone() : "";
 			}
 			data["areaType"] = Int( area, "areaType" );
+			data["bgm"] = Int( area, "bgm" );	// the area's music, as given
 			data["id"] = user.AreaId;
 		}
 	}
