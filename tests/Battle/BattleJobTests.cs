@@ -19,6 +19,8 @@ public class BattleJobTests
 	private const int PHASE_HOME_EVENT_LIST = 32;
 	// 味方の通常攻撃 4 撃分: 倒れるまでに敵も攻撃する
 	private const int ENEMY_HP = 150;
+	// サーバがエリアと一緒に渡す、地図の曲
+	private const int AREA_BGM = 12;
 	private readonly CoreGameFixture _game;
 
 	public BattleJobTests(CoreGameFixture game)
@@ -43,33 +45,40 @@ public class BattleJobTests
 		File.WriteAllText(Path.Combine(dir, "m" + SPECIES + ".labels"), "attack\n_attack\nwait\n");
 	}
 
-	//! サーバに馬車のモンスター 1 匹 (弱ければ攻撃 10、HP 20)、戦う敵 1 匹 (5 ゴールド)、クエストのルール、イベント一覧、
-	//! 持ち物、ログインで登録するスクリプトとエリア (拠点 0 から拠点 1 への道、bossInfo があればボスのいる道) を持たせて、ログインし直す
-	private void _give(bool bBoss, Hashtable bossInfo = null, ArrayList rules = null, ArrayList events = null, bool bWeak = false, ArrayList items = null, ArrayList scripts = null)
+	//! 戦う敵 (5 ゴールド)。大きさ scale は間合いも scale 倍にする
+	private static Hashtable _enemy(int id, int stateBit, int scale = 1)
 	{
-		_game.home();
-		_labels();
-		Hashtable enemy = _monster(900, bBoss ? STATE_BOSS : 0, 30, ENEMY_HP);
+		Hashtable enemy = _monster(id, stateBit, 30, ENEMY_HP);
 		enemy["gold"] = 5;
 		// 守り 60: 普通の攻撃 (35 前後) と守りを無視する会心 (100 前後) のダメージが重ならない
 		enemy["Def"] = 60;
+		enemy["dispScale"] = scale;
+		return enemy;
+	}
+
+	//! サーバに馬車のモンスター 1 匹 (弱ければ攻撃 10、HP 20)、戦う敵 (無ければ 1 匹)、クエストのルール、イベント一覧、
+	//! 持ち物、ログインで登録するスクリプトとエリア (拠点 0 から拠点 1 への道、bossInfo があればボスのいる道) を持たせて、ログインし直す
+	private void _give(bool bBoss, Hashtable bossInfo = null, ArrayList rules = null, ArrayList events = null, bool bWeak = false, ArrayList items = null, ArrayList scripts = null, ArrayList enemies = null)
+	{
+		_game.home();
+		_labels();
 		Hashtable group = new Hashtable { { "y_min", 0 }, { "y_max", 100 }, { "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
-			{ "unit", new Hashtable { { "monster", new ArrayList { enemy } } } } };
+			{ "unit", new Hashtable { { "monster", enemies ?? new ArrayList { _enemy(900, bBoss ? STATE_BOSS : 0) } } } } };
 		_game.send(9900, new Hashtable { { "aArea", new ArrayList { new Hashtable { { "encountPos", 100 }, { "group", new ArrayList { group } } } } },
 			{ "aMonsterList", new ArrayList { bWeak ? _monster(1, STATE_CARRIAGE_PARTY, 10, 20) : _monster(1, STATE_CARRIAGE_PARTY, 100, 500) } }, { "aParadeRule", rules }, { "aEventList", events } });
 		_game.send(9620, new Hashtable { { "aItemList", items ?? new ArrayList() } });
 		_game.send(9601, new Hashtable { { "aEventInfo", scripts ?? new ArrayList() } });
 		Hashtable road = new Hashtable { { "id", 1 }, { "name", "road1" } };
 		if (bossInfo != null) road["bossInfo"] = bossInfo;
-		Tests.Map.AreaMapJobTests.giveAreas(_game, null, new Hashtable { { "id", 0 }, { "name", "area" }, { "filename", "w01_area.swf" }, { "campImage", "camp.swf" },
+		Tests.Map.AreaMapJobTests.giveAreas(_game, null, new Hashtable { { "id", 0 }, { "name", "area" }, { "filename", "w01_area.swf" }, { "campImage", "camp.swf" }, { "bgm", AREA_BGM },
 			{ "aCamp", new ArrayList { _camp(0, 1), _camp(1, 0) } }, { "aRoute", new ArrayList { road } } });
 		_game.relogin();
 	}
 
 	//! 拠点 0 から拠点 1 への道を行く旅
-	private BattleJourney _journey(Hashtable bossInfo = null, ArrayList rules = null, bool bWeak = false)
+	private BattleJourney _journey(Hashtable bossInfo = null, ArrayList rules = null, bool bWeak = false, ArrayList enemies = null)
 	{
-		_give(bossInfo != null, bossInfo, rules, null, bWeak);
+		_give(bossInfo != null, bossInfo, rules, null, bWeak, enemies: enemies);
 		AreaMap map = _openMap();
 		_game.click("arrowMc");
 		_game.click("YesBtn");
@@ -84,7 +93,7 @@ public class BattleJobTests
 		return map;
 	}
 
-	//! 種別 2 は拠点でない地点: 着いても到着の知らせ (絵が無くて閉じられない窓) を出さない
+	//! 種別 2 は拠点でない地点: 着いても到着の知らせ (タップで閉じる窓) を出さない
 	private static Hashtable _camp(int id, int to)
 	{
 		return new Hashtable { { "id", id }, { "name", "camp" + id }, { "condition", 1 }, { "type", 2 }, { "icon", "camp.swf" },
@@ -104,8 +113,8 @@ public class BattleJobTests
 		return (CreatureManager)CoreGameFixture.field(battle, "_creatureManager");
 	}
 
-	//! 戦闘の終わり (結果画面) まで進め、最後に見えた味方と敵の HP を返す
-	private int[] _fight(BattleBase battle)
+	//! 戦闘の終わり (結果画面) まで進め、最後に見えた味方と敵の HP を返す。watch はフレームごとにモンスターたちを見る
+	private int[] _fight(BattleBase battle, System.Action<CreatureManager> watch = null)
 	{
 		int[] hp = { -1, -1 };
 		Assert.True(_game.runUntil(() => {
@@ -113,6 +122,7 @@ public class BattleJobTests
 			for (int div = 0; cm != null && div < 2; div++) {
 				if (cm.getCreatures(div).Count > 0) hp[div] = ((BattleMonster)cm.getCreatures(div)[0]).m_hp;
 			}
+			if (cm != null && watch != null) watch(cm);
 			return (int)CoreGameFixture.field(battle, "_phase") == BattleBase.STEP_RESULT;
 		}, 60), "battle not ended: step " + CoreGameFixture.field(battle, "_phase"));
 		return hp;
@@ -140,6 +150,56 @@ public class BattleJobTests
 			Assert.Equal(1, _backToMap());
 			// 敵の落としたゴールドを拾った
 			Assert.Equal(5, ProfileSystem.m_profileUser.m_gold);
+		}
+		finally
+		{
+			_end();
+		}
+	}
+
+	//! 大きな敵 2 匹 (大きさ 2: 味方の間合いの外から打つ): 打たれて歩みの止まった味方は歩み寄り直して両方を打ち、
+	//! どのモンスターも打つと自分の待ち (ディレイ) を始め、それが済むまで次を打たない
+	[Fact]
+	public void quest_battle_against_two_enemies_is_won_by_a_member_who_walks_up_to_each_while_every_monster_waits_its_delay()
+	{
+		BattleJourney battle = _journey(enemies: new ArrayList { _enemy(900, 0, 2), _enemy(901, 0, 2) });
+		try
+		{
+			Hashtable waited = new Hashtable(), attacking = new Hashtable(), idle = new Hashtable(), hit = new Hashtable();
+			_fight(battle, cm => {
+				bool bEnemy = cm.getAliveMonsters(BattleConfig.DIVISION_ENEMY).Count > 0;
+				for (int div = 0; div < 2; div++) foreach (BattleMonster m in cm.getAliveMonsters(div)) {
+					if (m.m_aiProf.m_delayCount > 0) waited[m] = true;
+					if (m.isAttackMode() && !attacking.ContainsKey(m)) {
+						Assert.True(waited.ContainsKey(m), m.m_nick + " attacked within its delay");
+						waited.Remove(m);
+						if (m.m_bDivPlayer) hit[m.m_aiProf.m_targetId] = true;
+					}
+					if (m.isAttackMode()) attacking[m] = true; else attacking.Remove(m);
+					// 敵に向かう思考のまま、待ちも無く立っている
+					bool bIdle = m.m_bDivPlayer && bEnemy && m.m_aiAccept == BattleMonster.AI_ACCEPT_NOW && m.m_aiProf.m_delayCount <= 0 && m.m_aiProf.m_aiMode == AIBase.MODE_ATTACK_APPROACH;
+					idle[m] = bIdle ? (int)(idle[m] ?? 0) + 1 : 0;
+					Assert.True((int)idle[m] < 30, m.m_nick + " stands idle");
+				}
+			});
+			Assert.Equal((int)BattleParam.RESULT_FLAG.WIN, ((BattleParam)CoreGameFixture.field(battle, "_battleParam")).m_resultFlag);
+			Assert.True(hit.ContainsKey(900) && hit.ContainsKey(901), "not both enemies hit");
+		}
+		finally
+		{
+			_end();
+		}
+	}
+
+	//! 地図はエリアの曲を鳴らす (曲の番号はサーバがエリアと一緒に渡す)
+	[Fact]
+	public void map_of_the_quest_plays_the_music_of_its_area()
+	{
+		_give(false);
+		try
+		{
+			_openMap();
+			Assert.Equal(AREA_BGM, AsSoundManager.getInstance().m_playingBgmId);
 		}
 		finally
 		{
