@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the protocols of the monsters screens (synthesis, skill synthesis,
-// rank-up, equipment, reference book, expedition) and of selling and using items. Answers from what
+// rank-up, equipment, status update, reference book, expedition) and of selling and using items. Answers from what
 // the client sends and what the user holds; there is no master data (experience tables, offers,
 // rates, prices), so those lists are empty and the numbers that come from them are 0 unless a test
 // gave them. Controls of this stand-in for tests, not protocols of the game, each kept per user:
@@ -140,6 +140,28 @@ namespace GameServerStandIn
 					}
 					data["monster"] = mons.DeepClone();
 					data["aItem"] = new JsonArray();
+					return 0;
+				}
+				case 1051:	// status update: each monster's strategy and skill permits (by skill index) are kept
+				{
+					JsonArray aStatus = param["aMonster"] as JsonArray ?? new JsonArray();
+					foreach( JsonNode st in aStatus )
+					{
+						if( FindMonster( user, Int( (JsonObject)st, "id" ) ) == null ) return ERROR_NO_MONSTER;
+					}
+					foreach( JsonNode st in aStatus )
+					{
+						JsonObject mons = FindMonster( user, Int( (JsonObject)st, "id" ) );
+						mons["strategy"] = Int( (JsonObject)st, "strategy" );
+						if( !( mons["aPermitSkill"] is JsonArray ) ) mons["aPermitSkill"] = new JsonArray();
+						JsonArray aPermit = (JsonArray)mons["aPermitSkill"];
+						JsonArray aIdx = (JsonArray)st["skillPermit"]["aSkillIdx"], aOn = (JsonArray)st["skillPermit"]["aPermit"];
+						for( int i = 0; i < aIdx.Count; i++ )
+						{
+							while( aPermit.Count <= (int)aIdx[i] ) aPermit.Add( false );
+							aPermit[(int)aIdx[i]] = (bool)aOn[i];
+						}
+					}
 					return 0;
 				}
 				case 4100:	// reference book: one entry per species the user holds
