@@ -10,6 +10,7 @@ using Xunit;
 // monster lists.
 public static class MonsterTestData
 {
+	public const int STATE_PARADE = 1 << 1;
 	public const int STATE_SYNTHE_COACH = 1 << 2;
 	public const int STATE_CARRIAGE_PARTY = 1 << 6;
 	public const int STATE_LOCK = 1 << 7;
@@ -19,7 +20,7 @@ public static class MonsterTestData
 
 	// 種族、スキル、アイテムの id (ゲームのデータとして置く)
 	public const int SLIME = 9401, DRACKY = 9402;
-	public const int SKILL_FIRE = 9501;
+	public const int SKILL_FIRE = 9501, SKILL_ICE = 9502;
 	public const int ITEM_HERB = 9601, ITEM_STAMINA = 9602, ITEM_SWORD = 9603;
 
 	private static readonly object _lock = new object();
@@ -28,7 +29,8 @@ public static class MonsterTestData
 	public static void writeGameData()
 	{
 		addRows("parameter/MonsterParameter.xml", speciesRow(SLIME, "Slime", ConstDefine.MONS_RANK_D, 0, 1) + speciesRow(DRACKY, "Dracky", ConstDefine.MONS_RANK_D, 1, 2));
-		addRows("parameter/SkillParameter.xml", "<Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/>");
+		addRows("parameter/SkillParameter.xml", "<Skill id=\"" + SKILL_FIRE + "\" name=\"Fire\" bTraitHierarchy=\"false\"/>"
+			+ "<Skill id=\"" + SKILL_ICE + "\" name=\"Ice\" bTraitHierarchy=\"false\"/>");
 		// 売れる薬草 (消費の種類 2)、スタミナの回復薬 (8)、装備の剣
 		string item = "<Item Category=\"{0}\" id=\"{1}\" name=\"{2}\" sell=\"{3}\" canSell=\"1\" category=\"{4}\"/>";
 		addRows("item/item_consumed.xml", string.Format(item, ProfileItem.CATEGORY_CONSUMED, ITEM_HERB, "Herb", 10, 2)
