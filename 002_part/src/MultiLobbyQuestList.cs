@@ -145,7 +145,7 @@ public class MultiLobbyQuestList : EventDispatcherEx
 	//============================================================
 	// コンストラクタ.
 	//============================================================
-	public MultiLobbyQuestList(pumpkin.display.Sprite parentMc, ZnCallback.DefaultCallback cbOnQuestSelecting, bool bDoWipeIn = false)
+	public MultiLobbyQuestList(pumpkin.display.Sprite parentMc, ZnCallback.DefaultCallback cbOnQuestSelecting, bool bDoWipeIn = true)
 	{
 		_parentMc = parentMc;
 		_selectProfile = null;

@@ -146,6 +146,22 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
 	}
 
+	// ホームのメニューからワイプして入ったロビーはワイプインし、URL で開いたチームの招待 (新しいプレイヤーへ) の加入の窓がロビーで出る
+	[Fact]
+	public void lobby_entering_the_lobby_a_team_invite_by_url_opens_its_join_window_there()
+	{
+		_game.home();
+		MenusTeamTests.giveTeam( _game, "T34" );
+		ProcessMain.getInstance().gotoTitle();
+		_game.runUntil( () => !( ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ), 10 );
+		_openLobby();
+		ExpandUIViewPlugin.openURL( "game://?team=T34" );
+		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "decideBtn" ) != null, 10 ) );
+		Assert.Same( _lobby, ProcessMain.getInstance().m_currentProcess );
+		_game.click( "cancelBtn" );
+		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom && CoreGameFixture.findButton( "decideBtn" ) == null ) );
+	}
+
 	// ロビーのスタンプ編集で、部屋のセットの 1 番を持っている 6 番に替える (一覧で 1 を外して 6 を選び、決定して戻る)。
 	// 部屋のスタンプの 1 番のボタンで、二人目に 6 番の絵が届く
 	[Fact]
