@@ -118,7 +118,9 @@ namespace GameServerStandIn
 					foreach( var kv in parade ) data[kv.Key] = kv.Value.DeepClone();
 					break;
 				}
-				case 7814:	// parade start check
+				case 7814:	// parade start check (the host's): the host's client takes the quest's stamina when it answers, so the host spends it here
+					foreach( JsonNode q in JsonNode.Parse( _multiQuests ).AsArray() ) if( (int)q["eventId"] == user.MultiEventId ) user.Move -= Int( q.AsObject(), "stamina" );
+					break;
 				case 7813:	// room lock
 				case 7823:	// room closed by the host
 					break;

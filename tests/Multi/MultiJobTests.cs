@@ -146,6 +146,24 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
 	}
 
+	// 部屋の主が始めると (始める前の確かめ 7814 の返事で端末がクエストのスタミナ 1 を引く)、サーバも同じだけ引く:
+	// タイトルに戻ってログインし直してもスタミナは減ったまま
+	[Fact]
+	public void stamina_the_host_starts_the_quest_and_its_stamina_stays_spent_after_logging_in_again()
+	{
+		MultiSynchronizerController guest = _roomWithGuest();
+		int stamina = ProfileSystem.m_profileUser.m_move;
+		_chooseMonster( MultiTestData.MONSTER_A );
+		_game.click( "readyBtn" );
+		_game.click( "decisionBtn" );
+		_game.click( "btn1" );
+		_receive( guest, ROOM_PROTOCOL.P_START );
+		Assert.Equal( stamina - 1, ProfileSystem.m_profileUser.m_move );
+		guest.setClose();
+		_game.relogin();
+		Assert.Equal( stamina - 1, ProfileSystem.m_profileUser.m_move );
+	}
+
 	// ホームのメニューからワイプして入ったロビーはワイプインし、URL で開いたチームの招待 (新しいプレイヤーへ) の加入の窓がロビーで出る
 	[Fact]
 	public void lobby_entering_the_lobby_a_team_invite_by_url_opens_its_join_window_there()
