@@ -264,13 +264,13 @@ public class AIBase2 : AIBase
 	}
 
 	/// <summary>
-	/// BattleMonster.AI_ALERT_MIN when the target is the one that attacked this monster, or is
-	/// already in reach of it; else ALERT_NONE.
+	/// BattleMonster.AI_ALERT_MIN when the target is the one that attacked this monster; else
+	/// ALERT_NONE.
 	/// </summary>
 	protected int getAIAlert(BattleMonster target)
 	{
 		if (target == null || !target.m_bTargettableAlive) return ALERT_NONE;
-		if ((_attacked && _attackAgainst == target) || target.isAttackablePos(_owner)) {
+		if (_attacked && _attackAgainst == target) {
 			return BattleMonster.AI_ALERT_MIN;
 		}
 		return ALERT_NONE;

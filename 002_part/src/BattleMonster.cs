@@ -32,8 +32,8 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 	public const int AI_ACCEPT_IMPOSSIBLE = 2;
 
 	/// <summary>
-	/// Alert level (AIBase2.getAIAlert) of a rival that attacked this creature or has it in
-	/// reach: the AI answers it at once.
+	/// Alert level (AIBase2.getAIAlert) of a rival that attacked this creature: the AI answers it
+	/// at once.
 	/// </summary>
 	public const int AI_ALERT_MIN = 1;
 

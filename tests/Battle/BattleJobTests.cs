@@ -191,6 +191,34 @@ public class BattleJobTests
 		}
 	}
 
+	//! 普通の敵とメタルボディの敵 (どの一撃も 1-2、攻撃は弱い): 味方は打っている普通の敵を、間合いに入っただけのメタルボディの敵に替えず
+	//! 先に倒す (替えれば普通の敵に打たれ続けて倒れる)
+	[Fact]
+	public void quest_battle_against_a_plain_enemy_and_a_metal_body_enemy_is_won()
+	{
+		// 特性の表は起動時にゲームのデータから読む: メタルボディの行を置いて、起動時と同じく読み直す
+		if (SkillManager.getInstance().getTraitParam((int)EFFECT_TRAIT.METALBODY) == null) {
+			MonsterTestData.addRows(SkillManager.TRAIT_XML_PATH, "<Trait id=\"" + (int)EFFECT_TRAIT.METALBODY + "\" name=\"metalbody\" damage=\"1\" damageMax=\"2\"/>");
+			ResourceManager.getInstance().forceUnload(SkillManager.SKILL_XML_PATH);
+			ResourceManager.getInstance().forceUnload(SkillManager.TRAIT_XML_PATH);
+			SkillManager.getInstance().initialize();
+		}
+		Assert.True(_game.runUntil(() => SkillManager.getInstance().getTraitParam((int)EFFECT_TRAIT.METALBODY) != null, 10), "no trait table");
+		Hashtable metal = _enemy(901, 0);
+		metal["aTrait"] = new ArrayList { (int)EFFECT_TRAIT.METALBODY };
+		metal["Atk"] = 10;
+		BattleJourney battle = _journey(enemies: new ArrayList { _enemy(900, 0), metal });
+		try
+		{
+			_fight(battle, cm => Assert.True(cm.getAliveMonsters(BattleConfig.DIVISION_PLAYER).Count > 0, "the party fell"));
+			Assert.Equal((int)BattleParam.RESULT_FLAG.WIN, ((BattleParam)CoreGameFixture.field(battle, "_battleParam")).m_resultFlag);
+		}
+		finally
+		{
+			_end();
+		}
+	}
+
 	//! 地図はエリアの曲を鳴らす (曲の番号はサーバがエリアと一緒に渡す)
 	[Fact]
 	public void map_of_the_quest_plays_the_music_of_its_area()
