@@ -41,9 +41,7 @@ public class BattleResumeData
 
 	public void save(int encountAreaIdx, BattleParam battleParam, ArrayList aMonster, ItemManager itemManager)
 	{
-		_data = new Hashtable();
-		_data[KEY_ENCOUNT_AREA_IDX] = encountAreaIdx;
-		_file().save(_data);
+		_file().save(new Hashtable { { KEY_ENCOUNT_AREA_IDX, encountAreaIdx } });
 	}
 
 	//! 読んだ再開データを戦闘に戻し、始めるエンカウントエリアの番号を返す

@@ -65,6 +65,19 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		return guest;
 	}
 
+	// 素のソケットの二人目が部屋を作り、ゲームがロビーから番号で入る (部屋の主の二人目が参加を受け入れる)
+	private void _joinRoomOf( MultiSynchronizerController host )
+	{
+		string oldRoom = host.m_synchronizer.m_roomId;
+		host.createRoom( new MultiRoomData().setup( string.Empty, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "create " + e ) );
+		Assert.True( _game.runUntil( () => { host.control(); return host.m_synchronizer.m_roomId != oldRoom; }, 10 ) );
+		_game.click( "inputCodeBtn" );
+		SystemKeyboard.getInstance().input( host.m_synchronizer.m_roomId );
+		host.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_ACCEPT, _receive( host, ROOM_PROTOCOL.P_JOIN ) } } );
+		Assert.True( _game.runUntil( _inRoom ) );
+		Assert.False( MultiNetworkManager.getInstance().m_bHost );
+	}
+
 	// 部屋の自分の席のモンスターを触って、一覧から選ぶ
 	private void _chooseMonster( int id )
 	{
@@ -128,16 +141,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_game.click( "backBtn" );
 		Assert.True( _game.runUntil( () => _lobby.m_bCanJoinRoom ) );
 
-		// 二人目の作った部屋に番号で入る
-		string hostRoom = guest.m_synchronizer.m_roomId;
-		guest.createRoom( new MultiRoomData().setup( string.Empty, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "create " + e ) );
-		Assert.True( _game.runUntil( () => { guest.control(); return guest.m_synchronizer.m_roomId != hostRoom; }, 10 ) );
-		_game.click( "inputCodeBtn" );
-		SystemKeyboard.getInstance().input( guest.m_synchronizer.m_roomId );
-		// 部屋の主 (二人目) が参加を受け入れる
-		guest.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_ACCEPT, _receive( guest, ROOM_PROTOCOL.P_JOIN ) } } );
-		Assert.True( _game.runUntil( _inRoom ) );
-		Assert.False( MultiNetworkManager.getInstance().m_bHost );
+		_joinRoomOf( guest );
 		Assert.Equal( guest.m_synchronizer.m_roomId, MultiNetworkManager.getInstance().m_code );
 		Assert.Equal( MultiTestData.MONSTER_B, AScomp.toInt( _receive( guest, ROOM_PROTOCOL.P_MONSTER )[ROOM_PROTOCOL.M_MONSTER_ID] ) );
 		guest.setClose();
@@ -209,6 +213,69 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		} );
 		_game.click( "endBtn" );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
+	}
+
+	// ゲームが二人目 (ゲスト)。部屋の主は素のソケットで、ゲームサーバの別の利用者。その端末がするパレードの開始 (部屋を作るときの確かめ 7815 と 7802) は、
+	// 主の利用者で送ってからゲームの利用者に戻る。ゲームは同じ起動のまま二つの部屋に続けて入り、どちらの対戦でもボスと出会って攻撃を選び、
+	// 主がボスを倒して終わらせると結果の画面からロビーへ戻る
+	[Fact]
+	public void battle_a_guest_plays_two_rooms_in_a_row_in_one_game_and_both_battles_are_fought_on_both_sides()
+	{
+		_game.home();
+		MultiTestData.seed( _game );
+		string uuid = Preference.getInstance().m_uuid, guestId = ProfileSystem.m_profileUser.m_userId;
+		_game.newDevice();
+		_game.home();
+		MultiTestData.seed( _game );
+		string hostId = ProfileSystem.m_profileUser.m_userId;
+		_game.send( 7815, new Hashtable { { "eventId", SocketServerFixture.QUEST_ID } } );
+		_game.send( 7802, new Hashtable { { "aInquiryId", new ArrayList { hostId, guestId } }, { "aUniqueId", new ArrayList { MultiTestData.MONSTER_A, MultiTestData.MONSTER_B } } } );
+		Preference.getInstance().m_uuid = uuid;
+		_game.relogin();
+		MultiSynchronizerController host = _guestLogin( hostId );
+		_openLobby();
+		for( int room = 0; room < 2; room++ )
+		{
+			_joinRoomOf( host );
+			// 主は自分のモンスターを知らせて準備を終えている。ゲームがモンスターを選んで準備すると、主が始め、全員がそれに答えてそろう
+			_chooseMonster( MultiTestData.MONSTER_B );
+			Hashtable mons = _receive( host, ROOM_PROTOCOL.P_MONSTER );
+			mons[ROOM_PROTOCOL.M_USERID] = hostId;
+			mons[ROOM_PROTOCOL.M_MONSTER_ID] = MultiTestData.MONSTER_A;
+			Hashtable me = new Hashtable { { ROOM_PROTOCOL.M_USERID, hostId } };
+			host.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_MONSTER, mons },
+				{ ROOM_PROTOCOL.P_READY, new Hashtable { { ROOM_PROTOCOL.M_USERID, hostId }, { ROOM_PROTOCOL.M_FLAGREADY, true } } } } );
+			_game.click( "readyBtn" );
+			_receive( host, ROOM_PROTOCOL.P_READY );
+			host.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_START, me }, { ROOM_PROTOCOL.P_STARTOK, me } } );
+			_receive( host, ROOM_PROTOCOL.P_STARTOK );
+			// ゲームが全員の答えを受けて始まりを待つところで、主が始めさせる
+			Assert.True( _game.runUntil( () => "WAIT" == "" + CoreGameFixture.field( _room, "_phase" ), 10 ) );
+			host.m_synchronizer.send( "sendall", new Hashtable { { ROOM_PROTOCOL.P_FORCESTART, new Hashtable() } } );
+			Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiBattleParade ), string.Join( ",", _game.m_aProcess ) );
+			MultiBattleParade parade = (MultiBattleParade)ProcessMain.getInstance().m_currentProcess;
+			// 主の開始の知らせ、ゲームの読み込みの知らせに全員の読み込みの知らせ、ゲームの登場の知らせにそろった知らせを返す
+			_toGuests( host, new MultiComGetParadeStartOk( 7, new ArrayList { 1, 2, 3, 4, 5 } ) );
+			_command( host, MultiComBase.COM.LOAD_OK );
+			_toGuests( host, new MultiComLoadOk( host.m_synchronizer.m_playerId, MultiComBase.SEND.SLAVE ) );
+			_command( host, MultiComBase.COM.BATTLE_SYNCHRONIZE );
+			_toGuests( host, new MultiComSynchronize() );
+			Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ), "room " + room );
+			Assert.Equal( 2, parade.m_multiCreatureManager.getAliveMonsters( 0 ).Count );
+			// ゲームの攻撃の選択が主に届き、主がボスを倒して戦いとパレードを終える
+			Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "ActionAttackBtn" ) != null, 30 ) );
+			_game.click( "ActionAttackBtn" );
+			_game.click( "btn" );
+			_command( host, MultiComBase.COM.SELECT_COMMAND );
+			MultiBattleMonster boss = (MultiBattleMonster)parade.m_multiCreatureManager.getAliveMonsters( 1 )[0];
+			_toGuests( host, new MultiComDeath( boss.m_uniqId, false, false, 0, false, 0 ) );
+			_toGuests( host, new MultiComBattleEnd() );
+			_toGuests( host, new MultiComParadeEnd() );
+			Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "endBtn" ) != null, 30 ), string.Join( ",", _game.m_aProcess ) );
+			_game.click( "endBtn" );
+			Assert.True( _game.runUntil( () => ( _lobby = ProcessMain.getInstance().m_currentProcess as MultiLobbyProcessMain ) != null && _lobby.m_bCanJoinRoom, 30 ), string.Join( ",", _game.m_aProcess ) );
+		}
+		host.setClose();
 	}
 
 	// 二人目はチームの人: 部屋の二人目の席にそのチームの名前が出て、結果の画面でお誘いのボタンは出ない
@@ -302,6 +369,12 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 	private static void _toHost( MultiSynchronizerController guest, MultiComBase com )
 	{
 		guest.m_synchronizer.send( "send_m", new Hashtable { { "type", (int)MultiComBase.SEND.MASTER }, { "data", new ArrayList { com.m_param } } } );
+	}
+
+	// 部屋の主 (素のソケット) から全員へのコマンド
+	private static void _toGuests( MultiSynchronizerController host, MultiComBase com )
+	{
+		host.m_synchronizer.send( "sendall", new Hashtable { { "type", (int)MultiComBase.SEND.SLAVE }, { "data", new ArrayList { com.m_param } } } );
 	}
 
 	// 二人目が受け取った、ホストからのその番号のコマンド (同じ送りで届いた後のコマンドは次に探すときのために残す)
