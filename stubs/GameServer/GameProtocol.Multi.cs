@@ -90,6 +90,7 @@ namespace GameServerStandIn
 					JsonArray mons = new JsonArray();
 					JsonArray ids = param["aInquiryId"] as JsonArray ?? new JsonArray();
 					JsonArray uniq = param["aUniqueId"] as JsonArray ?? new JsonArray();
+					List<int> emotes = new List<int>();	// the battle sets of all the players
 					for( int i = 0; i < ids.Count && i < uniq.Count; i++ )
 					{
 						User player = null;
@@ -97,6 +98,7 @@ namespace GameServerStandIn
 						JsonObject m = player != null ? FindMonster( player, (int)uniq[i] ) : null;
 						if( m == null ) { data["result"] = 1; return 0; }
 						mons.Add( m.DeepClone() );
+						foreach( JsonNode e in _emoteSet( player, 1 ).AsArray() ) if( !emotes.Contains( (int)e ) ) emotes.Add( (int)e );
 					}
 					JsonArray areas = new JsonArray();
 					foreach( JsonNode q in JsonNode.Parse( _multiQuests ).AsArray() )
@@ -106,7 +108,7 @@ namespace GameServerStandIn
 					JsonObject level = new JsonObject { ["world"] = 0, ["area"] = 0, ["base"] = user.BaseId, ["toBase"] = user.BaseId, ["level"] = user.Level };
 					JsonObject parade = new JsonObject { ["quest"] = new JsonObject { ["info_path"] = "", ["info_level"] = level, ["aArea"] = areas },
 						["partyStatus"] = new JsonObject { ["moveSpeed"] = 1 }, ["aMonsterList"] = mons,
-						["aEmoteIdList"] = _emoteSet( user, 1 ) };
+						["aEmoteIdList"] = new JsonArray( emotes.ConvertAll( e => (JsonNode)e ).ToArray() ) };
 					_parades[user.InquiryId.ToString()] = parade;
 					foreach( var kv in parade ) data[kv.Key] = kv.Value.DeepClone();
 					break;

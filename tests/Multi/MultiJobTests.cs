@@ -215,6 +215,20 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
 	}
 
+	// 二人目の対戦のセット (6,2,3,4,5) にはホストのセット (1 から 5) に無い 6 番がある。二人目が自分のモンスターに送った 6 番が、ホストで二人目のモンスターの上に出る
+	[Fact]
+	public void emotes_a_guest_sends_an_emote_of_its_own_set_that_the_hosts_set_lacks_and_the_host_shows_it()
+	{
+		battleToResult( null, ( guest, parade ) => {
+			MultiBattleMonster other = null;
+			foreach( MultiBattleMonster m in parade.m_multiCreatureManager.getAliveMonsters( 0 ) ) if( !m.m_bMyMons ) other = m;
+			_toHost( guest, new MultiComEmote( other.m_uniqId, MultiTestData.EMOTE_NUM ) );
+			Assert.True( _game.runUntil( () => MultiTestData.EMOTE_NUM == (int)CoreGameFixture.field( CoreGameFixture.field( other, "_emoteView" ), "_lastEmoteId" ), 10 ) );
+		}, new ArrayList { MultiTestData.EMOTE_NUM, 2, 3, 4, 5 } );
+		_game.click( "endBtn" );
+		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is MultiLobbyProcessMain, 30 ) );
+	}
+
 	// ゲームが二人目 (ゲスト)。部屋の主は素のソケットで、ゲームサーバの別の利用者。その端末がするパレードの開始 (部屋を作るときの確かめ 7815 と 7802) は、
 	// 主の利用者で送ってからゲームの利用者に戻る。ゲームは同じ起動のまま二つの部屋に続けて入り、どちらの対戦でもボスと出会って攻撃を選び、
 	// 主がボスを倒して終わらせると結果の画面からロビーへ戻る
@@ -291,11 +305,11 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 
 	// 二人目 (ゲームサーバの別の利用者) と部屋で戦い、結果の画面が出るまで (チームのお誘いの試験も使う)。
 	// teamId: 二人目はそのチームの人 (チームを持ってログインし直し、部屋のサーバにログインしてからプレイヤーが替わる)。
-	// 部屋の二人目の席にそのチームの名前が出るのを確かめる。inBattle: 戦いの中ですること
-	internal MultiBattleParade battleToResult( string teamId = null, System.Action<MultiSynchronizerController, MultiBattleParade> inBattle = null )
+	// 部屋の二人目の席にそのチームの名前が出るのを確かめる。inBattle: 戦いの中ですること。guestEmotes: 二人目の対戦のスタンプのセット
+	internal MultiBattleParade battleToResult( string teamId = null, System.Action<MultiSynchronizerController, MultiBattleParade> inBattle = null, ArrayList guestEmotes = null )
 	{
 		_game.home();
-		MultiTestData.seed( _game );
+		MultiTestData.seed( _game, guestEmotes );
 		string guestId = ProfileSystem.m_profileUser.m_userId;
 		MultiSynchronizerController guest = null;
 		if( teamId != null )

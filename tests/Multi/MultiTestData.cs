@@ -23,13 +23,14 @@ public static class MultiTestData
 		MonsterTestData.addRows( MultiEmoteManager.FILE_NAME, emotes );
 	}
 
-	public static void seed( CoreGameFixture game )
+	//! battleSet: 対戦のセット (無ければ部屋のと同じ 1 から 5)
+	public static void seed( CoreGameFixture game, ArrayList battleSet = null )
 	{
 		ArrayList owned = new ArrayList();
 		for( int id = 1; id <= EMOTE_NUM; id++ ) owned.Add( new Hashtable { { "id", id }, { "getDate", 0 } } );
 		ArrayList set = new ArrayList { 1, 2, 3, 4, 5 };
 		game.send( EMOTES_SET, new Hashtable { { "aEmoteList", owned }, { "aSetList", new ArrayList {
-			new Hashtable { { "type", 0 }, { "aEmoteId", set } }, new Hashtable { { "type", 1 }, { "aEmoteId", set } } } } } );
+			new Hashtable { { "type", 0 }, { "aEmoteId", set } }, new Hashtable { { "type", 1 }, { "aEmoteId", battleSet ?? set } } } } } );
 		ArrayList mons = new ArrayList();
 		for( int id = MONSTER_A; id <= MONSTER_B; id++ )
 		{
