@@ -100,11 +100,7 @@ namespace GameServerStandIn
 						mons.Add( m.DeepClone() );
 						foreach( JsonNode e in _emoteSet( player, 1 ).AsArray() ) if( !emotes.Contains( (int)e ) ) emotes.Add( (int)e );
 					}
-					JsonArray areas = new JsonArray();
-					foreach( JsonNode q in JsonNode.Parse( _multiQuests ).AsArray() )
-					{
-						if( (int)q["eventId"] == user.MultiEventId && q["aArea"] != null ) areas = (JsonArray)q["aArea"].DeepClone();
-					}
+					JsonArray areas = (JsonArray)_pickedQuest( user )?["aArea"]?.DeepClone() ?? new JsonArray();
 					JsonObject level = new JsonObject { ["world"] = 0, ["area"] = 0, ["base"] = user.BaseId, ["toBase"] = user.BaseId, ["level"] = user.Level };
 					JsonObject parade = new JsonObject { ["quest"] = new JsonObject { ["info_path"] = "", ["info_level"] = level, ["aArea"] = areas },
 						["partyStatus"] = new JsonObject { ["moveSpeed"] = 1 }, ["aMonsterList"] = mons,
@@ -121,7 +117,7 @@ namespace GameServerStandIn
 					break;
 				}
 				case 7814:	// parade start check (the host's): the host's client takes the quest's stamina when it answers, so the host spends it here
-					foreach( JsonNode q in JsonNode.Parse( _multiQuests ).AsArray() ) if( (int)q["eventId"] == user.MultiEventId ) user.Move -= Int( q.AsObject(), "stamina" );
+					if( _pickedQuest( user ) != null ) user.Move -= Int( _pickedQuest( user ), "stamina" );
 					break;
 				case 7813:	// room lock
 				case 7823:	// room closed by the host
@@ -137,6 +133,13 @@ namespace GameServerStandIn
 			}
 			if( !data.ContainsKey( "result" ) ) data["result"] = 0;
 			return 0;
+		}
+
+		// The multiplayer quest the user picked for its room (7815), null when none is on offer
+		private static JsonObject _pickedQuest( User user )
+		{
+			foreach( JsonNode q in JsonNode.Parse( _multiQuests ).AsArray() ) if( (int)q["eventId"] == user.MultiEventId ) return q.AsObject();
+			return null;
 		}
 
 		private static JsonNode _emoteSet( User user, int type )
