@@ -385,12 +385,15 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		Assert.True( _game.runUntil( () => parade.m_multiCreatureManager.getAliveMonsters( 1 ).Count == 1, 20 ) );
 		Assert.Equal( 2, parade.m_multiCreatureManager.getAliveMonsters( 0 ).Count );
 		if( inBattle != null ) inBattle( guest, parade );
-		// 行動ゲージがたまったら (実時間で約 10 秒) 攻撃を選んでボスを狙う
-		Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "ActionAttackBtn" ) != null, 30 ) );
-		_game.click( "ActionAttackBtn" );
-		_game.click( "btn" );
-		_command( guest, MultiComBase.COM.REQUEST_ATTACK );
-		_command( guest, MultiComBase.COM.DEATH );
+		// 行動ゲージがたまったら (実時間で約 10 秒) 攻撃を選んでボスを狙う。どのモンスターにも回避率 (最低 0.1) があり、攻撃が外れると
+		// ダメージの結果 (MISS) だけが来るので、ゲージがまたたまるのを待って攻撃し直す (倒した攻撃ではホストはボスの死をダメージより先に送る)
+		do
+		{
+			Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "ActionAttackBtn" ) != null, 30 ) );
+			_game.click( "ActionAttackBtn" );
+			_game.click( "btn" );
+			_command( guest, MultiComBase.COM.REQUEST_ATTACK );
+		} while( AScomp.toInt( _command( guest, MultiComBase.COM.DEATH, MultiComBase.COM.DAMAGE )["com"] ) != (int)MultiComBase.COM.DEATH );
 		_command( guest, MultiComBase.COM.BATTLE_END );
 		Assert.True( _game.runUntil( () => CoreGameFixture.field( parade, "_multiResult" ) is MultiBattleResult r && r.parent != null, 30 ), string.Join( ",", _game.m_aProcess ) );
 		_command( guest, MultiComBase.COM.PARADE_END );
@@ -425,17 +428,17 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		host.m_synchronizer.send( "sendall", new Hashtable { { "type", (int)MultiComBase.SEND.SLAVE }, { "data", new ArrayList { com.m_param } } } );
 	}
 
-	// 二人目が受け取った、ホストからのその番号のコマンド (同じ送りで届いた後のコマンドは次に探すときのために残す)
+	// 二人目が受け取った、ホストからのその番号 (どれか) のコマンド (同じ送りで届いた後のコマンドは次に探すときのために残す)
 	private readonly Queue<Hashtable> _aReceived = new Queue<Hashtable>();
-	private Hashtable _command( MultiSynchronizerController guest, MultiComBase.COM id )
+	private Hashtable _command( MultiSynchronizerController guest, params MultiComBase.COM[] aId )
 	{
 		Hashtable found = null;
 		Assert.True( _game.runUntil( () => {
 			guest.control();
 			Hashtable r = guest.getRoomResponse();
 			foreach( Hashtable c in ( r != null ? r["data"] as ArrayList : null ) ?? new ArrayList() ) _aReceived.Enqueue( c );
-			while( found == null && _aReceived.Count > 0 ) { Hashtable c = _aReceived.Dequeue(); if( AScomp.toInt( c["com"] ) == (int)id ) found = c; }
-			return found != null; }, 20 ), id.ToString() );
+			while( found == null && _aReceived.Count > 0 ) { Hashtable c = _aReceived.Dequeue(); if( System.Array.IndexOf( aId, (MultiComBase.COM)AScomp.toInt( c["com"] ) ) >= 0 ) found = c; }
+			return found != null; }, 20 ), string.Join( ",", aId ) );
 		return found;
 	}
 }
