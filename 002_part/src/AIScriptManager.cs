@@ -852,7 +852,7 @@ public class AIScriptManager
 	
 	private EventScriptReturnObject _commandCallBack_CMD_EXECEXT(ArrayList aArg)
 	{
-		doNothing();
+		_useRequest = doNothing();
 		return null;
 	}
 	
