@@ -399,6 +399,7 @@ public class AccountChangeMailAddress : WindowInStayOut {
 		_resetPasswordResultWindow.release();
 		_resetPasswordResultWindow = null;
 
+		_buttonEnable(true);
 		_setPhase(Phase.Exec);
 	}
 
@@ -429,9 +430,11 @@ public class AccountChangeMailAddress : WindowInStayOut {
 	}
 
 	/// <summary>
-	/// Sends the reset request without disabling the buttons or changing the phase.
+	/// Sends the reset request with the buttons disabled until the result window closes, without
+	/// changing the phase.
 	/// </summary>
 	private void _onPressForgotButton(ButtonBase btn, AsPoint pt) {
+		_buttonEnable(false);
 		NetMediator.getInstance().request(new NetTaskResetPassword(_receiveResetPassword));
 	}
 
@@ -448,6 +451,7 @@ public class AccountChangeMailAddress : WindowInStayOut {
 
 	private void _onPressRegistrationButton(ButtonBase btn, AsPoint pt) {
 		if (_isFilledAllInputField()) {
+			_buttonEnable(false);
 			_setPhase(Phase.InputConnection);
 		}
 		else {

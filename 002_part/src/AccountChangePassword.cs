@@ -376,6 +376,7 @@ public class AccountChangePassword : WindowInStayOut {
 		_changeCompletionWindow = null;
 		
 		// 閉じる
+		_buttonEnable(false);
 		_setPhase(Phase.Close);
 	}
 
@@ -403,6 +404,7 @@ public class AccountChangePassword : WindowInStayOut {
 		_resetPasswordResultWindow.release();
 		_resetPasswordResultWindow = null;
 		
+		_buttonEnable(true);
 		_setPhase(Phase.Exec);
 	}
 
@@ -432,9 +434,11 @@ public class AccountChangePassword : WindowInStayOut {
 	}
 
 	/// <summary>
-	/// Sends the reset request without disabling the buttons or changing the phase.
+	/// Sends the reset request with the buttons disabled until the result window closes, without
+	/// changing the phase.
 	/// </summary>
 	private void _onPressForgotButton(ButtonBase btn, AsPoint pt) {
+		_buttonEnable(false);
 		NetMediator.getInstance().request(new NetTaskResetPassword(_receiveResetPassword));
 	}
 
@@ -454,6 +458,7 @@ public class AccountChangePassword : WindowInStayOut {
 		// the server.
 		Error clientError = _validateInputed();
 		if (clientError == Error.None) {
+			_buttonEnable(false);
 			_setPhase(Phase.InputConnection);
 		}
 		else {

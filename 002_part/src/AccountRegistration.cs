@@ -430,6 +430,7 @@ public class AccountRegistration : WindowInStayOut {
 	private void _onPressRegistrationButton(ButtonBase btn, AsPoint pt) {
 		Error error = _validateInputted();
 		if (error == Error.None) {
+			_buttonEnable(false);
 			_setPhase(Phase.InputConnection);
 		} else {
 			_showInputError(error);
