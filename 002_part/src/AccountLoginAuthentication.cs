@@ -295,11 +295,13 @@ public class AccountLoginAuthentication : WindowInStayOut {
 	//  コールバック関数
 	//--------------------------------------------------------------------------------
 	private void _onPressInputMailAddressButton(ButtonBase btn, AsPoint pt) {
+		if (_currentPhase == Phase.Input) { return; }
 		_selectedInputField = Select.MailAddress;
 		_setPhase(Phase.Input);
 	}
 
 	private void _onPressInputPasswordButton(ButtonBase btn, AsPoint pt) {
+		if (_currentPhase == Phase.Input) { return; }
 		_selectedInputField = Select.Password;
 		_setPhase(Phase.Input);
 	}
