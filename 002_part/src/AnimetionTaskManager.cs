@@ -95,8 +95,8 @@ public class AnimetionTaskManager
 
     public bool isEnd()
     {
-        // Returns false whenever a task is still running, and also when the list is empty.
-        bool result = false;
+        // Returns false whenever a task is still running.
+        bool result = true;
         foreach (AnimetionTask task in _aTaskBase)
         {
             if (task.isEnd() == false)
