@@ -322,7 +322,7 @@ public class EffectSkillHit : EffectFbg
         _bFlipX = bFlipX;
         // With bRandom set, the passed offset is ignored and a random damage point is used
         // instead.
-        _hitPosOfs = bRandom ? mons.calcRandomDamageGlobalPos() : hitPosOfs;
+        _hitPosOfs = bRandom ? new AsPoint(mons.m_mcMons.globalToLocal(mons.calcRandomDamageGlobalPos().v)) : hitPosOfs;
         _bWrap = false;
 
         _effectType = EffectFbg.EFFECT_TYPE.SETTING;
