@@ -1049,8 +1049,8 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 
 	/// <summary>
 	/// Tactical 0 maps x to x*0.65+300, and tactical 1 maps x to x*0.5+160. With bReverse the
-	/// mapping is inverted: for example, tactical 0 turns 365 back into 365/0.65-300 ≈ 261.5, while
-	/// the forward map of 100 gives 365.
+	/// mapping is inverted: for example, tactical 0 turns 365 back into (365-300)/0.65 = 100, just
+	/// as the forward map of 100 gives 365.
 	/// </summary>
 	private float _getTacticalPos(float pos, bool bReverse) {
 		float offset = 300f;
@@ -1066,9 +1066,9 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 				break;
 		}
 		if ( bReverse ) {
-			rate = 1f / rate;
+			return (pos - offset) / rate;
 		}
-		return pos * rate + (bReverse ? -offset : offset);
+		return pos * rate + offset;
 	}
 
 	public AsPoint getOriginalFormationPos() {
