@@ -1749,7 +1749,7 @@ public class BattleParadeBase : BattleBase
         float localHeight = localYmax - localYmin;
         AsPoint mcRight = new AsPoint(mcMonster.globalToLocal(new AsPoint(Config.SCREEN_WIDTH, BattleConfig.BATTLE_BACKGROUND_FAR).v));
         mcRight.x += 100;	// fc
-        mcRight.x -= localYmin;
+        mcRight.x -= localXmin;
 
 		monsNum = profileGroup.m_aMonster.Count;
 		for (int ii=0; ii<monsNum; ++ii)
@@ -2722,7 +2722,7 @@ public class BattleParadeBase : BattleBase
             ProfileMonster profile = ProfileSystem.m_profileUser.getMonsterProfile(AScomp.toInt(aArg[0]));
             ResourceManager.getInstance().load
             (
-                MonsterCommon.getMonsterSwfPathBySpeciesId(profile.m_uniqId),
+                MonsterCommon.getMonsterSwfPathBySpeciesId(profile.m_speciesId),
                 delegate(ResourceManager.IResourceLoader swf) {
                     CreatureCarriage carriage = _creatureManager.getCarriage();
                     BattleMonster newMons = _creatureManager.createMonster(profile, (int)ConstParameter.DIVISION.PLAYER, false);
