@@ -397,7 +397,10 @@ public class BlackHand
 	{
 		this._parent.addChild(this._mc);
 		this._mc.visible = true;
-		this._createParticle();
+		if (this._aParticle.Count == 0)
+		{
+			this._createParticle();
+		}
 	}
 
 	public void setPosition(AsPoint pos)
@@ -579,9 +582,9 @@ public class BlackHand
 			this._pickupMonster.m_dragTargetPos = new AsPoint(this._pos.x + this._pickupDiffPos.x, this._pos.y + this._pickupDiffPos.y);
 			this._pickupMonster.startEnemyDrag();
 			this._prevPos = this._pickupMonster.m_catchGlobalPos.y;
-			// The hand is lifted to y 120 over 15 frames only when the target sits above that
+			// The hand is lifted to y 120 over 15 frames only when the target sits below that
 			// line.
-			if (120f > this._pickupMonster.m_catchGlobalPos.y)
+			if (120f < this._pickupMonster.m_catchGlobalPos.y)
 			{
 				this._nextPos = 120f;
 				this._count = 15;
