@@ -45,8 +45,8 @@ public class BossBattle
 		// -1 means no result yet; 0 is a boss kill, 1 a loss and 3 a boss release or escape, as
 		// read by _decideResultFlagBoss.
 		_battleEnd = -1;
-		// Stays null until the boss encounter starts; the success, failed and result paths
-		// dereference it, so they must not run before then.
+		// Stays null until the boss encounter starts; the success path dereferences it, so it
+		// must not run before then.
 		_bossBattleEffect = null;
 	}
 
@@ -308,12 +308,20 @@ public class BossBattle
 	{
 		// An escape means the boss is alive, the party did not retreat and the carriage still
 		// stands; any other loss uses the defeat caption.
+		if (_bossBattleEffect == null) {
+			base._changeGameEndFailed();
+			return;
+		}
 		bool bEscapeBoss = (_isBossKilled() == false && _creatureManager.isRetireMonsters(MODE_PARTY) == false && _creatureManager.getCarriage().m_bDead == false);
 		_bossBattleEffect.startFailed(_nextBtnMc, _nextWnd, bEscapeBoss, _failedStatus);
 	}
 
 	protected override void _controlGameEndFailed()
 	{
+		if (_bossBattleEffect == null) {
+			base._controlGameEndFailed();
+			return;
+		}
 		if (_isResultChange() == true) {
 			_setStep(40);
 		}
