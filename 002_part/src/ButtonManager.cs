@@ -211,19 +211,19 @@ public class ButtonManager {
 				_aButton.Add(newBut);
 			}
 		} else {
-			// Back mode scans from the end for the last higher priority and inserts after it, so a
+			// Back mode scans from the end for the last equal or higher priority and inserts after it, so a
 			// newcomer trails its group. With 5,3,3 a new 3 goes at index 3.
 			bool bIns = false;
 			for (int i = _aButton.Count-1; i >= 0; --i) {
 				ButtonBase but = _aButton[i] as ButtonBase;
-				if (but.m_prio > newBut.m_prio) {
+				if (but.m_prio >= newBut.m_prio) {
 					_aButton.Insert(i+1, newBut);
 					bIns = true;
 					break;
 				}
 			}
 			if (bIns == false) {
-				_aButton.Add(newBut);
+				_aButton.Insert(0, newBut);
 			}
 		}
 	}
