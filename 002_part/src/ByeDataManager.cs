@@ -152,7 +152,7 @@ public class ByeDataManager
 		}
 
 		// スキル、特性による係数
-		int hasSkill = profMonster.m_aTraitParam.Count;	// 所持特性とスキル
+		int hasSkill = 0;	// 所持特性とスキル
 
 		foreach( ProfileMonsterSkill profMonsSkill in profMonster.m_aMonsSkill )
 		{
