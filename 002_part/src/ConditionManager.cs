@@ -424,7 +424,7 @@ public class ConditionManager  {
 	{
 		// 逆コンディションの有無
 		int invConditionId = _getInvCondition(conditionId, _A_RANK_CONDITION_ID_STAGE);
-		if(invConditionId < 0) {
+		if(invConditionId < 0 && AScomp.indexOf(_A_RANK_CONDITION_ID_STAGE, conditionId) < 0) {
 			return false;	// ステージでなかった -> 通常処理へ
 		}
 
