@@ -218,6 +218,8 @@ public class CreatureCarriage : CreatureBase
 			// Counts down frames from 60, set in _addDamageEffect; new hits restart the countdown.
 			if (_captionTime == 0) {
 				_dangerEffect.playOut();
+				// やられポーズ終了
+				_phase = MOTION_STOP;
 				// Dropping the reference lets a later hit create a new caption; the effect manager
 				// finishes the out animation.
 				_dangerEffect = null;			// エフェクトマネージャに任せる
@@ -256,8 +258,8 @@ public class CreatureCarriage : CreatureBase
 
 	// 馬車モーション変更
 	public void changeMotion(int motion) {
-		// Once in the damage phase, no motion change is ever accepted; nothing shown resets
-		// _phase.
+		// While in the damage phase, no motion change is accepted; control() leaves the phase
+		// when the damage caption ends.
 		if (_phase == MOTION_DAMAGE) {
 			return;
 		}
