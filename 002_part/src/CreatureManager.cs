@@ -1231,9 +1231,9 @@ public class CreatureManager : EventDispatcherMc
         foreach (BattleMonster mons in pa)
         {
             mons.m_posX += offs;  // 一番先頭のモンスターを指定の中央の位置まで移動させる
-            // The formation slot is moved by the opposite amount, with the scroll position also
-            // taken off. Formation positions therefore live in a different frame from m_pos.
-            mons.addFormationPos(-offs - _battleParam.m_bgInfo.m_scrollPos, 0f);  // 配置位置もそのまま動かす
+            // The formation slot is moved by the same amount, as on the enemy side, with the scroll
+            // position taken off. Formation positions therefore live in a different frame from m_pos.
+            mons.addFormationPos(offs - _battleParam.m_bgInfo.m_scrollPos, 0f);  // 配置位置もそのまま動かす
         }
 
         // Enemy side: the search starts at offset + 1024 and takes the smallest x, which is the
