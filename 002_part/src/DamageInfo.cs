@@ -495,18 +495,18 @@ public class DamageInfo
 	// 1%になるようにしてある
 	public int calcDispDamageRatio()
 	{
-		// Floors the product, then swaps 0 for 1 so the division below never divides by zero. For
-		// example, 0.5 * 1.0 floors to 0 and becomes 1.
-		int ratio = (int)Mathf.FloorToInt( _resistDamageRatio * _slayerDamageRatio );
+		// Floors the product as a percentage, then swaps 0 for 1 so the division below never divides by zero. For
+		// example, 0.005 * 1.0 gives 0.5 percent, which floors to 0 and becomes 1.
+		int ratio = (int)Mathf.FloorToInt( _resistDamageRatio * _slayerDamageRatio * 100.0f );
 		return ratio == 0 ? 1 : ratio;
 	}
 
 	// ダメージ表示用の基礎ダメージを更新する
 	public void updateDispBaseDamageValue()
 	{
-		// For example, a value of 300 with a ratio of 1 and m_totalNumCombo of 3 gives 100. This
+		// For example, a value of 300 with a ratio of 100 percent and m_totalNumCombo of 3 gives 100. This
 		// must be called again after value or a ratio changes.
-		_dispBaseDamageValue = (int)Mathf.FloorToInt( (float)_value / calcDispDamageRatio() / m_totalNumCombo );
+		_dispBaseDamageValue = (int)Mathf.FloorToInt( (float)_value * 100.0f / calcDispDamageRatio() / m_totalNumCombo );
 	}
 
 	public int m_dispBaseDamageValue { get { return _dispBaseDamageValue; } private set { _dispBaseDamageValue = value; } }
