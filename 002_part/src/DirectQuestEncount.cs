@@ -132,7 +132,7 @@ public class DirectQuestEncount : DirectBase {
 				MovieClip icon = _aIcon[i] as MovieClip;
 
 				BattleMonster battleMonster = _creatureManager.getMonster( AScomp.toInt( _aMonsterId[i] ) );
-				// A monster that is gone by now keeps its icon detached; _phaseOut later keeps
+				// A monster that is gone by now keeps its icon detached; _phaseOut later drops
 				// such an icon, since its parent is null.
 				if( battleMonster != null ) {
 					icon.getChildByName( "MonsLvNameMc" ).playLabel( "_in" );
@@ -197,9 +197,11 @@ public class DirectQuestEncount : DirectBase {
 		int max = _aIcon.Count;
 		for( int i = 0; i < max; i++ ) {
 			MovieClip icon = _aIcon[i] as MovieClip;
-			// An icon is removed only when it is attached and its out animation has reached
-			// "_end".
-			if( (icon.getChildByName( "MonsLvNameMc" ) as MovieClip).currentLabel == "_end" && icon.parent != null ) {
+			// A detached icon is dropped; an attached one is removed once its out animation
+			// has reached "_end".
+			if( icon.parent == null ) {
+				// Nothing is shown for this icon.
+			} else if( (icon.getChildByName( "MonsLvNameMc" ) as MovieClip).currentLabel == "_end" ) {
 				icon.parent.removeChild( icon );
 				BattleMonster battleMonster = _creatureManager.getMonster( AScomp.toInt(_aMonsterId[i])  );
 				if( battleMonster != null ) {
