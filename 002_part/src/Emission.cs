@@ -322,15 +322,15 @@ public class EmissionRemoteAttack : Emission
 	/// @brief ヒットエフェクト生成
 	protected void _createHitEffect() {
 		BattleMonster target = _mons.m_manager.getMonster(_targetId);
-		// The saved info is used when present. If neither saved info nor a live bullet exists,
-		// this throws.
-		AsPoint pos = _bulletInfo != null ?
+		// The live bullet is used when present, otherwise the saved info. If neither saved info
+		// nor a live bullet exists, this throws.
+		AsPoint pos = _bulletEff == null ?
 			_bulletInfo.m_pos :
 			_bulletEff.m_bulletGlobalPos;
-		float rotation = _bulletInfo != null ?
+		float rotation = _bulletEff == null ?
 			_bulletInfo.m_rotation :
 			_bulletEff.m_bulletRotation;
-		AsPoint scale = _bulletInfo != null ?
+		AsPoint scale = _bulletEff == null ?
 			_bulletInfo.m_scale :
 			_bulletEff.m_bulletScale;
 		
@@ -459,8 +459,7 @@ public class EmissionSkill : Emission
 	/// @brief ヒット制御
 	protected void _controlHit() {
 		if (_core.conrtolHit()) {
-			// The reflect lists are copied only after the hit finishes, because hitInit resets
-			// them in the core.
+			// The reflect lists are copied after the hit finishes.
 			_aReflect = _core.m_aReflect;
 			_aReflectAdd = _core.m_aReflectAdd;
 			_endHit(false);
@@ -612,9 +611,11 @@ public class EmissionSKillCore
 	
 	/// @brief ヒット初期化
 	public virtual bool hitInit(int hitNum, AsPoint hitPosOfs) {
-		// Each hit starts from empty pending and reflect lists, so reflects from earlier hits are
-		// dropped unless the caller has already copied them.
-		_hitReset();
+		// Each hit starts from an empty pending list. Reflect lists gather across all hits.
+		_aHitInfo = new System.Collections.ArrayList();
+		_hitAnimFrame = 0;
+		_reflectAnimFrame = 0;
+		_reflectAddAnimFrame = 0;
 		
 		int waitFrame = 0;
 		System.Collections.ArrayList aTarget = getTargetList(hitNum);
