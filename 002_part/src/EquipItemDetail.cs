@@ -239,6 +239,11 @@ public class EquipItemDetail
 
 		// Any earlier selection is cleared on every open, so callers do not see a stale button id.
 		_selectId = -1;
+		if (!_bFitting && _closeBtn == null && _baseMc.getChildByTreeNullable("windowSetMc.closeBtn") != null)
+		{
+			_closeBtn = ButtonManager.getInstance().createButton(_baseMc.getChildByTree("windowSetMc.closeBtn"), cbSystemButton);
+			_closeBtn.enable(false);
+		}
 		// OUT状態からIN状態に移行する場合
         if (((MovieClipPlayer)_isoMc.m_mc).currentLabel == "stop" || ((MovieClipPlayer)_isoMc.m_mc).currentLabel == "end") 
 		{
@@ -492,6 +497,7 @@ public class EquipItemDetail
 			// The close button is deleted before the exit animation starts, and cbWindowClose then
 			// notifies the owner.
 			ButtonManager.getInstance().delButton(_closeBtn, true);
+			_closeBtn = null;
 			_selectId = -1;
 			_isoMc.startOut(cbWindowClose);
 		}
