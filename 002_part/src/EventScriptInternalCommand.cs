@@ -3521,11 +3521,11 @@ public class EventScriptInternalCommand {
 	//====================================================================
 	private EventScriptReturnObject _commandCallBack_CMD_SENDTUTORIALOFF(ArrayList aArg)
 	{
-		// _bRecieve is set before the request goes out, and the reply delegate sets it back to
-		// false. The polling step tests this flag.
-		_bRecieve = true;
+		// _bRecieve is cleared before the request goes out, and the reply delegate sets it to
+		// true. The polling step tests this flag.
+		_bRecieve = false;
 		
-		NetMediator.getInstance().request( new NetTaskTutorialOff( delegate( NetResult res ){ _bRecieve=false; } ) );
+		NetMediator.getInstance().request( new NetTaskTutorialOff( delegate( NetResult res ){ _bRecieve=true; } ) );
 		
 		_activeCommand = 329;
 		_VM.sleep();
