@@ -533,10 +533,10 @@ public class EventScriptVM : EventScriptVMResister {
 						int operand1_value = operand1_object.ReadIntger();
 						int operand0_value = operand0_object.ReadIntger();
 						int value;
-						// Tests the bitwise AND of the two values, not the truth of each one. 1
-						// LAND 2 gives 0 even though both are nonzero. Both sides are always
+						// Tests the truth of each value, so 1 LAND 2 gives 1 because both are
+						// nonzero. Both sides are always
 						// evaluated.
-						if ((operand0_value & operand1_value) != 0)
+						if ((operand0_value != 0) && (operand1_value != 0))
 						{
 							value = 1;
 						}
