@@ -144,6 +144,7 @@ public class ExpeditionInfoParam
         // 出現モンスターのランク情報
         _aRank.Clear();
         _aMonster.Clear();
+        _aPickupMonsterStatus.Clear();
 
         ArrayList tmpAryData = obj["aRank"] as ArrayList;
         if (tmpAryData != null)
