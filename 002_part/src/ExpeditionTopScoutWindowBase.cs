@@ -351,10 +351,9 @@ public abstract class ExpeditionTopScoutWindowBase : ISideScrollItem
 			{
 				btn.enable(false);
 			}
-			if (isTutorialScout())
+			if (isTutorialScout() && _btnOnce != null)
 			{
-				// This assumes _btnOnce exists; it is null when the event is not held, and then
-				// this line throws.
+				// _btnOnce is null when the event is not held, and then this branch is skipped.
 				ButtonBase btnOnce = _btnOnce;
 				btnOnce.enable(true);
 				if (_mcExpeditionArrow == null)
