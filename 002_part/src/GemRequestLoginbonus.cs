@@ -62,9 +62,10 @@ public class GemRequestLoginBonus : GemRequestBase
 	{
 		int		result	= AScomp.toInt( res.data[ "result" ] );
 		
-		// On a non-zero result _bConnect is left true, so the request phase does not move on.
+		// On a non-zero result m_bSuccess stays false and the request phase moves on.
 		if ( result != 0 )
 		{
+			_bConnect = false;
 			return;
 		}
 		
