@@ -301,6 +301,7 @@ public static partial class HelperSkillSlot
         {
             var mc = container.ContainsKey(data.slot) ? container[data.slot] : null;
             if(mc == null){ continue;}
+            mc.changeVisibleSeat(true);
 
             if (data.skill.m_bNothingSkill)
             {
@@ -370,6 +371,7 @@ public static partial class HelperSkillSlot
                 // Skills beyond the monster's slot count are skipped and not added to the shown
                 // set, so the loop below clears and hides those slots.
                 if(data.slot > monster.m_numSkillSlot) { continue; }
+                mc.changeVisibleSeat(true);
                 
                 if (data.skill.m_bNothingSkill)
                 {
@@ -430,8 +432,7 @@ public static partial class HelperSkillSlot
         
         var vanishSlot = new HashSet<int>();
 
-        // Unlike the overloads above, this one never hides the remaining slots, and the set it
-        // fills is not read afterwards.
+        // The slots not added to the set it fills are cleared and hidden afterwards.
         foreach (var data in aSkill.Select((p, i) => new { skill = p, slot = i + 1 }))
         {
             var mc = container.ContainsKey(data.slot) ? container[data.slot] : null;
@@ -439,6 +440,8 @@ public static partial class HelperSkillSlot
             if (mc != null)
             {
                 if (data.slot > monster.m_numSkillSlot) { continue; }
+
+                mc.changeVisibleSeat(true);
 
                 if (data.skill.m_bNothingSkill)
                 {
@@ -459,6 +462,15 @@ public static partial class HelperSkillSlot
 
                 vanishSlot.Add(data.slot);
             }
+        }
+
+        // 残りのスキル枠を非表示にする
+        foreach (var slotContainer in container.Values)
+        {
+            if (vanishSlot.Contains(slotContainer.m_slot)) { continue; }
+
+            slotContainer.resetText();
+            slotContainer.changeVisibleSeat(false);
         }
     }
 
