@@ -68,6 +68,7 @@ public class InOutWnd
         // _cbOpen is always cleared here, so Open can never trigger an open callback.
         _cbOpen = null;
         _cbDecide = cbDecide;
+        _ReleaseBtn();
 
         // The button infos are cloned, so later changes to the caller's list have no effect. Null
         // entries are skipped.
