@@ -99,9 +99,9 @@ public class Interpolate
         AsPoint ret;
         float dif = AsPoint.distance( nowPos, endPos );
         if( dif > diffMin ) {
-            // This eases the distance toward 0 with a fixed ratio of 0.5, ignoring the ratio
-            // argument, then moves back along the same line from endPos.
-            dif = getDeceleration2N( dif, 0, 0.5f, diffMin, speedMax);
+            // This eases the distance toward 0 with the given ratio,
+            // then moves back along the same line from endPos.
+            dif = getDeceleration2N( dif, 0, ratio, diffMin, speedMax);
             ret = nowPos.subtract( endPos );
             ret.normalize( dif );
             ret = endPos.add( ret );
