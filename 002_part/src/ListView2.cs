@@ -215,6 +215,11 @@ public class ListView2 : ListBaseView2
 	/// </summary>
 	private void _controlMonsterProfile()
 	{
+		if( _profileView == null )
+		{
+			_step( 3 );
+			return;
+		}
 		if( _profileView.m_bIsDestroy == true )
 		{
 			if( _profileView.parent != null )
@@ -288,6 +293,8 @@ public class ListView2 : ListBaseView2
 		{
 			_selectItem.touchEnd();
 			_selectItem = null;
+			_catalog.setNotHatena( false );
+			return;
 		}
 
 		addChild( _profileView );
