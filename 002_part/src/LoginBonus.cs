@@ -156,9 +156,9 @@ public class LoginBonus : EventDispatcherEx
 		// Taps in loading, next, out or end are ignored; returning false leaves the touch
 		// unconsumed for other handlers.
 		switch(_phase){
-		// A tap during the fade-in jumps straight to the out phase, so the stamp and message are
-		// not shown in that case.
-		case _PHASE_IN:			_step(_PHASE_OUT);		break;
+		// A tap during the fade-in moves to the stamp phase and finishes the stamp at once, so the
+		// message is still shown.
+		case _PHASE_IN:			_skipIn();				break;
 		case _PHASE_STAMP:		_skipStamp();			break;
 		case _PHASE_MESSAGE:	_skipMessage();			break;
 		}
@@ -264,10 +264,10 @@ public class LoginBonus : EventDispatcherEx
 			MovieClip itemMc = sheetMc.getChildByTree(childName) as MovieClip;
 
 			// 当日であれば目印（受け取っていれば何も追加しなくても良い）
-			if(i == ProfileSystem.getInstance().m_profileLoginBonus.m_getDay){ 
+			if(i == index){ 
 				ZnUtils.StopLabel(itemMc, "today"); 
 			}
-			else if(i < ProfileSystem.getInstance().m_profileLoginBonus.m_getDay){
+			else if(i < index){
 				// 受け取り済みだった場合、スタンプを表示する
 				ZnUtils.StopLabel(itemMc, "got");
 			}

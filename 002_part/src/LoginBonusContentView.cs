@@ -79,13 +79,13 @@ public class LoginBonusContentView : CampaignInfomationContentView
 		ZnUtils.StopLabel(rootMc.getChildByTree("baseMc.monthImageMc"), "month" + _profileLoginBonus.m_currentMonth);
 		// Cells are laid out in list order starting at day 1, so the list must hold exactly one
 		// entry per day in calendar order.
-		_createSheet(this._profileLoginBonus.m_aList, this.rootMc.getChildByTree("baseMc") as MovieClip);
+		_createSheet(this._profileLoginBonus.m_aList, this.rootMc.getChildByTree("baseMc") as MovieClip, this._profileLoginBonus.m_getDay);
 
 		if (this._profileLoginBonus.isCurrentMonthLastDay)
 		{
 			// The next month's sheet is only built on the last day, so the "next" label has
 			// something to show.
-			_createSheet(this._profileLoginBonus.m_aNextList, this.rootMc.getChildByTree("nextBaseMc") as MovieClip);
+			_createSheet(this._profileLoginBonus.m_aNextList, this.rootMc.getChildByTree("nextBaseMc") as MovieClip, -1);
 		}
 
 		ZnUtils.playLabel(this.rootMc, "in");
@@ -162,7 +162,7 @@ public class LoginBonusContentView : CampaignInfomationContentView
 	}
 
 
-	ArrayList _createSheet(ArrayList aList, MovieClip sheetMc)
+	ArrayList _createSheet(ArrayList aList, MovieClip sheetMc, int index)
 	{
 		int day = 1;
 
@@ -182,7 +182,7 @@ public class LoginBonusContentView : CampaignInfomationContentView
 				itemMc.getChildByTree("iconMc").visible = false;
 				itemMc.getChildByTree("stampMc").visible = false;
 			} else
-			if (day == this._profileLoginBonus.m_getDay)
+			if (day == index)
 			{
 				ZnUtils.StopLabel(itemMc, "today");
 				if (this._profileLoginBonus.isEarnedTodaysBonus)
@@ -192,7 +192,7 @@ public class LoginBonusContentView : CampaignInfomationContentView
 
 			}
 			else
-			if (day < this._profileLoginBonus.m_getDay)
+			if (day < index)
 			{
 				// Only past days that were not collected get a button. The button name "itemNMc"
 				// is later parsed back into the day N.
