@@ -218,8 +218,8 @@ public class LoginBonusContentView : CampaignInfomationContentView
 		// day is now one past the last filled cell. For a 30-day list, cells 31 through 31 are
 		// hidden.
 		this.toHideNotUsedDate(sheetMc, day);
-		// Both sheets call this, so on the last day _signButton ends up pointing at the next
-		// month's sheet button and _aButton holds both.
+		// Both sheets call this, so on the last day _aButton holds both sign buttons, while
+		// _signButton keeps the current month's sheet button.
 		this.setSignButton(sheetMc, ! this._profileLoginBonus.isEarnedTodaysBonus);
 
 		return aPng;
@@ -290,12 +290,16 @@ public class LoginBonusContentView : CampaignInfomationContentView
 	private void setSignButton(MovieClip sheetMc, bool isReceivable)
 	{
 		TextControl.setIdText(sheetMc.getChildByTree("signButton.textMc.textDt"), 2735, false, true);
-		_signButton = new ButtonBase(sheetMc.getChildByName("signButton"), this._onPressSignButton, null, null, null);
-		this.addButton(this._signButton);
+		ButtonBase signButton = new ButtonBase(sheetMc.getChildByName("signButton"), this._onPressSignButton, null, null, null);
+		this.addButton(signButton);
+		if (_signButton == null)
+		{
+			_signButton = signButton;
+		}
 
 		if (!isReceivable)
 		{
-			_signButton.enable(false);
+			signButton.enable(false);
 		}
 	}
 
