@@ -312,7 +312,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in list) {
-			per = mons.m_mp * 100 / mons.m_mpMax;
+			per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per >= rate) {
 				_targets.Add(mons);
 			}
@@ -324,7 +324,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in new ArrayList(_targets)) {
-	        per = mons.m_mp * 100 / mons.m_mpMax;
+	        per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per >= rate) {
 				_targets.Remove(mons);
 			}
@@ -336,7 +336,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in list) {
-			per = mons.m_mp * 100 / mons.m_mpMax;
+			per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per < rate) {
 				_targets.Add(mons);
 			}
@@ -348,7 +348,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in new ArrayList(_targets)) {
-	        per = mons.m_mp * 100 / mons.m_mpMax;
+	        per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per < rate) {
 				_targets.Remove(mons);
 			}
@@ -381,7 +381,7 @@ public class AITargetList
 		// These Pow filters use MP exactly as the MP filters above do.
 		int per;
 		foreach (BattleMonster mons in list) {
-			per = mons.m_mp * 100 / mons.m_mpMax;
+			per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per >= rate) {
 				_targets.Add(mons);
 			}
@@ -393,7 +393,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in new ArrayList(_targets)) {
-	        per = mons.m_mp * 100 / mons.m_mpMax;
+	        per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per >= rate) {
 				_targets.Remove(mons);
 			}
@@ -405,7 +405,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in list) {
-			per = mons.m_mp * 100 / mons.m_mpMax;
+			per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per < rate) {
 				_targets.Add(mons);
 			}
@@ -417,7 +417,7 @@ public class AITargetList
 	{
 		int per;
 		foreach (BattleMonster mons in new ArrayList(_targets)) {
-	        per = mons.m_mp * 100 / mons.m_mpMax;
+	        per = (mons.m_mpMax > 0) ? mons.m_mp * 100 / mons.m_mpMax : 0;
 			if (per < rate) {
 				_targets.Remove(mons);
 			}

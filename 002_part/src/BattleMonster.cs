@@ -1926,7 +1926,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 		// Each rate runs from 1 to 11. For example, at full HP and half MP a level-10 creature
 		// scores 10*11*6=660.
 		int hpRate = m_hp * 10 / m_hpMax + 1;
-		int mpRate = m_mp * 10 / m_mpMax + 1;
+		int mpRate = (m_mpMax > 0 ? m_mp * 10 / m_mpMax : 0) + 1;
 		return m_level * hpRate * mpRate;
 	}
 

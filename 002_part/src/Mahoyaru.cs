@@ -90,9 +90,9 @@ public class SkillMahoyaru : global::SkillBase {
 	{
 		SkillSimulationHitInfo	ret			= new global::SkillSimulationHitInfo();
 
-		// Integer percent of the target's MP, e.g. 30 of 80 gives 37; an m_mpMax of 0 would throw
-		// here, before the self check.
-		int								mpRate	= targetMons.m_mp * 100 / targetMons.m_mpMax;
+		// Integer percent of the target's MP, e.g. 30 of 80 gives 37; an m_mpMax of 0 counts as
+		// above every rate, so such a target is skipped.
+		int								mpRate	= (targetMons.m_mpMax > 0) ? targetMons.m_mp * 100 / targetMons.m_mpMax : int.MaxValue;
 		if(_mons.m_uniqId == targetMons.m_uniqId)
 		{
 			ret.bZero				= true;
