@@ -119,9 +119,9 @@ public class MainDriver : MonoBehaviour
 	{
 		List<DelayExecDelegate> deleteTargets = null;
 		
-		// A delegate added from inside a callback during this pass can make ForEach throw, since
-		// Add changes the list.
-		mDelayExecList.ForEach( (DelayExecDelegate d) => { 
+		// The pass runs over a copy, so a delegate added from inside a callback during this pass
+		// first runs next frame.
+		new List<DelayExecDelegate>( mDelayExecList ).ForEach( (DelayExecDelegate d) => { 
 			if( d() ) {
 				if( deleteTargets == null ) {
 					deleteTargets = new List<DelayExecDelegate>();
