@@ -604,8 +604,7 @@ public class MessageWindow2
 
 		// マーク無し/有り
 		int pos = orgText.IndexOf("<end>", 0, StringComparison.Ordinal);
-		// The tags are only detected and never stripped. The returned text is the same as the
-		// input.
+		// The tags are detected here and stripped from the returned text.
 		_bNextMark  = pos != -1;
 
 		pos = orgText.IndexOf("<endNoneMark>", 0, StringComparison.Ordinal);
@@ -618,6 +617,7 @@ public class MessageWindow2
 			_bWaitKey   = false;
 		}
 
+		text = text.Replace("<end>", string.Empty).Replace("<endNoneMark>", string.Empty).Replace("<noKeyWait>", string.Empty);
 		return text;
 	}
 
