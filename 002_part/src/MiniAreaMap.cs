@@ -146,7 +146,7 @@ public class MiniAreaMap : Sprite
 			foreach (AreaMapFlagData x in aData) {
 				// Flag icons are named from the flag id, so a flag whose clip is missing in the
 				// art is skipped silently; a zero value hides the icon.
-				var name = Printf.printf("obj%3d", x.m_flagId);
+				var name = Printf.printf("obj%03d", x.m_flagId);
 				var mc = _baseMc.getChildByTree("iconMc").getChildByName(name) as MovieClip;
 				if( mc != null ) {
 					if( x.m_value != 0 )	mc.visible	= true;
@@ -438,9 +438,12 @@ public class MiniAreaMap : Sprite
 	}
 	/// <summary>
 	/// The clicked button is searched among camps (icon type 0), then dungeons (icon type 1); the
-	/// callback runs once per map on a match and is called even when unset.
+	/// callback runs once per map on a match and is skipped when unset.
 	/// </summary>
 	private void _notifyMarkSymbolClick(ButtonBase buttonMc, AsPoint pt, setRulaMarkCallbackCallback cbFunction) {
+		if (cbFunction == null) {
+			return;
+		}
 		foreach (int key in _aCampSymbolButton.Keys) {
 			var anotherMc = (ButtonBase)_aCampSymbolButton[key];
 			if( buttonMc == anotherMc ) {
