@@ -67,6 +67,10 @@ sealed public class MissionBannerBtn : ButtonBase
 		// update to the old one.
 		if (_phase == _PHASE.OUT || _telop == null)
 		{
+			if (_telop != null)
+			{
+				_telop.release();
+			}
 			_telop = new MissionBannerTelop(_MissionInfoMc, missionData);
 		}
 		else
@@ -219,10 +223,11 @@ sealed public class MissionBannerBtn : ButtonBase
 	
 	private void _controlOut()
 	{
-		// After a held startIn the banner plays in again; the flag is never reset here, so each
-		// later OUT moves straight back to IN.
+		// After a held startIn the banner plays in again; the flag is cleared here, so a later
+		// OUT only returns to IN after a new startIn.
 		if (_bOrderedStartIn)
 		{
+			_bOrderedStartIn = false;
 			_step(_PHASE.IN);
 		}
 	}
