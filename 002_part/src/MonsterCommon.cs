@@ -558,10 +558,10 @@ public class MonsterCommon {
 		bmp.scaleX = scale;
 		bmp.scaleY = scale;
 		
-		// bmp.width is read after scaling, so dividing by scale gives the unscaled size; the
-		// offset is half of that in the parent's coordinates.
-		bmp.x = -bmp.width / scale / 2f;
-		bmp.y = -bmp.height / scale / 2f;
+		// bmp.width is read after scaling, so it is already the size in the parent's
+		// coordinates; the offset is half of that.
+		bmp.x = -bmp.width / 2f;
+		bmp.y = -bmp.height / 2f;
 	}
 	
 	// モンスターアイコン表示用スケールを計算
