@@ -206,12 +206,21 @@ public sealed class MonsterCoupleSkillSelectWindow : WindowInStayOut
 	public void open(ProfileMonster leftMonster, ProfileMonster rightMonster)
 	{
 		this._bEnded = false;
+		this.m_bSelected = false;
+		this._bEnableDecideButton = false;
+		this.m_selectedSkillSetMonster = null;
+		if (this._decideButton != null)
+		{
+			this._decideButton.enable(false);
+		}
 		if (!this._bIsSetuped)
 		{
 			this._setup(leftMonster, rightMonster);
 		}
 		else
 		{
+			this._skillSetMap[MonsterCoupleSkillSetWindow.Type.LEFT].disSelect();
+			this._skillSetMap[MonsterCoupleSkillSetWindow.Type.RIGHT].disSelect();
 			this._skillSetMap[MonsterCoupleSkillSetWindow.Type.LEFT].setMonster(leftMonster);
 			this._skillSetMap[MonsterCoupleSkillSetWindow.Type.RIGHT].setMonster(rightMonster);
 		}
