@@ -208,9 +208,13 @@ public class MonsterSelectItemBase : ScrollViewItem
 		int		monsterIndex	= -1;
 		if (_itemMc != null)
 		{
-			// The hit loop runs over the icon count, so after _outOfRange clears the icons nothing
-			// is hit until setMonster adds them again.
-			int monsterCount	= _aMonsterIcon.Count;
+			// The hit loop runs over the slots present in the clip, and after _outOfRange clears the
+			// icons nothing is hit until setMonster adds them again.
+			int monsterCount	= 0;
+			while (_aMonsterIcon.Count > 0 && _itemMc.getChildByNameNullable(getMonsterInfoMcName(monsterCount)) != null)
+			{
+				monsterCount++;
+			}
 
 			for (int index = 0; index < monsterCount; index++)
 			{
