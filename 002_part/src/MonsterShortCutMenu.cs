@@ -438,7 +438,10 @@ public class MonsterShortCutMenu
 		}
 		_select = SELECT_NONE;
 		// Leaving CLOSE straight away means the CLOSE control step never runs.
-		_step(_PHASE_WAIT);
+		if (!_bOpen)
+		{
+			_step(_PHASE_WAIT);
+		}
 	}
 	/// <summary>
 	/// 終了フェーズ中.
