@@ -522,7 +522,7 @@ public class MonsterStatusWindow : WindowInStayOut
         }
     }
 
-    public UnityEngine.Object m_bFlip
+    public bool m_bFlip
     {
         set{
             _bFlip = value;
