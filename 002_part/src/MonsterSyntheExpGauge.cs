@@ -134,8 +134,8 @@ public class MonsterSyntheExpGauge
 		}
 		_controlGauge();
 		// The skip button is enabled once, after the sound manager's isPlayMe() reports false, and
-		// only while _canPlayMe is false.
-		if( !_canPlayMe
+		// only while _canPlayMe is true.
+		if( _canPlayMe
 		&&	!AsSoundManager.getInstance().isPlayMe()
 		&&	_skipButton != null ) {
 			if(!_skipButton.isEnable() && _canButtonEnable){
