@@ -567,18 +567,18 @@ public class MonsterSynthesizeDirectBase
 			}
 		}
 
-		// This is an else-if chain, so at most one threshold fires per call. If a large frame step
-		// crosses two thresholds at once, the later one is missed.
+		// Each threshold is tested on its own, so a large frame step that crosses several of them
+		// fires each one in order.
 		if (_count >= _powFontPreWait && _prevCount < _powFontPreWait)
 		{
 			_bShake = true;
 			_shakeSize = 6;
 		}
-		else if (_count >= _powFontLoopWait && _prevCount < _powFontLoopWait)
+		if (_count >= _powFontLoopWait && _prevCount < _powFontLoopWait)
 		{
 			_bShake = false;
 		}
-		else if (_count >= _powFontEndWait && _prevCount < _powFontEndWait)
+		if (_count >= _powFontEndWait && _prevCount < _powFontEndWait)
 		{
 			_step(PHASE_MONS_ATTACK);
 		}
@@ -630,8 +630,8 @@ public class MonsterSynthesizeDirectBase
 		{
 			_smashWait -= ASutil.GetProgressFrame();
 			
-			// After the first smash _smashWait stays at or below zero, so the smash repeats every
-			// frame until all jumps end.
+			// After a smash _smashWait is parked far above zero, so the smash fires once until a
+			// new hit resets it.
 			if (_smashWait <= 0)
 			{
 				for (int i = 0; i < _addMonsAttackList.Count; ++i)
@@ -640,6 +640,7 @@ public class MonsterSynthesizeDirectBase
 				}
 				
 				_cbSmash();
+				_smashWait = int.MaxValue;
 			}
 		}
 
