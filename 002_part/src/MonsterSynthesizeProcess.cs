@@ -1103,6 +1103,7 @@ public class MonsterSynthesizeProcess : ProcessBase {
 			// Input was disabled when the request went out, so this path must re-enable it itself.
 			// _controlSynthRecieve also re-enables it.
 			InputManager.getInstance().inputEnable( true, 0 );
+			ProcessMain.getInstance().m_grandmenu.enable( true );
 			_dispInfo( isMonsterSelected() );
 			_step(	PHASE_VALUE_CHANGED_END_WARNING		);
 		}
