@@ -279,10 +279,9 @@ public class MonsterSynthesizeSelectWindow : MonsterSelectWindowBase
 			// 選択中のモンスターがある場合は、選択したことにする
 			if ( _aSelectMons.Count > 0 )
 			{
-				// Tapping with a row chosen in base mode makes that row the base at once, so the
-				// shortcut menu acts on it.
-				_baseMonster = _aSelectMons[0] as ProfileMonster;
-				_selectTemporaryBaseMonster = _baseMonster;
+				// Tapping with a row chosen in base mode lets the shortcut menu act on that row
+				// without making it the base until it is decided.
+				_selectTemporaryBaseMonster = _aSelectMons[0] as ProfileMonster;
 			}
 		}else
 		{
@@ -958,7 +957,7 @@ public class MonsterSynthesizeSelectWindow : MonsterSelectWindowBase
 		DisplayObject	byteTwoMc = numMc.getChildByName("n1");
 		DisplayObject	byteThreeMc = numMc.getChildByName("n2");
 		// Frame labels are value plus one, with 0 for a blank digit. For 23 the tens clip gets 3
-		// and the ones clip gets 4; for 20 the ones clip gets 0.
+		// and the ones clip gets 4; for 20 the ones clip gets 1.
 		if (number > 9) {
 			byteOneMc.visible = false;
 			byteTwoMc.visible = true;
@@ -968,7 +967,7 @@ public class MonsterSynthesizeSelectWindow : MonsterSelectWindowBase
 			ZnUtils.StopLabel(byteThreeMc, (int)(number / 10) + 1);
 
 			int num = (int)(number % 10);
-			if (num != 0) {
+			if (num >= 0) {
 				num ++;
 			}
 			ZnUtils.StopLabel(byteTwoMc, num);
