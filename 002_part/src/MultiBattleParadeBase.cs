@@ -1117,7 +1117,7 @@ public class MultiBattleParadeBase : BattleParadeBase
 		loadFileArray.Add(MultiMonsterArrow.RESOURCE_PATH);
 		loadFileArray.Add("Caption/CaptionMultiTargetIcon.swf");
 		loadFileArray.Add(MultiConst.UI_MULTI_PARADE_FILE_NAME);
-		loadFileArray.Add(MultiConst.UI_MULTI_PARADE_FILE_NAME);
+		loadFileArray.Add(MultiConst.UI_MULTI_PARADE_CAPTION_FILE_NAME);
 		ResourceManager.getInstance().loadArray(loadFileArray);
 
 		List<string> aAiScript = new List<string>();
