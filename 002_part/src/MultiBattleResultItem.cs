@@ -95,7 +95,7 @@ public class MultiBattleResultItem {
 		
 	public void skip() {
 		if(!m_bEnable) return;
-		if(_baseMc != null) ZnUtils.StopLabel(_baseMc, "stay");
+		if(_baseMc != null) { _baseMc.visible = true; ZnUtils.StopLabel(_baseMc, "stay"); }
 		// 光りエフェクトを再生
 		if(_isRare() && _flashMc != null && !_flashMc.visible) _playFlash();
 		// Clearing the wait prevents the reveal branch from replaying "in" after the skip.
