@@ -59,7 +59,7 @@ public class MultiBattleResultRankup : MovieClip {
 	public void skip() {
 		// Skipping once RESULT is reached would apply the rankup to the profile a second time
 		// through _phaseResult.
-		if(_phase == _PHASE.RESULT) return;
+		if(_phase == _PHASE.RESULT || _phase == _PHASE.GET_TITLE || _phase == _PHASE.END) return;
 		ProfileMultiParadeResult profileResult = (ProfileMultiParadeResult)ProfileSystem.m_profileJourneyResult;
 		List<int> expNexts = profileResult.m_rankupData.m_aExpNext;
 		// Jumps straight to the final rank, which is the stored rank plus the raised count,
