@@ -33,7 +33,7 @@ public class MultiConditionDaibougyo : ConditionDaibougyo
     //ダメージ補正処理
     public override DamageInfo calcDamageDeffence(DamageInfo dmg, AbilityParam ability)
     {
-        if ((_attackMonsId != -1) || (_attackMonsId == dmg.m_attackMonsterId))
+        if ((_attackMonsId != -1) && (_attackMonsId == dmg.m_attackMonsterId))
         {
             return dmg;
         }
