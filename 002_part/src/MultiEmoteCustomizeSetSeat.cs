@@ -352,9 +352,11 @@ public class MultiEmoteCustomizeSetSeat {
 			MovieClip	pMc = _getPosMc(pos);
 			if(pMc != null) {
 				pMc.removeAllChildren();
-				// Throws when an id in the order has no loader, which happens for ids without a
-				// param.
-				pMc.addChild(_pngLoaderMap[id]);
+				// An id in the order with no loader, which happens for ids without a param, leaves
+				// the slot empty.
+				PngImageLoader	loader;
+				if(_pngLoaderMap.TryGetValue(id, out loader)) {
+					pMc.addChild(loader);}
 			}
 			++pos;
 		});
