@@ -69,6 +69,7 @@ public class MultiEmoteSelectScroll : ScrollViewBase
 			MovieClip sub = ResourceManager.getInstance().createResource( "ListPartsStamp", MultiEmoteSelect.m_swfName) as MovieClip;
 			List<MultiEmoteInfo> aInfo = new List<MultiEmoteInfo>();
 			float itemHeight = sub.height;
+			int btnStart = _aBtnList.Count;
 
 			for( int nn=0; nn<_ITEM_MAX; nn++ )
 			{
@@ -95,8 +96,8 @@ public class MultiEmoteSelectScroll : ScrollViewBase
 			}
 			MultiEmoteSelectScrollItem item = new MultiEmoteSelectScrollItem( sub, aInfo, _aSelectIdList, lastOpenTime );
 			item.m_height = itemHeight;
-			// Every button built so far, including those of earlier rows, is passed to this row.
-			_aBtnList.ForEach(btn => item.addItemButton(btn));
+			// Only the buttons built for this row are passed to this row.
+			_aBtnList.GetRange(btnStart, _aBtnList.Count - btnStart).ForEach(btn => item.addItemButton(btn));
 			_addItem( item );
 		}
 		CommonIndicator.getInstance().hide();
