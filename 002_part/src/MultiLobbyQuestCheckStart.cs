@@ -488,9 +488,9 @@ public class MultiLobbyQuestCheckStart : EventDispatcherEx
 		{
 			this._selectUseItem.release();
 			this._selectUseItem = null;
-			// Closing item selection always ends with CANCEL, even after an item was used; the
-			// quest does not start from here.
-			this._resultEnd(MultiLobbyQuestList.RESULT.CANCEL);
+			// Closing item selection runs every check again, so stamina restored by an item lets
+			// the quest start.
+			this._checkStart(this._type);
 		}
 	}
 }
