@@ -776,11 +776,13 @@ public class MultiLobbyRoom : EventDispatcherEx
       }
 
       // When anyone new appears, the local player re-sends its monster and ready state so the
-      // newcomers receive them. If the local user is missing from the list, `me` is null here.
+      // newcomers receive them. If the local user is missing from the list, nothing is sent.
       if ( bCreate ) {
         var me = this._getPlayer( ProfileSystem.m_profileUser.m_userId );
-        me.sendMonster();
-        me.sendReady();
+        if ( me != null ) {
+          me.sendMonster();
+          me.sendReady();
+        }
       }
 
       // A change is reported only once the room UI exists. Before that, the entry list is stored
