@@ -595,6 +595,7 @@ internal sealed class MultiLobbyRoomMonsterDetailViewTrait : IMultiLobbyRoomMons
 			{
 				TraitParam	trait	= SkillManager.getInstance().getTraitParam(viewInfo.m_traitIdlist[n]);
 				TextControl.setText(traitMc.getChildByTree("textMc.textDt"), trait.m_name);
+				traitMc.getChildByTree("detailsBtnMc").visible = true;
 			}
 		}
 		// With no traits, the first slot shows message 65 with its details button hidden, which
