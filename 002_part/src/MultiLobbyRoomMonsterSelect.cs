@@ -438,6 +438,7 @@ public class MultiLobbyRoomMonsterSelect : MonsterSelectWindowBase
 				}
 
 				MovieClip parentMc = _wndMc.getChildByTree("baseMc.player" + i + "Mc") as MovieClip;
+				parentMc.visible = true;
 				mon.setMonster(p, parentMc);
 				aMon.Add(mon);
 				// This overrides the recruit flag setMonster just set from the monster id.
@@ -528,9 +529,9 @@ public class MultiLobbyRoomMonsterSelect : MonsterSelectWindowBase
 			// Positions are zero-based but the number icon labels start at 1.
 			ZnUtils.StopLabel(parentMc.getChildByTree("playerNumIconMc"), player.m_position + 1);
 			parentMc.getChildByName("recruitMc").visible = player.m_monsterId == -1;
-			// The icon and labels are rebuilt only when the monster id changes, e.g. a player
-			// re-sending the same monster keeps the current icon.
-			if(player.m_monsterId != _monsterId)
+			// The icon and labels are rebuilt only when the monster id or the slot changes, e.g. a
+			// player re-sending the same monster keeps the current icon.
+			if(player.m_monsterId != _monsterId || (_mc != null && _mc != parentMc.getChildByTree("monsters")))
 			{
 				_monsterId = player.m_monsterId;
 				_speciesId = player.m_monsterSpeciesId;
