@@ -189,6 +189,7 @@ public class MultiShopSelect : IMultiShopObservable<MultiShopData>, IMultiShop
 			break;
 
 		case _PHASE.DETAIL:
+			_phaseDetail();
 			break;
 		}
 	}
