@@ -113,6 +113,7 @@ public class MultiSynchronizerController
 				if (this._cbLogin == null)
 				{
 					this._setPhase(_PHASE.JOIN_WAIT);
+					break;
 				}
 				else
 				{
