@@ -223,8 +223,9 @@ public class MultiUIActionMenuSkill : MultiUIContainer
 			_forceClose();
 		}
 		else if( e is MultiUIEvent.UpdateCanUseSkillEvent ){
+			bool bDecidePending = ( _decideISOClip != null );
 			_updateCanUseSkill( ( e as MultiUIEvent.UpdateCanUseSkillEvent ).m_skillInfoList );
-			if( _decideISOClip != null ) fireEvent( new MultiUIEvent.TargetSelectCancelEvent() );
+			if( bDecidePending ) fireEvent( new MultiUIEvent.TargetSelectCancelEvent() );
 		}
 		else if( e is MultiUIEvent.EnableCommandPaletteEvent ){
 			_bEnableButton = ( e as MultiUIEvent.EnableCommandPaletteEvent ).m_bEnable;
