@@ -238,9 +238,13 @@ public class MultiUIPlayerInfo : MultiUIContainer
 				{
 					_lastDispConditionIndex = 0;
 				}
-				// This assumes every listed condition has a clip. An entry that was skipped above
-				// for having no symbol or resource would throw KeyNotFoundException here.
-				_parent.addChild(_conditionMcDic[_conditionInfoList[_lastDispConditionIndex].m_id]);
+				// An entry that was skipped above for having no symbol or resource has no clip,
+				// so no icon is shown for its turn.
+				MovieClip conditionMc;
+				if (_conditionMcDic.TryGetValue(_conditionInfoList[_lastDispConditionIndex].m_id, out conditionMc))
+				{
+					_parent.addChild(conditionMc);
+				}
 				// The stopwatch is only reset when an icon is shown. With an empty list, control()
 				// keeps calling this every frame once a second has passed.
 				_sw.Reset();
