@@ -48,6 +48,7 @@ public class MultiUIRetireMenu : MultiUIContainer{
             if( (_charaWnd != null) && _charaWnd.isOpen() ){
                 _charaWnd.release();
                 _charaWnd = null;
+                _bYesNoWait = false;
             }
         }
 
