@@ -63,8 +63,8 @@ public class NetTaskHome : NetTask
             ProfileSystem.m_profileUser.verifyGem(AScomp.toInt(res.data[ "gem" ]));
 
 			int messageNum = AScomp.toInt( res.data[ "informationUnreadCount" ] );
-			// Added to the stored count, not assigned, so each call makes it larger.
-			ProfileSystem.m_profileUser.m_informationUnreadCount = ProfileSystem.m_profileUser.m_informationUnreadCount + messageNum;
+			// Assigned from the server's current count on each call.
+			ProfileSystem.m_profileUser.m_informationUnreadCount = messageNum;
 			ProfileSystem.m_profileUser.m_bPlantCompletion = System.Convert.ToBoolean( res.data[ "bPlantCompletion" ] );
 			
 			// Raised only: once the register notice has been shown this session, a reload does not clear it.
