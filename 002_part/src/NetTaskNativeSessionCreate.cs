@@ -52,7 +52,7 @@ public class NetTaskNativeSessionCreate : NetTask
             
             String responseData = System.Text.Encoding.UTF8.GetString(session.bytes);
             // Regex処理
-            responseData = Regex.Replace(responseData, "}.+$", string.Empty);
+            responseData = Regex.Replace(responseData, "}[\\s\\S]*$", string.Empty);
             responseData = responseData.Replace("{", string.Empty);
             responseData = responseData.Replace("\"", string.Empty);
 

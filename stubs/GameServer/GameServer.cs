@@ -100,9 +100,7 @@ namespace GameServerStandIn
 				case "/nsc":
 				{
 					JsonObject req = (JsonObject)JsonNode.Parse( Encoding.UTF8.GetString( body ) );
-					// the client cuts everything from a "}" followed by at least one character, so the
-					// object ends with a trailing space
-					return Encoding.UTF8.GetBytes( Protocol.CreateNativeSession( (string)req["UUID"] ).ToJsonString() + " " );
+					return Encoding.UTF8.GetBytes( Protocol.CreateNativeSession( (string)req["UUID"] ).ToJsonString() );
 				}
 				case "/api":
 				{
