@@ -49,6 +49,26 @@ public sealed class NewsInfo : System.IEquatable<NewsInfo>
 	
 	public bool Equals(NewsInfo other)
 	{
-		return m_groupPriority == other.m_groupPriority && m_aText == other.m_aText;
+		return m_groupPriority == other.m_groupPriority && _textEquals(m_aText, other.m_aText);
+	}
+	
+	private static bool _textEquals(string[] a, string[] b)
+	{
+		if (a == b)
+		{
+			return true;
+		}
+		if (a == null || b == null || a.Length != b.Length)
+		{
+			return false;
+		}
+		for (int i = 0; i < a.Length; i++)
+		{
+			if (a[i] != b[i])
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 }
