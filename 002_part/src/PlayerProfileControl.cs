@@ -566,6 +566,10 @@ public class PlayerProfileControl : Sprite
 	//! プロフィール情報の返答
 	private void _cbRecvPlayerProfile(NetResult ret)
 	{
+		if(_phase == _PHASE_END)
+		{
+			return;
+		}
 		// プロフィールデータを作成/
 		_playerProfile = new PlayerProfileInfo(string.Empty,string.Empty,0,0,0,0,0,0,false,string.Empty,0,0,0,0,0,0,string.Empty,string.Empty);
 		_playerProfile.setPlayerProfile(ret.data);
@@ -1251,6 +1255,11 @@ public class PlayerProfileControl : Sprite
 	
 	private void _changeClose()
 	{
+		if(_profileOutSide == null)
+		{
+			_setphase(_PHASE_END);
+			return;
+		}
 		_profileOutSide.close ();
 	}
 	
