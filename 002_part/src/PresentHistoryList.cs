@@ -212,6 +212,7 @@ public class PresentHistoryList
 
 	private void _changePhase_OPEN()
 	{
+		_currentPage = 0;
 		_itemPageList.changeCurrentPageAndPageNumberOfPage(_currentPage,_numPage);
 		// Content always starts from page 0 when the window opens.
 		_setupListByPage(0);
