@@ -473,7 +473,7 @@ public class ProcessMain : EventDispatcherSpr
 			_currentProcess = null;
 
 			// プロセス解放で戻すように
-			while (_bDefaultPush > ButtonManager.getInstance().pushNum())
+			while (ButtonManager.getInstance().pushNum() > _bDefaultPush)
 			{
 				ButtonManager.getInstance().pop();
 			}
@@ -1856,6 +1856,7 @@ public class ProcessMain : EventDispatcherSpr
 		public void release()
 		{
 			m_teamInviteSns.release();
+			this._bExec = false;
 		}
 
 		public void control()
