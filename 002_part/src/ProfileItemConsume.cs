@@ -45,14 +45,16 @@ public class ProfileItemConsume : ProfileItemData
 		}
 	}
 	
+	private float _damageNumber;
+	private float _damageMaxNumber;
 	public float m_damageNumber{
 		get{
-			return _damage;
+			return _damageNumber;
 		}
 	}
 	public float m_damageMaxNumber{
 		get{
-			return _damageMax;
+			return _damageMaxNumber;
 		}
 	}
 	
@@ -93,6 +95,8 @@ public class ProfileItemConsume : ProfileItemData
 		this._consumeCategory = AScomp.toInt(dataXml["@category"]);
 		this._damage = AScomp.toInt(dataXml["@damage"]);
 		this._damageMax = AScomp.toInt(dataXml["@damageMax"]);
+		this._damageNumber = AScomp.toFloat(dataXml["@damage"]);
+		this._damageMaxNumber = AScomp.toFloat(dataXml["@damageMax"]);
 		this._damageType = AScomp.toInt(dataXml["@damageType"]);
 		// Any nonzero value counts as usable, unlike the canSell style flags in the base class,
 		// which need exactly 1.
