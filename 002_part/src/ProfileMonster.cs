@@ -1094,6 +1094,7 @@ public class ProfileMonster : ProfileBase
 		_agl = src.m_orgAgl;
 		_luk = src.m_orgLuk;
 		_checkSum = src.m_check;
+		_orgMoveSpeed = src._orgMoveSpeed;
 
 		_capHP = src.m_maxHp;
 		_capMP = src.m_maxMp;
@@ -1322,6 +1323,7 @@ public class ProfileMonster : ProfileBase
     /// the totals.
     /// </summary>
     public void setStatusUpVal(int statusId, int upVal){
+        int befSum = _hp + _mp + _atk + _def + _agl + _int;
         switch(statusId)
         {
             case 0: // HP
@@ -1343,6 +1345,7 @@ public class ProfileMonster : ProfileBase
                 _int = System.Math.Min(_int + upVal, _capInt);
                 break;
         }
+        _checkSum += (_hp + _mp + _atk + _def + _agl + _int) - befSum;
 
 		_updateTotalParam (true);
     }
