@@ -177,9 +177,12 @@ public class ProfileMultiParadeResult : ProfileJourneyResult
 		}
 		
 		// m_aGetEquip is cast with as, so it is null when the response has no aGetEquip list.
-		foreach( Hashtable equipObj in m_aGetEquip )
+		if( m_aGetEquip != null )
 		{
-			profUser.addEquipProfile( equipObj, true );//装備品
+			foreach( Hashtable equipObj in m_aGetEquip )
+			{
+				profUser.addEquipProfile( equipObj, true );//装備品
+			}
 		}
 	}
 }
