@@ -17,7 +17,7 @@ public class ProfileRewardItem
 		_id = AScomp.toInt( itemObj["id"] );
 		_num = AScomp.toInt( itemObj["num"] );
 		// A monster is parsed only for monster rewards that carry monster data; getName and
-		// getHelp read _monster for that type without a null check.
+		// getHelp leave the text empty for that type when _monster is null.
 		if( _type == QuestBonus.TYPE_MONSTER && itemObj[ "monster" ] != null )
 		{
 			_monster = new ProfileMonster();
@@ -139,7 +139,10 @@ public class ProfileRewardItem
 			break;
 
 		case QuestBonus.TYPE_MONSTER:
-			retName = _monster.m_nick;
+			if( _monster != null )
+			{
+				retName = _monster.m_nick;
+			}
 			break;
 			
 		case QuestBonus.TYPE_VIP_POINT:
@@ -217,7 +220,10 @@ public class ProfileRewardItem
 
 		case QuestBonus.TYPE_MONSTER:
 			// Three lines: species name, level with its label, then rank name.
-			retName = _monster.m_profSpecies.m_name + "\n" + MessageManager.getInstance().getMessage(217) + _monster.m_level.ToString() + "\n" + MonsterCommon.getRankName(_monster.m_rank);
+			if( _monster != null )
+			{
+				retName = _monster.m_profSpecies.m_name + "\n" + MessageManager.getInstance().getMessage(217) + _monster.m_level.ToString() + "\n" + MonsterCommon.getRankName(_monster.m_rank);
+			}
 			break;
 			
 		case QuestBonus.TYPE_VIP_POINT:
