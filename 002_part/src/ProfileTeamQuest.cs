@@ -82,6 +82,7 @@ public class ProfileTeamQuestManager
 		// Only the quest table is dropped; area names stay usable after release, while getItemData
 		// throws until the next load.
 		_oQuestData = null;
+		_bInit = false;
 	}
 
 	/// <summary>
