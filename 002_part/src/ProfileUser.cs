@@ -1941,10 +1941,10 @@ public class ProfileUser : ProfileBase{
 		}
 		else
 		{
-			// When stamina was above the limit, no timer was running. Only the part that drops
+			// When stamina was at or above the limit, no timer was running. Only the part that drops
 			// below the limit counts, and the timer restarts from now. With limit 10, going from
 			// 12 to 8 gives sub -4 + 2 = -2, so recovery ends at now + 2 * _moveHealSec.
-			if( _move > _limitMove )
+			if( _move >= _limitMove )
 			{
 				sub += _move - _limitMove;
 				_moveRecoverTime = ProfileSystem.getInstance().getNowEpochTime();
