@@ -21,9 +21,9 @@ public class RankupItemInfo {
 
 	public string getBackGroundLabel() {
 		
-		// The cast yields null when the item is not a rank-up item, and then reading m_bgLabel
-		// throws.
+		// The cast yields null when the item is not a rank-up item, and then the default label
+		// is returned.
 		var rankupItem = (this._itemData != null) ? (this._itemData as ProfileItemRankup) : null; 
-		return (this._itemData != null) ? rankupItem.m_bgLabel : "default";
+		return (rankupItem != null) ? rankupItem.m_bgLabel : "default";
 	}
 }
