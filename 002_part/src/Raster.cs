@@ -210,6 +210,13 @@ public class Raster
 		float posY = stageTop;
 		float width2 = stageWidth * 3f;
 		float posLineHeight = stageHeight / lineCountF;
+		if (_lines != null)
+		{
+			for (int i = 0; i < _lines.Length; i++)
+			{
+				((pumpkin.display.DisplayObjectContainer)_layer).removeChild((pumpkin.display.DisplayObject)_lines[i]);
+			}
+		}
 		_lines = new pumpkin.display.Bitmap[lineCount];
 		for (int i = 0; i < lineCount; i++)
 		{
