@@ -170,7 +170,7 @@ public class ScrollViewBase : EventDispatcherEx
 		// Adding the same item twice is ignored.
 		if(AScomp.indexOf(_aItem, item) == -1)
 		{
-			item.setTouchCallback(_cbTouchStart, _cbLongTouch, _cbTouchDown, _cbTouchEnd);
+			item.setTouchCallback(_cbTouchStart, _cbLongTouchStart, _cbTouchDownStart, _cbTouchEnd);
 			_aItem.Add(item);
 			DisplayObjectContainer partMc = _baseMc.getChildByName("listPartsNull") as DisplayObjectContainer;
 			partMc.addChild(item.m_sprite);
