@@ -72,6 +72,7 @@ public abstract class ScrollViewItemBase : EventDispatcherEx
 		_baseSpr.addChild(_mc);
 
 		_aButton = new ArrayList();
+		_bEnable = true;
 		_bCallback = true;
 		_bAfterLoad = false;
 		_onButton = null;
