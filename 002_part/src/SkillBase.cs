@@ -129,9 +129,9 @@ public class SkillBase:AbilityBase{
 	}
 
 	public override float criticalPer(BattleMonster targetMons = null) {
-		// When _bCritical is false, the left side short-circuits, so a null targetMons only causes
-		// trouble once critical is set.
-		if (_bCritical == false || targetMons.checkKaishinGuard()) {
+		// When _bCritical is false, the left side short-circuits. A null targetMons has no guard
+		// to check.
+		if (_bCritical == false || (targetMons != null && targetMons.checkKaishinGuard())) {
 			return base.criticalPer(targetMons);
 		} else {
 			return m_skillParam.m_critical;
@@ -800,9 +800,10 @@ public class SkillBase:AbilityBase{
 		info.refConditionNum+= reflectInfo.Count;
 		
 		info.parent = this;
-		// This requires targetMons to be non-null. A null target gets past the position fallback
-		// above but fails here.
-		info.targetId = targetMons.m_uniqId;
+		// A null target leaves targetId at its default.
+		if (targetMons != null) {
+			info.targetId = targetMons.m_uniqId;
+		}
 		info.calcRatio();
 		info.totalHp = _mons.m_hp;
 		
