@@ -149,7 +149,7 @@ public class SkillParam : AbilityParam {
 	}
 
 	/// <summary>
-	/// Bound 8 is listed here as well as in isBoundFriend, so it reads as both sides.
+	/// Bound 0 is listed here as well as in isBoundFriend, so it reads as both sides.
 	/// </summary>
 	public virtual bool	isBoundRival() {
 		switch(this._bound)
@@ -159,7 +159,7 @@ public class SkillParam : AbilityParam {
 			case 4:  //敵２体
 			case 5:  //敵３～４体
 			case 6:  //敵２～４体
-			case 8:  //敵味方単体
+			case 0:  //敵味方単体
 			case 11: //敵味方全体
 			case 13: //死体敵味方全体
 			case 15: //ランダム2回攻撃
