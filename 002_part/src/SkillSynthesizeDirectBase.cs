@@ -617,10 +617,9 @@ public class SkillSynthesizeDirectBase
         List<ProfileMonster> newAddMonsterList = new List<ProfileMonster>();
         newAddMonsterList.Add( _model.m_instructor );
         newAddMonsterList.AddRange( _model.m_aSupporter );
-        // Removing from newAddMonsterList while ForEach walks it makes List.ForEach throw once a
-        // creature already has an icon. Only an empty _supporterIconList passes through with
-        // nothing removed.
-        newAddMonsterList.ForEach( ( newProf ) => {
+        // ForEach walks a copy, so creatures that already have an icon can be removed from
+        // newAddMonsterList while it runs.
+        newAddMonsterList.ToList().ForEach( ( newProf ) => {
             for ( int i = _supporterIconList.Count - 1; i >= 0; --i ) {
                 SynthesizeIcon icon = _supporterIconList[ i ];
                 if ( icon.m_profMons.m_uniqId == newProf.m_uniqId ) {
