@@ -69,6 +69,7 @@ public class SkillSynthesizeDirectTelop : ISkillSynthesizeDirect
 		// 終了操作に入る手前でコールバックとテロップを破棄.
 		_cbInStayOutEnd = this._cbEndTelopEnd;
 		// The start caption is dropped here, so later label checks only see the end caption.
+		ZnUtils.removeParent<MovieClip>(_startTelopMc);
 		_startTelopMc = null;
 
 		// ループを抜ける.
