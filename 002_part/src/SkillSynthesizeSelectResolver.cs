@@ -32,7 +32,7 @@ public class SkillSynthesizeSelectResolver
 			}
 		} else if ( numStartingMemInMaterial > 0 ) {
 			if ( numHighRankInMaterial > 0 ) {
-				answer.m_warning = SkillSynthesizeResolverAnswer.SkillSynthesizeMessageWarning.SELECT_HIGH_RANK_MEMBER;
+				answer.m_warning = SkillSynthesizeResolverAnswer.SkillSynthesizeMessageWarning.SELECT_HIGH_STARTING_MEMBER;
 			} else {
 				answer.m_warning = SkillSynthesizeResolverAnswer.SkillSynthesizeMessageWarning.SELECT_STATING_MEMBER;
 			}
