@@ -115,13 +115,14 @@ public class SkillSynthesizeUILabelManager
 
     private void _stepNotify()
     {
-        if (this._cbPlayEnded != null)
-        {
-            this._cbPlayEnded();
-            // The callback is cleared after it is called, so it fires at most once per playLabel.
-            this._cbPlayEnded = null;
-        }
+        Action cbPlayEnded = this._cbPlayEnded;
+        // The callback is cleared before it is called, so it fires at most once per playLabel.
+        this._cbPlayEnded = null;
         _step(_PHASE.NONE);
+        if (cbPlayEnded != null)
+        {
+            cbPlayEnded();
+        }
     }
 
 #endregion // Phase_Notify
