@@ -128,13 +128,16 @@ public class SkillSynthesizeUIPartsInstructorSkillButtonSet : ISkillSynthesizeOb
 			for (int i = 1; i <= this._currentMonster.m_skillSlotNum; i++)
 			{
 				this._buttonMap[i].enable(bEnable);
-				if (allSkillOrderbySlot[num].m_bNothingSkill)
+				if (list[num].m_detailButtonMc != null)
 				{
-					list[num].m_detailButtonMc.visible = false;
-				}
-				else
-				{
-					list[num].m_detailButtonMc.visible = true;
+					if (allSkillOrderbySlot[num].m_bNothingSkill)
+					{
+						list[num].m_detailButtonMc.visible = false;
+					}
+					else
+					{
+						list[num].m_detailButtonMc.visible = true;
+					}
 				}
 				num++;
 			}
