@@ -173,9 +173,8 @@ public class SkillSynthesizeUIPartsInstructorSkillText : ISkillSynthesizeObserva
 
 		private bool _mouseDowned(CEvent e)
 		{
-			// Input is ignored only when the preview is disabled while the detail button is
-			// visible; a hidden button on a disabled preview is still hit-tested.
-			if (!this._bEnable && this._detailBtnMc.visible)
+			// Input is ignored when the preview is disabled or the detail button is hidden.
+			if (!this._bEnable || !this._detailBtnMc.visible)
 			{
 				return false;
 			}
