@@ -32,6 +32,7 @@ public class SkillSynthesizeUIPartsMonsterSelectItemBasicMonster : SkillSynthesi
         ZnUtils.StopLabel(choiceRayMc, _LABEL_BASE);
 
         var seLectIconMc = infoMc.getChildByName("seLectIconMc") as MovieClip;
+        seLectIconMc.visible = true;
         ZnUtils.StopLabel(seLectIconMc, _LABEL_BASE);
         TextControl.setIdText(seLectIconMc, 2573);
     }
