@@ -47,7 +47,7 @@ public class SkillZangekiTribe : SkillZangeki
 			ret = _checkHitBySkillParam(target, bReflect, ret);
 		}
 
-		return(base.checkHit(target, bSimulation, bReflect, info));
+		return(ret);
 	}
 
 	protected override void  _createCalcDamageObj()
