@@ -50,9 +50,9 @@ public class TargetCursorLevelInfo {
 		for ( ; idx < num; idx++ )
 		{
 			TargetCursorPointedInfo tinfo = _aPointedInfo[ idx ] as TargetCursorPointedInfo;
-			// Replaces the first entry of equal or lower priority rather than shifting it down, so
-			// that entry is dropped. Example: priorities [5,3], adding 4 gives [5,4].
-			if ( info.m_priority >= tinfo.m_priority ) { _aPointedInfo.RemoveAt( idx ); _aPointedInfo.Insert( idx, info ); return; }
+			// Inserts before the first entry of equal or lower priority, shifting it down, so
+			// that entry is kept. Example: priorities [5,3], adding 4 gives [5,4,3].
+			if ( info.m_priority >= tinfo.m_priority ) { _aPointedInfo.Insert( idx, info ); return; }
 		}
 		// Lower than everything present, or the list is empty, so it goes last.
 		_aPointedInfo.Add( info );
