@@ -285,7 +285,7 @@ public class TextControl
             {
                 Sprite spr = AScomp.shift(_aTextLine) as Sprite;
 
-                if (spr.y <= -_retSize)
+                if (spr.y < EMBED_FONT_POS_Y_ADJUST)
                 {
                     trSprite.removeChild(spr);
                 }
@@ -870,15 +870,15 @@ public class TextControl
 
         MovieClip captureMc = (MovieClip)mc.getChildByNameNullable("captureMc");
 
-        if (captureMc != null)
+        if (captureMc == null)
         {
             captureMc = new MovieClip();
             mc.addChild(captureMc);
             captureMc.name = "captureMc";
-            
-            ZnUtils.removeMcAllChild(captureMc);
-            ZnUtils.changeMcBmp(captureMc, mc);
         }
+
+        ZnUtils.removeMcAllChild(captureMc);
+        ZnUtils.changeMcBmp(captureMc, mc);
 
         mc.getChildByName("gradationMc").visible = false;
     }
@@ -934,7 +934,7 @@ public class TextControl
     public AsPoint getFieldSize()
     {
         string spriteName = _textField.name + "_trc";
-        MovieClip trSprite = _baseMc.getChildByName(spriteName) as MovieClip;
+        Sprite trSprite = _baseMc.getChildByName(spriteName) as Sprite;
         return new AsPoint(trSprite.width, trSprite.height);
     }
 
