@@ -147,8 +147,14 @@ public class VipContentView : CampaignInfomationContentView
   {
     base.release();
     // Both panels are created only in _update, so they exist only after the first rank list reply.
-    packageView.release();
-    rewardView.release();
+    if (packageView != null)
+    {
+      packageView.release();
+    }
+    if (rewardView != null)
+    {
+      rewardView.release();
+    }
 
     if (prevPageButton != null)
     {
