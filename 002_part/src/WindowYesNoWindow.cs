@@ -364,8 +364,8 @@ public class WindowYesNoWindow : WindowInStayOut
 
 		//編集しやすい左上合わせになるように
 		_wndMc.x = 512f;
-		// This first position and offset are overwritten by the recentring below; only the x
-		// offset carries through, so x gets m_offsetX twice.
+		// This first position and offset are overwritten by the recentring below, for both x
+		// and y.
 		_wndMc.y = 288f - totalHeight / 2;
 		_wndMc.y += ((_is4Choice() ? m_defaultSelectWindowMcHeight : m_defaultWindowMcHeight) - totalHeight);
 
@@ -377,7 +377,7 @@ public class WindowYesNoWindow : WindowInStayOut
 		_wndMc.y -= totalHeight / 2;
 		_wndMc.y += m_defaultWindowMcHeight / 2;
 		
-		_wndMc.x += m_config.m_offsetX;
+		_wndMc.x = 512f + m_config.m_offsetX;
 		_wndMc.y += m_config.m_offsetY;
 	}
 	
