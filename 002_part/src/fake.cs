@@ -270,8 +270,14 @@ public class MonsterTraitSelect : MonsterSelectBase {
 			_aSelectButton[i] = null;
 		}
 		_checkSelectButton();
-		// The copied monster goes back to no chosen traits, matching the cleared selection.
-		_monster.updateTrait(new System.Collections.ArrayList());
+		// The copied monster goes back to the kept locked traits, matching the cleared selection.
+		System.Collections.ArrayList aTrait = new System.Collections.ArrayList();
+		foreach(ProfileMonsterTrait t in _aSelect) {
+			if(t != null && t.m_type != TRAIT_TYPE_FIX) {
+				aTrait.Add(t.m_id);
+			}
+		}
+		_monster.updateTrait(aTrait);
 	}
 	protected override void  _resetSelectMc(int num) {
 		pumpkin.display.MovieClip mc = _getTraicMc(_mc.getChildByTree("baseMc.getTraitMc"), num - 1);
