@@ -1,9 +1,11 @@
 using System.Collections;
+using System.Linq;
 using Xunit;
 
 // The rules that the quest battle rests on, through the game's own classes: damage of a normal
 // attack (CalcDamageNormalAttack), the parade rules (BattleParam.ParadeRuleAdapter), conditions
-// (ConditionManager), a trait (TraitSaigonoagaki) and the AI (AIProfile, AIThinkNormal).
+// (ConditionManager), a skill's range (SkillParam), a trait (TraitSaigonoagaki) and the AI
+// (AIProfile, AIThinkNormal).
 [Collection("engine")]
 public class BattleRuleTests
 {
@@ -18,6 +20,7 @@ public class BattleRuleTests
 	private const int _POISON = 1;
 	private const int _DEADLY_POISON = 2;
 	private const int _SLEEP = 5;
+	private const int _FUBAHA = 27;
 
 	[Fact]
 	public void normal_attack_deals_half_of_attack_less_half_defence_and_at_least_one()
@@ -107,6 +110,34 @@ public class BattleRuleTests
 		conditions.control(false, false);
 		Assert.False(mons.isCondition(_POISON));
 	}
+	[Fact]
+	public void fubaha_added_again_while_it_lasts_goes_up_a_stage()
+	{
+		BattleWorld world = new BattleWorld(_game);
+		BattleMonster mons = world.add(1, 0);
+		ConditionManager conditions = mons.m_conditionManager;
+
+		mons.addCondition(_FUBAHA);
+		conditions.control(false, false);
+		Assert.Equal(1, conditions.m_fubahaUpStage);
+		mons.addCondition(_FUBAHA);
+		conditions.control(false, false);
+		Assert.Equal(2, conditions.m_fubahaUpStage);
+	}
+
+	[Fact]
+	public void ally_single_heal_aims_at_the_own_side_only()
+	{
+		BattleWorld world = new BattleWorld(_game);
+		BattleMonster player = world.add(1, 0);
+		BattleMonster enemy = world.add(2, 1);
+		SkillBase heal = new AbilityFactory().createSkill((int)EFFECT_SKILL.UP_HEAL_HP, player);
+
+		ArrayList targets = heal.searchBoundMonsterDivision();
+		Assert.Contains(player, targets.Cast<BattleMonster>());
+		Assert.DoesNotContain(enemy, targets.Cast<BattleMonster>());
+	}
+
 	[Fact]
 	public void saigonoagaki_starts_once_waits_a_second_then_hits_every_rival()
 	{

@@ -71,16 +71,19 @@ public class BattleWorld
 
 	private static void _loadMaster()
 	{
-		// 状態変化: 睡眠 (1 秒で切れる)、毒と猛毒 (繰り返しダメージなし)
+		// 状態変化: 睡眠 (1 秒で切れる)、毒と猛毒 (繰り返しダメージなし)、フバハ (段階あり)
 		_write(ConditionDataManager.getRegistFileName(),
 			"<data>" +
 			"<Condition id=\"5\" name=\"sleep\" autoEndMin=\"1\" autoEndMax=\"1\" type=\"1\"/>" +
 			"<Condition id=\"1\" name=\"poison\" autoEndMin=\"10\" autoEndMax=\"10\" type=\"1\"/>" +
 			"<Condition id=\"2\" name=\"deadly\" autoEndMin=\"10\" autoEndMax=\"10\" type=\"1\"/>" +
+			"<Condition id=\"27\" name=\"fubaha\" autoEndMin=\"10\" autoEndMax=\"10\" type=\"1\"/>" +
 			"</data>");
 		_write(SkillManager.TRAIT_XML_PATH,
 			"<data><Trait id=\"" + (int)EFFECT_TRAIT.GAUGE_GASOMAGASO + "\" name=\"saigonoagaki\" damageNumber=\"1\" damageMaxNumber=\"1\" damageLimit=\"999\" probability=\"100\"/></data>");
-		_write(SkillManager.SKILL_XML_PATH, "<data/>");
+		// スキル: 味方単体 (bound 8) の回復
+		_write(SkillManager.SKILL_XML_PATH,
+			"<data><Skill id=\"" + (int)EFFECT_SKILL.UP_HEAL_HP + "\" name=\"heal\" swf=\"s.swf\" bound=\"8\" bTraitHierarchy=\"false\"/></data>");
 
 		foreach (string path in new[] { ConditionDataManager.getRegistFileName(), SkillManager.TRAIT_XML_PATH, SkillManager.SKILL_XML_PATH }) {
 			ResourceManager.getInstance().forceUnload(path);
