@@ -116,9 +116,9 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 			_game.click( "decideBtn" );
 			Assert.True( _game.runUntil( () => ProfileSystem.m_profileUser.m_move == 4, 10 ), "stamina " + ProfileSystem.m_profileUser.m_move );
 			Assert.Equal( 1, ProfileSystem.m_profileUser.getItemNum( ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_STAMINA ) );
-			// 結果の窓を閉じるとクエストの詳細に戻る
+			// 結果の窓を閉じると確かめをやり直し、スタミナが足りるので部屋ができる
 			_game.click( "btn1" );
-			Assert.True( _game.runUntil( () => CoreGameFixture.findButton( "createBtn" ) != null, 10 ) );
+			Assert.True( _game.runUntil( _inRoom, 10 ) );
 			_game.relogin();
 			Assert.Equal( 4, ProfileSystem.m_profileUser.m_move );
 			Assert.Equal( 1, ProfileSystem.m_profileUser.getItemNum( ProfileItem.CATEGORY_CONSUMED, MonsterTestData.ITEM_STAMINA ) );
