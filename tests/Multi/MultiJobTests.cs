@@ -49,7 +49,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 	}
 
 	// ロビーで一覧のクエストを選んで部屋を作り、素のソケットの二人目 (ログインしていなければする) が入る
-	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true, MultiSynchronizerController guest = null )
+	private MultiSynchronizerController _roomWithGuest( string guestId = "2002", bool bOpenLobby = true, MultiSynchronizerController guest = null, System.Action beforeJoin = null )
 	{
 		if( bOpenLobby ) _openLobby();
 		// 一覧の項目のタップ
@@ -59,6 +59,7 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_game.click( "menu1Btn" );
 		Assert.True( _game.runUntil( _inRoom ), string.Join( ",", _game.m_aProcess ) );
 		Assert.True( MultiNetworkManager.getInstance().m_bHost );
+		if( beforeJoin != null ) beforeJoin();
 
 		guest = guest ?? _guestLogin( guestId );
 		guest.joinRoom( new MultiRoomData().setup( MultiNetworkManager.getInstance().m_code, SocketServerFixture.QUEST_ID ), e => Assert.Fail( "join " + e ) );
@@ -148,6 +149,20 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		_game.click( "backBtn" );
 		_game.click( "backBtn" );
 		Assert.True( _game.runUntil( () => ProcessMain.getInstance().m_currentProcess is HomeMenuProcess ) );
+	}
+
+	// 一人の部屋で開いたモンスターの一覧は他の席を隠す。一覧を開いたまま二人目が入ると、一番目の席が見えてその人が出る
+	[Fact]
+	public void lobby_a_guest_who_joins_while_the_host_picks_a_monster_shows_in_the_pickers_first_seat()
+	{
+		MultiSynchronizerController guest = _roomWithGuest( beforeJoin: () => {
+			_game.click( "monsChangeBtn" );
+			Assert.True( _game.runUntil( () => CoreGameFixture.field( _room, "_monsterSelect" ) != null ) );
+		} );
+		pumpkin.display.MovieClip seat = ( (pumpkin.display.MovieClip)CoreGameFixture.field( CoreGameFixture.field( _room, "_monsterSelect" ), "_wndMc" ) ).getChildByTree( "baseMc.player1Mc" ) as pumpkin.display.MovieClip;
+		Assert.True( _game.runUntil( () => ( (ICollection)CoreGameFixture.field( _room, "_aPlayer" ) ).Count == 2 ) );
+		Assert.True( _game.runUntil( () => seat.visible, 5 ) );
+		guest.setClose();
 	}
 
 	// 部屋の主が始めると (始める前の確かめ 7814 の返事で端末がクエストのスタミナ 1 を引く)、サーバも同じだけ引く:
