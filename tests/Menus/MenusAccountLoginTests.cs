@@ -100,4 +100,36 @@ public class MenusAccountLoginTests
 			_game.texts();
 		}
 	}
+
+	[Fact]
+	public void account_password_change_takes_no_second_tap_while_a_request_is_sent()
+	{
+		MenusScreenTests.register(_game, "secret", false);
+		_game.texts(2690, "mail", 2692, "password", 10, "close");
+		try
+		{
+			object profile = MenusScreenTests.openProfile(_game);
+			_game.click("accountButton");
+			_game.click("btn2");
+			// パスワードを忘れた: 結果の知らせを閉じるまでボタンは押せない (二度目の押下で知らせが二つ開かない)
+			_game.click("forgotButton");
+			Assert.Null(CoreGameFixture.findButton("forgotButton"));
+			_game.click("btn1");
+			Assert.True(_game.runUntil(() => CoreGameFixture.findButton("forgotButton") != null, 10));
+			// 変更を送っている間はキャンセルできない
+			MenusScreenTests.type(_game, "inputCurrentPasswordMc", "secret");
+			MenusScreenTests.type(_game, "inputNewPasswordMc", "secret2");
+			MenusScreenTests.type(_game, "inputNewPasswordConfirmMc", "secret2");
+			_game.click("registrationButton");
+			Assert.Null(CoreGameFixture.findButton("cancelButton"));
+			_game.click("btn1");
+			Assert.True(_game.runUntil(() => CoreGameFixture.field(profile, "_accountChangePasswordWindow") == null, 10));
+			_game.click("btn3");
+			MenusScreenTests.closeProfile(_game);
+		}
+		finally
+		{
+			_game.texts();
+		}
+	}
 }
