@@ -79,4 +79,33 @@ public class CoreJobTests
 		Assert.Equal("1,0,1", SavedSetting.getInstance().m_monsterSynthesizeAutoSelect);
 		Assert.Equal(0, SavedSetting.getInstance().getSort(4));
 	}
+
+	[Fact]
+	public void leaving_a_screen_with_a_window_open_gives_the_next_screen_the_button_layer_the_screen_began_with()
+	{
+		MonsterTestData.hold(_game, 1);
+		int pushed = ButtonManager.getInstance().pushNum();
+		// 合成の一覧でモンスターのステータスを開いたまま (窓がボタンの層を積む)、グランドメニューのホームボタンで出る
+		MonsterSynthesizeProcess process = _game.open<MonsterSynthesizeProcess>("reinforceBtn", "subMenuBtn1");
+		_game.click("setABtn");
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("decisionBtn") != null, 10), "monster list not open");
+		MonsterTestData.tap(CoreGameFixture.field(process, "_selectList"), 1, 2);
+		Assert.True(_game.runUntil(() => ButtonManager.getInstance().pushNum() > pushed, 10), "status window not open");
+		MonsterTestData.backHome(_game);
+		Assert.Equal(pushed, ButtonManager.getInstance().pushNum());
+	}
+
+	[Fact]
+	public void a_deferred_task_added_by_a_deferred_task_runs_from_the_next_frame()
+	{
+		int ran = 0;
+		MainDriver.instance.AddDelayExec(() => {
+			MainDriver.instance.AddDelayExec(() => { ran++; return true; });
+			return true;
+		});
+		_game.frame();
+		_game.frame();
+		_game.frame();
+		Assert.Equal(1, ran);
+	}
 }
