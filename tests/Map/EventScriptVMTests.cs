@@ -76,6 +76,7 @@ namespace Tests.Map
 		[InlineData(EventScriptOperator.C_BIGGEREQ, 2, 7, 0)]
 		[InlineData(EventScriptOperator.C_UNEQUAL, 3, 3, 0)]
 		[InlineData(EventScriptOperator.C_XOR, 6, 3, 5)]
+		[InlineData(EventScriptOperator.C_LAND, 1, 2, 1)]
 		public void BinaryOperatorsTakeTheLeftOperandFirst(int op, int left, int right, int expected)
 		{
 			EventScriptVM vm = new EventScriptVM(new EventScriptVMStyle());
