@@ -48,6 +48,22 @@ public class MonstersSynthesisJobTests
 	}
 
 	[Fact]
+	public void base_list_left_with_back_sets_no_base()
+	{
+		MonsterTestData.hold(_game, 1);
+		MonsterSynthesizeProcess process = _game.open<MonsterSynthesizeProcess>("reinforceBtn", "subMenuBtn1");
+		// 基礎の一覧でモンスターを選び、画面に触れてから、決めずに戻る
+		_game.click("setABtn");
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("decisionBtn") != null, 10), "monster list not open");
+		MonsterSynthesizeSelectWindow list = CoreGameFixture.field(process, "_selectList") as MonsterSynthesizeSelectWindow;
+		MonsterTestData.tap(list, 1, 3);
+		_game.tap();
+		_game.click("backBtn");
+		Assert.Null(list.m_baseMonster);
+		MonsterTestData.backHome(_game);
+	}
+
+	[Fact]
 	public void auto_select_picks_materials_for_the_base()
 	{
 		MonsterTestData.hold(_game, 3);
