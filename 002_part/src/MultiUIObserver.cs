@@ -94,7 +94,7 @@ public class MultiUIObserver{
                 // chosen target and reopens the skill menu. The menu is usable only with at least
                 // one stock, permission to act and no confusion.
                 if( ( m_bCanAction != _bLastCanAction )
-                 || ( _bLastStockCommand != pMons.m_stockCommand )
+                 || ( _lastStockCommand != pMons.m_stockCommand )
                  || ( bConfusion != _bLastConditionConfusion )
                  || ( _bLastMoveDelay != _monster.m_bMoveDelay ) ){
                     _monster.m_attackTargetUniqId = -1; // ターゲットリセット
@@ -102,7 +102,7 @@ public class MultiUIObserver{
                 }
                 _bLastCanAction = m_bCanAction;
                 _actionGaugeRatio = ratio;
-                _bLastStockCommand = pMons.m_stockCommand;
+                _lastStockCommand = pMons.m_stockCommand;
                 _bLastMoveDelay = _monster.m_bMoveDelay;
 
                 // ターゲット選択終了
@@ -269,7 +269,7 @@ public class MultiUIObserver{
         List<MultiUIEvent.IMultiUIEvent> events = new List<MultiUIEvent.IMultiUIEvent>();
         bool _bEnableInputCommand = false;
         bool _bLastCanAction = false;
-        int _bLastStockCommand = 0;
+        int _lastStockCommand = 0;
         bool _bLastDisconnect = false;
         List<SkillBase> _lastSkillIdList;
         List<int> _lastCanUseSkill = new List<int>();

@@ -42,7 +42,7 @@ public class ProcessMain : EventDispatcherSpr
 	private WipeInOut _wipe;
 	private uint _frame;
 	private bool _bDispRetry;
-	private int _bDefaultPush;
+	private int _defaultPushNum;
 	private bool _bNextProcessFadeout;
 	private MovieClip _topBlackBar;
 	private MovieClip _bottomBlackBar;
@@ -473,7 +473,7 @@ public class ProcessMain : EventDispatcherSpr
 			_currentProcess = null;
 
 			// プロセス解放で戻すように
-			while (ButtonManager.getInstance().pushNum() > _bDefaultPush)
+			while (ButtonManager.getInstance().pushNum() > _defaultPushNum)
 			{
 				ButtonManager.getInstance().pop();
 			}
@@ -500,7 +500,7 @@ public class ProcessMain : EventDispatcherSpr
 		m_grandmenu.unloadPng();
 
 		// 今回の戻し地点
-		_bDefaultPush = ButtonManager.getInstance().pushNum();
+		_defaultPushNum = ButtonManager.getInstance().pushNum();
 
 		// Multi battle mode is on only for the parade process and is switched off for every other
 		// transition.
