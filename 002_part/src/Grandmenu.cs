@@ -492,7 +492,7 @@ public sealed class Grandmenu
 		
 		public void end(Grandmenu root)
 		{
-			ButtonBase dmbtnTarget = root._buttons[(int)MenuTypes.Scout];
+			ButtonBase scoutButton = root._buttons[(int)MenuTypes.Scout];
 			// The arrow is only created or removed when the flag changes, so repeated calls do not
 			// stack arrows; the button enable is applied every time.
 			if (root._bEnableExpeditionOnly != _bEnable)
@@ -504,11 +504,11 @@ public sealed class Grandmenu
 					_mcExpeditionArrow = ResourceManager.getInstance().createResource("directionArrowMc", "Event/howToWindow.swf");
 					ZnUtils.StopLabel(_mcExpeditionArrow, "right");
 					ZnUtils.playLabel(_mcExpeditionArrow.getChildByName("arrowAnimMc"), "in");
-					dmbtnTarget.movie.parent.addChild(_mcExpeditionArrow);
-					_mcExpeditionArrow.x = dmbtnTarget.movie.x;
+					scoutButton.movie.parent.addChild(_mcExpeditionArrow);
+					_mcExpeditionArrow.x = scoutButton.movie.x;
 					// Places the arrow at the button's x and half the button's height below its y;
 					// for a button at y 100 with height 40 it goes to y 120.
-					_mcExpeditionArrow.y = dmbtnTarget.movie.y + dmbtnTarget.movie.height * 0.5f;
+					_mcExpeditionArrow.y = scoutButton.movie.y + scoutButton.movie.height * 0.5f;
 				}
 				else if (null != _mcExpeditionArrow && null != _mcExpeditionArrow.parent)
 				{
@@ -516,7 +516,7 @@ public sealed class Grandmenu
 				}
 			}
 
-			dmbtnTarget.enable(_bEnable);
+			scoutButton.enable(_bEnable);
 		
 		}
 	}

@@ -494,15 +494,15 @@ public class ItemMenuFittingEquip
             float result = AScomp.toFloat(beforeParam[i]);
             string nowColon = "status" + (i + 1) + "Mc";
 
-            string beforeAaa = ZnUtils.str2zenkaku(now.ToString());
-            string resultAaa = ZnUtils.str2zenkaku(result.ToString());
+            string beforeText = ZnUtils.str2zenkaku(now.ToString());
+            string resultText = ZnUtils.str2zenkaku(result.ToString());
             
             // Indices 6 and 7 (Crt, Ddg) are fractional, so they are shown with two decimals, e.g.
             // 0.5 as 0.50. The rest use the default float format.
             if (i == 6 || i == 7)
             {
-                beforeAaa = ZnUtils.str2zenkaku(now.ToString("F2"));
-                resultAaa = ZnUtils.str2zenkaku(result.ToString("F2"));
+                beforeText = ZnUtils.str2zenkaku(now.ToString("F2"));
+                resultText = ZnUtils.str2zenkaku(result.ToString("F2"));
             }
 
             MovieClip nowC = equipment.getChildByTree(nowColon) as MovieClip;
@@ -515,29 +515,29 @@ public class ItemMenuFittingEquip
                 {
                     // A higher preview value gets one colour tag and a lower one gets another. An
                     // equal value gets no tag.
-                    resultAaa = TextControl.createColorTag(6750156) + resultAaa;
+                    resultText = TextControl.createColorTag(6750156) + resultText;
                 }else if(result < now)
                 {
-                    resultAaa = TextControl.createColorTag(11823605) + resultAaa;
+                    resultText = TextControl.createColorTag(11823605) + resultText;
                 }
-                TextControl.setText(nowC.getChildByTree("plusDt"), resultAaa);
+                TextControl.setText(nowC.getChildByTree("plusDt"), resultText);
                 TextControl.setText(nowC.getChildByTree("arrowDt"), "→");
             }
             else
             {
-                TextControl.setText(nowC.getChildByTree("prevDt"), ZnUtils.str2zenkaku(beforeAaa));
+                TextControl.setText(nowC.getChildByTree("prevDt"), ZnUtils.str2zenkaku(beforeText));
                 // An unchanged stat clears the arrow and the preview text, so only stats that
                 // would change show a comparison.
                 if (result != now)
                 {
                     if (result > now)
                     {
-                        resultAaa = TextControl.createColorTag(6750156) + resultAaa;
+                        resultText = TextControl.createColorTag(6750156) + resultText;
                     }else if(result < now)
                     {
-                        resultAaa = TextControl.createColorTag(11823605) + resultAaa;
+                        resultText = TextControl.createColorTag(11823605) + resultText;
                     }
-                    TextControl.setText(nowC.getChildByTree("plusDt"), resultAaa);
+                    TextControl.setText(nowC.getChildByTree("plusDt"), resultText);
                     TextControl.setText(nowC.getChildByTree("arrowDt"), "→");
                 }
                 else
