@@ -1,5 +1,4 @@
 using System;
-using SerializableClass;
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;

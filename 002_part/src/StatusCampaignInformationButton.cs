@@ -1,5 +1,4 @@
 using UnityEngine;
-using SerializableClass;
 using pumpkin.display;
 using pumpkin.events;
 

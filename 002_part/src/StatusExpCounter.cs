@@ -1,6 +1,5 @@
 using pumpkin.display;
 using pumpkin.events;
-using SerializableClass;
 
 /// <summary>
 /// 経験値カウンタークラス

@@ -1,6 +1,5 @@
 using pumpkin.display;
 using pumpkin.text;
-using SerializableClass;
 
 /// <summary>
 /// エメラカウンタークラス

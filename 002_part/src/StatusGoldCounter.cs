@@ -1,5 +1,4 @@
 using pumpkin.display;
-using SerializableClass;
 
 /// <summary>
 /// 金カウンタークラス

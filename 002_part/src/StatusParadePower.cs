@@ -1,6 +1,5 @@
 using System.Collections;
 using pumpkin.display;
-using SerializableClass;
 
 /// <summary>
 /// pd
