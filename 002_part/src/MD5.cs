@@ -5,12 +5,6 @@ using System.Text;
 /// </summary>
 public class MD5
 {
-	// System.Security.Cryptography を使う側 (ZnUtils) の MD5.Create() はこちらを通る
-	public static System.Security.Cryptography.MD5 Create()
-	{
-		return System.Security.Cryptography.MD5.Create();
-	}
-
 	public string hash( string str )
 	{
 		byte[] bytes = System.Security.Cryptography.MD5.HashData( Encoding.UTF8.GetBytes( str ) );

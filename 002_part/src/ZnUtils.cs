@@ -78,7 +78,7 @@ public static class ZnUtils
 
 	public static string convMD5Hash(string s)
 	{
-		byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s));
+		byte[] hash = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s));
 		StringBuilder sb = new StringBuilder();
 		foreach (byte b in hash) sb.Append(b.ToString("x2"));
 		return sb.ToString();
