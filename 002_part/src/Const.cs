@@ -8,7 +8,7 @@ using UnityEngine;
 public static class Const
 {
 	// 画面の基準解像度（MainDriver のレイアウト空間）
-	public static readonly Vector2 BaseResolution = new Vector2(1024f, 576f);
+	public static readonly Vector2 BaseResolution = new Vector2(Config.SCREEN_WIDTH, Config.SCREEN_HEIGHT);
 
 	// ダウンロードデータの保存先
 	public static string LocalPath { get { return Application.persistentDataPath; } }

@@ -30,7 +30,7 @@ public abstract class GrandmenuScreenProcess : ProcessBase {
 		ProcessMain main = ProcessMain.getInstance();
 		main.m_grandmenu.visible(true, null);
 		main.m_grandmenu.enable(true);
-		if (main.isFadeShow()) main.fadeIn((int)Config.DEFAULT_FADE_FRAME);
-		else if (main.isWipeShow()) main.wipeIn((int)Config.DEFAULT_WIPE_FRAME);
+		if (main.isFadeShow()) main.fadeIn(Config.DEFAULT_FADE_FRAME);
+		else if (main.isWipeShow()) main.wipeIn(Config.DEFAULT_WIPE_FRAME);
 	}
 }

@@ -10,7 +10,7 @@ public class StatusUserName {
 	private string _name;
 
 	public StatusUserName(DisplayObjectContainer parent) {
-		_mc = (MovieClip)ResourceManager.getInstance().createResource("MyNameMc", StatusBar.m_swfPath);
+		_mc = ResourceManager.getInstance().createResource("MyNameMc", StatusBar.m_swfPath);
 		parent.addChild(_mc);
 		update();
 	}

@@ -20,13 +20,13 @@ public class MenusJobTests : IDisposable
 	{
 		_game = game;
 		Assert.True(_game.runUntil(() => _game.m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", _game.m_aProcess));
-		ProcessMain.getInstance().getPriority(3).addChild(_layer);
+		ProcessMain.getInstance().getPriority(ProcessMain.Priority.WINDOW).addChild(_layer);
 	}
 
 	public void Dispose()
 	{
 		if (_window != null) _window.release();
-		ProcessMain.getInstance().getPriority(3).removeChild(_layer);
+		ProcessMain.getInstance().getPriority(ProcessMain.Priority.WINDOW).removeChild(_layer);
 	}
 
 	private bool _run(Func<bool> cond, int seconds)
