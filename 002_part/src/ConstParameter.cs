@@ -1,6 +1,6 @@
 /// <summary>
 /// Stand-in for the game's missing battle constant table "ConstParameter". Each value points at the
-/// constant that the first commit already defines for the same thing: AI request actions
+/// constant that the game already defines for the same thing: AI request actions
 /// (AIRequestData), condition ids (ConditionId), trait classes (TraitBase), trait ids
 /// (EFFECT_TRAIT), trait types (ConstDefine) and divisions (BattleConfig).
 /// </summary>

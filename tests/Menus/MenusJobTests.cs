@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using pumpkin.display;
 using Xunit;
 
-// The menus' jobs through the first commit's own windows, as the program opens them: the account
+// The menus' jobs through the game's own windows, as the program opens them: the account
 // registration window (opened from the player profile after login) and the news shown over the
 // screens. Input stands for the player: a button is clicked through ButtonManager, typing goes
 // through the system keyboard. Requests go to the server stand-in (GameServerFixture).

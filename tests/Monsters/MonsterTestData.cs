@@ -4,7 +4,7 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
-// Test data of the monsters part: species put into the species table as its XML gives them, and
+// Test data of the monster screens: species put into the species table as its XML gives them, and
 // monsters made from the server's table form (ProfileMonster.setProfile); the monsters the server
 // stand-in holds for the user (its test control MONSTERS_SET), and the player's steps on the
 // monster lists.

@@ -1,8 +1,8 @@
 using System.Collections;
 using Xunit;
 
-// The monsters part's equipment jobs: the equipment synthesis screen from the home screen's grand
-// menu (reinforce, fourth sub-menu button; the first commit holds only its title bar and an augment
+// The equipment jobs: the equipment synthesis screen from the home screen's grand
+// menu (reinforce, fourth sub-menu button; the game holds only its title bar and an augment
 // chooser that nothing opens), and equipping a monster from its status window, which the home
 // screen opens on a long press of a monster of the carriage, where its skill permits and strategy
 // are also set. The monsters and the equipment held are given to the server stand-in with its test

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using pumpkin.display;
 using Xunit;
 
-// The monsters part's jobs as the program reaches them from the home screen's grand menu: a
+// The monster screens' jobs as the program reaches them from the home screen's grand menu: a
 // monster's status window with its tabs (from the synthesis screen's monster list), the skill
 // synthesis screen and the reference book. Requests go to the server stand-in (GameServerFixture);
 // the monsters the user holds are given to it with its test control MONSTERS_SET.

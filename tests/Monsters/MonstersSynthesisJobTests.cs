@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using pumpkin.display;
 using Xunit;
 
-// The monsters part's jobs from the home screen's grand menu: monster synthesis by hand and by
+// The monster screens' jobs from the home screen's grand menu: monster synthesis by hand and by
 // auto-select, and an expedition (send, come back, scout).
 // Requests go to the server stand-in (GameServerFixture); the monsters the user holds are given
 // to it with its test control MONSTERS_SET.

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Xunit;
 
-// The multi part's jobs from the home screen, two players through the room server stand-in: the game
+// The multiplayer jobs from the home screen, two players through the room server stand-in: the game
 // (one player) and a plain socket client (the other).
 [Collection( "engine" )]
 public class MultiJobTests : IClassFixture<SocketServerFixture>

@@ -1,6 +1,6 @@
 using System.Collections;
 
-// Test data of the multi part: the game's data as the download puts it, written before the game
+// Test data of the multiplayer screens: the game's data as the download puts it, written before the game
 // starts (writeGameData: the quest's boss and the player's monster species, the player title 0, the
 // emote table); and on the server stand-in the two monsters the player holds (1 and 2, no 0) and the
 // emotes it owns with its sets (its control EMOTES_SET). The carriage comes from the login and
