@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Local push notices through 001_pumpkin's PushNotificationPlugin, as the game books them
+// Local push notices through the game's PushNotificationPlugin, as the game books them
 // (ParadeEventBar, ProfileUser), with its native side standing in.
 [Collection("engine")]
 public class PushNotificationTests
