@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using pumpkin.display;
 using Xunit;
 
-// The menus' jobs through the first commit's own windows, as the program opens them: the account
+// The menus' jobs through the game's own windows, as the program opens them: the account
 // registration window (opened from the player profile after login) and the news shown over the
 // screens. Input stands for the player: a button is clicked through ButtonManager, typing goes
 // through the system keyboard. Requests go to the server stand-in (GameServerFixture).
@@ -20,13 +20,13 @@ public class MenusJobTests : IDisposable
 	{
 		_game = game;
 		Assert.True(_game.runUntil(() => _game.m_aProcess.Contains("LoginWaitingProcess")), "title screen not reached: " + string.Join(",", _game.m_aProcess));
-		ProcessMain.getInstance().getPriority(3).addChild(_layer);
+		ProcessMain.getInstance().getPriority(ProcessMain.Priority.WINDOW).addChild(_layer);
 	}
 
 	public void Dispose()
 	{
 		if (_window != null) _window.release();
-		ProcessMain.getInstance().getPriority(3).removeChild(_layer);
+		ProcessMain.getInstance().getPriority(ProcessMain.Priority.WINDOW).removeChild(_layer);
 	}
 
 	private bool _run(Func<bool> cond, int seconds)
