@@ -534,8 +534,7 @@ public class EventScriptVM : EventScriptVMResister {
 						int operand0_value = operand0_object.ReadIntger();
 						int value;
 						// Tests the truth of each value, so 1 LAND 2 gives 1 because both are
-						// nonzero. Both sides are always
-						// evaluated.
+						// nonzero. Both sides are always evaluated.
 						if ((operand0_value != 0) && (operand1_value != 0))
 						{
 							value = 1;
