@@ -99,8 +99,8 @@ public class Interpolate
         AsPoint ret;
         float dif = AsPoint.distance( nowPos, endPos );
         if( dif > diffMin ) {
-            // This eases the distance toward 0 with the given ratio,
-            // then moves back along the same line from endPos.
+            // This eases the distance toward 0 with the given ratio, then moves back along the
+            // same line from endPos.
             dif = getDeceleration2N( dif, 0, ratio, diffMin, speedMax);
             ret = nowPos.subtract( endPos );
             ret.normalize( dif );

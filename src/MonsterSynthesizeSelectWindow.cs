@@ -966,10 +966,7 @@ public class MonsterSynthesizeSelectWindow : MonsterSelectWindowBase
 			// Numbers of 100 or more would ask for a tens frame past 10.
 			ZnUtils.StopLabel(byteThreeMc, (int)(number / 10) + 1);
 
-			int num = (int)(number % 10);
-			if (num >= 0) {
-				num ++;
-			}
+			int num = (int)(number % 10) + 1;
 			ZnUtils.StopLabel(byteTwoMc, num);
 		}else
 		{

@@ -356,7 +356,8 @@ public class MultiEmoteCustomizeSetSeat {
 				// the slot empty.
 				PngImageLoader	loader;
 				if(_pngLoaderMap.TryGetValue(id, out loader)) {
-					pMc.addChild(loader);}
+					pMc.addChild(loader);
+				}
 			}
 			++pos;
 		});
