@@ -99,6 +99,7 @@ public class MultiLobbyQuestDetail : EventDispatcherEx
         if (_baseMc != null && _baseMc.parent != null) { _baseMc.parent.removeChild(_baseMc); }
         if (_loader != null) {_loader.release();}
         _loader = null;
+        _aLoader.ForEach(loader => loader.release());
 
         _aButton.ForEach(button => {
             ButtonManager.getInstance().delButton(button);

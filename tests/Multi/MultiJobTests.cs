@@ -130,6 +130,21 @@ public class MultiJobTests : IClassFixture<SocketServerFixture>
 		}
 	}
 
+	// 一覧の項目から開いたクエストの詳細を閉じると、報酬の画像 (クエストの報酬一つ) も解放されて枠から外れる
+	[Fact]
+	public void lobby_closing_a_quests_detail_releases_its_reward_images()
+	{
+		_openLobby();
+		MultiLobbyQuestList list = (MultiLobbyQuestList)CoreGameFixture.field( _lobby, "_list" );
+		list._cbEventDetail( (ScrollViewItemBase)( (ArrayList)CoreGameFixture.field( CoreGameFixture.field( list, "_listCore" ), "_aItem" ) )[0] );
+		List<PngImageLoader> rewards = (List<PngImageLoader>)CoreGameFixture.field( CoreGameFixture.field( list, "_detail" ), "_aLoader" );
+		Assert.Single( rewards );
+		Assert.NotNull( rewards[0].parent );
+		_game.click( "closeBtn" );
+		Assert.True( _game.runUntil( () => CoreGameFixture.field( list, "_detail" ) == null, 10 ) );
+		Assert.Null( rewards[0].parent );
+	}
+
 	// 選んだモンスターはサーバが覚えていて、次の部屋でもそのモンスターで入る (持つモンスターに 0 は無い)
 	[Fact]
 	public void lobby_the_host_makes_a_room_for_the_picked_quest_a_guest_joins_and_gets_the_monster_the_host_picks_then_the_game_joins_the_guests_room_with_it()
