@@ -389,7 +389,7 @@ public sealed class Grandmenu
 				return false;
 			}
 
-			return root._isInStayOutEnd() || _bNoPlayAnime;
+			return !root._isInStayOutEnd();
 		}
 
 		public void end(Grandmenu root)

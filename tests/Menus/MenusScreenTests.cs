@@ -130,6 +130,21 @@ public class MenusScreenTests
 	}
 
 	[Fact]
+	public void grand_menu_panel_takes_no_tap_until_its_close_animation_ends()
+	{
+		_game.open<OtherMain>("etcBtn", null);
+		// 開くボタンは押した時に働く。開ききると閉じるボタン (seatMc) が出る
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("seetInBtn") != null, 10));
+		CoreGameFixture.findButton("seetInBtn").downButton(new AsPoint());
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("seatMc") != null, 10));
+		_game.click("seetInBtn");
+		// 閉じるアニメの間は入力を止めたまま
+		_game.frame();
+		Assert.Null(CoreGameFixture.findButton("seetInBtn"));
+		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("seetInBtn") != null && CoreGameFixture.findButton("seatMc") == null, 10));
+	}
+
+	[Fact]
 	public void account_registration_refuses_a_blank_confirmation_then_registers()
 	{
 		register(_game, "secret", true);
