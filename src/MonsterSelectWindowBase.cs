@@ -165,6 +165,7 @@ public class MonsterSelectWindowBase : MonsterSelectListBase {
 	protected virtual void _controlOpen(){
 		// オープンしきった
 		if( _wndIsoc.m_bStay ){
+			_bStay	= true;
 			_setPhase( _PHASE_STAY );
 		}
 	}

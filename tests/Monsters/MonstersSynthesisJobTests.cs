@@ -56,6 +56,7 @@ public class MonstersSynthesisJobTests
 		_game.click("setABtn");
 		Assert.True(_game.runUntil(() => CoreGameFixture.findButton("decisionBtn") != null, 10), "monster list not open");
 		MonsterSynthesizeSelectWindow list = CoreGameFixture.field(process, "_selectList") as MonsterSynthesizeSelectWindow;
+		Assert.True(list.m_bStay, "list not reported fully open");
 		MonsterTestData.tap(list, 1, 3);
 		_game.tap();
 		_game.click("backBtn");
