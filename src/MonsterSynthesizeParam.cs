@@ -38,12 +38,11 @@ public class MonsterSynthesizeParam
 		}
 	}
 
-	public virtual UnityEngine.Object m_bReverse
+	public virtual bool m_bReverse
 	{
 		set
 		{
-			// The value must be a boxed bool or the cast throws.
-			_bReverse = (bool)value;
+			_bReverse = value;
 		}
 	}
 

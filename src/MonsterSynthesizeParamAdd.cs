@@ -432,7 +432,7 @@ public class MonsterSynthesizeParamAdd : MonsterSynthesizeParam
 		}
 	}
 
-	public override UnityEngine.Object m_bReverse
+	public override bool m_bReverse
 	{
 		set
 		{
