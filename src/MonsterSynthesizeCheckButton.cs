@@ -10,9 +10,8 @@ public class MonsterSynthesizeCheckButton : ButtonBase
     public MonsterSynthesizeCheckButton( pumpkin.display.DisplayObject dispObj , ZnCallback.ButtonCallback clickFunc , bool bCheck , int textId = -1 ) : base( dispObj , clickFunc , null , null , null )
     {
         if( textId != -1) TextControl.setIdText( _movie.getChildByTree( "textMc.textDt" ) , textId , false, true );
-        m_bCheck = bCheck;
-        // _toggle inverts the state, so m_bCheck ends as !bCheck; the check mark is shown only
-        // when that result is true.
+        // _toggle inverts the state, so it starts from the opposite of bCheck.
+        m_bCheck = !bCheck;
         _toggle();
     }
 
