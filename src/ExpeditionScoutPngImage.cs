@@ -150,10 +150,10 @@ public class ExpeditionScoutPngImage
             {
                 this._loader.scaleX *= -1;
             }
-            else if( this._loader.scaleX < 0 )
-            {
-                this._loader.scaleX *= -1;
-            }
+        }
+        else if( this._loader.scaleX < 0 )
+        {
+            this._loader.scaleX *= -1;
         }
     }
 

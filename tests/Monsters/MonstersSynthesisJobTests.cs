@@ -128,4 +128,20 @@ public class MonstersSynthesisJobTests
 		Assert.True(_game.runUntil(() => CoreGameFixture.field(process, "_monsterInfoList") != null, 10), "no rates");
 		MonsterTestData.backHome(_game);
 	}
+
+	[Fact]
+	public void an_expedition_image_is_flipped_while_the_flag_is_set()
+	{
+		// 読み込みの前に反転を二度立てても裏返しのまま、下ろすと元の向きに戻る
+		Sprite parent = new Sprite();
+		ExpeditionScoutPngImage image = new ExpeditionScoutPngImage("title");
+		image.setParent(parent);
+		image.m_bFlipX = true;
+		image.m_bFlipX = true;
+		Assert.True(_game.runUntil(() => image.m_bLoaded, 10), "not loaded");
+		Assert.True(parent.getChildAt(0).scaleX < 0);
+		image.m_bFlipX = false;
+		Assert.True(parent.getChildAt(0).scaleX > 0);
+		image.release();
+	}
 }
