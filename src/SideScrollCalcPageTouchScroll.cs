@@ -36,10 +36,10 @@ public class SideScrollCalcPageTouchScroll : CalcPageTouchScroll {
 			m_rightTransitioning();
 			_accelStopPos = _scrollPos + ( _columnSize - pos );
 		} else if( relativePos <= -threshold ) {
-			m_rightTransitioning();
+			m_leftTransitioning();
 			_accelStopPos = _scrollPos - pos;
 		} else if( relativePos >= threshold ) {
-			m_leftTransitioning();
+			m_rightTransitioning();
 			_accelStopPos = _scrollPos + ( _columnSize - pos );
 		}
 	}

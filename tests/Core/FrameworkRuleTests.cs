@@ -5,7 +5,8 @@ using Xunit;
 
 // The rules the screens rest on: ActionScript conversions and array edits, printf formats, how
 // InputManager hands a touch to the receivers (input levels, priority, a receiver that takes it), and
-// ResourceManager ending every load even when one's callback fails.
+// ResourceManager ending every load even when one's callback fails, and the side scroll turning a
+// page the same way whether it is dragged or flicked there.
 [Collection("engine")]
 public class FrameworkRuleTests
 {
@@ -56,6 +57,25 @@ public class FrameworkRuleTests
 	{
 		Assert.Equal("07/ 5/3.14/ab", Printf.printf("%02d/%2d/%.02f/%s", 7, 5, 3.14159, "ab"));
 		Assert.Equal("-05", Printf.printf("%03d", -5));
+	}
+
+	[Fact]
+	public void a_page_dragged_past_half_turns_the_same_way_as_a_flick()
+	{
+		string got = string.Empty;
+		System.Action<float, float> release = (last, end) => {
+			SideScrollCalcPageTouchScroll scroll = new SideScrollCalcPageTouchScroll();
+			scroll.m_columnSize = 300;
+			scroll.m_leftTransitioning += () => got += "L";
+			scroll.m_rightTransitioning += () => got += "R";
+			scroll.touchStart(500);
+			for (float x = 490; x >= last; x -= 10) scroll.touchMove(x);
+			scroll.touchEnd(end);
+		};
+		// 左へゆっくり 170 引いて放すのも、左へ速く払うのも、次のページへの左向き
+		release(330, 330);
+		release(490, 440);
+		Assert.Equal("LL", got);
 	}
 
 	[Fact]
