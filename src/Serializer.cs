@@ -263,7 +263,8 @@ public class Serializer
 			}
 			if (Serializer.pattern.IsMatch((string)result))
 			{
-				result = new AsDate((double)result);
+				result = new AsDate(DateTimeOffset.ParseExact((string)result, "ddd, dd MMM yyyy HH mm ss zzz",
+					System.Globalization.CultureInfo.InvariantCulture).ToUnixTimeMilliseconds());
 			}
 			break;
 		case "a":

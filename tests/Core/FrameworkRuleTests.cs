@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 // The rules the screens rest on: ActionScript conversions and array edits, printf formats, how
-// InputManager hands a touch to the receivers (input levels, priority, a receiver that takes it), and
-// ResourceManager ending every load even when one's callback fails, and the side scroll turning a
-// page the same way whether it is dragged or flicked there.
+// InputManager hands a touch to the receivers (input levels, priority, a receiver that takes it),
+// ResourceManager ending every load even when one's callback fails, the serializer reading a date
+// back, and the side scroll turning a page the same way whether it is dragged or flicked there.
 [Collection("engine")]
 public class FrameworkRuleTests
 {
@@ -57,6 +57,14 @@ public class FrameworkRuleTests
 	{
 		Assert.Equal("07/ 5/3.14/ab", Printf.printf("%02d/%2d/%.02f/%s", 7, 5, 3.14159, "ab"));
 		Assert.Equal("-05", Printf.printf("%03d", -5));
+	}
+
+	[Fact]
+	public void a_serialized_date_is_read_back_as_a_date()
+	{
+		// 2024-01-01 12:34:56 (+09:00) は UTC の 03:34:56
+		AsDate date = Serializer.unserialize("s:31:\"Mon, 01 Jan 2024 12 34 56 +0900\";") as AsDate;
+		Assert.Equal(1704080096000L, date.getTime());
 	}
 
 	[Fact]
