@@ -2,7 +2,7 @@ using static ZnCallback;
 
 
 /// <summary>
-/// The user id is kept only locally and is not sent in the parameters.
+/// The user id is sent and also kept so it can be put back into the reply.
 /// </summary>
 public class NetTaskPlayerProfile : NetTask
 {
@@ -11,6 +11,7 @@ public class NetTaskPlayerProfile : NetTask
 		: base(cbRecv, true)
 	{
 		_profileUserId = userId;
+		_param["userId"] = userId;
 	}
 
 	override public void release()

@@ -21,6 +21,8 @@ namespace GameServerStandIn
 			GEM_PACKS_SET = 9805, LOGIN_BONUS_SET = 9806, VIP_RANKS_SET = 9807;
 		// Control for tests: the user's stamina now (move; nothing here spends it)
 		public const int STAMINA_SET = 9808;
+		// Error of the profile request (3800) for a player this server does not know.
+		public const int ERROR_NO_PLAYER = 3890;
 
 		public sealed partial class User
 		{
@@ -102,7 +104,10 @@ namespace GameServerStandIn
 				case 2917:	// purchase limits by age bracket: none here
 					data["aAgeLimit"] = new JsonArray();
 					return 0;
-				case 3800:	// the player's own profile
+				case 3800:	// the profile of the player whose inquiry id was sent (userId), the user's own or another's
+					user = null;
+					foreach( User u in _users.Values ) if( u.Created && u.InquiryId == (uint)Int( param, "userId" ) ) user = u;
+					if( user == null ) return ERROR_NO_PLAYER;
 					data["name"] = user.Name;
 					data["level"] = user.Level;
 					data["honor"] = 0;

@@ -120,6 +120,22 @@ public class NetJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AnotherPlayersProfileIsAskedForByTheirId()
+	{
+		login();
+		request( cb => new NetTaskSetUserName( cb, "Ayu" ) );
+		string ayu = ProfileSystem.m_profileUser.m_userId;
+		// 別の端末の別のプレイヤーが、その id でプロフィールを求める
+		ProfileSystem.getInstance().reset();
+		Preference.getInstance().m_uuid = Guid.NewGuid().ToString();
+		login();
+		request( cb => new NetTaskSetUserName( cb, "Ren" ) );
+		NetResult res = request( cb => new NetTaskPlayerProfile( cb, ayu ) );
+		Assert.Equal( "Ayu", res.data[ "name" ] );
+		Assert.Equal( ayu, res.data[ "profileUserId" ] );
+	}
+
+	[Fact]
 	public void AFailingReplyDoesNotReachTheCallerAndShowsTheErrorDialog()
 	{
 		login();
