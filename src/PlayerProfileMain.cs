@@ -502,9 +502,9 @@ public class PlayerProfileMain : Sprite
         foreach (_PROF_ITEM item in Enum.GetValues(typeof(_PROF_ITEM)))
         {
             MovieClip profileTextMc = mc.getChildByTreeNullable(string.Format("profileTextMc{0}", count)) as MovieClip;
+            if (profileTextMc == null) { break; }
             MovieClip colonMc = mc.getChildByTree(string.Format("colonMc{0}", count)) as MovieClip;
             MovieClip profileNumMc = mc.getChildByTree(string.Format("profileNumMc{0}", count)) as MovieClip;
-            if (profileTextMc == null) { break; }
 
             TextControl.setText(profileTextMc.getChildByName("textDt"), titleMap[item]);
             TextControl.setText(colonMc.getChildByName("textDt"), colonMap[item]);
