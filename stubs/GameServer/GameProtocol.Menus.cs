@@ -105,8 +105,7 @@ namespace GameServerStandIn
 					data["aAgeLimit"] = new JsonArray();
 					return 0;
 				case 3800:	// the profile of the player whose inquiry id was sent (userId), the user's own or another's
-					user = null;
-					foreach( User u in _users.Values ) if( u.Created && u.InquiryId == (uint)Int( param, "userId" ) ) user = u;
+					user = UserByInquiryId( param, "userId" );
 					if( user == null ) return ERROR_NO_PLAYER;
 					data["name"] = user.Name;
 					data["level"] = user.Level;
@@ -282,12 +281,18 @@ namespace GameServerStandIn
 
 		private readonly Dictionary<string, Team> _teams = new Dictionary<string, Team>();
 
+		// The player whose inquiry id the request names under key, or null
+		private User UserByInquiryId( JsonObject param, string key )
+		{
+			foreach( User u in _users.Values ) if( u.Created && u.InquiryId == (uint)Int( param, key ) ) return u;
+			return null;
+		}
+
 		private int DispatchTeam( int pid, JsonObject param, User user, JsonObject data )
 		{
 			Team team = user.Team, found;
 			_teams.TryGetValue( (string)param["teamId"] ?? "", out found );
-			User other = null;
-			foreach( User u in _users.Values ) if( u.Created && u.InquiryId == (uint)Int( param, "inquiryId" ) ) other = u;
+			User other = UserByInquiryId( param, "inquiryId" );
 			param.Remove( "inquiryId" );	// not confirmed back: the client takes a reply with an inquiryId for a login reply
 			int result = 0;
 			switch( pid )
